@@ -1,0 +1,42 @@
+using System;
+
+namespace PriveVel
+{
+    public class FenreRelTemperatureConverter
+    {
+        private const double VALUE1 = 5000;
+
+        private const double VALUE2 = 3435;
+
+        private const double VALUE3 = 5110;
+
+        /// <summary>
+        /// Converts from Controller Samples to temperature in Degrees.
+        /// </summary>
+        /// <param name="controllerSample">Number in controller samples to be
+        /// converted to degrees</param>
+        /// <returns>Temperature in degrees</returns>
+        public static double ControllerSamplesToDegrees( double controllerSample )
+        {
+            // Input must lie strictly between 0 and 4096, otherwise the result is -273 or NaN.
+            // Example: 2048 makes vr 0.5 and the log 0, giving 25.
+            double vr = 1 - controllerSample / 4096;
+            double vl = Math.Log(controllerSample / (4096 * vr)) / VALUE2 + 1.0 / (25+273);
+            return (1 / vl) - 273;
+        }
+
+        /// <summary>
+        /// Converts from Temperature in Degrees to Controller Samples.
+        /// </summary>
+        /// <param name="tempInDegree">Temperature in degrees to be
+        /// converted to controller samples</param>
+        /// <returns>Temperature in controller samples</returns>
+        public static double DegreesToControllerSamples( double tempInDegree )
+        {
+            // Example: 25 makes the exponent 0, so res is 5000 and the result is 5000/10110*4096,
+            // about 2026.
+            double res = VALUE1 * Math.Exp(VALUE2 * ((1 / (tempInDegree + 273))- 1.0/(25 + 273)));
+            return 3.3 * res / (res + VALUE3) / 3.3 * 4096;
+        }
+    }
+}

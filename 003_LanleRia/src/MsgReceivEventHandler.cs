@@ -1,0 +1,6 @@
+namespace LanleRia
+{
+    // Delegates
+
+    public delegate void MsgReceivEventHandler(object sender, MsgReceivEventArgs e);
+}

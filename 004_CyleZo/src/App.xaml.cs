@@ -1,0 +1,10 @@
+using System.Windows;
+namespace CyleZo
+{
+	/// <summary>
+	/// App.xaml 的交互逻辑
+	/// </summary>
+	public partial class App : Application
+	{
+	}
+}
