@@ -306,12 +306,12 @@ namespace BelviVo
         {
             switch (e.TheEventType)
             {
-                case CommunicatorEventArgs.EventType.GetMassage:
+                case CommunicatorEventArgs.EventType.MessageReceived:
                     {
                         HandleReplayForDownload(e);
                     } 
                     break;
-                case CommunicatorEventArgs.EventType.ErrorInCommunication:
+                case CommunicatorEventArgs.EventType.Timeout:
                     {
                         if (ErrorEvent != null)
                         {

@@ -36,7 +36,7 @@ namespace BelviVo
             switch (e.TheEventType)
             {
                 // Only replies are handled here. A communication error raises neither event.
-                case CommunicatorEventArgs.EventType.GetMassage:
+                case CommunicatorEventArgs.EventType.MessageReceived:
                     {
                         HandleReplayForSave(e);
                     }

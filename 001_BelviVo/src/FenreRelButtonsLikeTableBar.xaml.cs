@@ -32,6 +32,8 @@ namespace BelviVo
             button.Stretch = Stretch.Fill;
             TextBox textBox = new TextBox();
             textBox.Text = buttonText;
+            textBox.PreviewMouseLeftButtonDown += new MouseButtonEventHandler(ClickedEvent);
+            textBox.MouseEnter += new MouseEventHandler(TextBox_MouseEnter);
             button.Child = textBox;
             BAR_Main.Children.Add(button);
             DrawButtons();
@@ -60,8 +62,6 @@ namespace BelviVo
                 textBox.BorderThickness = new Thickness(1);
                 textBox.BorderBrush = Brushes.DarkGray;
                 textBox.IsReadOnly = true;
-                textBox.PreviewMouseLeftButtonDown += new MouseButtonEventHandler(ClickedEvent);
-                textBox.MouseEnter += new MouseEventHandler(TextBox_MouseEnter);
                 Canvas.SetLeft(viewBox, buttonLeft);
                 Canvas.SetTop(viewBox, 0);
                 buttonLeft += buttonWidth;

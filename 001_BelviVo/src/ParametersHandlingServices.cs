@@ -111,7 +111,7 @@ namespace BelviVo
             // With no summary, no time is reported, but the page is still marked as exitable.
             if (parametersHandleSummary != null)
             {
-                parametersHandleSummary.GetSummaryDescription(handlingType, isCancelPressed);
+                saveDescription = parametersHandleSummary.GetSummaryDescription(handlingType, isCancelPressed) + saveDescription + "\r\n";
                 TimeSpan TotalTime = endTime - m_StartTime;
                 if (!Parameter.comboboxStyle)
                     System.Windows.MessageBox.Show(saveDescription + "用时：" + TotalTime.TotalSeconds.ToString("F04") + " secs", "提示");
@@ -126,7 +126,7 @@ namespace BelviVo
                                       FenreRelCommHandler commHandler, CommunicatorEvent MsgReceivEvent, SimpleEvent HandleErrorEvent)
         {
             // Only one callback is kept; each call replaces the previous one, so only the latest
-            // caller gets FinishSendingMessageToServo.
+            // caller gets MessageReceived.
             this.MessageReceivedEvent = MsgReceivEvent;
 
             parametersHandlingStatus.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(
@@ -148,7 +148,6 @@ namespace BelviVo
             ref ParametersHandleSummary parametersHandleSummary, ref bool continueOnSimilarErrors, 
             ref ErrorType continueOnErrorType, ref int continueOnErrorNumber, ref int currentParameterIndex)
         {
-            continueOnSimilarErrors = true;
             parametersHandleSummary.NumberOfErrors++;
             parametersHandlingStatus.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(
                 delegate
@@ -170,8 +169,6 @@ namespace BelviVo
                 string strNumber = incommingErrorMessage.Substring(secondIndex + firstIndex);
                 int errorNumber;
                 bool isTryConvertSucceed = int.TryParse(strNumber, out errorNumber);
-                continueOnErrorType = ErrorType.Controller;
-                continueOnErrorNumber = errorNumber;
 
                 if (!continueOnSimilarErrors)
                 {
@@ -243,13 +240,13 @@ namespace BelviVo
         #region Private Methods
 
         /// <summary>
-        /// Only FinishSendingMessageToServo is forwarded; all other event types are dropped.
+        /// Only MessageReceived is forwarded; all other event types are dropped.
         /// </summary>
         void FenreRelCommunicatorEvent(object sender, LanleRia.CommunicatorEventArgs e)
         {
             switch (e.TheEventType)
             {
-                case LanleRia.CommunicatorEventArgs.EventType.FinishSendingMessageToServo:
+                case LanleRia.CommunicatorEventArgs.EventType.MessageReceived:
                     if (this.MessageReceivedEvent != null)
                     {
                         this.MessageReceivedEvent(sender, e);

@@ -177,7 +177,7 @@ namespace BelviVo
 
                     FenreRelControllerData data 
                         = FenreRelControllerDataContainer.Instance.MnemonicToData[messageMnemonic.ToUpper()];
-                    if (data.IsArray == FenreRelControllerData.BoolData.FALSE)
+                    if (data.IsArray == FenreRelControllerData.BoolData.False)
                     {
                         HandleNotSupportedControl(control, message);
                         return;

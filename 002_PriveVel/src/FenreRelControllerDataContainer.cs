@@ -88,6 +88,27 @@ namespace PriveVel
             return MnemonicToData[mnemonic];
         }
 
+        /// <summary>
+        /// Position in ControllerMessagesList of the entry with this CAN code, or -1.
+        /// </summary>
+        public int GetArrayIndexByCanID(int canCode)
+        {
+            return ControllerMessagesList.FindIndex(data => data.CANCode == canCode);
+        }
+
+        public FenreRelControllerData GetEntryByIndex(int index)
+        {
+            return ControllerMessagesList[index];
+        }
+
+        /// <summary>
+        /// Returns null for an unknown CAN code.
+        /// </summary>
+        public FenreRelControllerData GetEntryByCanID(int canCode)
+        {
+            return CanCodeToData.ContainsKey(canCode) ? CanCodeToData[canCode] : null;
+        }
+
         public static void ZeroInstance()
         {
             m_Instance = null;

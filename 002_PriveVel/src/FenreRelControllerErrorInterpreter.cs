@@ -76,6 +76,10 @@ namespace PriveVel
                         {
                             newErrorData.Handingcn = oneData.m_NodeText;
                         }
+                        else if (oneData.m_NodeName == "Handingen")
+                        {
+                            newErrorData.Handingen = oneData.m_NodeText;
+                        }
                     }
                     // Duplicates are dropped silently. If Code was added but Name is a duplicate
                     // or missing (a null key throws), the code entry remains without a reverse

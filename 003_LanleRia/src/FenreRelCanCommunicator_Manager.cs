@@ -295,7 +295,7 @@ namespace LanleRia
                     #region 加入调试等待时间
                     Stopwatch stopWatch1 = Stopwatch.StartNew();
 
-                    if (ECANDLL.GetReceiveNum(3, 0, 0) >= 1)
+                    if (ECANDLL.GetReceiveNum(1, 0, 0) >= 1)
                     {
                         CAN_OBJ receive = new CAN_OBJ();
                         uint wait = 50;
@@ -304,7 +304,7 @@ namespace LanleRia
                         CAN_OBJ_QUEUE canQueue;
                         // Waits up to 50 ms. Every frame read is passed with canType false, so
                         // only frames carrying m_iReceiveID are kept.
-                        len = ECANDLL.Receive(3, 0, 0, out canQueue, wait, 0);
+                        len = ECANDLL.Receive(1, 0, 0, out canQueue, wait, 0);
                         stopWatch1.Stop();
                         double tsTimeOut = (double)stopWatch1.ElapsedTicks / Stopwatch.Frequency;
 

@@ -90,7 +90,7 @@ namespace LanleRia
                 object hnd = new System.IntPtr(-1);
 
                 status = canlibCLSNET.Canlib.canIoCtl(m_CanHandle,
-                                           canlibCLSNET.Canlib.canIOCTL_GET_EVENT_HANDLE,
+                                           canlibCLSNET.Canlib.canIOCTL_GET_EVENTHANDLE,
                                            ref hnd);
                 FenreRelCanLibWaitEvent we = new FenreRelCanLibWaitEvent(hnd);
 

@@ -92,14 +92,15 @@ namespace LanleRia
                 // Recflag stays 1, so the "Recflag > 0" test always passes; the result depends
                 // only on Receive returning 1 frame.
                 UInt32 Recflag = 1;
-                CAN_OBJ msgPro = new CAN_OBJ();
+                CAN_OBJ_QUEUE queuePro;
                 msg = new Byte[8];
                 try
                 {
                     // Receive waits for at most 1 frame with a wait of 1. Any miss or fault
                     // returns -41, the same code the Kvaser wrapper uses.
-                    if (ECANDLL.Receive(1, 0, 0, out msgPro, Recflag, 1) == 1 && (Recflag > 0))
+                    if (ECANDLL.Receive(1, 0, 0, out queuePro, Recflag, 1) == 1 && (Recflag > 0))
                     {
+                        CAN_OBJ msgPro = queuePro.receiveMsg[0];
                         Parameter.Instance.m_Timer.Stop();
                         dlc = msgPro.DataLen;
                         msg = msgPro.data;

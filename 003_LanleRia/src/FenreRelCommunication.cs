@@ -7,7 +7,7 @@ using LanleRia;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using PriveVel;
-using FenreRelCanWrapper;
+using static LanleRia.FenreRelCanWrapper;
 using System.IO.Ports;
 
 namespace LanleRia
@@ -396,9 +396,8 @@ namespace LanleRia
 		//开启口
         private void OpenCommunicator(MessageData MessageData)
         {
-            // Returns silently if the key is already open. RS-232 replies go only to
-            // MsgReceivEventHandler. CAN replies go to both handlers, and
-            // MsgReceivEventHandlerForUI is the one that advances the queue.
+            // Returns silently if the key is already open. RS-232 and CAN replies go to both
+            // handlers, and MsgReceivEventHandlerForUI is the one that advances the queue.
             CommunicationMessageUserControl.Instance.AddTextToList(new string('-', 100));
             FenreRelBaseCommunicator communicator = null;
             FenreRelConnectionData connData = null;
@@ -426,6 +425,7 @@ namespace LanleRia
                         case FenreRelCommHandler.CommTypes.RS_232:
                             communicator = new FenreRelRs232Communicator();
                             ((FenreRelRs232Communicator)communicator).MsgReceivedEvent += MsgReceivEventHandler;    //注册event
+                            ((FenreRelRs232Communicator)communicator).MsgReceivedEvent += MsgReceivEventHandlerForUI;
                             break;
 
                         case FenreRelCommHandler.CommTypes.CAN: 

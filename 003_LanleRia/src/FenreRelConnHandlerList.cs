@@ -209,6 +209,10 @@ namespace LanleRia
                     {
                         connData.m_Rs232_PortName = connValue.m_NodeText;
                     }
+                    else if (connValue.m_NodeName == "CAN_Model")
+                    {
+                        connData.m_CAN_CanMode = (Parameter.CommunicationMode)Enum.Parse(typeof(Parameter.CommunicationMode), connValue.m_NodeText);
+                    }
                     else if (connValue.m_NodeName == "CAN_BaudRate")
                     {
                         int.TryParse(connValue.m_NodeText, out connData.m_CAN_BaudRate);
@@ -290,7 +294,7 @@ namespace LanleRia
                     xw.WriteStartElement("Name"); xw.WriteString(connData.m_Name); xw.WriteEndElement();
                     xw.WriteWhitespace("\r\n\t\t");
 
-                    xw.WriteStartElement("CanModel"); xw.WriteString(connData.m_ControllerType.ToString()); xw.WriteEndElement();
+                    xw.WriteStartElement("ControllerType"); xw.WriteString(connData.m_ControllerType.ToString()); xw.WriteEndElement();
                     xw.WriteWhitespace("\r\n\t\t");
 
                     xw.WriteStartElement("IsConnected"); xw.WriteString(connData.m_IsConnected.ToString()); xw.WriteEndElement();

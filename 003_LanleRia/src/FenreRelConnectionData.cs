@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.IO.Ports;
-using FenreRelCanWrapper;
 using LanleRia;
 using PriveVel;
 

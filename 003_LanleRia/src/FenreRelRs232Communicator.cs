@@ -179,7 +179,7 @@ namespace LanleRia
                     }
 
                     MsgReceivEventArgs msgReceivEvent = new MsgReceivEventArgs();
-                    msgReceivEvent.message = "Text from controller: " + subMessage + ">\r";
+                    msgReceivEvent.message = subMessage + ">\r";
 
                     if (MsgReceivedEvent != null)
                     {

@@ -647,5 +647,11 @@ namespace LanleRia
         public static bool bLoadTest = true;
 
         public static bool isTHC = false;
+
+        public static string[] GetData = new string[64]; // monitored values; FixPage reads entries 62 and 63
+        public static int PDOTran = 0;                   // FixPage: 1 load-end pass, 2 Deformmotor pass, 0 done
+        public static string testSpeed = "";             // sign put before FixPage's limit-test speed
+        public static bool fftFilter = false;            // DataRecording builds the chart only during a motion test when set
+        public static double errLimit = 0;               // move test: largest error from the average that passes
     }
 }

@@ -153,7 +153,7 @@ namespace VelraZo
         {
             switch (e.TheEventType)
             {
-                case CommunicatorEventArgs.EventType.ReceiveMessage:
+                case CommunicatorEventArgs.EventType.MessageReceived:
                     MessageReceived(e.MessageFromController, e.MessageSend);
                     break;
                 default:
@@ -321,7 +321,7 @@ namespace VelraZo
         {
             switch (e.TheEventType)
             {
-                case CommunicatorEventArgs.EventType.ReceiveMessage:
+                case CommunicatorEventArgs.EventType.MessageReceived:
                     GetGeneralLedsValues(e);
                     break;
                 default:

@@ -309,7 +309,7 @@ namespace VelraZo
         {
             switch (e.TheEventType)
             {
-                case CommunicatorEventArgs.EventType.DataReceived:
+                case CommunicatorEventArgs.EventType.MessageReceived:
                     MessageReceived(e.MessageFromController, e.MessageSend);
                     return;
             }

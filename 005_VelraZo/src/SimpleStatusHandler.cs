@@ -244,7 +244,7 @@ namespace VelraZo
         {
             switch (e.TheEventType)
             {
-                case CommunicatorEventArgs.EventType.DataReceived:
+                case CommunicatorEventArgs.EventType.MessageReceived:
                     MessageReceived(e);
                     return;
             }

@@ -160,7 +160,6 @@ namespace VelraZo
             m_StatRegLedsHandler.GeneralLedsHandleEndedEvent += GeneralLedsHandleEndedEventHndler;
             m_StatRegLedsHandler.ErrorEvent += GeneralLedsHandleErrorEventHndler;
 
-            m_DigitalIOHandler.Axis = this.Axis;
             m_DigitalIOHandler.LedsList = m_LedsList;
 
             // Created stopped. Connect starts the first cycle directly, and the timer only paces
@@ -476,7 +475,7 @@ namespace VelraZo
             }
 
             CommunicatorEventArgs.EventType eventType = e.TheEventType;
-            if (eventType == CommunicatorEventArgs.EventType.Message)
+            if (eventType == CommunicatorEventArgs.EventType.MessageReceived)
             {
                 MessageReceived(e.MessageFromController, e.MessageSend);
             }
@@ -632,9 +631,9 @@ namespace VelraZo
         {
             int state;
             Int32.TryParse(messageFromController, out state);
-            if (state == (int)LedState.Off)
+            if (state == 0)
             {
-                // Only Off and PartOn change the LED; other states leave its color as it is.
+                // Only 0 (off) and 1 (on) change the LED; other states leave its color as it is.
                 // Dispatcher.Invoke is synchronous, so this thread waits for the UI thread.
                 led.Dispatcher.Invoke(DispatcherPriority.Normal,
                     new Action(
@@ -644,7 +643,7 @@ namespace VelraZo
                         led.InvalidateVisual();
                     }));
             }
-            else if (state == (int)LedState.PartOn)
+            else if (state == 1)
             {
                 led.Dispatcher.Invoke(DispatcherPriority.Normal,
                     new Action(
@@ -1162,6 +1161,7 @@ namespace VelraZo
                         break;
 
                     case StatusHandlerStates.DigitalIO:
+                        m_DigitalIOHandler.Axis = this.Axis;
                         m_DigitalIOHandler.SendRequestForDigitalIOs();
                         break;
 

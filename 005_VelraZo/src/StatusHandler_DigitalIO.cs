@@ -140,7 +140,7 @@ namespace VelraZo
         {
             // Only messages received from the controller are handled; other event types are
             // ignored.
-            if (e.TheEventType == CommunicatorEventArgs.EventType.MessageReceivedFromController)
+            if (e.TheEventType == CommunicatorEventArgs.EventType.MessageReceived)
             {
                 GetDigitalIOsValues(e);
             }

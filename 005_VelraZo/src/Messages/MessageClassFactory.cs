@@ -21,6 +21,7 @@ namespace VelraZo.Messages
 			// "IaErr".
 			RegisterMessage<DInPort>(x => Match(x, "DInPort"));
 			RegisterMessage<Id>(x => Match(x, "Id"));
+			RegisterMessage<CurrRef>(x => Match(x, "CurrRef"));
 			RegisterMessage<IaRef>(x => Match(x, "IaRef"));
 			RegisterMessage<IbRef>(x => Match(x, "IbRef"));
 			RegisterMessage<Ia>(x => Match(x, "Ia"));
@@ -37,10 +38,9 @@ namespace VelraZo.Messages
 			RegisterMessage<ConFlt>(x => Match(x, "ConFlt"));
 			RegisterMessage<MotorOn>(x => Match(x, "MotorOn"));
 			RegisterMessage<PwrTemp>(x => Match(x, "PwrTemp"));
-			// This is a case-sensitive substring test, so it also accepts the exact name "ConFlt"
-			// registered above. Which of the two wins depends on the order the dictionary yields
-			// its entries.
-			RegisterMessage<SparkStatus>(x => x.Contains("ConFlt"));
+			// A substring test on the upper-case name; the exact name "ConFlt" stays with ConFlt,
+			// registered (and so tried) earlier.
+			RegisterMessage<SparkStatus>(x => x.Contains("ConFlt".ToUpper()));
 			// These use case-sensitive Contains on an upper-case token, so only names containing
 			// the token in upper case match.
 			RegisterMessage<SparkIgnitPos>(x => x.Contains("IgnitPos".ToUpper()));

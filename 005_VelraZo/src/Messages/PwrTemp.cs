@@ -17,7 +17,7 @@ namespace VelraZo.Messages
 
             // This product type reports raw samples converted to degrees against fixed 75/85
             // limits. Others report degrees directly against MaxPwrTemp.
-            if (FenreRelControllerIdentityContainer.Instance.ProductType == FenreRelControllerProductType.GoldTypeTorque)
+            if (FenreRelControllerIdentityContainer.Instance.ProductType == 1)
             {
                 var temperatureInDegCel = TemperatureValuesConverter.ControllerSamplesToDegrees(val);
                 // The cast truncates, so 84.9 shows as 84 yet still colours orange.

@@ -1,0 +1,8 @@
+namespace BelviVo
+{
+    public interface CommunicationInterface
+    {
+        void Connect();
+        void Disconnect(bool isCommunicationError = false);
+    }
+}
