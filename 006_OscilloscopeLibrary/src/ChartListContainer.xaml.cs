@@ -308,7 +308,7 @@ namespace OscilloscopeLibrary
             // MaxArrayIndex is accepted.
             if (DATAREC_ParameterSelection.ArrayIndex >= 0)
             { 
-                if (paramDataToAdd.ParameterFullData.IsArray == PriveVel.FenreRelControllerData.BoolData.myFalse || DATAREC_ParameterSelection.ArrayIndex > paramDataToAdd.ParameterFullData.MaxArrayIndex)
+                if (paramDataToAdd.ParameterFullData.IsArray == PriveVel.FenreRelControllerData.BoolData.False || DATAREC_ParameterSelection.ArrayIndex > paramDataToAdd.ParameterFullData.MaxArrayIndex)
                 {
                     System.Windows.Forms.MessageBox.Show("索引超出范围", "提示");
                     return;
@@ -483,7 +483,7 @@ namespace OscilloscopeLibrary
 
             if (DATAREC_ParameterSelection.ArrayIndex >= 0)
             {
-                if (paramDataToAdd.ParameterFullData.IsArray == PriveVel.FenreRelControllerData.BoolData.myFalse || DATAREC_ParameterSelection.ArrayIndex > paramDataToAdd.ParameterFullData.MaxArrayIndex)
+                if (paramDataToAdd.ParameterFullData.IsArray == PriveVel.FenreRelControllerData.BoolData.False || DATAREC_ParameterSelection.ArrayIndex > paramDataToAdd.ParameterFullData.MaxArrayIndex)
                 {
                     System.Windows.Forms.MessageBox.Show("参数索引超出范围", "提示");
                     return;
@@ -669,6 +669,24 @@ namespace OscilloscopeLibrary
                   
         }
 
+        /// <summary>
+        /// Sends the list to the drive's recording slots, as DownloadDataToController does.
+        /// </summary>
+        public void AddToRecordingsList(List<ParameterData> parametersDataList)
+        {
+            DownloadDataToController(parametersDataList);
+        }
+
+        public List<ParameterData> GetParametersToRecordList()
+        {
+            return ParametersDataList;
+        }
+
+        public void SetRecordingDataList(List<ParameterData> recordingDataList)
+        {
+            ParametersDataList = recordingDataList;
+        }
+
         List<string> m_CommandsList;
         int m_CurrentCommandIndex;
         ulong m_CommunicatorId;
@@ -832,12 +850,12 @@ namespace OscilloscopeLibrary
         {
             switch (e.TheEventType)
             {
-                case CommunicatorEventArgs.EventType.MESSAGE_RECEIVED:
+                case CommunicatorEventArgs.EventType.MessageReceived:
                     ReceivedMessagHandler(e);
                     break;
                 // A timeout only raises ErrorEvent; m_CurrentCommandIndex is not advanced, so a
                 // download in progress sends nothing further.
-                case CommunicatorEventArgs.EventType.TIMEOUT:
+                case CommunicatorEventArgs.EventType.Timeout:
                     if (ErrorEvent != null)
                     {
                         ErrorEvent(this, new PriveVel.FenreRelSimpleEventArgs("Timeout"));
@@ -1194,7 +1212,7 @@ namespace OscilloscopeLibrary
 
             if (DATAREC_ParameterSelection.ArrayIndex >= 0)
             {
-                if (paramDataToAdd.ParameterFullData.IsArray == PriveVel.FenreRelControllerData.BoolData.myFalse || DATAREC_ParameterSelection.ArrayIndex > paramDataToAdd.ParameterFullData.MaxArrayIndex)
+                if (paramDataToAdd.ParameterFullData.IsArray == PriveVel.FenreRelControllerData.BoolData.False || DATAREC_ParameterSelection.ArrayIndex > paramDataToAdd.ParameterFullData.MaxArrayIndex)
                 {
                     System.Windows.Forms.MessageBox.Show("索引超出范围", "提示");
                     return;

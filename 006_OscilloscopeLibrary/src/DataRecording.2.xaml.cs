@@ -96,6 +96,23 @@ namespace OscilloscopeLibrary
             }
 
         }
+        /// <summary>
+        /// 取得root节点下的所有后代元素
+        /// </summary>
+        public static void GetElements(IEnumerable<XElement> xElements, Dictionary<string, string> elementDic, string dictionaryValue)
+        {
+            foreach (var elemet in xElements)
+            {
+                if (elemet.HasElements)
+                {
+                    GetElements(elemet.Elements(), elementDic, dictionaryValue);
+                }
+                else
+                {
+                    elementDic.Add(elemet.Name.ToString(), elemet.Value.ToString());
+                }
+            }
+        }
         //用于参数记录时，指定下拉框的函数
         private void InitialParemeterSelect()
         {
@@ -320,7 +337,7 @@ namespace OscilloscopeLibrary
             foreach (KeyValuePair<string, string> paremeterToAP in dic_ParemeterToAP)
             {
                 // Keys carry the "-A" suffix so they match names combined with an axis suffix,
-                // such as ParameterSelection.MAIN_P in UploadEnded.
+                // such as the "-A" joined in UploadEnded.
                 m_dicEN_CHParameters[paremeterToAP.Key + "-A"] = paremeterToAP.Value;
             }
         }
@@ -532,7 +549,8 @@ namespace OscilloscopeLibrary
         {
             try
             {
-                
+                ChartListContainer.ChartsOrder = ChartListPropertiesHandler.SelectedChartsOrder;
+                ChartListContainer.InitiateCharts();
             }
 
             catch (Exception ex)
@@ -892,20 +910,20 @@ namespace OscilloscopeLibrary
             // if parsing fails paremeterNumber stays 0.
             TBOX_TriggerSource.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
             {
-                if (TBOX_TriggerSource.Text.Contains(GlobalDataStringControl.gs_arrayIndex))//保证Array文件不为空
+                if (TBOX_TriggerSource.Text.Contains("Array"))//保证Array文件不为空
                 {
-                    int intParameterIndex = TBOX_TriggerSource.Text.IndexOf(GlobalDataStringControl.gs_arrayIndex);
+                    int intParameterIndex = TBOX_TriggerSource.Text.IndexOf("Array");
                     string strTempParameterNumber = TBOX_TriggerSource.Text.Substring(intParameterIndex + 5);
                     Int32.TryParse(strTempParameterNumber, out paremeterNumber);
                     //中文情况 特殊处理
                     if(LanleRia.Parameter.comboboxStyle == false)
                     {
                         // In the Chinese layout the name before the marker, minus its last three
-                        // characters, is upper-cased and joined with ParameterSelection.MAIN_P to
+                        // characters, is upper-cased and joined with the axis suffix "-A" to
                         // look up m_dicEN_CHParameters, whose keys were built as name + "-A"; a
                         // miss shows the index-out-of-range prompt and returns only from this
                         // lambda, so the lookup below still runs with paremeterNumber.
-                        if (!m_dicEN_CHParameters.ContainsKey(TBOX_TriggerSource.Text.Substring(0, intParameterIndex - 3).ToUpper() + ParameterSelection.MAIN_P))
+                        if (!m_dicEN_CHParameters.ContainsKey(TBOX_TriggerSource.Text.Substring(0, intParameterIndex - 3).ToUpper() + "-A"))
                         {
                             System.Windows.MessageBox.Show("TRIGGER数组索引超界！", "提示");
                             return;
@@ -985,6 +1003,13 @@ namespace OscilloscopeLibrary
             }));
 
             DataDownloadEndedEventHandler(this, new FenreRelSimpleEventArgs("Trigger"));
+
+            // During a recording the settings are now on the drive, so the recording starts; its
+            // reply starts the watcher (HandleReceivedMessage).
+            if (!m_IsCanExitPage)
+            {
+                FenreRelCommunication.Instance.SendMessageToServo(m_CommunicatorId, "ARecStart\r", FenreRelConnHandlerList.Instance.GetConnection(FenreRelConnHandlerList.Instance.CurrentConnectionIndex), 2000d);
+            }
         }
 
         /// <summary>

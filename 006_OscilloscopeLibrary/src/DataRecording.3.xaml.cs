@@ -319,6 +319,20 @@ namespace OscilloscopeLibrary
             SetStatusVisibility(Visibility.Hidden);
             SetButtonsIsReady(true);
         }
+        /// <summary>
+        /// Ends the running process: later replies are ignored, the recording watcher stops and the
+        /// buttons are ready again.
+        /// </summary>
+        private void EndProcess()
+        {
+            m_IsCanExitPage = true;
+            if (m_WaitForRecordingToEnd != null)
+            {
+                m_WaitForRecordingToEnd.Stop();
+                m_WaitForRecordingToEnd = null;
+            }
+            ProcessEnded();
+        }
 
         private void BTN_StartRecording_Click(object sender, RoutedEventArgs e)
         {
@@ -541,6 +555,9 @@ namespace OscilloscopeLibrary
                 length = (int)(period / (gap / FenreRelControllerIdentityContainer.Instance.CurrentLoopSampleRate) + 0.5);
             // Both settings go into an ordered list that is sent one command at a time. ARecLength
             // is always sent before ARecGap.
+            // The info table holds the length and gap that the upload reads back.
+            Node_RecordingLength_Value.Text = length.ToString();
+            Node_ElapsedTime_Value.Text = gap.ToString();
             string message = "ARecLength=" + length.ToString() + "\r";
             m_CommandsList.Add(message);
             message = "ARecGap=" + gap.ToString() + "\r";
@@ -584,12 +601,16 @@ namespace OscilloscopeLibrary
         }
         /// <summary>
         /// When the list download finishes, the panel reports that general data is done and clears
-        /// all red flags.
+        /// all red flags. During a recording the trigger settings are downloaded next.
         /// </summary>
         private void DownloadListEnded(object sender, FenreRelSimpleEventArgs e)
         {
             DataDownloadEndedEventHandler(this, new FenreRelSimpleEventArgs("General Data"));
             SetAllControlsToBlack();
+            if (!m_IsCanExitPage)
+            {
+                TriggerDownloadDataToController();
+            }
         }
         void SendMessageToController()
         {
@@ -806,7 +827,7 @@ namespace OscilloscopeLibrary
             StreamWriter listFileWriter = fileWriter;
             this.ChartListContainer.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(delegate()
             {
-                ChartListContainer.WriteDataToFile(listFileWriter);
+                ChartListContainer.WriteDataToFile(ref listFileWriter);
             }));
             fileWriter = listFileWriter;
         }
@@ -886,7 +907,7 @@ namespace OscilloscopeLibrary
                 bool dataRecordingIsCanExit = true;
                 this.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(delegate()
                 {
-                    dataRecordingIsCanExit = !this.ChartListContainer.IsDataChanged();
+                    dataRecordingIsCanExit = this.ChartListContainer.IsCanExit;
                 }));
                 if (!dataRecordingIsCanExit)
                 {
@@ -910,7 +931,7 @@ namespace OscilloscopeLibrary
             bool isDataChanged= !m_IsCanExitPage;
             this.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(delegate()
             {
-                isDataChanged = this.ChartListContainer.IsDataChanged();
+                isDataChanged = !this.ChartListContainer.IsCanExit;
             }));
             return isDataChanged; 
         }

@@ -9,14 +9,12 @@ using OscilloscopeLibrary;
 using Microsoft.Win32;
 using System.Windows.Forms;
 using LanleRia;
-using PriveVel.CyleZoXmlHandler;
-using PriveVel.ZedGraphHandler;
+using static PriveVel.CyleZoXmlHandler;
 using PriveVel;
 using BelviVo;
 using System.Windows.Threading;
 
 using ST = System.Timers;
-using ZedFiles = PriveVel.ZedGraphHandler.ZedGraphFiles;
 
 namespace OscilloscopeLibrary
 {
@@ -73,7 +71,7 @@ namespace OscilloscopeLibrary
             // A message that does not parse leaves isFreezAxes false, which unfreezes the axes.
             bool.TryParse(e.Message, out isFreezAxes);
 
-            IsFreezAxes = isFreezAxes;
+            ChartListContainer.IsFreezAxes = isFreezAxes;
         }
 
         private void ForceTriggerPressedEventHandler(object sender, FenreRelSimpleEventArgs e)
@@ -198,11 +196,11 @@ namespace OscilloscopeLibrary
                     // built only while a motion test is running.
                     if (!Parameter.fftFilter)
                     {
-                        RecordingEnded();
+                        PostHandling(e.DataSourceList, e.UploadedDataHeader);
                     }
                     else if (Parameter.m_Status[0])
                     {
-                        RecordingEnded();
+                        PostHandling(e.DataSourceList, e.UploadedDataHeader);
                     }
                 }));
             
@@ -354,7 +352,7 @@ namespace OscilloscopeLibrary
         {
             switch (e.TheEventType)
             {
-                case CommunicatorEventArgs.EventType.Message:
+                case CommunicatorEventArgs.EventType.MessageReceived:
                     // This first switch runs even after an error or page exit, so incoming
                     // messages and timeouts are still handled. The second switch below acts only
                     // while the process is active.
@@ -372,7 +370,7 @@ namespace OscilloscopeLibrary
 
             switch (e.TheEventType)
             {
-                case CommunicatorEventArgs.EventType.Message:
+                case CommunicatorEventArgs.EventType.MessageReceived:
                     // Is there any error message in the stream?
                     HandleReceivedMessage(e);
                     break;
@@ -434,7 +432,7 @@ namespace OscilloscopeLibrary
                         delegate
                         {
                             InsertValuesToInfoTable(uploadedDataHeader);
-                            UpdateAnalyzedItems();
+                            handleDataToNormal();
                         }
                      )
                 );
@@ -479,7 +477,7 @@ namespace OscilloscopeLibrary
                     }
                     else
                     {
-                        StartAutoRecording();
+                        Oscilloscope();
                     }
                 }
                 else
@@ -500,7 +498,53 @@ namespace OscilloscopeLibrary
 
         }
 
+        private void AutoRecordingTime(object sender, ST.ElapsedEventArgs e)
+        {
+            m_AutoRecordingTimer.Stop();
+            Oscilloscope();
+        }
+
+        private void GetGraphData(object sender, FenreRelSimpleEventArgs e)
+        {
+            ChartListPropertiesHandler.Save();
+        }
+
+        private void InsertValuesToInfoTable(FenreRelUploadedDataHeader uploadedDataHeader)
+        {
+            Node_RecordingLength_Value.Text = uploadedDataHeader.ActualLengthOfRecordedData.ToString();
+            Node_ElapsedTime_Value.Text = uploadedDataHeader.RecordingGep.ToString();
+        }
+
         #region 数据处理方法
+        /// <summary>
+        /// Hands the loaded recording to the multi-Y-axis panes (all recorded parameters one after
+        /// another in chartDataMutiY) and the first recorded parameter to the analysis lists.
+        /// </summary>
+        private void handleDataToMutiYAxis()
+        {
+            List<ChartDataSource> dataSourceList = LoadedGraphsData.Instance[GraphParent].DataSourceList;
+            Parameter.xAxisDataOrignal.Clear();
+            Parameter.yAxisDataOrignal.Clear();
+            Parameter.m_RecordingValue.Clear();
+            Parameter.chartDataMutiY.Clear();
+            Parameter.xAxisDataOrignal.AddRange(dataSourceList[0].Data);
+            for (int i = 1; i < dataSourceList.Count; i++)
+            {
+                Parameter.chartDataMutiY.AddRange(dataSourceList[i].Data);
+            }
+            if (dataSourceList.Count > 1)
+            {
+                Parameter.yAxisDataOrignal.AddRange(dataSourceList[1].Data);
+                Parameter.m_RecordingValue.AddRange(dataSourceList[1].Data.Select(value => (int)value));
+            }
+        }
+
+        //运动测试结果写入文件
+        private void outputData()
+        {
+            File.WriteAllLines(Path.Combine(GetRecordingFilesDirectory(), "MoveTest.txt"), Parameter.moveList);
+        }
+
         private void handleDataToNormal()
         {
             //loop数据处理

@@ -808,7 +808,7 @@ namespace OscilloscopeLibrary
 
     private void WaitCommand_30021(object sender, System.Timers.ElapsedEventArgs e)
     {
-        this.Dispatcher.Invoke(new Action(oscilloscopeAutoSingleButton_Click));
+        this.Dispatcher.Invoke(new Action(singlePling));
     }
 
     private void WaitCommand_3002(object sender, System.Timers.ElapsedEventArgs e)
@@ -1038,6 +1038,130 @@ namespace OscilloscopeLibrary
             Parameter.yAxisData.Clear();
             Parameter.MorV = false;
             System.Windows.MessageBox.Show("示波器已复位", " 提示");   //弹出提示框
+        }
+
+        //强制触发
+        public void forceTrigger()
+        {
+            this.Dispatcher.Invoke(new Action(delegate
+            {
+                BTN_ForceTrigger_Click(null, null);
+            }));
+        }
+
+        //停止录制
+        public void StopRec()
+        {
+            BTN_Stop_Click(null, null);
+        }
+
+        //开始记录
+        public void StartRecord()
+        {
+            BTN_StartRecording_Click(null, null);
+        }
+
+        //清空观测参数
+        public void RemoveList()
+        {
+            ChartListContainer.BTN_Remove_Click(null, null);
+        }
+
+        //设置采样周期和写入间隔
+        public void ChangeTime(int recordingPeriodIndex, int recordingGapIndex)
+        {
+            com_RecordingPeriod.SelectedIndex = recordingPeriodIndex;
+            com_RecordingGapCanWrite.SelectedIndex = recordingGapIndex;
+        }
+
+        /// <summary>
+        /// Records the first parametersCount observation sources named by Parameter.ViewNum
+        /// (positions in the observation source list; 0 is none, and a position the list or the
+        /// drive doesn't know is skipped) with the given selections, as the WaitCommand presets
+        /// do, and a period of Parameter.SampTime seconds when set, and starts a single recording.
+        /// </summary>
+        public void AddTestitem(int recordingPeriodIndex, int recordingGapIndex, int parametersCount, int sortIndex, int singleIndex, int triggerTypeIndex, int triggerPositionIndex = 0, int triggerValue = 0)
+        {
+            this.Dispatcher.Invoke(new Action(delegate
+            {
+                RemoveList();
+                for (int i = 0; i < parametersCount; i++)
+                {
+                    if (Parameter.ViewNum[i] <= 0 || Parameter.ViewNum[i] >= mOsciKey.Count || !FenreRelControllerDataContainer.Instance.MnemonicToData.ContainsKey(mOsciKey[Parameter.ViewNum[i]].ToUpper()))
+                    {
+                        continue;
+                    }
+                    ParameterData parameterData = new ParameterData();
+                    parameterData.ParameterFullData = FenreRelControllerDataContainer.Instance.MnemonicToData[mOsciKey[Parameter.ViewNum[i]].ToUpper()];
+                    parameterData.ParameterAxis = "A";
+                    ChartListContainer.CBOX_ParametersList.Items.Add(parameterData);
+                }
+                ChartListContainer.ParametersList();
+                Parameter.Instance.m_OscilloscopeData = ChartListContainer.CBOX_ParametersList.Items.Count;
+                ChangeTime(recordingPeriodIndex, recordingGapIndex);
+                if (Parameter.SampTime != "")
+                {
+                    RecordingPeriodcomboboxTextBox.Text = Parameter.SampTime + "[sec]";
+                }
+                com_sort.SelectedIndex = sortIndex;
+                com_Single.SelectedIndex = singleIndex;
+                CBOX_TriggerType.SelectedIndex = triggerTypeIndex;
+                com_TriggerPosition.SelectedIndex = triggerPositionIndex;
+                TBOX_TriggerValue.Text = triggerValue.ToString();
+                singlePling();
+            }));
+        }
+
+        //画图控件的位置:图表区和图表属性区各一个(左,上,宽,高)
+        public void SizeChange(int chartsLeft, int chartsTop, int chartsWidth, int chartsHeight, int propertiesLeft, int propertiesTop, int propertiesWidth, int propertiesHeight)
+        {
+            Canvas.SetLeft(ChartListContainer, chartsLeft);
+            Canvas.SetTop(ChartListContainer, chartsTop);
+            ChartListContainer.Width = chartsWidth;
+            ChartListContainer.Height = chartsHeight;
+            Canvas.SetLeft(ChartListPropertiesHandler, propertiesLeft);
+            Canvas.SetTop(ChartListPropertiesHandler, propertiesTop);
+            ChartListPropertiesHandler.Width = propertiesWidth;
+            ChartListPropertiesHandler.Height = propertiesHeight;
+        }
+
+        //以测试名称保存当前波形文件
+        public void Save(string testName)
+        {
+            ChartListPropertiesHandler.GraphFile = System.IO.Path.Combine(GetRecordingFilesDirectory(), testName + ".agf");
+            ChartListPropertiesHandler.Save();
+        }
+
+        public void BTN_save_Click(object sender, RoutedEventArgs e)
+        {
+            ChartListPropertiesHandler.Save();
+        }
+
+        //读取Excel文件中指定序号的工作表
+        public NPOI.SS.UserModel.ISheet ReadExcelSpecifiedSheet_404(string filePath, int sheetIndex)
+        {
+            using (System.IO.FileStream fileStream = new System.IO.FileStream(filePath, System.IO.FileMode.Open, System.IO.FileAccess.Read))
+            {
+                return new NPOI.HSSF.UserModel.HSSFWorkbook(fileStream).GetSheetAt(sheetIndex);
+            }
+        }
+
+        //页面断开
+        public void Disconnect(bool isCommunicationError = false)
+        {
+            m_IsConnected = false;
+            IsConnected = false;
+            this.IsEnabled = false;
+            ChartListContainer.Disconnect(isCommunicationError);
+        }
+
+        //数组类观测源时, 数组索引取自数组索引框
+        private void UpdateArrayIndex()
+        {
+            if (Parameter.isArrayParameter)
+            {
+                TBOX_SelectIndex.Text = TBOX_ArrayValue.Text;
+            }
         }
 
 

@@ -117,16 +117,32 @@ namespace OscilloscopeLibrary
         private int s2 = 0;
 
         public static DataRecording instance;
+        private bool tdStatus;
         
         #endregion //Variables
 
         #region Properties
 
         private List<ParameterData> m_ParametersDataListRecording;
+
+        public bool IsConnected { get; set; }
+
+        public string GraphParent
+        {
+            get { return m_GraphParent; }
+            set
+            {
+                m_GraphParent = value;
+                ChartListContainer.GraphParent = value;
+                ChartListPropertiesHandler.GraphParent = value;
+            }
+        }
         #endregion //Properties
 
         #region Events
-
+        // Raised without a null check, so each starts with an empty handler.
+        public event PriveVel.SimpleEvent ErrorEventHandler = delegate { };
+        public event PriveVel.SimpleEvent DataDownloadEndedEventHandler = delegate { };
         #endregion //Event
 
         #region Constructor
@@ -139,7 +155,7 @@ namespace OscilloscopeLibrary
         {
             InitializeComponent();
             m_ParametersDataListRecording = new List<ParameterData>();
-            ChartListPropertiesHandler.ChartDataLoaded += new PriveVel.SimpleEvent(ChartPropertiesLoaded);
+            ChartListPropertiesHandler.ChartDataLoaded += new PriveVel.SimpleEvent(ChartPropertiesLoaded2);
             ChartListPropertiesHandler.GetGraphData += new PriveVel.SimpleEvent(GetGraphData);
             m_ExternalChartDataList = null;
             m_AutoRecordingFile = null;
@@ -290,7 +306,7 @@ namespace OscilloscopeLibrary
             // earlier template reaches the new file.
             if (!isUseTemplate)
             {
-                graphAboutData.GraphComment = BaseFunc.GetLanguageString("new_Recording");
+                graphAboutData.GraphComment = "New Recording";
                 graphAboutData.UserName = "";
                 graphAboutData.ClientName = "";
                 graphAboutData.ProjectName = "";
@@ -417,6 +433,18 @@ namespace OscilloscopeLibrary
             else
                 m_AutoRecordingFile = null;
             return recordingFilePath;
+        }
+
+        /// <summary>
+        /// Reads the text of the node at item (e.g. "示波器界面//触发源主") anywhere in the xml
+        /// file; defaultValue is returned when the node is missing.
+        /// </summary>
+        private string readNodeValue(string path, string item, string defaultValue)
+        {
+            System.Xml.XmlDocument xmlDocument = new System.Xml.XmlDocument();
+            xmlDocument.Load(path);
+            System.Xml.XmlNode xmlNode = xmlDocument.SelectSingleNode("//" + item);
+            return xmlNode == null ? defaultValue : xmlNode.InnerText;
         }
 
         //Page connect
@@ -648,7 +676,7 @@ namespace OscilloscopeLibrary
             {
                 Timer timer1 = new Timer();
                 timer1.Interval = 2000;
-                timer1.Elapsed += new ElapsedEventHandler(WaitCommand_1800);
+                timer1.Elapsed += new ElapsedEventHandler(WaitCommand_1004);
                 timer1.AutoReset = false;
                 timer1.Enabled = true;
                 timer1.Start();
@@ -742,10 +770,6 @@ namespace OscilloscopeLibrary
                 timer5.Enabled = true;
                 timer5.Start();
             }
-            // Background threads end with the process and do not keep it alive when the window
-            // closes.
-            new Thread(WrtieDatabysequence_CopyData) { IsBackground = true }.Start();
-
             // Polls once a second while tdStatus stays true; the update is marshalled through the
             // Dispatcher because it touches UI state, and Invoke blocks this thread until it
             // finishes.

@@ -376,13 +376,13 @@ namespace OscilloscopeLibrary
         {
             switch (e.TheEventType)
             {
-                case CommunicatorEventArgs.EventType.RECEIVE:
+                case CommunicatorEventArgs.EventType.MessageReceived:
                     ReceivedMessagHandler(e);
                     break;
 
                 // A timeout does not advance the command chain, so a download in progress stops
                 // here.
-                case CommunicatorEventArgs.EventType.TIMEOUT:
+                case CommunicatorEventArgs.EventType.Timeout:
                     if (ErrorEvent != null)
                     {
                         ErrorEvent(this, new FenreRelSimpleEventArgs("Timeout"));

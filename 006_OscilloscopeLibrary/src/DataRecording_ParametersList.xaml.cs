@@ -10,9 +10,6 @@ using System.Windows.Forms;
 using System.Windows.Threading;
 
 using BelviVo;
-using BelviVo.Graphics;
-using BelviVo.ProgramItemsControls;
-using BelviVo.SettingsControls;
 using PriveVel;
 
 
@@ -493,7 +490,7 @@ namespace OscilloscopeLibrary
         {
             switch (e.TheEventType)
             {
-                case LanleRia.CommunicatorEventArgs.EventType.ReceivedMessage:
+                case LanleRia.CommunicatorEventArgs.EventType.MessageReceived:
                     ReceivedMessagHandler(e);
                     break;
                 case LanleRia.CommunicatorEventArgs.EventType.Timeout:

@@ -41,7 +41,7 @@ namespace OscilloscopeLibrary
 
         #region Private Variables
 
-        private ZedGraphControl m_ZedGraphControl;
+        private ZedGraphControlEx m_ZedGraphControl;
 
         /// <summary>
         /// 管理右键菜单
@@ -112,7 +112,7 @@ namespace OscilloscopeLibrary
             m_IsLoaded = false;
             m_RiderToSetAfterLoad = null;
             //尝试手动创建ZedGraphControl控件
-            m_ZedGraphControl = new ZedGraphControl();
+            m_ZedGraphControl = new ZedGraphControlEx();
             windowsFormsHost1.Child = m_ZedGraphControl;
 
             //新建右键菜单管理对象
@@ -327,7 +327,7 @@ namespace OscilloscopeLibrary
                 m_Marker = null;
                 // Without clearing this the legend would keep showing the cross values of the
                 // removed marker.
-                m_ZedGraphControl.GraphPane.Legend.CurvsPositionForMarkers = null;
+                m_ZedGraphControl.CurvsPositionForMarkers = null;
                 m_ZedGraphControl.Invalidate();
             }
             LABEL_MarkerData.Visibility = System.Windows.Visibility.Hidden;
@@ -1171,7 +1171,7 @@ namespace OscilloscopeLibrary
                     crossPoints.Add(intersectPoint.ToString("E05"));
                 }
             }
-            m_ZedGraphControl.GraphPane.Legend.CurvsPositionForMarkers = crossPoints;
+            m_ZedGraphControl.CurvsPositionForMarkers = crossPoints;
 
             if (MarkersSetEvent != null)
             {

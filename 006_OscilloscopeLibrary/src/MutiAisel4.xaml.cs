@@ -15,7 +15,7 @@ namespace OscilloscopeLibrary
 {
     public partial class MutiAisel4 : System.Windows.Controls.UserControl
     {
-        private ZedGraphControl m_ZedGraphControl;
+        private ZedGraphControlEx m_ZedGraphControl;
         private ZedGraphContextMenuHandler m_ZedGraphContextMenuHandler;
         private List<System.Windows.Forms.MouseEventArgs> m_MouseEventsList;
         private List<string> m_MouseEventsTypeList;
@@ -37,7 +37,7 @@ namespace OscilloscopeLibrary
             m_IsLoaded = false;
             m_RiderToSetAfterLoad = null;
 
-            m_ZedGraphControl = new ZedGraphControl();
+            m_ZedGraphControl = new ZedGraphControlEx();
             this.windowsFormsHost1.Child = this.m_ZedGraphControl;
             this.m_ZedGraphContextMenuHandler = new ZedGraphContextMenuHandler();
 
@@ -209,7 +209,7 @@ namespace OscilloscopeLibrary
             {
                 m_Marker.Clear();
                 m_Marker = null;
-                this.m_ZedGraphControl.GraphPane.Legend.CurvsPositionForMarkers = null;
+                this.m_ZedGraphControl.CurvsPositionForMarkers = null;
                 this.m_ZedGraphControl.Invalidate();
             }
 
@@ -1057,7 +1057,7 @@ namespace OscilloscopeLibrary
                     xPositionForMarkers.Add(((double)pointMarker).ToString("E05"));
                 }
             }
-            this.m_ZedGraphControl.GraphPane.Legend.CurvsPositionForMarkers = xPositionForMarkers;
+            this.m_ZedGraphControl.CurvsPositionForMarkers = xPositionForMarkers;
 
             if (this.MarkersSetEvent != null)
             {

@@ -26,7 +26,7 @@ namespace OscilloscopeLibrary
             get
             {
                 string paramName = ParameterFullData.Mnemonic;
-                if (ParameterFullData.IsArray == FenreRelControllerData.BoolData.Yes)
+                if (ParameterFullData.IsArray == FenreRelControllerData.BoolData.True)
                 {
                     paramName += "[" + ParameterIndex.ToString() + "]";
                 }
@@ -43,6 +43,23 @@ namespace OscilloscopeLibrary
         }
 
         /// <summary>
+        /// The parameter's CAN code, its place in the drive's parameter table.
+        /// </summary>
+        public int ParameterAddress
+        {
+            get { return ParameterFullData.CANCode; }
+        }
+
+        /// <summary>
+        /// The CAN description (code, axis and array index) the drive takes as a recording or
+        /// trigger source.
+        /// </summary>
+        public int ParameterCanId
+        {
+            get { return ParameterCanDescriptionHandler.CanDescriptionFromParameterData(this); }
+        }
+
+        /// <summary>
         /// An array mnemonic "XY" with index 3 on axis "B" gives "XY[3]-B". The "-" before the axis
         /// is what TemplateFileHandler.IsSameTitle splits on.
         /// </summary>
@@ -54,7 +71,7 @@ namespace OscilloscopeLibrary
             }
                 
             string paramName = ParameterFullData.Mnemonic;
-            if (ParameterFullData.IsArray == FenreRelControllerData.BoolData.Yes)
+            if (ParameterFullData.IsArray == FenreRelControllerData.BoolData.True)
             {
                 paramName += "[" + ParameterIndex.ToString() + "]";
             }

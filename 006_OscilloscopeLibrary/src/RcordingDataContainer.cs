@@ -18,5 +18,18 @@ namespace OscilloscopeLibrary
         public int TriggerPosition;
         public List<ChartData> ChartDataList;
         public string TemplateFilePath;
+        public List<ParameterData> RecordingDataList;
+        public TriggerData Trigger = new TriggerData();
+
+        public class TriggerData
+        {
+            public int Source;
+            public string Axis;
+            public int sourceIndex;
+            public int Mask;
+            public int Value;
+            public int Position;
+            public int Type;
+        }
     }
 }

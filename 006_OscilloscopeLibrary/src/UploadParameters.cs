@@ -14,7 +14,7 @@ namespace OscilloscopeLibrary
     /// </summary>
     public class UploadParameters
     {
-        ParametersFileWriter m_ParametersFileWriter = null;
+        PriveVel.ParametersFileWriter m_ParametersFileWriter = null;
 
         private List<string> m_ParametersToHandleList;
         private int m_ParametersToHandleIndex;
@@ -79,14 +79,14 @@ namespace OscilloscopeLibrary
             {
                 foreach (FenreRelControllerData contData in controllerDataList)
                 {
-                    if(contData.IsParameter != FenreRelControllerData.BoolData.Yes ||
-                       contData.IsSaveToFlash != FenreRelControllerData.BoolData.Yes ||
-                       contData.ReadOnly == FenreRelControllerData.BoolData.Yes)
+                    if(contData.IsParameter != FenreRelControllerData.BoolData.True ||
+                       contData.IsSaveToFlash != FenreRelControllerData.BoolData.True ||
+                       contData.ReadOnly == FenreRelControllerData.BoolData.True)
                     {
                         continue;
                     }
 
-                    if (i > 0 && contData.IsAxisRelated == FenreRelControllerData.BoolData.No)
+                    if (i > 0 && contData.IsAxisRelated == FenreRelControllerData.BoolData.False)
                     {
                         continue;
                     }
@@ -96,7 +96,7 @@ namespace OscilloscopeLibrary
                     byte axis = (byte)(Convert.ToByte('A') + i);
                     char axisChar = Convert.ToChar(axis);
 
-                    if (contData.IsArray == FenreRelControllerData.BoolData.Yes)
+                    if (contData.IsArray == FenreRelControllerData.BoolData.True)
                     {
                         for (int j = 0; j < contData.MaxArrayIndex; j++)
                         {
@@ -181,13 +181,13 @@ namespace OscilloscopeLibrary
 
         private void ZeroPcSuiteCommunicatorEvent(object sender, CommunicatorEventArgs e)
         {
-            // Only received messages drive the upload. Start/stop events are ignored.
+            // Only received messages drive the upload. Timeouts are ignored.
             switch (e.TheEventType)
             {
-                case CommunicatorEventArgs.EventType.MessageRecived:
+                case CommunicatorEventArgs.EventType.MessageReceived:
                     MsgReceivEvent(e);
                     break;
-                case CommunicatorEventArgs.EventType.CommStartStop:
+                case CommunicatorEventArgs.EventType.Timeout:
                 default:
                     break;
             }

@@ -78,7 +78,7 @@ namespace OscilloscopeLibrary
                 // Relative path, so the file lands under the process's current working directory,
                 // which must already contain this folder.
                 string file = "CyleZoDriver\\test.jpg";
-                image.Save(file, CyleZo.Jpeg);
+                image.Save(file, ImageFormat.Jpeg);
                 image.Dispose();
                 // 拷贝图片成功消息提示
                 Thread copy_files = new Thread(delegate()
@@ -152,7 +152,7 @@ namespace OscilloscopeLibrary
                 // cancel and null as no.
                 if (saveFileDialog.ShowDialog() == true)
                 {
-                    image.Save(saveFileDialog.FileName, CyleZo.Jpeg);
+                    image.Save(saveFileDialog.FileName, ImageFormat.Jpeg);
                     image.Dispose();
                 }
                 else 

@@ -40,7 +40,7 @@ namespace OscilloscopeLibrary
 			instance = this;
 			m_IsLoaded = false;
 			m_RiderToSetAfterLoad = null;
-			m_ZedGraphControl = new ZedGraphControl();
+			m_ZedGraphControl = new ZedGraphControlEx();
 			windowsFormsHost1.Child = m_ZedGraphControl;
 			m_ZedGraphContextMenuHandler = new ZedGraphContextMenuHandler();
 			m_ZedGraphContextMenuHandler.ZommModeChangedEvent += new SimpleEvent(ZommModeChangedEventHandler);
@@ -109,7 +109,7 @@ namespace OscilloscopeLibrary
 		#endregion
 
 		#region Private Fields
-		private ZedGraphControl m_ZedGraphControl;
+		private ZedGraphControlEx m_ZedGraphControl;
 		private List<System.Windows.Forms.MouseEventArgs> m_MouseEventsList;
 		private List<string> m_MouseEventsTypeList;
 		private Markers m_Marker;
@@ -244,7 +244,7 @@ namespace OscilloscopeLibrary
 			{
 				m_Marker.Clear();
 				m_Marker = null;
-				m_ZedGraphControl.GraphPane.Legend.CurvsPositionForMarkers = null;
+				m_ZedGraphControl.CurvsPositionForMarkers = null;
 				m_ZedGraphControl.Invalidate();
 			}
 
@@ -533,13 +533,14 @@ namespace OscilloscopeLibrary
 				if (m_Marker.MarkersType == GraphMarkersType.Horizontal_Double_Line)
 				{
 					// For horizontal-line markers the flag selects the west-east cursor, and for
-					// vertical-line markers the north-south cursor, even though both go through
-					// the one WE variable.
+					// vertical-line markers the north-south cursor, after which the flag is cleared so
+					// the riders below don't take it for a west-east request.
 					m_ZedGraphControl.IsSizeWECursor = isCursorWE;
 				}
 				else if (m_Marker.MarkersType == GraphMarkersType.Vertical_Double_Line)
 				{
 					m_ZedGraphControl.IsSizeNSCursor = isCursorWE;
+					isCursorWE = false;
 				}
 
 				if (isPointHandled)
@@ -1029,7 +1030,7 @@ namespace OscilloscopeLibrary
 			}
 
 			// The legend draws these strings next to the curves in curve-list order.
-			m_ZedGraphControl.GraphPane.Legend.CurvsPositionForMarkers = curvesPositionForMarkersTable;
+			m_ZedGraphControl.CurvsPositionForMarkers = curvesPositionForMarkersTable;
 
 			if (MarkersSetEvent != null)
 			{

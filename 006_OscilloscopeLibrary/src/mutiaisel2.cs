@@ -39,7 +39,7 @@ namespace OscilloscopeLibrary
         public event MarkersDeltaChangedEvent MarkersSetEvent;
         public event SimpleEvent RidersSetEvent;
 
-        private ZedGraph.ZedGraphControl m_ZedGraphControl;
+        private ZedGraph.ZedGraphControlEx m_ZedGraphControl;
         private ZedGraphContextMenuHandler m_ZedGraphContextMenuHandler;
         private List<MouseEventArgs> m_MouseEventsList;
         private List<string> m_MouseEventsTypeList;
@@ -75,7 +75,7 @@ namespace OscilloscopeLibrary
             m_IsLoaded = false;
             m_RiderToSetAfterLoad = null;
 
-            m_ZedGraphControl = new ZedGraphControl();
+            m_ZedGraphControl = new ZedGraphControlEx();
             windowsFormsHost1.Child = m_ZedGraphControl;
 
 
@@ -243,7 +243,7 @@ namespace OscilloscopeLibrary
             {
                 m_Marker.Clear();
                 m_Marker = null;
-                m_ZedGraphControl.GraphPane.Legend.CurvsPositionForMarkers = null;
+                m_ZedGraphControl.CurvsPositionForMarkers = null;
                 m_ZedGraphControl.Invalidate();
             }
 
@@ -1112,7 +1112,7 @@ namespace OscilloscopeLibrary
                     list.Add(valueFir.ToString("E05"));
                 }
             }
-            m_ZedGraphControl.GraphPane.Legend.CurvsPositionForMarkers = list;
+            m_ZedGraphControl.CurvsPositionForMarkers = list;
 
             if (MarkersSetEvent != null)
             {
