@@ -287,16 +287,18 @@ namespace CyleZo
         }
 
         /// <summary>
-        /// Item must be a key from bind that maps to a TextBox. A ComboBox entry throws
-        /// InvalidCastException, and an unknown key throws KeyNotFoundException.
+        /// Item must be a key from bind; an unknown key throws KeyNotFoundException. The PCBA,
+        /// First and Pro maps hold ComboBoxes as well as TextBoxes, and each gets its own Text.
         /// </summary>
         public void PCBATest(string Item, string value)
         {
-            ((TextBox)m_PCBA[Item]).Text = value;
+            if (m_PCBA[Item] is ComboBox) ((ComboBox)m_PCBA[Item]).Text = value;
+            else ((TextBox)m_PCBA[Item]).Text = value;
         }
         public void FirstTest(string Item, string value)
         {
-            ((TextBox)m_First[Item]).Text = value;
+            if (m_First[Item] is ComboBox) ((ComboBox)m_First[Item]).Text = value;
+            else ((TextBox)m_First[Item]).Text = value;
         }
         public void LoadTest(string Item, string value)
         {
@@ -304,7 +306,8 @@ namespace CyleZo
         }
         public void ProTest(string Item, string value)
         {
-            ((TextBox)m_Pro[Item]).Text = value;
+            if (m_Pro[Item] is ComboBox) ((ComboBox)m_Pro[Item]).Text = value;
+            else ((TextBox)m_Pro[Item]).Text = value;
         }
         /// <summary>
         /// Every field is parsed before the request is built, so one unparsable field ends the save

@@ -11,6 +11,7 @@ using System.Windows.Media.Imaging;
 using PriveVel;
 using System.IO;
 using LanleRia;
+using VelraZo;
 using System.Threading;
 using System.Timers;
 using System.Text.RegularExpressions;

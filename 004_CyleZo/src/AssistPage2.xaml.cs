@@ -220,7 +220,7 @@ namespace CyleZo
             this.IsEnabled = false;
             IMG_Exit.IsEnabled = false;
            
-            FenreRelConnHandler connectionHandler = FenreRelConnHandlerList.Instance.GetConnection(FenreRelConnHandlerList.Instance.CurrentConnectionIndex);
+            FenreRelCommHandler connectionHandler = FenreRelConnHandlerList.Instance.GetConnection(FenreRelConnHandlerList.Instance.CurrentConnectionIndex);
             if (connectionHandler == null)
             {
                 return;

@@ -17,6 +17,7 @@ using Microsoft.Win32;
 using System.Windows.Media;
 using System.Text.RegularExpressions;
 using LanleRia;
+using VelraZo;
 using PriveVel;
 using BelviVo;
 using Timer = System.Timers.Timer;
@@ -296,7 +297,7 @@ namespace CyleZo
             m_StatusHandler = null;
 
             int index = FenreRelConnHandlerList.Instance.CurrentConnectionIndex;
-            CommunicatorHandler communicator = FenreRelConnHandlerList.Instance.GetConnection(index);
+            FenreRelCommHandler communicator = FenreRelConnHandlerList.Instance.GetConnection(index);
             if (communicator == null)
             {
                 return;
@@ -1407,7 +1408,7 @@ namespace CyleZo
             Dictionary<string, string> xml = new Dictionary<string, string>();
             // speedList takes the order in which this dictionary enumerates. The index-based speed
             // picks depend on that order matching the order of the entries in the file.
-            DataRecording.GetElements(doc.Root.Elements(category), xml, "Left");
+            MotionGeneralServices.GetElements(doc.Root.Elements(category), xml, "Left");
             foreach (KeyValuePair<string, string> kv in xml)
             {
                 speedList.Add(kv.Value);
@@ -1420,7 +1421,7 @@ namespace CyleZo
  Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"CyleZoDriver\configFile\eRobs\扭矩标定配置文件\负载测试速度模式.xml")
 );
             Dictionary<string, string> xml = new Dictionary<string, string>();
-            DataRecording.GetElements(doc.Root.Elements(category), xml, "Left");
+            MotionGeneralServices.GetElements(doc.Root.Elements(category), xml, "Left");
             foreach (KeyValuePair<string, string> kv in xml)
             {
                 speedList.Add(kv.Value);
@@ -1434,7 +1435,7 @@ namespace CyleZo
  Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"CyleZoDriver\configFile\eRobs\扭矩标定配置文件\常规速度.xml")
 );
             Dictionary<string, string> xml = new Dictionary<string, string>();
-            DataRecording.GetElements(doc.Root.Elements(category), xml, "Left");
+            MotionGeneralServices.GetElements(doc.Root.Elements(category), xml, "Left");
             foreach (KeyValuePair<string, string> kv in xml)
             {
                 speedList.Add(kv.Value);
@@ -1454,19 +1455,19 @@ namespace CyleZo
                 Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"CyleZoDriver\configFile\eRobs\QualityConfigFile\初测界面管理\下拉框配置文件.xml"));
             Dictionary<string, string> xml = new Dictionary<string, string>();
             xml.Clear();
-            DataRecording.GetElements(doc.Root.Elements("Motor"), xml, "Left");
+            MotionGeneralServices.GetElements(doc.Root.Elements("Motor"), xml, "Left");
             foreach (KeyValuePair<string, string> kv in xml)
             {
                 s_Motor.Add(kv.Value);
             }
             xml.Clear();
-            DataRecording.GetElements(doc.Root.Elements("Model"), xml, "Left");
+            MotionGeneralServices.GetElements(doc.Root.Elements("Model"), xml, "Left");
             foreach (KeyValuePair<string, string> kv in xml)
             {
                 s_Model.Add(kv.Value);
             }
             xml.Clear();
-            DataRecording.GetElements(doc.Root.Elements("Ratio"), xml, "Left");
+            MotionGeneralServices.GetElements(doc.Root.Elements("Ratio"), xml, "Left");
             foreach (KeyValuePair<string, string> kv in xml)
             {
                 s_Ratio.Add(kv.Value);

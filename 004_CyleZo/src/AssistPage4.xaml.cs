@@ -12,6 +12,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using LanleRia;
+using VelraZo;
 using System.Xml.Linq;
 using System.Collections;
 using System.IO;
@@ -547,7 +548,7 @@ namespace CyleZo
             txt_Guide.Text = "";
             XDocument xDoc = XDocument.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"CyleZoDriver\configFile\eRobs\QualityConfigFile\PCBA界面管理\文本框配置文件.xml"));
             Dictionary<string, string> Dic = new Dictionary<string, string>();
-            DataRecording.GetElements(xDoc.Root.Elements(setp), Dic, "Left");
+            MotionGeneralServices.GetElements(xDoc.Root.Elements(setp), Dic, "Left");
             foreach (var item in Dic)
             {
                 txt_Guide.AppendText(item.Value + "\r\n");

@@ -80,9 +80,9 @@ namespace CyleZo
             Setgreen(3);
             System.Windows.MessageBox.Show("请参照作业指导书进行编码器参数核对");
             // If the encoder tool is already running, no second instance is started.
-            if (Process.GetProcessesByName("ecoder_UI").ToList().Count > 0)
+            if (System.Diagnostics.Process.GetProcessesByName("ecoder_UI").ToList().Count > 0)
             {
-                Process.GetProcessesByName("ecoder_UI").ToList().Clear();
+                System.Diagnostics.Process.GetProcessesByName("ecoder_UI").ToList().Clear();
                 return;
             }
             string ipStringDefault = "";
@@ -90,7 +90,7 @@ namespace CyleZo
             string path = XmlReader.readNodeValue(newpath, "PCBA//编码器上位机路径", ipStringDefault); 
             try
             {
-                Process.Start(path);
+                System.Diagnostics.Process.Start(path);
             }
             catch { }
         }

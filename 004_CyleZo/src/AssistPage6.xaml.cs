@@ -713,7 +713,7 @@ namespace CyleZo
             
             // category is used as the element name under the root. The "Left" values are added in
             // the order the dictionary enumerates them.
-            DataRecording.GetElements(document.Root.Elements(category), m_listValues, "Left");
+            MotionGeneralServices.GetElements(document.Root.Elements(category), m_listValues, "Left");
             foreach (KeyValuePair<string, string> kvp in m_listValues)
             {
                 speedList.Add(kvp.Value);
@@ -727,7 +727,7 @@ namespace CyleZo
             XDocument document = XDocument.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "CyleZoDriver\\configFile\\eRobs\\扭矩标定配置文件\\负载测试速度模式.xml"));
             Dictionary<string, string> m_listValues = new Dictionary<string, string>();
              
-            DataRecording.GetElements(document.Root.Elements(category), m_listValues, "Left");
+            MotionGeneralServices.GetElements(document.Root.Elements(category), m_listValues, "Left");
             foreach (KeyValuePair<string, string> kvp in m_listValues)
             {
                 speedList.Add(kvp.Value);
@@ -1476,7 +1476,7 @@ namespace CyleZo
             if (p >= k)
             {
                 p = 0;
-                XmlWriter.writeNodeValue(xmlpath2, @"初测界面//步骤", "0");
+                XmlWriter.writeNodeValue(xmlpath2, @"负载界面//步骤", "0");
             }
             // Each press toggles between unlocking all buttons and restoring the lock of the saved
             // step.

@@ -5,6 +5,7 @@ using System.Windows.Controls;
 using System.Threading.Tasks;
 using System.Threading;
 using LanleRia;
+using VelraZo;
 namespace CyleZo
 {
     /// <summary>

@@ -81,43 +81,43 @@ namespace CyleZo
             //根据配置文件，初始化下拉框列表
             System.Xml.Linq.XDocument root = System.Xml.Linq.XDocument.Load(paths);
             Dictionary<string, string> comboxs = new Dictionary<string, string>();
-            OscilloscopeLibrary.DataRecording.GetElements(root.Root.Elements("关节类型"), comboxs, "Left");
+            MotionGeneralServices.GetElements(root.Root.Elements("关节类型"), comboxs, "Left");
             foreach (KeyValuePair<string, string> item in comboxs)
             {
                 list1.Add(item.Value);
             }
             comboxs.Clear();
-            OscilloscopeLibrary.DataRecording.GetElements(root.Root.Elements("减速比"), comboxs, "Left");
+            MotionGeneralServices.GetElements(root.Root.Elements("减速比"), comboxs, "Left");
             foreach (KeyValuePair<string, string> item in comboxs)
             {
                 list2.Add(item.Value);
             }
             comboxs.Clear();
-            OscilloscopeLibrary.DataRecording.GetElements(root.Root.Elements("电机类型"), comboxs, "Left");
+            MotionGeneralServices.GetElements(root.Root.Elements("电机类型"), comboxs, "Left");
             foreach (KeyValuePair<string, string> item in comboxs)
             {
                 list3.Add(item.Value);
             }
             comboxs.Clear();
-            OscilloscopeLibrary.DataRecording.GetElements(root.Root.Elements("安装类型"), comboxs, "Left");
+            MotionGeneralServices.GetElements(root.Root.Elements("安装类型"), comboxs, "Left");
             foreach (KeyValuePair<string, string> item in comboxs)
             {
                 list4.Add(item.Value);
             }
             comboxs.Clear();
-            OscilloscopeLibrary.DataRecording.GetElements(root.Root.Elements("安装方式"), comboxs, "Left");
+            MotionGeneralServices.GetElements(root.Root.Elements("安装方式"), comboxs, "Left");
             foreach (KeyValuePair<string, string> item in comboxs)
             {
                 list5.Add(item.Value);
             }
             comboxs.Clear();
-            OscilloscopeLibrary.DataRecording.GetElements(root.Root.Elements("输出端编码器"), comboxs, "Left");
+            MotionGeneralServices.GetElements(root.Root.Elements("输出端编码器"), comboxs, "Left");
             foreach (KeyValuePair<string, string> item in comboxs)
             {
                 list6.Add(item.Value);
             }
             comboxs.Clear();
-            OscilloscopeLibrary.DataRecording.GetElements(root.Root.Elements("客户类型"), comboxs, "Left");
+            MotionGeneralServices.GetElements(root.Root.Elements("客户类型"), comboxs, "Left");
             foreach (KeyValuePair<string, string> item in comboxs)
             {
                 list7.Add(item.Value);

@@ -1,4 +1,5 @@
 using LanleRia;
+using VelraZo;
 using PriveVel;
 using System;
 using System.Collections.Generic;

@@ -343,13 +343,13 @@ namespace CyleZo
             if (comboBComType.SelectedIndex == 0)
             {
                 // Index 0 is EtherCat (m_bConnectType true). Index 1 is CAN, which also fixes the
-                // communication mode to Source2021.
+                // communication mode to Can.
                 m_bConnectType = true;
             }
             else
             {
                 m_bConnectType = false;
-                Parameter.Instance.m_CommunicationMode = Parameter.CommunicationMode.Source2021;
+                Parameter.Instance.m_CommunicationMode = Parameter.CommunicationMode.Can;
             }
             // Edits count as unsaved only after Window_Loaded_1, because setup also fires these
             // events.
@@ -724,7 +724,7 @@ namespace CyleZo
 
             // The detail view disconnects first, then the timeout timer is stopped so it cannot
             // also fire a disconnect.
-            RetrieveData retrieveData = RetrieveData.GetDataRefresh();
+            DataRefresh retrieveData = RetrieveData.GetDataRefresh();
             retrieveData.Disconnect(false);
             
 
@@ -1280,7 +1280,7 @@ namespace CyleZo
                 if (!Parameter.sfMode)
                 {
                     // The displayed entry also serves as the dictionary key below. Example:
-                    // "5,Source2021, ID 5, BaudRate1M".
+                    // "5,Can, ID 5, BaudRate1M".
                     Parameter.Instance.m_ComunicationInfoShow = Parameter.Instance.m_CommunicationName + "," + (Parameter.Instance.m_CommunicationMode).ToString() + ", ID " + (Parameter.Instance.m_DeviceID - 1600).ToString() + ", BaudRate1M";
                 }
                 else
@@ -1332,7 +1332,7 @@ namespace CyleZo
             Dictionary<String, String> ItemList = new Dictionary<String, string>();
             // Only the values are kept, in the order the dictionary yields them, as the saved
             // display order of the entries. XDocument.Load throws if Node_list.xml is missing.
-            DataRecording.GetElements(_xDocument.Root.Elements(), ItemList, "Left");
+            MotionGeneralServices.GetElements(_xDocument.Root.Elements(), ItemList, "Left");
             foreach (KeyValuePair<string, string> kvPair in ItemList)
             {
                 Parameter.itemList.Add(kvPair.Value);

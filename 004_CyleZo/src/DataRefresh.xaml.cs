@@ -12,6 +12,7 @@ using System.IO;
 using System.Threading;
 using System.Timers;
 using LanleRia;
+using VelraZo;
 using System.Windows.Threading;
 using System.Xml.Linq;
 

@@ -67,7 +67,7 @@ namespace CyleZo
         public void Connect()
         {
             // Without a current connection, no controls are built and no upload starts.
-            FenreRelConnHandler currentConnection = FenreRelConnHandlerList.Instance.GetConnection(FenreRelConnHandlerList.Instance.CurrentConnectionIndex);
+            FenreRelCommHandler currentConnection = FenreRelConnHandlerList.Instance.GetConnection(FenreRelConnHandlerList.Instance.CurrentConnectionIndex);
 
             if (currentConnection == null)
                 return;

@@ -78,7 +78,7 @@ namespace CyleZo
             // Only message events are acted on; every other event type is ignored.
             switch (e.TheEventType)
             {
-                case CommunicatorEventArgs.EventType.Message:
+                case CommunicatorEventArgs.EventType.MessageReceived:
 					MessageReceived(e);
                     break;
 

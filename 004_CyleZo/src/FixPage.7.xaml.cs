@@ -8,8 +8,6 @@ using NPOI.SS.UserModel;
 using System.IO;
 using NPOI.HSSF.UserModel;
 using System.Threading;
-using FenreRelForeignSoftwareHandlers;
-using FenreRelReceipeFileHandlers;
 using NPOI.XSSF.UserModel;
 using LanleRia;
 using OscilloscopeLibrary;

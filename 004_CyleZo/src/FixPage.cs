@@ -501,13 +501,20 @@ namespace CyleZo
 
             this.Dispatcher.Invoke(new Action(() =>
             {
+                // The forward capture is done: one second later WaitCommand_6001 reverses the motor.
+                System.Timers.Timer time6001 = new System.Timers.Timer();
+                time6001.Interval = 1000;
+                time6001.Elapsed += new System.Timers.ElapsedEventHandler(WaitCommand_6001);
+                time6001.AutoReset = false;
+                time6001.Enabled = true;
+                time6001.Start();
             }));
         }
         void WaitCommand_6001(object sender, ElapsedEventArgs e)
         {
             this.Dispatcher.Invoke(new Action(() =>
             {
-                MoveRev("");
+                MoveRev("-");
                 if (!Parameter.comboboxStyle)
                 {
                     txt_Guide.AppendText("反转负载端1圈并打开示波器采集Deformmotor图像\n");

@@ -10,6 +10,7 @@ using System.IO;
 using OscilloscopeLibrary;
 using System.Net.Http;
 using LanleRia;
+using VelraZo;
 using System.Windows.Controls.Primitives;
 using System.Windows.Threading;
 using BelviVo;

@@ -1,6 +1,7 @@
 using System;
 using System.Windows;
 using LanleRia;
+using VelraZo;
 using System.IO;
 using OscilloscopeLibrary;
 using PriveVel;
@@ -944,56 +945,56 @@ namespace CyleZo
 
             Dictionary<string, string> xmlDictionary = new Dictionary<string, string>();
 
-            DataRecording.GetElements(document.Root.Elements("Client"), xmlDictionary, "Left");
+            MotionGeneralServices.GetElements(document.Root.Elements("Client"), xmlDictionary, "Left");
             foreach (KeyValuePair<string, string> n in xmlDictionary)
             {
                 s_Client.Add(n.Value);
             }
             xmlDictionary.Clear();
 
-            DataRecording.GetElements(document.Root.Elements("Motor"), xmlDictionary, "Left");
+            MotionGeneralServices.GetElements(document.Root.Elements("Motor"), xmlDictionary, "Left");
             foreach (KeyValuePair<string, string> n in xmlDictionary)
             {
                 s_Motor.Add(n.Value);
             }
             xmlDictionary.Clear();
 
-            DataRecording.GetElements(document.Root.Elements("Axis"), xmlDictionary, "Left");
+            MotionGeneralServices.GetElements(document.Root.Elements("Axis"), xmlDictionary, "Left");
             foreach (KeyValuePair<string, string> n in xmlDictionary)
             {
                 s_Axis.Add(n.Value);
             }
             xmlDictionary.Clear();
 
-            DataRecording.GetElements(document.Root.Elements("Model"), xmlDictionary, "Left");
+            MotionGeneralServices.GetElements(document.Root.Elements("Model"), xmlDictionary, "Left");
             foreach (KeyValuePair<string, string> n in xmlDictionary)
             {
                 s_Model.Add(n.Value);
             }
             xmlDictionary.Clear();
 
-            DataRecording.GetElements(document.Root.Elements("Ratio"), xmlDictionary, "Left");
+            MotionGeneralServices.GetElements(document.Root.Elements("Ratio"), xmlDictionary, "Left");
             foreach (KeyValuePair<string, string> n in xmlDictionary)
             {
                 s_Ratio.Add(n.Value);
             }
             xmlDictionary.Clear();
 
-            DataRecording.GetElements(document.Root.Elements("Multi"), xmlDictionary, "Left");
+            MotionGeneralServices.GetElements(document.Root.Elements("Multi"), xmlDictionary, "Left");
             foreach (KeyValuePair<string, string> n in xmlDictionary)
             {
                 s_Multi.Add(n.Value);
             }
             xmlDictionary.Clear();
 
-            DataRecording.GetElements(document.Root.Elements("Mount"), xmlDictionary, "Left");
+            MotionGeneralServices.GetElements(document.Root.Elements("Mount"), xmlDictionary, "Left");
             foreach (KeyValuePair<string, string> n in xmlDictionary)
             {
                 s_Mount.Add(n.Value);
             }
             xmlDictionary.Clear();
 
-            DataRecording.GetElements(document.Root.Elements("Name"), xmlDictionary, "Left");
+            MotionGeneralServices.GetElements(document.Root.Elements("Name"), xmlDictionary, "Left");
             foreach (KeyValuePair<string, string> n in xmlDictionary)
             {
                 s_Name.Add(n.Value);
@@ -1173,7 +1174,7 @@ namespace CyleZo
             bmp.Save(saveString, System.Drawing.Imaging.ImageFormat.Jpeg);
             // Explorer opens on the folder after every capture. Parameter.picName is cleared
             // afterwards, so each step has to set a fresh name before its next capture.
-            Process.Start(DetID);
+            System.Diagnostics.Process.Start(DetID);
             Parameter.OsciTriger = true;
             funTriger=true;
             Parameter.picName="";
@@ -1216,7 +1217,7 @@ namespace CyleZo
             GC.Collect();
             if (Environment.OSVersion.Platform == PlatformID.Win32NT)
             {
-                SetProcessWorkingSetSize(Process.GetCurrentProcess().Handle, -1, -1);
+                SetProcessWorkingSetSize(System.Diagnostics.Process.GetCurrentProcess().Handle, -1, -1);
             }
         }
 
@@ -1954,7 +1955,7 @@ namespace CyleZo
             XDocument document = XDocument.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"CyleZoDriver\configFile\eRobs\QualityConfigFile\初测界面管理\文本框配置文件.xml"));
             Dictionary<string, string> xmlDictionary = new Dictionary<string, string>();
 
-            DataRecording.GetElements(document.Root.Elements(setp), xmlDictionary, "Left");
+            MotionGeneralServices.GetElements(document.Root.Elements(setp), xmlDictionary, "Left");
             foreach (KeyValuePair<string, string> n in xmlDictionary)
             {
                 TXT_Gui.AppendText(n.Value + "\r\n");

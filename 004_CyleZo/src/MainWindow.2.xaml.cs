@@ -15,7 +15,6 @@ using System.Resources;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.IO;
-using ICSharpCode.SharpZipLib.Checksums;
 using ICSharpCode.SharpZipLib.GZip;
 using ICSharpCode.SharpZipLib.Tar;
 using ICSharpCode.SharpZipLib.Zip;
@@ -26,12 +25,10 @@ using NPOI.HSSF.UserModel;
 using NPOI.Util;
 using NPOI.POIFS.FileSystem;
 using NPOI.HSSF.Util;
-using InitTuningTool;
 using LanleRia;
 using PriveVel;
 using BelviVo;
 using VelraZo;
-using UpdateTool;
 using System.Xml;
 using System.Diagnostics;
 using Newtonsoft.Json;
@@ -292,13 +289,13 @@ namespace CyleZo
             {
                 // Each stop is wrapped separately, so a failure in the first still lets the second
                 // run. Neither failure interrupts the motor-off path.
-                UpdateTool.PlanA.instance.stopTest();
+                PlanA.instance.stopTest();
        
             }
             catch { }
             try
             {
-                UpdateTool.AssistPage6.instance.stoptest();
+                AssistPage6.instance.stoptest();
             }
             catch { }
         }

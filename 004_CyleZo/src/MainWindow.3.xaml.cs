@@ -16,13 +16,10 @@ using System.Threading;
 using System.Xml;
 using System.Security.Cryptography;
 using System.Security.Cryptography.Xml;
-using CyleZo.Commend.WatchHandler;
 using System.IO;
 using PriveVel;
 
 using System.Windows.Interop;
-using canlibCLSNET;
-using CyleZo.FirmwareUpgrade;
 using Application = System.Windows.Application;
 using System.Xml.Linq;
 using OscilloscopeLibrary;
@@ -376,7 +373,7 @@ namespace CyleZo
         private void open_Help_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
             string help_path = System.Windows.Forms.Application.StartupPath + "\\Help.chm";
-            Process.Start(help_path);
+            System.Diagnostics.Process.Start(help_path);
         }
 
         private void mainCanvas_Loaded(object sender, RoutedEventArgs e)
@@ -632,7 +629,7 @@ namespace CyleZo
         
         private void OpenOurTesting()
         {
-            Our_Testing our_Testing = RetrieveData.GetOur_Testing();
+            Pos_For_OurTesting our_Testing = RetrieveData.GetOur_Testing();
 
             if (our_Testing.m_ONOFF == "Close")
             {
@@ -788,7 +785,7 @@ namespace CyleZo
                 {
                     XDocument doc = XDocument.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "CyleZoDriver\\configFile\\eRobs\\Parameter_upload_configuration_file\\Monitoring_parameters.xml"));
                     Dictionary<string, string> b1 = new Dictionary<string, string>();
-                    DataRecording.GetElements(doc.Root.Elements("特定参数"), b1, "Left");
+                    MotionGeneralServices.GetElements(doc.Root.Elements("特定参数"), b1, "Left");
                     foreach (var add in b1)
                     {
                         Parameter.specialParameter.Add(add.Value);
@@ -922,7 +919,7 @@ namespace CyleZo
         public void releaseMemory()
         {
             Double MemoryUsed = 0;
-            Process currentProcess = Process.GetProcesses().Where(x => x.ProcessName.Contains("CyleZo")).FirstOrDefault();
+            System.Diagnostics.Process currentProcess = System.Diagnostics.Process.GetProcesses().Where(x => x.ProcessName.Contains("CyleZo")).FirstOrDefault();
 
             if (currentProcess != null)
             {
@@ -955,7 +952,7 @@ namespace CyleZo
 
             if (Environment.OSVersion.Platform == PlatformID.Win32NT)
             {
-                SetProcessWorkingSetSize(Process.GetCurrentProcess().Handle, -1, -1);
+                SetProcessWorkingSetSize(System.Diagnostics.Process.GetCurrentProcess().Handle, -1, -1);
             }
         }
         void WaitCommand_100(object sender, System.Timers.ElapsedEventArgs e)
@@ -972,10 +969,10 @@ namespace CyleZo
         /// </summary>
         private void lockApp()
         {
-            Process[] pProcess = Process.GetProcesses();
-            Process curProcess = Process.GetCurrentProcess();
+            System.Diagnostics.Process[] pProcess = System.Diagnostics.Process.GetProcesses();
+            System.Diagnostics.Process curProcess = System.Diagnostics.Process.GetCurrentProcess();
             bool bIsExist = false;
-            foreach (Process process in pProcess)
+            foreach (System.Diagnostics.Process process in pProcess)
             {
                 if (process.ProcessName == curProcess.ProcessName && process.Id != curProcess.Id)
                 {
@@ -1007,7 +1004,7 @@ namespace CyleZo
         {
             try
             {
-                foreach (Process process in Process.GetProcesses())
+                foreach (System.Diagnostics.Process process in System.Diagnostics.Process.GetProcesses())
                 {
                     if (process.ProcessName.Contains(processName.Replace(".exe", "")))
                     {
@@ -1107,6 +1104,26 @@ namespace CyleZo
             else
             {
                 m_Test.Actfun();
+            }
+        }
+
+        private void btn_Test2_Click(object sender, RoutedEventArgs e)
+        {
+            if (m_LoadTest.m_ONOFF == "Close")
+            {
+                m_LoadTest = RetrieveData.LoadPage();
+                m_LoadTest.Show();
+                m_LoadTest.Connect();
+            }
+            else if (m_LoadTest.m_ONOFF == "first")
+            {
+                m_LoadTest.Show();
+                m_LoadTest.Connect();
+            }
+            else
+            {
+                m_LoadTest.Hide();
+                m_LoadTest.Show();
             }
         }
 

@@ -72,7 +72,7 @@ namespace CyleZo
         {
             if (LanleRia.Parameter.newflag2 == false)
             {
-                View m_manual = new View();
+                ParametersView m_manual = new ParametersView();
                 m_manual.WindowStartupLocation = WindowStartupLocation.Manual;
                 m_manual.Left = 0;
                 m_manual.Top = 0;

@@ -1,10 +1,6 @@
-using CSDataPackage;
-using kernal;
-using ServoTools.UserClass;
 using System.Net.Http;
 using System.IO.Compression; // 引入压缩命名空间
 using System.Windows.Forms;
-using HelixToolkit.Wpf;
 using System.IO.Ports;
 using System.Windows;
 using System.Windows.Controls;
@@ -12,12 +8,9 @@ using System.Windows.Media.Media3D;
 using System.Windows.Threading;
 using System.Xml.XPath;
 using System.Security.Cryptography;
-using ZeroMode;
-using CyleZo.UserClass;
 using System.Net.NetworkInformation;
 using System.Data.SqlTypes;
 using Newtonsoft.Json;
-using canlibCLSNET;
 using NPOI.XSSF.UserModel;
 using NPOI.SS.UserModel;
 using NPOI.SS.Util;
@@ -25,7 +18,6 @@ using ICSharpCode.SharpZipLib.Zip;
 using NPOI.OpenXmlFormats.Dml.Spreadsheet;
 using System.Xml.XPath;
 using Microsoft.Win32;
-using NLog;
 using System.Windows.Interop;
 
 namespace CyleZo

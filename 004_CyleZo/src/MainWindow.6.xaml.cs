@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Shapes;
 using System.Diagnostics;
-using canlibCLSNET;
 using System.IO;
 using System.Xml;
 using LanleRia;
@@ -81,7 +80,7 @@ namespace CyleZo
                                     
                                     if (result == System.Windows.Forms.DialogResult.OK)
                                     {
-                                        Process p = new Process();
+                                        System.Diagnostics.Process p = new System.Diagnostics.Process();
                                         p.StartInfo.FileName = "http://www.servo-updates.example/download/eRob.html?t=1665641683529";
                                         p.Start();
                                     }
@@ -355,7 +354,7 @@ namespace CyleZo
             try
             {
                 // Opening a URL through Process lets the shell hand it to the default browser.
-                Process p = new Process();
+                System.Diagnostics.Process p = new System.Diagnostics.Process();
                 p.StartInfo.FileName = "http://www.servo-updates.example/download/eRob.html";
                 p.Start();
             }

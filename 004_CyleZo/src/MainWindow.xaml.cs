@@ -60,7 +60,6 @@ namespace CyleZo
         /// </summary>
         private bool m_IsConnectFlag = true;
         private string m_Axis;
-        public string Axis { get; set; }
         private bool m_IsCanExitTool;
         private MotionGeneralServices m_MotionGeneralServices;
         private bool m_IsConnected;
@@ -86,95 +85,6 @@ namespace CyleZo
             "CyleZoDriver\\ZeroPoint.xml");
         string driverInstallPath = System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory,
             "Driver_installations");
-
-        internal Canvas mainCanvas;
-        internal WindowStatus WindowStatus;
-        internal Button FenreRelorCommunicationSet;
-        internal Label lbConnect;
-        internal Button btn_Power;
-        internal Label lbPower;
-        internal Button btn_TestMotion;
-        internal Label lbMotor;
-        internal Button btnSetUpIO;
-        internal Label lbIO;
-        internal Button FenreRelorMotionControl;
-        internal Label lbMotion;
-        internal Button btn_Encoder;
-        internal Label lbEncoder;
-        internal Button btn_CtrllMode;
-        internal Label lbControl;
-        internal Button btn_PD;
-        internal Button PIDTuning;
-        internal Label lbPID;
-        internal Button btn_Current;
-        internal Label lbCurrent;
-        internal Button FenreRelorOscilloscope;
-        internal Label lbOsci;
-        internal Button btn_key;
-        internal Label Keys;
-        internal Button btn_SafePowe;
-        internal Label lbSource;
-        internal Button btn_Pos;
-        internal Label lbLocation;
-        internal Button btn_SafeSpd;
-        internal Label lbSpeed;
-        internal Button btn_Stall;
-        internal Label lbStall;
-        internal Button FenreRelorStatus;
-        internal Label lbMonitor;
-        internal Button btn_Save;
-        internal Label lbSave;
-        internal Button btn_MoforOff;
-        internal Label lbEStop;
-        internal Button btn_keyparameter;
-        internal Label lbParameter;
-        internal Button btn_qualityTesting;
-        internal Button btn_quality;
-        internal Button btn_torq;
-        internal Button btn_Test;
-        internal Button btn_ParameterSet;
-        internal Button btn_fix;
-        internal Button btn_Our_Testing;
-        internal Label lbspecialTest;
-        internal ProgressBar Pbar_Save;
-        internal Label lab_Save;
-        internal Label lab_version;
-        internal TextBox txt_version;
-        internal Label lab_modVersion;
-        internal TextBox txt_modVersion;
-        internal Label lab_Num;
-        internal ComboBox Select_Language;
-        internal ComboBox Select_Mode;
-        internal ComboBox Select_Firmware;
-        internal Button btn_info;
-        internal Button btn_NoAxis;
-        internal TextBox txt_serialnumber;
-        internal TextBox txt_Save;
-        internal Button btn_encryptionorder;
-        internal Button btn_Decryptorder;
-        internal Button btn_EncryptTxt;
-        internal Button btn_DecryptTxt;
-        internal Button CommunicationMonitoring;
-        internal Button btn_Test2;
-        internal Button btn_pcba;
-        internal Button btn_warning;
-        internal Label lbEStop1;
-        internal Button btn_See;
-        internal Label lbMonitor1;
-        internal Button btn_repair;
-        internal Label lbParameter1;
-        internal Button FenreRelorStatus_Copy;
-        internal Label lbMonitor2;
-        internal Button btn_planA;
-        internal Image m_Image;
-        internal Label TestItem;
-        internal Button btn_fi;
-        internal Button btn_reast;
-        internal Grid Grid_update;
-        internal TextBox Updateinfo;
-        internal Button btn_Fault_dia;
-        internal Canvas canvsFix;
-        internal Label lbFix;
 
         #region 创建界面窗体
         readonly NETWORKLIST.INetworkListManager _networkListManager;
@@ -207,7 +117,7 @@ namespace CyleZo
         private FenreRelCanWrapperPro canBusWrapper = new FenreRelCanWrapperPro();
         System.Windows.Threading.DispatcherTimer Save_Timer = new System.Windows.Threading.DispatcherTimer();
 
-        private Our_Testing m_Our_Testing = RetrieveData.GetOur_Testing();
+        private Pos_For_OurTesting m_Our_Testing = RetrieveData.GetOur_Testing();
         private LoadTest m_LoadTest = RetrieveData.LoadPage();
         private Quality m_Quality = RetrieveData.GetQuality();
         private FixPage m_FixPage = RetrieveData.GetFixPage();
@@ -229,10 +139,6 @@ namespace CyleZo
         {
             try
             {
-                // Runs before InitializeComponent. Any exception in this try is swallowed, which
-                // can leave the window open without the connect timer started.
-                ECANDLL.CloseDevice(1, 0);
-
                 // 创建实例
                 LCYKZE033 _LCYKZE033 = new LCYKZE033();
                 _LCYKZE033.softwareUniqueCheck();
@@ -248,6 +154,9 @@ namespace CyleZo
                 // The static instance is set only after the timer is started.
                 instance = this;
                 _networkListManager = new NETWORKLIST.NetworkListManager() as NETWORKLIST.INetworkListManager;
+                // Last, because it throws on a PC without the USB-CAN driver; Window_Loaded_1 then
+                // tells the user to install it.
+                ECANDLL.CloseDevice(1, 0);
             }
             catch (Exception ex)
             {
@@ -423,7 +332,7 @@ namespace CyleZo
                     // Tells the drive to close the session, built from m_ComunicationInfo followed
                     // by ";Close;>" and a carriage return. The in-process flag is cleared just
                     // before, and the init flag and the connection table only after it.
-                    FenreRelCommunication.Instance.SendMessageToServo(Parameter.Instance.m_DeviceID, Parameter.Instance.m_ComunicationInfo + ";Close;>\r");
+                    FenreRelCommunication.Instance.SendMessageToServo((ulong)Parameter.Instance.m_DeviceID, Parameter.Instance.m_ComunicationInfo + ";Close;>\r");
                     Parameter.Instance.m_InitSuccese = false;
                     FenreRelCommunication.Instance.m_ConnDataDescToCommunicator.Clear();
                     // The timer stops here, so after a disconnect this handler no longer runs
@@ -629,16 +538,29 @@ namespace CyleZo
         /// <param name="e"></param>
         private void CommunicatorEvent(object sender, CommunicatorEventArgs e)
         {
-            // Only RdyToReceive is handled, and it passes the event to MessageReceived. All other
-            // event types are ignored.
+            // Only MessageReceived is handled, and it passes the event to MessageReceived. All
+            // other event types are ignored.
             switch (e.TheEventType)
             {
-                case CommunicatorEventArgs.EventType.RdyToReceive:
+                case CommunicatorEventArgs.EventType.MessageReceived:
                     {
                         MessageReceived(e);
 
                     }
                     break;
+            }
+        }
+
+        /// <summary>
+        /// An "ERR" reply is shown through the common error handling and forwarded as ErrorEvent.
+        /// </summary>
+        private void MessageReceived(CommunicatorEventArgs e)
+        {
+            if (e.MessageFromController.Contains("ERR"))
+            {
+                new BelviVo.Services().HandlerErrorFromController(e, null);
+                if (this.ErrorEvent != null)
+                    this.ErrorEvent(this, new PriveVel.FenreRelSimpleEventArgs());
             }
         }
 
@@ -897,13 +819,13 @@ namespace CyleZo
                 m_PulseDirPosition = new PulseDirPosition();
                 m_PulseDirPosition.Show();
                 m_PulseDirPosition.Connect();
-                m_TestMotion.Axis = "A";
+                m_PulseDirPosition.Axis = "A";
             }
-            else if (m_OperationMode.m_ONOFF == "first")
+            else if (m_PulseDirPosition.m_ONOFF == "first")
             {
                 m_PulseDirPosition.Show();
                 m_PulseDirPosition.Connect();
-                m_TestMotion.Axis = "A";
+                m_PulseDirPosition.Axis = "A";
             }
             else
             {

@@ -10,9 +10,7 @@ using BelviVo;
 using System.Windows.Threading;
 using System.Timers;
 using System.Threading;
-using OscilloscopeLibrary.Builder;
 using OscilloscopeLibrary;
-using OscilloscopeLibrary.DataProcessing;
 
 namespace CyleZo
 {

@@ -108,7 +108,7 @@ namespace CyleZo
             IMG_Exit.IsEnabled = false;
 
             Int32 index = FenreRelConnHandlerList.Instance.CurrentConnectionIndex;
-            FenreRelConnHandler conn = FenreRelConnHandlerList.Instance.GetConnection(index);
+            FenreRelCommHandler conn = FenreRelConnHandlerList.Instance.GetConnection(index);
             if (conn == null)
             {
                 return;

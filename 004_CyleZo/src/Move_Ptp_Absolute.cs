@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows;
 using LanleRia;
 using PriveVel;
+using VelraZo;
 
 namespace CyleZo
 {

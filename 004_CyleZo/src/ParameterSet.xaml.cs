@@ -278,25 +278,25 @@ namespace CyleZo
             // Only the dictionary values are kept, in enumeration order. The remembered
             // SelectedIndex values point into this order, so reordering entries in Combobox.xml
             // changes what a saved index selects.
-            DataRecording.GetElements(doc.Root.Elements("Version"), dict, "Left");
+            MotionGeneralServices.GetElements(doc.Root.Elements("Version"), dict, "Left");
             foreach (KeyValuePair<string, string> kvp in dict)
             {
                 s_Version.Add(kvp.Value);
             }
             dict.Clear();
-            DataRecording.GetElements(doc.Root.Elements("Model"), dict, "Left");
+            MotionGeneralServices.GetElements(doc.Root.Elements("Model"), dict, "Left");
             foreach (KeyValuePair<string, string> kvp in dict)
             {
                 s_Model.Add(kvp.Value);
             }
             dict.Clear();
-            DataRecording.GetElements(doc.Root.Elements("Ratio"), dict, "Left");
+            MotionGeneralServices.GetElements(doc.Root.Elements("Ratio"), dict, "Left");
             foreach (KeyValuePair<string, string> kvp in dict)
             {
                 s_Ratio.Add(kvp.Value);
             }
             dict.Clear();
-            DataRecording.GetElements(doc.Root.Elements("Multi"), dict, "Left");
+            MotionGeneralServices.GetElements(doc.Root.Elements("Multi"), dict, "Left");
             foreach (KeyValuePair<string, string> kvp in dict)
             {
                 s_Multi.Add(kvp.Value);

@@ -71,7 +71,7 @@ namespace CyleZo
                 m_IsDisconnecting = false;
                 int index = FenreRelConnHandlerList.Instance.CurrentConnectionIndex;
 
-                FenreRelConnHandler temp = FenreRelConnHandlerList.Instance.GetConnection(index);
+                FenreRelCommHandler temp = FenreRelConnHandlerList.Instance.GetConnection(index);
                 // With no current connection, Disconnect runs only if the handlers were enabled
                 // before.
                 if (temp == null)
@@ -114,8 +114,8 @@ namespace CyleZo
                     {
                         mbr = System.Windows.MessageBox.Show("Whether to abandon the save?", "Tips", System.Windows.MessageBoxButton.YesNo);
                     }
-                    // A Yes answer returns with the window left open and connected.
-                    if (mbr == MessageBoxResult.Yes)
+                    // A No answer keeps the save: the window stays open and connected.
+                    if (mbr == MessageBoxResult.No)
                     {
                         return;
                     }

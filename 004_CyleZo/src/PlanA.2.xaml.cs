@@ -643,43 +643,43 @@ namespace CyleZo
             model2CheckWarnInfo.Clear();
             XDocument xdoc = XDocument.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "CyleZoDriver\\configFile\\eRobs\\QualityConfigFile\\初测界面管理\\下拉框配置文件.xml"));
             Dictionary<string, string> selectDic = new Dictionary<string, string>();
-            DataRecording.GetElements(xdoc.Root.Elements("Client"), selectDic, "Left");
+            MotionGeneralServices.GetElements(xdoc.Root.Elements("Client"), selectDic, "Left");
             foreach (var item in selectDic)
             {
                 s_Client.Add(item.Value);
             }
             selectDic.Clear();
-            DataRecording.GetElements(xdoc.Root.Elements("Motor"), selectDic, "Left");
+            MotionGeneralServices.GetElements(xdoc.Root.Elements("Motor"), selectDic, "Left");
             foreach (var item in selectDic)
             {
                 s_Motor.Add(item.Value);
             }
             selectDic.Clear();
-            DataRecording.GetElements(xdoc.Root.Elements("Axis"), selectDic, "Left");
+            MotionGeneralServices.GetElements(xdoc.Root.Elements("Axis"), selectDic, "Left");
             foreach (var item in selectDic)
             {
                 s_Axis.Add(item.Value);
             }
             selectDic.Clear();
-            DataRecording.GetElements(xdoc.Root.Elements("Model"), selectDic, "Left");
+            MotionGeneralServices.GetElements(xdoc.Root.Elements("Model"), selectDic, "Left");
             foreach (var item in selectDic)
             {
                 s_Model.Add(item.Value);
             }
             selectDic.Clear();
-            DataRecording.GetElements(xdoc.Root.Elements("Ratio"), selectDic, "Left");
+            MotionGeneralServices.GetElements(xdoc.Root.Elements("Ratio"), selectDic, "Left");
             foreach (var item in selectDic)
             {
                 s_Ratio.Add(item.Value);
             }
             selectDic.Clear();
-            DataRecording.GetElements(xdoc.Root.Elements("Multi"), selectDic, "Left");
+            MotionGeneralServices.GetElements(xdoc.Root.Elements("Multi"), selectDic, "Left");
             foreach (var item in selectDic)
             {
                 s_Multi.Add(item.Value);
             }
             selectDic.Clear();
-            DataRecording.GetElements(xdoc.Root.Elements("Mount"), selectDic, "Left");
+            MotionGeneralServices.GetElements(xdoc.Root.Elements("Mount"), selectDic, "Left");
             foreach (var item in selectDic)
             {
                 s_Mount.Add(item.Value);
@@ -689,7 +689,7 @@ namespace CyleZo
             // version it stays empty.
             if (Parameter.Versions == "L")
             {
-                DataRecording.GetElements(xdoc.Root.Elements("Name"), selectDic, "Left");
+                MotionGeneralServices.GetElements(xdoc.Root.Elements("Name"), selectDic, "Left");
                 foreach (var item in selectDic)
                 {
                     s_Name.Add(item.Value);
@@ -697,44 +697,44 @@ namespace CyleZo
             }
             else if (Parameter.Versions == "Q")
             {
-                DataRecording.GetElements(xdoc.Root.Elements("Name2"), selectDic, "Left");
+                MotionGeneralServices.GetElements(xdoc.Root.Elements("Name2"), selectDic, "Left");
                 foreach (var item in selectDic)
                 {
                     s_Name.Add(item.Value);
                 }
             }
             selectDic.Clear();
-            DataRecording.GetElements(xdoc.Root.Elements("Type1"), selectDic, "Left");
+            MotionGeneralServices.GetElements(xdoc.Root.Elements("Type1"), selectDic, "Left");
             foreach (var item in selectDic)
             {
                 s_Type.Add(item.Value);
             }
             selectDic.Clear();
-            DataRecording.GetElements(xdoc.Root.Elements("Motor2nd"), selectDic, "Left");
+            MotionGeneralServices.GetElements(xdoc.Root.Elements("Motor2nd"), selectDic, "Left");
             foreach (var item in selectDic)
             {
                 s_2ndMotor.Add(item.Value);
             }
             selectDic.Clear();
-            DataRecording.GetElements(xdoc.Root.Elements("Motor3nd"), selectDic, "Left");
+            MotionGeneralServices.GetElements(xdoc.Root.Elements("Motor3nd"), selectDic, "Left");
             foreach (var item in selectDic)
             {
                 s_3ndMotor.Add(item.Value);
             }
             selectDic.Clear();
-            DataRecording.GetElements(xdoc.Root.Elements("Motor4nd"), selectDic, "Left");
+            MotionGeneralServices.GetElements(xdoc.Root.Elements("Motor4nd"), selectDic, "Left");
             foreach (var item in selectDic)
             {
                 s_4ndMotor.Add(item.Value);
             }
             selectDic.Clear();
-            DataRecording.GetElements(xdoc.Root.Elements("Motor6nd"), selectDic, "Left");
+            MotionGeneralServices.GetElements(xdoc.Root.Elements("Motor6nd"), selectDic, "Left");
             foreach (var item in selectDic)
             {
                 s_6ndMotor.Add(item.Value);
             }
             selectDic.Clear();
-            DataRecording.GetElements(xdoc.Root.Elements("ModelToCheckWarnInfo"), selectDic, "Left");
+            MotionGeneralServices.GetElements(xdoc.Root.Elements("ModelToCheckWarnInfo"), selectDic, "Left");
             foreach (var item in selectDic)
             {
                 model2CheckWarnInfo.Add(item.Value);
@@ -773,6 +773,157 @@ namespace CyleZo
             Parameter.xmlPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "CyleZoDriver\\configFile\\eRobs\\QualityConfigFile\\" + (Select_User.SelectedIndex).ToString() + "\\" +
                     MC + "\\" + motorText + "\\" + numberTmp
                     + "\\" + gearationText + "\\" + MountType + "\\" + encoderText + "\\ConfigFile.xml");
+        }
+
+        /// <summary>
+        /// 读取配置文件
+        /// </summary>
+        private void readConfigFiles()
+        {
+            string text = "";
+
+            m_encoder = Convert.ToInt32(XmlReader.readNodeValue(xmlpath, "初测界面//驱动器", text));//编码器类型
+            m_eRobSNo = XmlReader.readNodeValue(xmlpath2, "初测界面//序列号", text);//序列号
+            m_eRobUser = Convert.ToInt32(XmlReader.readNodeValue(xmlpath, "初测界面//用户类别", text));//用户类别
+            m_eRobAxis = Convert.ToInt32(XmlReader.readNodeValue(xmlpath, "初测界面//轴号", text));//轴向
+            m_eRobMotor = Convert.ToInt32(XmlReader.readNodeValue(xmlpath, "初测界面//电机类型", text));//电机类别
+            m_eRobModel = Convert.ToInt32(XmlReader.readNodeValue(xmlpath, "初测界面//关节型号", text));//型号
+            m_eRobGearation = Convert.ToInt32(XmlReader.readNodeValue(xmlpath, "初测界面//减速比", text));//减速比
+            m_install = Convert.ToInt32(XmlReader.readNodeValue(xmlpath, "初测界面//正反装", text));
+            m_eRobEncoder = Convert.ToInt32(XmlReader.readNodeValue(xmlpath, "初测界面//单多圈", text));//单多圈
+            m_operationSetp = Convert.ToInt32(XmlReader.readNodeValue(xmlpath2, "初测界面//步骤", text));//当前操作的步骤
+            m_CurrErr = Convert.ToInt32(XmlReader.readNodeValue(xmlpath, "初测界面//允许电机电流误差", text));
+            m_DeformMotorErr = Convert.ToInt32(XmlReader.readNodeValue(xmlpath, "初测界面//允许弹性形变量误差", text));
+            m_Brake = Convert.ToInt32(XmlReader.readNodeValue(xmlpath, "初测界面//刹车测试保持电压降低步长", text));//保持电压压降
+            Maxnum = Convert.ToInt32(XmlReader.readNodeValue(xmlpath2, "PCBA//温度上限", text));//温度上限
+            Minnum = Convert.ToInt32(XmlReader.readNodeValue(xmlpath2, "PCBA//温度下限", text));//温度下限
+            num = Convert.ToInt32(XmlReader.readNodeValue(xmlpath2, "初测界面//GEARDEFORM标准", text));//GEARDEFORM判定值
+            User = Convert.ToInt32(XmlReader.readNodeValue(xmlpath2, "质检界面//操作员", text));//操作员
+            m_delay = Convert.ToInt32(XmlReader.readNodeValue(xmlpath2, "初测界面//刹车测试延时", text));
+            s_delay = Convert.ToInt32(XmlReader.readNodeValue(xmlpath2, "初测界面//截图延时", text));
+            m_Torque = Convert.ToInt32(XmlReader.readNodeValue(xmlpath2, "负载界面//扭矩", text));
+            LdEncValue = XmlReader.readNodeValue(xmlpath2, "初测界面//初始值", text);
+            IfCheckW = XmlReader.readNodeValue(xmlpath2, "初测界面//警告锁", text) == "1";
+        }
+
+        /// <summary>
+        /// 上次操作步骤
+        /// </summary>
+        private void autoChoice()
+        {
+            // Select_Encoder goes first and COM_Torque last, so on the load-test version the
+            // torque choice sets the step buttons.
+            Select_Encoder.SelectedIndex = m_encoder;
+            COM_Body.SelectedIndex = User;
+            Select_User.SelectedIndex = m_eRobUser;
+            Select_axis.SelectedIndex = m_eRobAxis;
+            Select_motor.SelectedIndex = m_eRobMotor;
+            Select_model.SelectedIndex = m_eRobModel;
+            Select_gearation.SelectedIndex = m_eRobGearation;
+            Select_encoderType.SelectedIndex = m_eRobEncoder;
+            Select_Mount.SelectedIndex = m_install;
+            txt_SNo.Text = m_eRobSNo;
+            txt_TNo.Text = m_eRobTNo;
+            txt_VNo.Text = m_eRobVNo;
+            COM_Torque.SelectedIndex = m_Torque;
+            if (Select_motor.SelectedIndex == 0)
+            {
+                Parameter.MotorType = "2代电机";
+            }
+            else if (Select_motor.SelectedIndex == 1)
+            {
+                Parameter.MotorType = "3代电机";
+            }
+            else
+            {
+                Parameter.MotorType = Select_motor.Text;
+            }
+            TBOX_Err.Text = m_CurrErr.ToString();
+            TBOX_DefErr.Text = m_DeformMotorErr.ToString();
+            Tbox_BreakVolless.Text = m_Brake.ToString();
+            btnIfCheckW_.Content = IfCheckW ? "警告锁开" : "警告锁关";
+        }
+
+        /// <summary>
+        /// 扭矩标定图片路径
+        /// </summary>
+        private void imagesPath()
+        {
+            if (Parameter.imagesPath2.Count == 0)
+            {
+                Parameter.imagesPath2.Add(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"CyleZoDriver\Images\扭矩标定\70型号.png"));
+                Parameter.imagesPath2.Add(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"CyleZoDriver\Images\扭矩标定\80型号.png"));
+                Parameter.imagesPath2.Add(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"CyleZoDriver\Images\扭矩标定\90型号.png"));
+                Parameter.imagesPath2.Add(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"CyleZoDriver\Images\扭矩标定\110型号.png"));
+                Parameter.imagesPath2.Add(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"CyleZoDriver\Images\扭矩标定\142型号.png"));
+                Parameter.imagesPath2.Add(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"CyleZoDriver\Images\扭矩标定\170型号.png"));
+            }
+        }
+
+        /// <summary>
+        /// 自动截图
+        /// </summary>
+        private void autoSavePic()
+        {
+            this.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
+            {
+                float dpi = System.Drawing.Graphics.FromHwnd(IntPtr.Zero).DpiX;
+                if (dpi == 96)
+                {
+                    CaptureScreen(this.Left, this.Top, this.Width, this.Height);
+                }
+                else if (dpi == 120)
+                {
+                    CaptureScreen(this.Left * 1.25, this.Top * 1.25, this.Width * 1.25, this.Height * 1.25);
+                }
+                else if (dpi == 144)
+                {
+                    CaptureScreen(this.Left * 1.5, this.Top * 1.5, this.Width * 1.5, this.Height * 1.5);
+                }
+                else if (dpi == 192)
+                {
+                    CaptureScreen(this.Left * 2, this.Top * 2, this.Width * 2, this.Height * 2);
+                }
+            }));
+        }
+
+        /// <summary>
+        /// 截取屏幕图片，存到本次测试报告的文件夹
+        /// </summary>
+        private void CaptureScreen(double x, double y, double width, double height)
+        {
+            string files = "";
+            if (Parameter.Versions == "Q")
+            {
+                files = "初测数据";
+            }
+            else if (Parameter.Versions == "L")
+            {
+                files = "负载测试采集数据";
+            }
+            string DetID = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Desktop), files, DateTime.Now.ToString("yyyy"), DateTime.Now.ToString("MM"), DateTime.Now.ToString("dd"), Parameter.eRobSNo);
+            if (!Directory.Exists(DetID))
+                Directory.CreateDirectory(DetID);
+
+            int ww = Convert.ToInt32(width);
+            int hh = Convert.ToInt32(height);
+            Bitmap bmp = new Bitmap(ww, hh);
+            Graphics g = Graphics.FromImage(bmp);
+            g.CompositingQuality = System.Drawing.Drawing2D.CompositingQuality.HighQuality;
+            g.CopyFromScreen(Convert.ToInt32(x), Convert.ToInt32(y), 0, 0, new System.Drawing.Size(ww, hh));
+            try
+            {
+                System.Windows.Forms.Clipboard.SetImage(bmp);
+            }
+            catch
+            {
+
+            }
+            bmp.Save(DetID + "\\" + Parameter.picName + ".jpeg", System.Drawing.Imaging.ImageFormat.Jpeg);
+            System.Diagnostics.Process.Start(DetID);
+            Parameter.OsciTriger = true;
+            funTriger = true;
+            Parameter.picName = "";
         }
     }
 }

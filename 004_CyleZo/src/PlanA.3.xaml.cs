@@ -11,17 +11,14 @@ using System.Windows.Input;
 using System.Windows.Shapes;
 using System.Xml.Linq;
 using LanleRia;
-using CG.Office.Excel;
 using NPOI.HSSF.UserModel;
 using NPOI.XSSF.UserModel;
 using System.IO.Ports;
 using System.Threading;
 using System.Threading.Tasks;
-using FenreRelExcelSpace;
 using VelraZo;
 using BelviVo;
 using OscilloscopeLibrary;
-using QualityInspectionTool;
 
 namespace CyleZo
 {
@@ -41,7 +38,7 @@ namespace CyleZo
             Dictionary<string, string> gtnamelist = new Dictionary<string, string>();
             // setp is converted to an XName, so it must be a valid XML element name or an
             // XmlException is thrown. A name with no matching elements shows an empty box.
-            DataRecording.GetElements(rn.Elements(setp), gtnamelist, "Left");
+            MotionGeneralServices.GetElements(rn.Elements(setp), gtnamelist, "Left");
 
             foreach (KeyValuePair<string, string> gtname in gtnamelist)
             {
@@ -758,7 +755,8 @@ namespace CyleZo
             m_MotionGeneralServices.specialSetting("A");
             // If the parameter set cannot be loaded, the method returns after specialSetting has
             // already been sent, and no save is done.
-            if (!XmlReader.GetXMLKV(Parameter.xmlPath, "写入初始化参数"))
+            XmlReader.GetXMLKV(Parameter.xmlPath, "写入初始化参数");
+            if (Parameter.xmlDic.Count == 0)
             {
                 return;
             }

@@ -14,12 +14,9 @@ using LanleRia;
 using VelraZo;
 using BelviVo;
 using Newtonsoft.Json;
-using PxeDevSDK.CAN;
 using Microsoft.Win32;
 using System.Runtime.InteropServices;
-using CyleZo.NPOIHelp;
 using OscilloscopeLibrary;
-using CyleZoLib.Tools;
 using PriveVel;
 
 using CyleZo;
@@ -919,6 +916,52 @@ namespace CyleZo
                 return;
             buttonProperty(COM_Torque.SelectedIndex + 2);
             XmlWriter.writeNodeValue(xmlpath2, "负载界面//扭矩", COM_Torque.SelectedIndex.ToString());
+        }
+
+        /// <summary>
+        /// A single-read-head drive (odd hardware version) has no torque sensor, so the load test
+        /// switches to its steps without torque.
+        /// </summary>
+        public void TorqueChange()
+        {
+            COM_Torque.SelectedIndex = 1;
+        }
+
+        /// <summary>
+        /// 按钮功能设置: shows one step button per test item of the chosen list. Mode 0 is the
+        /// double-read-head list, 1 the single-read-head list, 2 the load test with torque and 3
+        /// the load test without torque.
+        /// </summary>
+        private void buttonProperty(int Mode)
+        {
+            string[] paths = { m_Path, s_Path, Torque_Path, NoTorque_Path };
+            string[] stepNodes = { "初测界面//双读头步骤", "初测界面//单读头步骤", "初测界面//负载测试步骤", "初测界面//负载测试步骤" };
+            for (int i = 1; i <= hst1.Count; i++)
+            {
+                ((Button)hst1["btn" + i.ToString()]).Visibility = Visibility.Hidden;
+            }
+            for (int i = 1; i <= hst2.Count; i++)
+            {
+                ((System.Windows.Controls.Image)hst2["Image" + i.ToString()]).Visibility = Visibility.Hidden;
+            }
+            if (Mode < 0 || Mode >= paths.Length)
+            {
+                return;
+            }
+            System.Xml.XmlNodeList nodes;
+            XmlReader.AddTestitem(paths[Mode], out nodes);
+            XmlWriter.writeNodeValue(xmlpath2, stepNodes[Mode], nodes.Count.ToString());
+            for (int i = 1; i <= nodes.Count; i++)
+            {
+                Button btn = (Button)hst1["btn" + i.ToString()];
+                // The caption is the node name, which Comply_Test matches to pick the test.
+                btn.Content = nodes[i - 1].Name;
+                btn.Visibility = Visibility.Visible;
+                if (i != nodes.Count)
+                {
+                    ((System.Windows.Controls.Image)hst2["Image" + i.ToString()]).Visibility = Visibility.Visible;
+                }
+            }
         }
     }
 }

@@ -16,7 +16,6 @@ using System.Windows.Shapes;
 using System.Windows.Threading;
 using OscilloscopeLibrary;
 using LanleRia;
-using CyleZo.Properties;
 using PriveVel;
 using BelviVo;
 using VelraZo;
@@ -27,7 +26,6 @@ using DragDrop = System.Windows.DragDrop;
 using DragDropEffects = System.Windows.DragDropEffects;
 using DragEventArgs = System.Windows.DragEventArgs;
 using FileDialog = System.Windows.Forms.FileDialog;
-using FileDialogFilter = BelviVo.FileDialogFilter;
 using MessageBox = System.Windows.MessageBox;
 using OpenFileDialog = Microsoft.Win32.OpenFileDialog;
 using Path = System.IO.Path;
@@ -151,6 +149,20 @@ namespace CyleZo
         public void CleanVList()
         {
             DataRecording.instance.RemoveList();
+        }
+
+        /// <summary>
+        /// 清除内存
+        /// </summary>
+        public static void ClearMemory()
+        {
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            GC.Collect();
+            if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+            {
+                SetProcessWorkingSetSize(System.Diagnostics.Process.GetCurrentProcess().Handle, -1, -1);
+            }
         }
 
         Hashtable hst1;
@@ -281,7 +293,7 @@ namespace CyleZo
             // found and the method returns early.
             Parameter.LockOpenAgain = true;
             int currentIndex = LanleRia.FenreRelConnHandlerList.Instance.CurrentConnectionIndex;
-            LanleRia.FenreRelConnHandler fenreRelConnHandler = LanleRia.FenreRelConnHandlerList.Instance.GetConnection(currentIndex);
+            LanleRia.FenreRelCommHandler fenreRelConnHandler = LanleRia.FenreRelConnHandlerList.Instance.GetConnection(currentIndex);
             if (fenreRelConnHandler == null)
             {
                 return;

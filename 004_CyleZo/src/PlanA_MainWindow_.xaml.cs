@@ -11,8 +11,6 @@ using System.Windows.Interop;
 using System.Windows.Media;
 using System.Windows.Shapes;
 using System.Windows.Threading;
-using KWDataBase;
-using libFenreRelProtocol;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json.Serialization;
@@ -28,6 +26,152 @@ namespace CyleZo
     {
 
         #region "选择伺服驱动器单元的函数"
+
+        private void DataRecording_Loaded(object sender, RoutedEventArgs e)
+        {
+
+        }
+
+        private void WindowsMinimized(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        {
+            this.WindowState = WindowState.Minimized;
+        }
+
+        private void Select_Encoder_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            // Index 0 is "双读头" and index 1 "单读头"; each has its own list of test steps.
+            m_encoder = Select_Encoder.SelectedIndex;
+            buttonProperty(m_encoder);
+            XmlWriter.writeNodeValue(xmlpath, "初测界面//驱动器", Select_Encoder.SelectedIndex.ToString());
+            Parameter.encoderMode = m_encoder != 0;
+        }
+
+        private void Select_user_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            string text = Select_User.SelectedItem.ToString();
+            userText = text.Substring(text.LastIndexOf(':') + 1).Trim();
+            setDocumentPath();
+            XmlWriter.writeNodeValue(xmlpath, "初测界面//用户类别", Select_User.SelectedIndex.ToString());
+        }
+
+        private void Select_motor_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            string text = Select_motor.SelectedItem.ToString();
+            motorText = text.Substring(text.LastIndexOf(':') + 1).Trim();
+            setDocumentPath();
+            Parameter.MotorType = Select_motor.Text;
+            XmlWriter.writeNodeValue(xmlpath, "初测界面//电机类型", Select_motor.SelectedIndex.ToString());
+        }
+
+        private void Select_axis_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            string text = Select_axis.SelectedItem.ToString();
+            axisText = text.Substring(text.LastIndexOf(':') + 1).Trim();
+            XmlWriter.writeNodeValue(xmlpath, "初测界面//轴号", Select_axis.SelectedIndex.ToString());
+        }
+
+        private void Select_model_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            string text = Select_model.SelectedItem.ToString();
+            modelText = text.Substring(text.LastIndexOf(':') + 1).Trim();
+            setDocumentPath();
+            Parameter.m_Mode = modelText;
+            XmlWriter.writeNodeValue(xmlpath, "初测界面//关节型号", Select_model.SelectedIndex.ToString());
+            // The warning check applies only to the models listed under ModelToCheckWarnInfo.
+            IsModelToCheckWarnInfo(modelText, Type.Text);
+            if (m_AssistPage6.m_ONOFF == "")
+            {
+                m_AssistPage6.showpic();
+            }
+        }
+
+        private void Select_gearation_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            string text = Select_gearation.SelectedItem.ToString();
+            gearationText = text.Substring(text.LastIndexOf(':') + 1).Trim();
+            setDocumentPath();
+            Parameter.m_Geration = gearationText;
+            XmlWriter.writeNodeValue(xmlpath, "初测界面//减速比", Select_gearation.SelectedIndex.ToString());
+        }
+
+        private void txt_SNoChanged(object sender, TextChangedEventArgs e)
+        {
+            if (txt_SNo.Text.Length == 0)
+            {
+                MessageBox.Show("请输入关节序列号！", "提示");
+                return;
+            }
+            Parameter.eRobSNo = txt_SNo.Text;
+            XmlWriter.writeNodeValue(xmlpath2, "初测界面//序列号", txt_SNo.Text);
+        }
+
+        private void txt_TNoChanged(object sender, TextChangedEventArgs e)
+        {
+            m_eRobTNo = txt_TNo.Text;
+        }
+
+        /// <summary>
+        /// A valid version number sets the six version digits that WriteSNToServer sends and that
+        /// setDocumentPath uses to pick the configuration folder.
+        /// </summary>
+        private void txt_VNoChanged(object sender, TextChangedEventArgs e)
+        {
+            m_eRobVNo = txt_VNo.Text;
+            string digits = CheckVersionNumVaildAndGet(txt_VNo.Text);
+            if (digits == null)
+            {
+                return;
+            }
+            mechanicalVerNV = digits.Substring(0, 1);
+            driverVer = digits.Substring(1, 1);
+            reducerVer = digits.Substring(2, 1);
+            mechanicalVerV = digits.Substring(3, 1);
+            motorHousing = digits.Substring(4, 1);
+            motorVer = digits.Substring(5, 1);
+            setDocumentPath();
+        }
+
+        /// <summary>
+        /// Checks a module type number of the form GetSNFormServer prints, for example
+        /// "eRob70H80I-FS-18ET", and returns the CustomArray[5] value it stands for, as the
+        /// number WriteDeveiceInfo sends; null when the text does not have that form.
+        /// </summary>
+        private string CheckTypeNumVaildAndGet(string typeNum)
+        {
+            System.Text.RegularExpressions.Match m = System.Text.RegularExpressions.Regex.Match(typeNum,
+                "^eRob(70|80|90|110|142|170)([FH])(50|80|100|120|160)(I|T|BI|BT)-([FB])(S|M|HS|HM)-18([EC])([NT])$");
+            if (!m.Success)
+            {
+                return null;
+            }
+            // Each hex digit is the 1-based position of the option, in the order GetSNFormServer
+            // reads them: I/T, F/H, F/B, 18, E/C, N/T, S/M.
+            string code = (Array.IndexOf(new[] { "I", "T", "BI", "BT" }, m.Groups[4].Value) + 1).ToString()
+                + ("FH".IndexOf(m.Groups[2].Value) + 1) + ("FB".IndexOf(m.Groups[5].Value) + 1) + "1"
+                + ("EC".IndexOf(m.Groups[7].Value) + 1) + ("NT".IndexOf(m.Groups[8].Value) + 1)
+                + (Array.IndexOf(new[] { "S", "M", "HS", "HM" }, m.Groups[6].Value) + 1);
+            return Convert.ToInt32(code, 16).ToString();
+        }
+
+        /// <summary>
+        /// Checks a module version number of the form GetSNFormServer prints, for example
+        /// "MC2A.3A.4" or "MC2A.3A.4F", and returns its six digits in the order WriteSNToServer
+        /// joins them (mechanicalVerNV, driverVer, reducerVer, mechanicalVerV, motorHousing,
+        /// motorVer), "041312" for the first example; null when the text does not have that form.
+        /// </summary>
+        private string CheckVersionNumVaildAndGet(string versionNum)
+        {
+            System.Text.RegularExpressions.Match m = System.Text.RegularExpressions.Regex.Match(versionNum,
+                "^MC([0-9])([A-E])\\.([0-9])([ABCcDdEe])\\.([0-9])([A-F]?)$");
+            if (!m.Success)
+            {
+                return null;
+            }
+            // The letters map back to the digits GetSNFormServer turns into them.
+            return ("_ABCDEF".IndexOf(m.Groups[6].Value == "" ? "_" : m.Groups[6].Value)).ToString() + m.Groups[5].Value
+                + ("_ABCcDdEe".IndexOf(m.Groups[4].Value)) + m.Groups[3].Value
+                + ("_ABCDE".IndexOf(m.Groups[2].Value)) + m.Groups[1].Value;
+        }
 
         private void Select_Mount_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {

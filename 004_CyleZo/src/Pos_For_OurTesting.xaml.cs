@@ -12,15 +12,11 @@ using BelviVo;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Net.Http;
-using FenreRelUpDownloadV175;
 using System.Windows.Threading;
 using System.Security.Cryptography;
 using System.IO;
 using System.Windows.Media;
 using System.Windows.Input;
-using Oscilloscope;
-using Our_Testing;
-using TBOX_Factory;
 using System.Threading;
 using System.Timers;
 using System.Text.RegularExpressions;
@@ -1796,7 +1792,7 @@ namespace CyleZo
         {
             switch (e.TheEventType)
             {
-                case CommunicatorEventArgs.EventType.MessageEvent:  // 接收到信息事件
+                case CommunicatorEventArgs.EventType.MessageReceived:  // 接收到信息事件
                     this.MessageReceived(e);
                     break;
                 default:
@@ -2212,17 +2208,17 @@ namespace CyleZo
         /// </summary>
         public void OpenOsci()
         {
-            Oscilloscope.Oscilloscope oscli = new Oscilloscope.Oscilloscope();
+            Oscilloscope oscli = new Oscilloscope();
             if (oscli.m_ONOFF == "Close")
             {
-                oscli = new Oscilloscope.Oscilloscope();
+                oscli = new Oscilloscope();
                 oscli.m_startup = true;
                 oscli.Show();
                 oscli.Connect();
             }
             else if (oscli.m_ONOFF == "first")
             {
-                oscli = new Oscilloscope.Oscilloscope();
+                oscli = new Oscilloscope();
                 oscli.m_startup = true;
                 oscli.Show();
                 oscli.Connect();
@@ -2828,6 +2824,17 @@ namespace CyleZo
 
         private void btn_ReducerTesting_Click(object sender, RoutedEventArgs e)
         {
+            btn_ReducerTesting.IsEnabled = false;
+            Parameter.loadTestingStop = false;
+            TBOX_Test.Clear();
+            MoveCyles = 1;
+            GetRecordingposDifferenceValue();
+
+            command[3] = 1;
+            timer1004.Interval = 2000;
+            timer1004.Elapsed += WaitCommand_1004;
+            timer1004.AutoReset = false;
+            timer1004.Enabled = true;
         }
 
         #region 减速机测试流程
@@ -3271,10 +3278,10 @@ namespace CyleZo
             {
                 if (i0 == 0)
                 {
-                    Oscilloscope.Oscilloscope oscli = new Oscilloscope.Oscilloscope();
+                    Oscilloscope oscli = new Oscilloscope();
                     if (oscli.m_ONOFF == "Close")
                     {
-                        oscli = new Oscilloscope.Oscilloscope();
+                        oscli = new Oscilloscope();
                         oscli.m_startup = true;
                         oscli.Show();
                         oscli.Connect();
@@ -3282,7 +3289,7 @@ namespace CyleZo
                     }
                     else if (oscli.m_ONOFF == "first")
                     {
-                        oscli = new Oscilloscope.Oscilloscope();
+                        oscli = new Oscilloscope();
                         oscli.m_startup = true;
                         oscli.Show();
                         oscli.Connect();
@@ -3908,6 +3915,17 @@ namespace CyleZo
         }
 
 
+        //显示进度
+        public void showProgress()
+        {
+            label3.Content = "正在读取" + m_index + "/" + Parameter.xAxisData.Count;
+        }
+
+        public void clearProgress()
+        {
+            label3.Content = "";
+        }
+
         private void WaitCommand_2000(object sender, ElapsedEventArgs e)
         {
             try
@@ -3919,7 +3937,7 @@ namespace CyleZo
                     InitCommandStringToControlForLoop(out m_CommandStringToControl);
 
                     StartUploadingData();
-                    Our_Testing.Our_Testing.instance.showProgress();
+                    Pos_For_OurTesting.instance.showProgress();
 
                     // The box is captured right after the read for this index is started, so an
                     // entry holds whatever the box showed then. Empty boxes are skipped here and
@@ -3985,7 +4003,7 @@ namespace CyleZo
                             }
                         }
 
-                        Our_Testing.Our_Testing.instance.clearProgress();
+                        Pos_For_OurTesting.instance.clearProgress();
                         Parameter.OscilloscopeStatus[5] = true;//断点示波器
                         OpenOsci();
 
@@ -4013,7 +4031,7 @@ namespace CyleZo
                             }
                         }
 
-                        Our_Testing.Our_Testing.instance.clearProgress();
+                        Pos_For_OurTesting.instance.clearProgress();
                         Parameter.OscilloscopeStatus[5] = true;//断点示波器
                         OpenOsci();
 
@@ -4165,11 +4183,11 @@ namespace CyleZo
 
                 if (!Parameter.compareMode)//单一核对
                 {
-                    Our_Testing.Quality.instance.showProgress();
+                    Quality.instance.showProgress();
                 }
                 else
                 {
-                    Parameter_Set.ParameterSet.instance.showProgress();
+                    ParameterSet.instance.showProgress();
                 }
 
                 System.Timers.Timer timer1 = new System.Timers.Timer();
@@ -4296,7 +4314,7 @@ namespace CyleZo
                     }
 
                     this.ThisClose();
-                    Our_Testing.Quality.instance.showDifference();
+                    Quality.instance.showDifference();
                     return;
                 }));
             }

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using LanleRia;
+using VelraZo;
 using OscilloscopeLibrary;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
@@ -285,7 +286,7 @@ namespace CyleZo
             s_Name.Clear();
             XDocument xmlDoc = XDocument.Load(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "CyleZoDriver\\configFile\\eRobs\\QualityConfigFile\\质检界面管理\\操作人员名单.xml"));
             Dictionary<string, string> testServer = new Dictionary<string, string>();
-            DataRecording.GetElements(xmlDoc.Root.Elements("操作员"), testServer, "Left");
+            MotionGeneralServices.GetElements(xmlDoc.Root.Elements("操作员"), testServer, "Left");
             foreach (KeyValuePair<string, string> stuff in testServer)
             {
                 s_Name.Add(stuff.Value);
@@ -1023,43 +1024,43 @@ namespace CyleZo
             s_Mount.Clear();
             XDocument xmlDoc = XDocument.Load(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "CyleZoDriver\\configFile\\eRobs\\QualityConfigFile\\初测界面管理\\下拉框配置文件.xml"));
             Dictionary<string, string> testServer = new Dictionary<string, string>();
-            DataRecording.GetElements(xmlDoc.Root.Elements("Client"), testServer, "Left");
+            MotionGeneralServices.GetElements(xmlDoc.Root.Elements("Client"), testServer, "Left");
             foreach (KeyValuePair<string, string> stuff in testServer)
             {
                 s_Client.Add(stuff.Value);
             }
             testServer.Clear();
-            DataRecording.GetElements(xmlDoc.Root.Elements("Motor"), testServer, "Left");
+            MotionGeneralServices.GetElements(xmlDoc.Root.Elements("Motor"), testServer, "Left");
             foreach (KeyValuePair<string, string> stuff in testServer)
             {
                 s_Motor.Add(stuff.Value);
             }
             testServer.Clear();
-            DataRecording.GetElements(xmlDoc.Root.Elements("Model"), testServer, "Left");
+            MotionGeneralServices.GetElements(xmlDoc.Root.Elements("Model"), testServer, "Left");
             foreach (KeyValuePair<string, string> stuff in testServer)
             {
                 s_Model.Add(stuff.Value);
             }
             testServer.Clear();
-            DataRecording.GetElements(xmlDoc.Root.Elements("Ratio"), testServer, "Left");
+            MotionGeneralServices.GetElements(xmlDoc.Root.Elements("Ratio"), testServer, "Left");
             foreach (KeyValuePair<string, string> stuff in testServer)
             {
                 s_Ratio.Add(stuff.Value);
             }
             testServer.Clear();
-            DataRecording.GetElements(xmlDoc.Root.Elements("Multi"), testServer, "Left");
+            MotionGeneralServices.GetElements(xmlDoc.Root.Elements("Multi"), testServer, "Left");
             foreach (KeyValuePair<string, string> stuff in testServer)
             {
                 s_Multi.Add(stuff.Value);
             }
             testServer.Clear();
-            DataRecording.GetElements(xmlDoc.Root.Elements("Mount"), testServer, "Left");
+            MotionGeneralServices.GetElements(xmlDoc.Root.Elements("Mount"), testServer, "Left");
             foreach (KeyValuePair<string, string> stuff in testServer)
             {
                 s_Mount.Add(stuff.Value);
             }
             testServer.Clear();
-            DataRecording.GetElements(xmlDoc.Root.Elements("ModelToCheckWarnInfo"), testServer, "Left");
+            MotionGeneralServices.GetElements(xmlDoc.Root.Elements("ModelToCheckWarnInfo"), testServer, "Left");
             foreach (KeyValuePair<string, string> stuff in testServer)
             {
                 model2CheckWarnInfo.Add(stuff.Value);
@@ -1546,7 +1547,7 @@ namespace CyleZo
                 Dictionary<string, string> testServer = new Dictionary<string, string>();
                 // Elements named "模式" + eRobType + "型号" + Reduction hold accel, decel and speed in
                 // that order, as read by autoTest and MoveAbsolute.
-                DataRecording.GetElements(xmlDoc.Root.Elements("模式" + eRobType + "型号" + Reduction), testServer, "Left");
+                MotionGeneralServices.GetElements(xmlDoc.Root.Elements("模式" + eRobType + "型号" + Reduction), testServer, "Left");
                 speedList.Clear();
                 foreach (KeyValuePair<string, string> stuff in testServer)
                 {
@@ -1805,7 +1806,7 @@ namespace CyleZo
             txt_Guide.Text = "";
             XDocument xmlDoc = XDocument.Load(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "CyleZoDriver\\configFile\\eRobs\\QualityConfigFile\\质检界面管理\\文本框配置文件.xml"));
             Dictionary<string, string> testServer = new Dictionary<string, string>();
-            DataRecording.GetElements(xmlDoc.Root.Elements(setp), testServer, "Left");
+            MotionGeneralServices.GetElements(xmlDoc.Root.Elements(setp), testServer, "Left");
             foreach (KeyValuePair<string, string> stuff in testServer)
             {
                 txt_Guide.AppendText(stuff.Value + "\r\n");

@@ -12,6 +12,7 @@ using System.Windows.Media.Imaging;
 using BelviVo;
 using PriveVel;
 using LanleRia;
+using VelraZo;
 using System.Collections;
 using System.Timers;
 using System.IO;
@@ -913,7 +914,7 @@ namespace CyleZo
         #region Our_Testing
         public void OpenOurTesting()
         {
-            Our_Testing Our_Testing = RetrieveData.GetOur_Testing();
+            Pos_For_OurTesting Our_Testing = RetrieveData.GetOur_Testing();
             if (Our_Testing.m_ONOFF == "Close")
             {
                 Our_Testing = RetrieveData.GetOur_Testing();
@@ -2082,7 +2083,7 @@ namespace CyleZo
             // every call.
             XDocument txbxml = XDocument.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"CyleZoDriver\configFile\eRobs\QualityConfigFile\初测界面管理\文本框配置文件.xml"));
             Dictionary<string, string> dic1 = new Dictionary<string, string>();
-            OscilloscopeLibrary.DataRecording.GetElements(txbxml.Root.Elements(setp), dic1, "Left");
+            MotionGeneralServices.GetElements(txbxml.Root.Elements(setp), dic1, "Left");
             foreach (var kvp in dic1)
             {
                 this.txt_Guide.AppendText(kvp.Value + "\r\n");
@@ -2104,43 +2105,43 @@ namespace CyleZo
             s_Mount.Clear();
             XDocument txbxml = XDocument.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"CyleZoDriver\configFile\eRobs\QualityConfigFile\初测界面管理\下拉框配置文件.xml"));
             Dictionary<string, string> dic2 = new Dictionary<string, string>();
-            OscilloscopeLibrary.DataRecording.GetElements(txbxml.Root.Elements("Client"), dic2, "Left");
+            MotionGeneralServices.GetElements(txbxml.Root.Elements("Client"), dic2, "Left");
             foreach (var kvp in dic2)
             {
                 s_Client.Add(kvp.Value);
             }
             dic2.Clear();
-            OscilloscopeLibrary.DataRecording.GetElements(txbxml.Root.Elements("Motor"), dic2, "Left");
+            MotionGeneralServices.GetElements(txbxml.Root.Elements("Motor"), dic2, "Left");
             foreach (var kvp in dic2)
             {
                s_Motor.Add(kvp.Value);
             }
             dic2.Clear();
-            OscilloscopeLibrary.DataRecording.GetElements(txbxml.Root.Elements("Axis"), dic2, "Left");
+            MotionGeneralServices.GetElements(txbxml.Root.Elements("Axis"), dic2, "Left");
             foreach (var kvp in dic2)
             {
                s_Axis.Add(kvp.Value);
             }
             dic2.Clear();
-            OscilloscopeLibrary.DataRecording.GetElements(txbxml.Root.Elements("Model"), dic2, "Left");
+            MotionGeneralServices.GetElements(txbxml.Root.Elements("Model"), dic2, "Left");
             foreach (var kvp in dic2)
             {
                 s_Model.Add(kvp.Value);
             }
             dic2.Clear();
-            OscilloscopeLibrary.DataRecording.GetElements(txbxml.Root.Elements("Ratio"), dic2, "Left");
+            MotionGeneralServices.GetElements(txbxml.Root.Elements("Ratio"), dic2, "Left");
             foreach (var kvp in dic2)
             {
                 s_Ratio.Add(kvp.Value);
             }
             dic2.Clear();
-            OscilloscopeLibrary.DataRecording.GetElements(txbxml.Root.Elements("Multi"), dic2, "Left");
+            MotionGeneralServices.GetElements(txbxml.Root.Elements("Multi"), dic2, "Left");
             foreach (var kvp in dic2)
             {
                 s_Multi.Add(kvp.Value);
             }
             dic2.Clear();
-            OscilloscopeLibrary.DataRecording.GetElements(txbxml.Root.Elements("Mount"), dic2, "Left");
+            MotionGeneralServices.GetElements(txbxml.Root.Elements("Mount"), dic2, "Left");
             foreach (var kvp in dic2)
             {
                 s_Mount.Add(kvp.Value);
@@ -3220,7 +3221,7 @@ namespace CyleZo
             CommunicatorEventArgs.EventType _tEventType = e.TheEventType;
             switch (_tEventType)
             {
-                case CommunicatorEventArgs.EventType.Message:
+                case CommunicatorEventArgs.EventType.MessageReceived:
                     {
                         MsgReceivEventHandler(e.MessageFromController);
                         // Any message whose sent command contains "reset", in any letter case,
@@ -3232,7 +3233,7 @@ namespace CyleZo
                         }
                     }
                     break;
-                case CommunicatorEventArgs.EventType.Failure:
+                case CommunicatorEventArgs.EventType.Timeout:
                     {
                         m_IsInProcess = false;
                     }

@@ -6,6 +6,7 @@ using System.Windows.Controls;
 using System.Windows.Shapes;
 using PriveVel;
 using LanleRia;
+using VelraZo;
 using BelviVo;
 using System.Windows.Input;
 using System.IO;

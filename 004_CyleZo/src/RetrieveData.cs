@@ -214,27 +214,17 @@ namespace CyleZo
         #endregion
 
         /// <summary>
-        /// GetOurTesting uses this field. GetOur_Testing uses m_Our_Testing further down. Both
-        /// fields hold their own Our_Testing, so the two getters can return two different objects
-        /// at once.
+        /// The Pos_For_OurTesting window under its other name; it shares that window's cache, which
+        /// the window clears itself when it closes.
         /// </summary>
-        private static Our_Testing m_OurTesting;
-
-        public static Our_Testing GetOurTesting()
+        public static Pos_For_OurTesting GetOurTesting()
         {
-            if (m_OurTesting == null)
-            {
-                m_OurTesting = new Our_Testing();
-            }
-            return m_OurTesting;
+            return GetPos_For_OurTesting();
         }
 
-        /// <summary>
-        /// Clears only m_OurTesting. An instance handed out by GetOur_Testing stays cached.
-        /// </summary>
         public static void OurTestingClose()
         {
-            m_OurTesting = null;
+            Pos_For_OurTestingClose();
         }
 
         private static Encoder m_Encoder;
@@ -547,23 +537,16 @@ namespace CyleZo
 
 
         /// <summary>
-        /// Holds a second Our_Testing, apart from m_OurTesting. Our_TestingClose clears only this
-        /// one.
+        /// Same window and cache as GetOurTesting.
         /// </summary>
-        private static Our_Testing m_Our_Testing;
-
-        public static Our_Testing GetOur_Testing()
+        public static Pos_For_OurTesting GetOur_Testing()
         {
-            if (m_Our_Testing == null)
-            {
-                m_Our_Testing = new Our_Testing();
-            }
-            return m_Our_Testing;
+            return GetPos_For_OurTesting();
         }
 
         public static void Our_TestingClose()
         {
-            m_Our_Testing = null;
+            Pos_For_OurTestingClose();
         }
 
         private static LoadTest m_LoadTest;

@@ -7,6 +7,7 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media;
 using LanleRia;
+using VelraZo;
 using System.Windows.Threading;
 
 namespace CyleZo

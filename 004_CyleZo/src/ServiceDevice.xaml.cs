@@ -7,6 +7,7 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Threading;
 using LanleRia;
+using VelraZo;
 using PriveVel;
 using BelviVo;
 using OscilloscopeLibrary;
@@ -113,25 +114,25 @@ namespace CyleZo
             s_Ratio.Clear();
             XDocument xDoc = XDocument.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"CyleZoDriver\configFile\eRobs\QualityConfigFile\初测界面管理\下拉框配置文件.xml"));  // 加载文件
             Dictionary<string, string> dic = new Dictionary<string, string>();
-            DataRecording.GetElements(xDoc.Root.Elements("Client"), dic, "Left");
+            MotionGeneralServices.GetElements(xDoc.Root.Elements("Client"), dic, "Left");
             foreach (var pair in dic)
             {
                 s_Client.Add(pair.Value);
             }
             dic.Clear();
-            DataRecording.GetElements(xDoc.Root.Elements("Motor"), dic, "Left");
+            MotionGeneralServices.GetElements(xDoc.Root.Elements("Motor"), dic, "Left");
             foreach (var pair in dic)
             {
                 s_Motor.Add(pair.Value);
             }
             dic.Clear();
-            DataRecording.GetElements(xDoc.Root.Elements("Model"), dic, "Left");
+            MotionGeneralServices.GetElements(xDoc.Root.Elements("Model"), dic, "Left");
             foreach (var pair in dic)
             {
                 s_Model.Add(pair.Value);
             }
             dic.Clear();
-            DataRecording.GetElements(xDoc.Root.Elements("Ratio"), dic, "Left");
+            MotionGeneralServices.GetElements(xDoc.Root.Elements("Ratio"), dic, "Left");
             foreach (var pair in dic)
             {
                 s_Ratio.Add(pair.Value);
@@ -501,6 +502,7 @@ namespace CyleZo
             Name3 = Select_model.Text;
             Name4 = Select_gearation.Text;
             Parameter.eCoderPath = ParamtPath + Name1 + "\\" + Name2 + "\\" + Name3 + "\\" + Name4 + "\\TestFile.xml";
+            usingpath = Parameter.eCoderPath;
         }
 
         /// <summary>

@@ -7,6 +7,7 @@ using System.Windows.Controls;
 using BelviVo;
 using System.Timers;
 using LanleRia;
+using VelraZo;
 
 namespace CyleZo
 {

@@ -109,7 +109,7 @@ namespace CyleZo
             if (m_StatusHandler == null)
             {
                 m_StatusHandler = new StatusHandler(m_CommandsInputList, m_CommandStringToTextBox,
-                    m_LedsList, TBOX_Log);
+                    m_LedsList, TBOX_Log, "");
                 m_StatusHandler.Axis = Axis;
             }
             else

@@ -277,7 +277,7 @@ namespace CyleZo
             }
 
             // Same prefix search as Up, walking towards newer entries.
-            while (TerminalDataHandler.Instance.Last100CommandsCurrentIndex <= TerminalDataHandler.Instance.Last100Commands.Count)
+            while (TerminalDataHandler.Instance.Last100CommandsCurrentIndex < TerminalDataHandler.Instance.Last100Commands.Count)
             {
                 commandText = TerminalDataHandler.Instance.Last100Commands[TerminalDataHandler.Instance.Last100CommandsCurrentIndex++];
                 if (commandText == "\r")

@@ -527,10 +527,10 @@ namespace CyleZo
 
             }
 
-            // Over USB a reply can arrive in pieces, and only the piece holding the '>' prompt
-            // ends the exchange. Pieces before it pass the m_MessageWasSend gate again. Over LAN
+            // Over RS-232 a reply can arrive in pieces, and only the piece holding the '>' prompt
+            // ends the exchange. Pieces before it pass the m_MessageWasSend gate again. Over CAN
             // each reply is taken as complete.
-            if (m_CommHandler.CommType == FenreRelCommHandler.CommTypes.USBCOMM)
+            if (m_CommHandler.CommType == FenreRelCommHandler.CommTypes.RS_232)
             {
 
                 if (message.IndexOf('>') >= 0)
@@ -540,7 +540,7 @@ namespace CyleZo
                 }
 
             }
-            else if (m_CommHandler.CommType == FenreRelCommHandler.CommTypes.LANE)
+            else if (m_CommHandler.CommType == FenreRelCommHandler.CommTypes.CAN)
             {
                 m_MessageWasSend = false;
             }
@@ -736,12 +736,12 @@ namespace CyleZo
                 if (isReturn)
                     return;
 
-                // The default reply timeout is 3000 ms. Over LAN, ABOUT and RECUPLOAD replies are
+                // The default reply timeout is 3000 ms. Over CAN, ABOUT and RECUPLOAD replies are
                 // long, so they get the "@#Continuous:" prefix and a 65000 ms timeout.
                 int waitTime = 3000;
                 if ((message.ToUpper().Contains("ABOUT")) || (message.ToUpper().Contains("RECUPLOAD")))
                 {
-                    if (m_CommHandler.CommType == FenreRelCommHandler.CommTypes.LANE)
+                    if (m_CommHandler.CommType == FenreRelCommHandler.CommTypes.CAN)
                     {
                         message = "@#Continuous:" + message;
                         waitTime = 65000;
@@ -1157,7 +1157,7 @@ namespace CyleZo
         {
             switch (e.TheEventType)
             {
-                case CommunicatorEventArgs.EventType.Reply:
+                case CommunicatorEventArgs.EventType.MessageReceived:
                     MsgReceivEventHandler(e.MessageFromController);
                     if (e.MessageSend.ToUpper().Contains("RESET"))
                     {
@@ -1210,9 +1210,9 @@ namespace CyleZo
                                       TBOX_Terminal.Text += "\r\n";
                                   else
                                   {
-                                      // Over LAN, when the text since the previous dash line holds
+                                      // Over CAN, when the text since the previous dash line holds
                                       // "ERR ", no line break is added after the new dash line.
-                                      if (!(TBOX_Terminal.Text.Substring(lastAxisSeperateLineIndex).Contains("ERR ") && m_CommHandler.CommType == FenreRelCommHandler.CommTypes.LANE))
+                                      if (!(TBOX_Terminal.Text.Substring(lastAxisSeperateLineIndex).Contains("ERR ") && m_CommHandler.CommType == FenreRelCommHandler.CommTypes.CAN))
                                           TBOX_Terminal.Text += "\r\n";
                                   }
                               }

@@ -8,9 +8,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
 using LanleRia;
-using FenreRelGlobalResources;
 using PriveVel;
-using PriveVel.Models;
 using BelviVo;
 
 namespace CyleZo

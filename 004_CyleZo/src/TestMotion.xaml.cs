@@ -14,6 +14,7 @@ namespace CyleZo
     using LanleRia;
     using PriveVel;
     using BelviVo;
+    using VelraZo;
     public partial class TestMotion : Window
     {
         private static int[] count = new int[109];
@@ -698,7 +699,7 @@ namespace CyleZo
         {
             switch (e.TheEventType)
             {
-                case CommunicatorEventArgs.EventType.MessageFromControllerReceived:
+                case CommunicatorEventArgs.EventType.MessageReceived:
                     MessageReceived(e);
                     break;
                 default:
@@ -1287,7 +1288,7 @@ namespace CyleZo
         }
         private void ButtonShield()
         {
-            string str1 = Parameter.Shield;
+            bool str1 = Parameter.Shield;
         }
 
         private void TBOX_AuxPosChanged(object sender, TextChangedEventArgs e)
@@ -1632,6 +1633,7 @@ namespace CyleZo
 
         private void BTN_AbsolutFwd_Click(object sender, RoutedEventArgs e)
         {
+            BTN_AbsolutFwd_PreviewMouseLeftButtonDown(sender, null);
         }
 
         private void txt_RelTrgt_TextChanged(object sender, TextChangedEventArgs e)
@@ -1667,6 +1669,7 @@ namespace CyleZo
 
         private void BTN_AbsolutBack_Click(object sender, RoutedEventArgs e)
         {
+            BTN_AbsolutBack_PreviewMouseLeftButtonDown(sender, null);
         }
     }
 }

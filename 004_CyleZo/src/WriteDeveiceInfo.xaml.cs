@@ -13,6 +13,7 @@ using System.Windows.Resources;
 
 
 using BelviVo;
+using VelraZo;
 using System.Xml;
 
 using OscilloscopeLibrary;
@@ -142,49 +143,49 @@ namespace CyleZo
             // Only the dictionary values reach the lists, in enumeration order. Saved indices and
             // the hex digits in Apply_Click refer to these positions, so reordering the config
             // file changes what a stored index means.
-            DataRecording.GetElements(xdoc.Root.Elements("Type1"), dicionary, "Left");
+            MotionGeneralServices.GetElements(xdoc.Root.Elements("Type1"), dicionary, "Left");
             foreach (KeyValuePair<string, string> pair in dicionary)
             {
                 Option1.Add(pair.Value);
             }
             dicionary.Clear();
 
-            DataRecording.GetElements(xdoc.Root.Elements("Type2"), dicionary, "Left");
+            MotionGeneralServices.GetElements(xdoc.Root.Elements("Type2"), dicionary, "Left");
             foreach (KeyValuePair<string, string> pair in dicionary)
             {
                 Option2.Add(pair.Value);
             }
             dicionary.Clear();
 
-            DataRecording.GetElements(xdoc.Root.Elements("Type3"), dicionary, "Left");
+            MotionGeneralServices.GetElements(xdoc.Root.Elements("Type3"), dicionary, "Left");
             foreach (KeyValuePair<string, string> pair in dicionary)
             {
                 Option3.Add(pair.Value);
             }
             dicionary.Clear();
 
-            DataRecording.GetElements(xdoc.Root.Elements("Type4"), dicionary, "Left");
+            MotionGeneralServices.GetElements(xdoc.Root.Elements("Type4"), dicionary, "Left");
             foreach (KeyValuePair<string, string> pair in dicionary)
             {
                 Option4.Add(pair.Value);
             }
             dicionary.Clear();
 
-            DataRecording.GetElements(xdoc.Root.Elements("Type5"), dicionary, "Left");
+            MotionGeneralServices.GetElements(xdoc.Root.Elements("Type5"), dicionary, "Left");
             foreach (KeyValuePair<string, string> pair in dicionary)
             {
                 Option5.Add(pair.Value);
             }
             dicionary.Clear();
 
-            DataRecording.GetElements(xdoc.Root.Elements("Type6"), dicionary, "Left");
+            MotionGeneralServices.GetElements(xdoc.Root.Elements("Type6"), dicionary, "Left");
             foreach (KeyValuePair<string, string> pair in dicionary)
             {
                 Option6.Add(pair.Value);
             }
             dicionary.Clear();
 
-            DataRecording.GetElements(xdoc.Root.Elements("Type7"), dicionary, "Left");
+            MotionGeneralServices.GetElements(xdoc.Root.Elements("Type7"), dicionary, "Left");
             foreach (KeyValuePair<string, string> pair in dicionary)
             {
                 Option7.Add(pair.Value);
@@ -194,14 +195,14 @@ namespace CyleZo
             XDocument xdoc2 = XDocument.Load(System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "CyleZoDriver\\configFile\\eRobs\\QualityConfigFile\\初测界面管理\\下拉框配置文件.xml"));
             Dictionary<string, string> dicionary2 = new Dictionary<string, string>();
             // Model and Ratio come from the same file, read through xdoc.
-            DataRecording.GetElements(xdoc.Root.Elements("Model"), dicionary, "Left");
+            MotionGeneralServices.GetElements(xdoc.Root.Elements("Model"), dicionary, "Left");
             foreach (KeyValuePair<string, string> pair in dicionary)
             {
                 s_Client.Add(pair.Value);
             }
             dicionary.Clear();
 
-            DataRecording.GetElements(xdoc.Root.Elements("Ratio"), dicionary, "Left");
+            MotionGeneralServices.GetElements(xdoc.Root.Elements("Ratio"), dicionary, "Left");
             foreach (KeyValuePair<string, string> pair in dicionary)
             {
                 s_Motor.Add(pair.Value);

@@ -12,7 +12,6 @@ using System.Xml.Linq;
 using CyleZo;
 using LanleRia;
 using PriveVel;
-using PriveVel.Command;
 using BelviVo;
 using System.Timers;
 using System.Net.Http;
@@ -255,42 +254,42 @@ namespace CyleZo
             s_Mount.Clear();
             XDocument xDoc = XDocument.Load(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory,"CyleZoDriver\\configFile\\eRobs\\QualityConfigFile\\初测界面管理\\下拉框配置文件.xml"));
             Dictionary<string, string> m_HeadStrList = new Dictionary<string, string>();
-            OscilloscopeLibrary.DataRecording.GetElements(xDoc.Root.Elements("Client"), m_HeadStrList, "Left");
+            MotionGeneralServices.GetElements(xDoc.Root.Elements("Client"), m_HeadStrList, "Left");
             foreach (KeyValuePair<string, string> dyValue in m_HeadStrList)
             {
                 s_Client.Add(dyValue.Value);
             }
 
             m_HeadStrList.Clear();
-            OscilloscopeLibrary.DataRecording.GetElements(xDoc.Root.Elements("Motor"), m_HeadStrList, "Left");
+            MotionGeneralServices.GetElements(xDoc.Root.Elements("Motor"), m_HeadStrList, "Left");
             foreach (KeyValuePair<string, string> dyValue in m_HeadStrList)
             {
                 s_Motor.Add(dyValue.Value);
             }
 
             m_HeadStrList.Clear();
-            OscilloscopeLibrary.DataRecording.GetElements(xDoc.Root.Elements("Model"), m_HeadStrList, "Left");
+            MotionGeneralServices.GetElements(xDoc.Root.Elements("Model"), m_HeadStrList, "Left");
             foreach (KeyValuePair<string, string> dyValue in m_HeadStrList)
             {
                 s_Model.Add(dyValue.Value);
             }
 
             m_HeadStrList.Clear();
-            OscilloscopeLibrary.DataRecording.GetElements(xDoc.Root.Elements("Ratio"), m_HeadStrList, "Left");
+            MotionGeneralServices.GetElements(xDoc.Root.Elements("Ratio"), m_HeadStrList, "Left");
             foreach (KeyValuePair<string, string> dyValue in m_HeadStrList)
             {
                 s_Ratio.Add(dyValue.Value);
             }
 
             m_HeadStrList.Clear();
-            OscilloscopeLibrary.DataRecording.GetElements(xDoc.Root.Elements("Multi"), m_HeadStrList, "Left");
+            MotionGeneralServices.GetElements(xDoc.Root.Elements("Multi"), m_HeadStrList, "Left");
             foreach (KeyValuePair<string, string> dyValue in m_HeadStrList)
             {
                 s_Multi.Add(dyValue.Value);
             }
 
             m_HeadStrList.Clear();
-            OscilloscopeLibrary.DataRecording.GetElements(xDoc.Root.Elements("Mount"), m_HeadStrList, "Left");
+            MotionGeneralServices.GetElements(xDoc.Root.Elements("Mount"), m_HeadStrList, "Left");
             foreach (KeyValuePair<string, string> dyValue in m_HeadStrList)
             {
                 s_Mount.Add(dyValue.Value);

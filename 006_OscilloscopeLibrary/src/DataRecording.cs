@@ -1146,6 +1146,47 @@ namespace OscilloscopeLibrary
             }
         }
 
+        //自检(FixPage): 触发源主/辅的类别, 以数字字符给出
+        public void switchWindowType(char sortType, char singleType)
+        {
+            com_sort.SelectedIndex = sortType - '0';
+            com_Single.SelectedIndex = singleType - '0';
+        }
+
+        //自检: 以当前的周期、间隔、触发源和触发方式录制Parameter.ViewNum中的前parametersCount个观测源
+        public void SaveTestTempFile(int parametersCount, int triggerPositionIndex, int triggerValue)
+        {
+            AddTestitem(com_RecordingPeriod.SelectedIndex, com_RecordingGapCanWrite.SelectedIndex, parametersCount,
+                com_sort.SelectedIndex, com_Single.SelectedIndex, CBOX_TriggerType.SelectedIndex, triggerPositionIndex, triggerValue);
+        }
+
+        //自检: 停止录制, 把波形保存为测试文件
+        public void StopSaveTestFile(int parametersCount, int triggerPositionIndex, int triggerValue)
+        {
+            StopRec();
+            Save("TestFile");
+        }
+
+        //界面切换: 以channelsCount个图表显示(见ChartListContainer.thc_trans)
+        public void switchWindows(int channelsCount)
+        {
+            Parameter.osciChannel = channelsCount;
+            ChartListContainer.thc_trans();
+        }
+
+        //对比表: 第column列的第i行写入Parameter.GetData[i], 供下一次switchWindowType使用
+        public void ContrastFiles(NPOI.HSSF.UserModel.HSSFSheet compareTable, int column)
+        {
+            for (int i = 0; i < Parameter.GetData.Length; i++)
+            {
+                NPOI.SS.UserModel.IRow row = compareTable.GetRow(i);
+                if (row != null && row.GetCell(column) != null)
+                {
+                    Parameter.GetData[i] = row.GetCell(column).ToString();
+                }
+            }
+        }
+
         //页面断开
         public void Disconnect(bool isCommunicationError = false)
         {
