@@ -18,6 +18,12 @@ namespace CyleZo
     /// </summary>
     public partial class ApiPost : Window
     {
+        // The MES server's address is a setting (history\ConfigFile.xml, MES//地址); it is this machine unless the file names another.
+        private static string MesAddress()
+        {
+            return XmlReader.readNodeValue(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"CyleZoDriver\configFile\eRobs\QualityConfigFile\history\ConfigFile.xml"), "MES//地址", "http://127.0.0.1:2000/");
+        }
+
         /// <summary>
         /// Maps the "ItemN" keys used by PCBATest, FirstTest, LoadTest and ProTest to controls.
         /// Only the keys added in bind exist.
@@ -329,7 +335,7 @@ namespace CyleZo
                 mPCBA.Error1 = PCBA_4.Text;
                 mPCBA.Error2 = PCBA_5.Text;
 
-                Uri baseAddress = new Uri("http://192.168.1.146:2000/");
+                Uri baseAddress = new Uri(MesAddress());
                 HttpClient httpClient = new HttpClient();
                 httpClient.BaseAddress = baseAddress;
 
@@ -385,7 +391,7 @@ namespace CyleZo
                 mFirst.Error1 = First_22.Text;
                 mFirst.Error2 = First_23.Text;
 
-                Uri baseAddress = new Uri("http://192.168.1.146:2000/");
+                Uri baseAddress = new Uri(MesAddress());
                 HttpClient httpClient = new HttpClient();
                 httpClient.BaseAddress = baseAddress;
 
@@ -418,7 +424,7 @@ namespace CyleZo
                 mLoad.Error1 = Load_10.Text;
                 mLoad.Error2 = Load_11.Text;
 
-                Uri baseAddress = new Uri("http://192.168.1.146:2000/");
+                Uri baseAddress = new Uri(MesAddress());
                 HttpClient httpClient = new HttpClient();
                 httpClient.BaseAddress = baseAddress;
 
@@ -447,7 +453,7 @@ namespace CyleZo
                 mBrake.Error1 = Brake_4.Text;
                 mBrake.Error2 = Brake_5.Text;
 
-                Uri baseAddress = new Uri("http://192.168.1.146:2000/");
+                Uri baseAddress = new Uri(MesAddress());
                 HttpClient httpClient = new HttpClient();
                 httpClient.BaseAddress = baseAddress;
 
@@ -477,7 +483,7 @@ namespace CyleZo
                 mPro.Error1 = Pro_4.Text;
                 mPro.Error2 = Pro_5.Text;
 
-                Uri baseAddress = new Uri("http://192.168.1.146:2000/");
+                Uri baseAddress = new Uri(MesAddress());
                 HttpClient httpClient = new HttpClient();
                 httpClient.BaseAddress = baseAddress;
 
