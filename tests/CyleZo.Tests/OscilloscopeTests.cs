@@ -4,6 +4,9 @@ using PriveVel;
 using Xunit;
 using ZedGraph;
 
+// Under Mono, libgdiplus (ZedGraph, NPOI) can crash when test classes run in parallel.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace CyleZo.Tests
 {
     // The oscilloscope's pages, chart panes and graph-file handling name WPF types (colours, controls) and can't
