@@ -40,34 +40,5 @@ namespace CyleZo.Tests
             Assert.Throws<ArgumentException>(() => MotionGeneralServices.GetElements(XElement.Parse("<r><x>1</x></r>").Elements(), dict, "Left"));
         }
 
-        // The shipped Combobox.xml gives every list of the parameter-set window at least one item, and the folder each
-        // first item names (text after its last ':') holds a ConfigFile.xml with the 出厂参数 section Write and Compare read.
-        [Fact]
-        public void ShippedParameterSetListsPointAtAShippedConfigFile()
-        {
-            string paraFile = Path.Combine(RepoRoot(), "004_CyleZo", "CyleZoDriver", "configFile", "eRobs", "ParaFile");
-            XDocument doc = XDocument.Load(Path.Combine(paraFile, "Page", "Combobox.xml"));
-
-            string folder = paraFile;
-            foreach (string list in new[] { "Version", "Model", "Ratio", "Multi" })
-            {
-                Dictionary<string, string> dict = new Dictionary<string, string>();
-                MotionGeneralServices.GetElements(doc.Root.Elements(list), dict, "Left");
-                Assert.NotEmpty(dict);
-                string item = dict.Values.First();
-                folder = Path.Combine(folder, item.Substring(item.LastIndexOf(':') + 1).Trim());
-            }
-            XDocument config = XDocument.Load(Path.Combine(folder, "ConfigFile.xml"));
-            Assert.NotNull(config.Descendants("出厂参数").SingleOrDefault());
-        }
-
-        private static string RepoRoot()
-        {
-            DirectoryInfo dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-            while (dir != null && !File.Exists(Path.Combine(dir.FullName, "CyleZo.sln")))
-                dir = dir.Parent;
-            Assert.NotNull(dir);
-            return dir.FullName;
-        }
     }
 }

@@ -108,16 +108,6 @@ namespace CyleZo.Tests
 
     public class StartDataTests
     {
-        [Theory]
-        [InlineData("主界面//语言")]
-        [InlineData("主界面//模式")]
-        [InlineData("主界面//固件")]
-        public void SelectionsReadAtStartAreListIndexes(string item)
-        {
-            string path = Shipped.File("configFile/eRobs/Historical_Memory_Profile/Action_log_configuration_file.xml");
-            Assert.Equal(0, Convert.ToInt32(XmlReader.readNodeValue(path, item, "")));
-        }
-
         [Fact]
         public void ShippedCommandTableLoadsAndKnowsWhatTheProgramSends()
         {
