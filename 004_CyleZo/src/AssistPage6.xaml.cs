@@ -1,4 +1,3 @@
-using canlibCLSNET;
 using Microsoft.Win32;
 using Newtonsoft.Json;
 using NPOI.HSSF.UserModel;

@@ -470,7 +470,7 @@ namespace CyleZo
             Delay(200);
 
 
-            int reNum = ECANDLL.GetReceiveNum(3, 0, 0);
+            int reNum = ECANDLL.GetReceiveNum(1, 0, 0);
             // A module answers on 1472 plus its ID. i is seeded from reNum before the loop changes
             // it, so the loop runs once per queued frame. Meanwhile reNum drops to the number of
             // frames from the selected ID. Example: 3 frames with 1 from another ID leaves reNum =
@@ -479,7 +479,7 @@ namespace CyleZo
             {
                 UInt32 waitTime = 50;
                 CAN_OBJ_QUEUE canMsgQueueObj;
-                ECANDLL.Receive(3, 0, 0, out canMsgQueueObj, waitTime, 0);
+                ECANDLL.Receive(1, 0, 0, out canMsgQueueObj, waitTime, 0);
 
                 ulong p_CanID = (ulong)canMsgQueueObj.receiveMsg[0].ID;
                 if ((int)p_CanID != 1472 + Convert.ToInt32(index[0]))

@@ -43,14 +43,14 @@ namespace CyleZo
 
         /// <summary>
         /// One line per recorded channel, in the form the load and initial tests print their
-        /// recordings; a channel whose maximum and minimum are both 0 recorded nothing and is left out.
+        /// recordings; as there, a channel whose maximum or minimum is 0 is left out.
         /// </summary>
         public static string Statistics(List<string> names, int[] max, int[] min, int[] peak, double[] avg, int[] dev)
         {
             StringBuilder text = new StringBuilder();
             for (int n = 0; n < names.Count && n < max.Length; n++)
             {
-                if (max[n] != 0 || min[n] != 0)
+                if (max[n] != 0 && min[n] != 0)
                 {
                     text.Append(names[n] + "    " + "最大值:" + max[n] + "   最小值:" + min[n] + "   峰峰值:" + peak[n] + "   平均值:" + avg[n].ToString("F0") + "   波动值:" + dev[n] + "\r\n");
                 }

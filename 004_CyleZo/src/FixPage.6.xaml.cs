@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Interop;
-using canlibCLSNET;
 using Microsoft.Win32;
 using System.Xml;
 using LanleRia;

@@ -26,6 +26,7 @@ namespace CyleZo
         {
             InitializeComponent();
             instance = this;
+            dataRecording.GraphParent = "GraphicViewer";
         }
 
         public string Axis
@@ -49,13 +50,10 @@ namespace CyleZo
             Parameter.Oscipage = true;
         }
 
-        /// <summary>
-        /// The recorder stays disabled until the next Connect, as it is before the first one.
-        /// </summary>
         public void Disconnect(bool isCommunicationError = false)
         {
             Parameter.Oscipage = false;
-            dataRecording.IsEnabled = false;
+            dataRecording.Disconnect(isCommunicationError);
         }
 
         public void ThisClose()
@@ -95,6 +93,12 @@ namespace CyleZo
 
         private void CaptureScreen(string folder, string sNo, string name)
         {
+            // Fault's test thread calls this too: the window is read on its own thread.
+            if (!Dispatcher.CheckAccess())
+            {
+                Dispatcher.Invoke(new Action(() => CaptureScreen(folder, sNo, name)));
+                return;
+            }
             string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, folder + DateTime.Now.ToString("yyyy") + "\\" + DateTime.Now.ToString("MM") + "\\" + DateTime.Now.ToString("dd") + "\\" + sNo);
             if (!Directory.Exists(dir))
                 Directory.CreateDirectory(dir);

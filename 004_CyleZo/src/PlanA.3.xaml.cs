@@ -755,8 +755,7 @@ namespace CyleZo
             m_MotionGeneralServices.specialSetting("A");
             // If the parameter set cannot be loaded, the method returns after specialSetting has
             // already been sent, and no save is done.
-            XmlReader.GetXMLKV(Parameter.xmlPath, "写入初始化参数");
-            if (Parameter.xmlDic.Count == 0)
+            if (!XmlReader.GetXMLKV(Parameter.xmlPath, "写入初始化参数"))
             {
                 return;
             }

@@ -919,8 +919,8 @@ namespace CyleZo
         }
 
         /// <summary>
-        /// A single-read-head drive (odd hardware version) has no torque sensor, so the load test
-        /// switches to its steps without torque.
+        /// Called when an odd hardware version is chosen (CommunicatModeControl.COMB_HV): the load
+        /// test switches to its steps without torque.
         /// </summary>
         public void TorqueChange()
         {

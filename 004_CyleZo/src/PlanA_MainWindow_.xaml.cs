@@ -133,24 +133,12 @@ namespace CyleZo
 
         /// <summary>
         /// Checks a module type number of the form GetSNFormServer prints, for example
-        /// "eRob70H80I-FS-18ET", and returns the CustomArray[5] value it stands for, as the
-        /// number WriteDeveiceInfo sends; null when the text does not have that form.
+        /// "eRob70H80I-FS-18ET": the text itself, or null when it does not have that form.
         /// </summary>
         private string CheckTypeNumVaildAndGet(string typeNum)
         {
-            System.Text.RegularExpressions.Match m = System.Text.RegularExpressions.Regex.Match(typeNum,
-                "^eRob(70|80|90|110|142|170)([FH])(50|80|100|120|160)(I|T|BI|BT)-([FB])(S|M|HS|HM)-18([EC])([NT])$");
-            if (!m.Success)
-            {
-                return null;
-            }
-            // Each hex digit is the 1-based position of the option, in the order GetSNFormServer
-            // reads them: I/T, F/H, F/B, 18, E/C, N/T, S/M.
-            string code = (Array.IndexOf(new[] { "I", "T", "BI", "BT" }, m.Groups[4].Value) + 1).ToString()
-                + ("FH".IndexOf(m.Groups[2].Value) + 1) + ("FB".IndexOf(m.Groups[5].Value) + 1) + "1"
-                + ("EC".IndexOf(m.Groups[7].Value) + 1) + ("NT".IndexOf(m.Groups[8].Value) + 1)
-                + (Array.IndexOf(new[] { "S", "M", "HS", "HM" }, m.Groups[6].Value) + 1);
-            return Convert.ToInt32(code, 16).ToString();
+            return System.Text.RegularExpressions.Regex.IsMatch(typeNum,
+                "^eRob(70|80|90|110|142|170)([FH])(50|80|100|120|160)(I|T|BI|BT)-([FB])(S|M|HS|HM)-18([EC])([NT])$") ? typeNum : null;
         }
 
         /// <summary>

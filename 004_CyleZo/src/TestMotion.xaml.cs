@@ -1633,7 +1633,6 @@ namespace CyleZo
 
         private void BTN_AbsolutFwd_Click(object sender, RoutedEventArgs e)
         {
-            BTN_AbsolutFwd_PreviewMouseLeftButtonDown(sender, null);
         }
 
         private void txt_RelTrgt_TextChanged(object sender, TextChangedEventArgs e)
@@ -1669,7 +1668,6 @@ namespace CyleZo
 
         private void BTN_AbsolutBack_Click(object sender, RoutedEventArgs e)
         {
-            BTN_AbsolutBack_PreviewMouseLeftButtonDown(sender, null);
         }
     }
 }

@@ -28,11 +28,13 @@ namespace CyleZo
 
         /// <summary>
         /// Parameter.xmlDic becomes the child elements of section, element name to text, in file
-        /// order. writeCommand then sends each pair as axis + name + "=" + text.
+        /// order. writeCommand then sends each pair as axis + name + "=" + text. False when the
+        /// file has no such section; a missing or broken file throws.
         /// </summary>
-        public static void GetXMLKV(string path, string section)
+        public static bool GetXMLKV(string path, string section)
         {
             ReadSection(path, section, LanleRia.Parameter.xmlDic);
+            return LanleRia.Parameter.xmlDic.Count > 0;
         }
 
         /// <summary>

@@ -164,6 +164,20 @@ namespace OscilloscopeLibrary
             m_CurrentCommandIndex = 0;
             ChartListContainer.DataDownloadEndedEvent += new PriveVel.SimpleEvent(DownloadListEnded);
             ChartListContainer.ErrorEvent += new PriveVel.SimpleEvent(DownloadListError);
+            // A chart's Properties menu opens the chart properties panel in place of the charts;
+            // its Back button hands the edited chart back.
+            ChartListContainer.GoToChartContainerPropertyEvent += (sender, e) =>
+            {
+                ChartPropertiesHandler.PropetiesChartData = e.TheChartData;
+                ChartListContainer.Visibility = Visibility.Hidden;
+                ChartPropertiesHandler.Visibility = Visibility.Visible;
+            };
+            ChartPropertiesHandler.BackToChartEvent += (sender, e) =>
+            {
+                ChartListContainer.SetChatData(e.TheChartData);
+                ChartPropertiesHandler.Visibility = Visibility.Hidden;
+                ChartListContainer.Visibility = Visibility.Visible;
+            };
             m_IsInitialized = false;
             InitCommandList();
             InitCommandStringToControl();

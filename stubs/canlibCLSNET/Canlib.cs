@@ -1,9 +1,7 @@
 // Stand-in for the Kvaser CANlib .NET assembly (canlibCLSNET), which no package registry serves.
 // It holds only the members that LanleRia's FenreRelCanWrapper calls. There is no Kvaser driver
 // behind it: opening a channel answers canERR_NOTFOUND, as the real library does on a PC without
-// a Kvaser interface, and every call on a handle that was never opened answers canERR_INVHANDLE.
-using System;
-
+// a Kvaser interface, and every other call answers the same.
 namespace canlibCLSNET
 {
     public static class Canlib
@@ -11,13 +9,8 @@ namespace canlibCLSNET
         public enum canStatus
         {
             canOK = 0,
-            canERR_PARAM = -1,
-            canERR_NOMSG = -2,
             canERR_NOTFOUND = -3,
-            canERR_TXBUFOFL = -13,
-            canERR_INVHANDLE = -10,
-            canERR_NOTINITIALIZED = -8,
-            canERR_INTERNAL = -41
+            canERR_TXBUFOFL = -13
         }
 
         public const int canBITRATE_1M = -1;
@@ -34,40 +27,30 @@ namespace canlibCLSNET
         public const int canDRIVER_NORMAL = 4;
         public const int canIOCTL_GET_EVENTHANDLE = 14;
 
-        private static bool initialized;
+        public static void canInitializeLibrary() { }
 
-        public static void canInitializeLibrary() { initialized = true; }
+        public static canStatus canUnloadLibrary() { return canStatus.canOK; }
 
-        public static canStatus canUnloadLibrary() { initialized = false; return canStatus.canOK; }
+        public static int canOpenChannel(int channel, int flags) { return (int)canStatus.canERR_NOTFOUND; }
 
-        public static int canOpenChannel(int channel, int flags)
-        {
-            return (int)(initialized ? canStatus.canERR_NOTFOUND : canStatus.canERR_NOTINITIALIZED);
-        }
+        public static canStatus canSetBusParams(int handle, int freq, int tseg1, int tseg2, int sjw, int noSamp, int syncmode) { return canStatus.canERR_NOTFOUND; }
 
-        private static canStatus OnHandle(int handle)
-        {
-            return handle < 0 ? canStatus.canERR_INVHANDLE : canStatus.canERR_NOTFOUND;
-        }
+        public static canStatus canSetBusOutputControl(int handle, int drivertype) { return canStatus.canERR_NOTFOUND; }
 
-        public static canStatus canSetBusParams(int handle, int freq, int tseg1, int tseg2, int sjw, int noSamp, int syncmode) { return OnHandle(handle); }
+        public static canStatus canIoCtl(int handle, int func, ref object buffer) { return canStatus.canERR_NOTFOUND; }
 
-        public static canStatus canSetBusOutputControl(int handle, int drivertype) { return OnHandle(handle); }
+        public static canStatus canBusOn(int handle) { return canStatus.canERR_NOTFOUND; }
 
-        public static canStatus canIoCtl(int handle, int func, ref object buffer) { return OnHandle(handle); }
+        public static canStatus canBusOff(int handle) { return canStatus.canERR_NOTFOUND; }
 
-        public static canStatus canBusOn(int handle) { return OnHandle(handle); }
+        public static canStatus canClose(int handle) { return canStatus.canERR_NOTFOUND; }
 
-        public static canStatus canBusOff(int handle) { return OnHandle(handle); }
-
-        public static canStatus canClose(int handle) { return OnHandle(handle); }
-
-        public static canStatus canWrite(int handle, int id, byte[] msg, int dlc, int flag) { return OnHandle(handle); }
+        public static canStatus canWrite(int handle, int id, byte[] msg, int dlc, int flag) { return canStatus.canERR_NOTFOUND; }
 
         public static canStatus canRead(int handle, out int id, byte[] msg, out int dlc, out int flag, out long time)
         {
             id = 0; dlc = 0; flag = 0; time = 0;
-            return OnHandle(handle);
+            return canStatus.canERR_NOTFOUND;
         }
 
         public static canStatus canGetErrorText(canStatus err, out string msg)

@@ -41,11 +41,11 @@ namespace CyleZo.Tests
             Assert.Equal(stored + "c\r\n", CreateReport.instance.contentData);
         }
 
-        // A channel whose maximum and minimum are both 0 recorded nothing and gets no line; the average is rounded.
+        // A channel whose maximum or minimum is 0 gets no line, as in LoadTest; the average is rounded.
         [Fact]
         public void RecordingStatisticsLeaveOutEmptyChannels()
         {
-            string text = CreateReport.Statistics(new List<string> { "DeformMotor", "Speed" }, new[] { 0, 9, 0, 0 }, new[] { 0, -3, 0, 0 },
+            string text = CreateReport.Statistics(new List<string> { "DeformMotor", "Speed" }, new[] { 5, 9, 0, 0 }, new[] { 0, -3, 0, 0 },
                 new[] { 0, 12, 0, 0 }, new[] { 0, 2.6, 0, 0 }, new[] { 0, 4, 0, 0 });
             Assert.Equal("Speed    最大值:9   最小值:-3   峰峰值:12   平均值:3   波动值:4\r\n", text);
         }
