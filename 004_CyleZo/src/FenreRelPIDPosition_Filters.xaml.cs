@@ -64,6 +64,11 @@ namespace CyleZo
             m_IsUploading = false;
         }
 
+        /// <summary>
+        /// The position filter groups; Velocity_Filters builds the velocity ones.
+        /// </summary>
+        protected virtual bool IsPositionFilters { get { return true; } }
+
         public void Connect()
         {
             // Without a current connection, no controls are built and no upload starts.
@@ -76,7 +81,7 @@ namespace CyleZo
             fenreRelPIDFiltersServiced.CreateControls(ref m_CommandsList_1, ref m_CommandStringToControl_1, ref m_CommandsList_2, ref m_CommandStringToControl_2,
                                                      ref m_CommandsList_3, ref m_CommandStringToControl_3, ref m_CommandsList_4, ref m_CommandStringToControl_4,
                                                      TextBox_KeyUp, ComboBox_SelectionChanged, CheckBox_Click, CANVAS_PosFilter_1, CANVAS_PosFilter_2,
-                                                     CANVAS_PosFilter_3, CANVAS_PosFilter_4, true);
+                                                     CANVAS_PosFilter_3, CANVAS_PosFilter_4, IsPositionFilters);
 
             // Controls must exist first, because the upload fills the command lists they were
             // built with.

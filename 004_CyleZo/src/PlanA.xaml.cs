@@ -156,13 +156,7 @@ namespace CyleZo
         /// </summary>
         public static void ClearMemory()
         {
-            GC.Collect();
-            GC.WaitForPendingFinalizers();
-            GC.Collect();
-            if (Environment.OSVersion.Platform == PlatformID.Win32NT)
-            {
-                SetProcessWorkingSetSize(System.Diagnostics.Process.GetCurrentProcess().Handle, -1, -1);
-            }
+            LoadTest.ClearMemory();
         }
 
         Hashtable hst1;
