@@ -148,6 +148,7 @@ namespace BelviVo
             ref ParametersHandleSummary parametersHandleSummary, ref bool continueOnSimilarErrors, 
             ref ErrorType continueOnErrorType, ref int continueOnErrorNumber, ref int currentParameterIndex)
         {
+            continueOnSimilarErrors = true;
             parametersHandleSummary.NumberOfErrors++;
             parametersHandlingStatus.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(
                 delegate
@@ -169,6 +170,8 @@ namespace BelviVo
                 string strNumber = incommingErrorMessage.Substring(secondIndex + firstIndex);
                 int errorNumber;
                 bool isTryConvertSucceed = int.TryParse(strNumber, out errorNumber);
+                continueOnErrorType = ErrorType.Controller;
+                continueOnErrorNumber = errorNumber;
 
                 if (!continueOnSimilarErrors)
                 {

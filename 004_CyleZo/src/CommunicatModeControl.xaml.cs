@@ -975,18 +975,7 @@ namespace CyleZo
 
         private void btn_VID_Click(object sender, RoutedEventArgs e)
         {
-            // Writes the hardware version box (zeIdentity[3]) alone, the way btnOK2_Click writes
-            // the product type.
-            List<String> commandsList = new List<string>();
-            Dictionary<String, Control> commandStringToControl = new Dictionary<string, Control>();
-            CommandsListVision("zeIdentity[3]", commandsList);
-            CommandsDictVision("zeIdentity[3]", TextB_HardVision, commandStringToControl);
-            m_DataControlsDownloaders = new DataControlsDownloader();
-            m_DataControlsDownloaders.DownloadingEndedEvent += DownloadEndedEventHandler;
-            m_DataControlsDownloaders.ErrorEvent += ErrorEventHandler;
-            string ax = Axis;
-            if (ax == null || ax == "") ax = "A";
-            m_DataControlsDownloaders.StartDownloading(commandsList, commandStringToControl, ax);
+
         }
 
         private void btnOK3_Click(object sender, RoutedEventArgs e)

@@ -31,7 +31,7 @@ namespace CyleZo
         {
             if (m_WindowStatus == null)
             {
-                m_WindowStatus = new WindowStatus();
+                m_WindowStatus = WindowStatus.instance ?? new WindowStatus();
             }
             return m_WindowStatus;
         }
