@@ -361,7 +361,7 @@ namespace CyleZo
             m_DataControlsUploader.StartUploadingData(m_CommandsList, m_CommandStringToControl, axis);
             // The ComboBoxItem prefix is removed so that plain string items and ComboBoxItem
             // entries compare by their text.
-            if (com_CtrlSource.SelectedValue != null && com_CtrlSource.SelectedValue.ToString().Replace("System.Windows.Controls.ComboBoxItem: ", "") == "16 - 螺丝批")
+            if (com_CtrlSource.SelectedValue != null && com_CtrlSource.SelectedValue.ToString().Replace("System.Windows.Controls.ComboBoxItem: ", "").StartsWith("16 - "))
             {
                 ScrewControl.IsEnabled = true;
             }
@@ -415,7 +415,7 @@ namespace CyleZo
             // This only sends the MotorOn query. The parameters are written later, in
             // ServiceEndedEvent.
             StartDownloading();
-            if (com_CtrlSource.SelectedValue != null && com_CtrlSource.SelectedValue.ToString().Replace("System.Windows.Controls.ComboBoxItem: ", "") == "16 - 螺丝批")
+            if (com_CtrlSource.SelectedValue != null && com_CtrlSource.SelectedValue.ToString().Replace("System.Windows.Controls.ComboBoxItem: ", "").StartsWith("16 - "))
             {
                 ScrewControl.IsEnabled = true;
             }
@@ -545,7 +545,7 @@ namespace CyleZo
             //螺丝批控制
             if (com_CtrlSource.SelectedValue != null)
             {
-                if (com_CtrlSource.SelectedValue.ToString().Replace("System.Windows.Controls.ComboBoxItem: ", "") == "16 - 螺丝批")
+                if (com_CtrlSource.SelectedValue.ToString().Replace("System.Windows.Controls.ComboBoxItem: ", "").StartsWith("16 - "))
                 {
                     ScrewControl.Visibility = Visibility.Visible;
                 }
@@ -1096,6 +1096,7 @@ namespace CyleZo
                 cs.Clear();
                 cs.Add("0 - 不使用");
                 cs.Add("1 - EtherCAT");
+                cs.Add("16 - 螺丝批");
                 this.com_CtrlSource.ItemsSource = cs;
 
                 List<string> cipy = new List<string>();
