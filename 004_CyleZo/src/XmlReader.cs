@@ -85,7 +85,8 @@ namespace CyleZo
 
         /// <summary>
         /// Empties dic, then fills it with the child elements of section (name to text) and returns
-        /// the section's text. A missing section leaves dic empty and returns "".
+        /// the section's text. A missing section leaves dic empty and returns "". An element's name
+        /// attribute, where it has one, gives the name an element cannot hold (e.g. "ErrFunOn[20]").
         /// </summary>
         public static string ReadSection(string path, string section, Dictionary<string, string> dic)
         {
@@ -99,7 +100,7 @@ namespace CyleZo
             }
             foreach (XmlNode child in node.SelectNodes("*"))
             {
-                dic[child.Name] = child.InnerText;
+                dic[child.Attributes["name"]?.Value ?? child.Name] = child.InnerText;
             }
             return node.InnerText;
         }
