@@ -496,6 +496,8 @@ namespace OscilloscopeLibrary
                 TBOX_RecordingPeriod.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(delegate()
                 {
                     RecordingPriod = number;
+                    // The info table holds the drive's length and gap, which 上传数据 reads back.
+                    Node_RecordingLength_Value.Text = number.ToString();
                 }));
             }
             else if (e.MessageSend.Contains("ARecGap"))
@@ -513,6 +515,7 @@ namespace OscilloscopeLibrary
                     // the reply arrives, converted to ticks plus 0.5. The result replaces the
                     // period that the ARecLength reply had already written.
                     RecordingPriod = number * (timeGap / 1000 * FenreRelControllerIdentityContainer.Instance.CurrentLoopSampleRate + 0.5);
+                    Node_ElapsedTime_Value.Text = number.ToString();
                 }));
             }
         }

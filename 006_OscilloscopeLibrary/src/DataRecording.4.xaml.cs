@@ -339,12 +339,25 @@ namespace OscilloscopeLibrary
             }
             else if (e.MessageSend.Contains("ARecStart\r"))
             {
+                // The capture is armed: the stations that then start a move or a force zero go on,
+                // for a station's test item or QualityTesting's zero-jump capture (OscilloscopeStatus[0]),
+                // and AssistPage4's PCBA zero-jump (PCBAFZero[0]).
+                if (m_IsTestItem || Parameter.OscilloscopeStatus[0])
+                    Parameter.PCBAFZero[6] = true;
+                if (Parameter.PCBAFZero[0])
+                    Parameter.PCBAFZero[1] = true;
                 StartCheckingRecording();    
             }
             else if (e.MessageSend.Contains("ARecStop\r"))
             {
                 m_IsRecording = false;
-                EndProcess();
+                // A recording stopped to be saved (StopSaveTestFile) is uploaded as one that ended;
+                // one not being watched (settings still downloading, or uploading) runs on to its
+                // upload.
+                if (m_TestFileName == null)
+                    EndProcess();
+                else if (m_WaitForRecordingToEnd != null)
+                    RecordingEndedEventHandler(this, new FenreRelSimpleEventArgs());
             }
         }
 
@@ -417,6 +430,9 @@ namespace OscilloscopeLibrary
                 catch (Exception ex)
                 {
                     System.Windows.Forms.MessageBox.Show("创建图形文件失败" + "\r\n" + ex.Message, "提示");
+                    // AssistPage3's torque step (Parameter.LoadTest) learns that its data failed.
+                    if (Parameter.LoadTest)
+                        Parameter.GetError = true;
                     // When the file cannot be written, the process returns early, so no timing
                     // entries are logged and no auto recording starts.
                     return;
@@ -436,6 +452,13 @@ namespace OscilloscopeLibrary
                         }
                      )
                 );
+                // A recording StopSaveTestFile stopped is saved as its test file.
+                if (m_TestFileName != null)
+                {
+                    Save(m_TestFileName);
+                    m_TestFileName = null;
+                }
+                RaiseCaptureFlags();
 
                 dt2 = DateTime.Now;
                 dt = dt2 - dtTemp;
@@ -489,7 +512,44 @@ namespace OscilloscopeLibrary
             {
                 ErrLog.WriteError(ex.Message);
                 System.Windows.Forms.MessageBox.Show("创建图形文件失败" + "\r\n" + ex.Message, "提示");
+                if (Parameter.LoadTest)
+                    Parameter.GetError = true;
             }
+        }
+
+        /// <summary>
+        /// Tells the station that waits for this capture that its data is uploaded and its
+        /// statistics computed; each flag only in the mode its reader set up before the capture.
+        /// </summary>
+        private void RaiseCaptureFlags()
+        {
+            // A station's test item (AddTestitem): LoadTest, PlanA, AssistPage6, FixPage, Fault.
+            if (m_IsTestItem)
+            {
+                m_IsTestItem = false;
+                Parameter.Osci_data[3] = true;
+            }
+            // LoadTest and PlanA, while their recorder is connected, run EndRec on each new upload.
+            if (Parameter.tdStatus[0])
+                Parameter.NewParameter = true;
+            // The auto-oscilloscope capture (WaitCommand_3003): QualityTesting and FixPage go on.
+            if (Parameter.osiAutoStatus[3])
+            {
+                Parameter.osiAutoStatus[3] = false;
+                Parameter.nextFunTriger = true;
+            }
+            // The DeformMotor drift check (DefCheck) of WriteParameters_test and QualityTesting.
+            if (Parameter.DefCheck)
+                Parameter.Static_flag = true;
+            // ServiceDevice's test (Paramt[0]) stops the motor once its capture is in.
+            if (Parameter.Paramt[0])
+            {
+                Parameter.Paramt[0] = false;
+                Parameter.Paramt[1] = true;
+            }
+            // AssistPage3's torque steps (Parameter.LoadTest) show the statistics.
+            if (Parameter.LoadTest)
+                Parameter.ShowValue = true;
         }
         #endregion
 
@@ -518,7 +578,8 @@ namespace OscilloscopeLibrary
         #region 数据处理方法
         /// <summary>
         /// Hands the loaded recording to the multi-Y-axis panes (all recorded parameters one after
-        /// another in chartDataMutiY) and the first recorded parameter to the analysis lists.
+        /// another in chartDataMutiY, their names in m_ParaList) and the first recorded parameter
+        /// to the analysis lists.
         /// </summary>
         private void handleDataToMutiYAxis()
         {
@@ -527,10 +588,12 @@ namespace OscilloscopeLibrary
             Parameter.yAxisDataOrignal.Clear();
             Parameter.m_RecordingValue.Clear();
             Parameter.chartDataMutiY.Clear();
+            Parameter.m_ParaList.Clear();
             Parameter.xAxisDataOrignal.AddRange(dataSourceList[0].Data);
             for (int i = 1; i < dataSourceList.Count; i++)
             {
                 Parameter.chartDataMutiY.AddRange(dataSourceList[i].Data);
+                Parameter.m_ParaList.Add(dataSourceList[i].Title);
             }
             if (dataSourceList.Count > 1)
             {

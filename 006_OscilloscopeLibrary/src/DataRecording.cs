@@ -1079,11 +1079,15 @@ namespace OscilloscopeLibrary
         /// (positions in the observation source list; 0 is none, and a position the list or the
         /// drive doesn't know is skipped) with the given selections, as the WaitCommand presets
         /// do, and a period of Parameter.SampTime seconds when set, and starts a single recording.
+        /// Its armed (PCBAFZero[6]) and uploaded (Osci_data[3]) flags start false.
         /// </summary>
         public void AddTestitem(int recordingPeriodIndex, int recordingGapIndex, int parametersCount, int sortIndex, int singleIndex, int triggerTypeIndex, int triggerPositionIndex = 0, int triggerValue = 0)
         {
             this.Dispatcher.Invoke(new Action(delegate
             {
+                // The station waits for this capture's own flags (see RaiseCaptureFlags).
+                m_IsTestItem = true;
+                Parameter.PCBAFZero[6] = Parameter.Osci_data[3] = false;
                 RemoveList();
                 for (int i = 0; i < parametersCount; i++)
                 {
@@ -1128,6 +1132,12 @@ namespace OscilloscopeLibrary
         //以测试名称保存当前波形文件
         public void Save(string testName)
         {
+            // Fault's test thread calls this too: the file box is set on the page's own thread.
+            if (!Dispatcher.CheckAccess())
+            {
+                Dispatcher.Invoke(new Action(() => Save(testName)));
+                return;
+            }
             ChartListPropertiesHandler.GraphFile = System.IO.Path.Combine(GetRecordingFilesDirectory(), testName + ".agf");
             ChartListPropertiesHandler.Save();
         }
@@ -1160,11 +1170,14 @@ namespace OscilloscopeLibrary
                 com_sort.SelectedIndex, com_Single.SelectedIndex, CBOX_TriggerType.SelectedIndex, triggerPositionIndex, triggerValue);
         }
 
-        //自检: 停止录制, 把波形保存为测试文件
+        //自检: 停止录制, 把这次录制的波形保存为测试文件: 已上传的当即保存, 录制中的上传后(PostHandling)保存
         public void StopSaveTestFile(int parametersCount, int triggerPositionIndex, int triggerValue)
         {
+            if (m_IsCanExitPage)
+                Save("TestFile");
+            else
+                m_TestFileName = "TestFile";
             StopRec();
-            Save("TestFile");
         }
 
         //界面切换: 以channelsCount个图表显示(见ChartListContainer.thc_trans)

@@ -118,6 +118,10 @@ namespace OscilloscopeLibrary
 
         public static DataRecording instance;
         private bool tdStatus;
+        // Set by AddTestitem until that capture's data is uploaded: the station's flags are raised.
+        private bool m_IsTestItem;
+        // The test file a recording stopped by StopSaveTestFile is saved as once uploaded.
+        private string m_TestFileName;
         
         #endregion //Variables
 
@@ -135,6 +139,7 @@ namespace OscilloscopeLibrary
                 m_GraphParent = value;
                 ChartListContainer.GraphParent = value;
                 ChartListPropertiesHandler.GraphParent = value;
+                ChartPropertiesHandler.GraphParent = value;
             }
         }
         #endregion //Properties
@@ -511,6 +516,8 @@ namespace OscilloscopeLibrary
             // when more than one mode flag is set.
             if (LanleRia.Parameter.OscilloscopeStatus[0])
             {
+                // QualityTesting waits for this capture to be armed (PCBAFZero[6]) from now on.
+                LanleRia.Parameter.PCBAFZero[6] = false;
                 // Which first command is sent depends on encoderMode; the later 30022 and 1003
                 // steps are the same for both branches.
                 if (LanleRia.Parameter.encoderMode == false)
