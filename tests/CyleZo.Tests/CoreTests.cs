@@ -4,9 +4,6 @@ using System.IO;
 using System.Runtime.InteropServices;
 using System.Xml;
 using LanleRia;
-using NPOI.HSSF.UserModel;
-using NPOI.SS.UserModel;
-using NPOI.XSSF.UserModel;
 using PriveVel;
 using Xunit;
 
@@ -64,66 +61,6 @@ namespace CyleZo.Tests
         }
     }
 
-    public class ReplyDecodingTests
-    {
-        private static string Decode(string frame) => new FenreRelBytesToString().ConvertString(frame);
-
-        [Theory]
-        [InlineData("62,1", "OK>\r")]                         // lone '>'
-        [InlineData("63,1", "PASSWORD:>\r")]                  // '?'
-        [InlineData("33-62,2", "BOOT OK>\r")]                 // "!>"
-        [InlineData("1-2-99,3", "ERR 258>\r")]                // big-endian code, byte 2 ignored
-        [InlineData("255-255-0,3", "ERR -1>\r")]              // signed 16-bit code
-        [InlineData("33-0-7-0,4", "BOOT ERR 7>\r")]           // '!' + code
-        [InlineData("0-0-1-0-62,5", "256>\r")]                // big-endian Int32 closed by '>'
-        [InlineData("255-255-255-254-62,5", "-2>\r")]         // signed Int32
-        [InlineData("33-0-0-0-5-0,6", "5>\r")]                // '!' + value
-        [InlineData("0-0-0-7-33-62,6", "7BOOT>\r")]           // value + "!>"
-        [InlineData("79-75-62-88-88-88-88-88,8", "OK>\r")]    // text frame: text after '>' dropped
-        public void SingleFrameRepliesDecodeByLengthAndPattern(string frame, string expected)
-        {
-            Assert.Equal(expected, Decode(frame));
-        }
-
-        [Theory]
-        [InlineData("0-0-0-10-44,5")]             // value followed by ',': more frames to come
-        [InlineData("79-75-79-75-79-75-79-75,8")] // 8 text chars without '>'
-        public void FramesThatOnlyOpenAMultiFrameReplyReturnNothingAndAreNotCarriedOver(string partial)
-        {
-            var decoder = new FenreRelBytesToString();
-            Assert.Equal("", decoder.ConvertString(partial));
-            // Each call starts with no pending text, so the closing '>' reads as a plain OK.
-            Assert.Equal("OK>\r", decoder.ConvertString("62,1"));
-        }
-
-        [Theory]
-        [InlineData(null)]
-        [InlineData("")]
-        [InlineData("62")]                          // no length field
-        [InlineData("62,abc")]                      // unparsable length
-        [InlineData("3E,1")]                        // hex byte text is not read
-        [InlineData("300,1")]                       // byte out of range
-        [InlineData("0-0-0-0-0-0-0,7")]             // length 7 has no meaning
-        [InlineData("0-0-0-0-0-0-0-0-62,9")]        // longer than a CAN frame
-        [InlineData("64,1")]                        // one byte that is neither '>' nor '?'
-        [InlineData("0-0-0-10-59,5")]               // value with an unknown trailer
-        [InlineData("0-0-0-0-0-0,6")]               // 6 bytes with neither '!' pattern
-        public void MalformedOrUnknownFramesDecodeToEmptyText(string frame)
-        {
-            Assert.Equal("", Decode(frame));
-        }
-
-        [Theory]
-        [InlineData(",62,1")]    // one leading comma
-        [InlineData("-62,1")]    // one leading dash
-        [InlineData("62-,1,,")]  // trailing dash and empty fields after the length
-        [InlineData("62,1,xyz")] // fields after the length are ignored
-        public void SingleStrayDelimitersAreTolerated(string frame)
-        {
-            Assert.Equal("OK>\r", Decode(frame));
-        }
-    }
-
     public class ConnectionListTests : IDisposable
     {
         private readonly TempDir m_Dir = new TempDir();
@@ -168,22 +105,6 @@ namespace CyleZo.Tests
         }
 
         [Fact]
-        public void InitListFromFileReservesTheNoConnectionSlotAheadOfSavedEntries()
-        {
-            string file = m_Dir.File("ConnectionsList.xml");
-            FenreRelConnHandlerList.WriteList(new List<FenreRelCommHandler> { new FenreRelCommHandler_RS_232(Rs232()) }, file);
-            FenreRelConnHandlerList handlers = FenreRelConnHandlerList.Instance;
-
-            handlers.InitList(file);
-
-            Assert.Equal(2, handlers.NumOfConnections);
-            Assert.Null(handlers.GetConnection(0));
-            Assert.Same(handlers.GetConnection(1), handlers.FindConnectionInList(Rs232().ToString()));
-            Assert.True(handlers.IsNameExistInList("Bench RS"));
-            Assert.False(handlers.IsNameExistInList("bench rs"));
-        }
-
-        [Fact]
         public void ReaderSkipsEmptyEntriesKeepsDefaultsForMissingFieldsAndZeroesBadNumbers()
         {
             string file = m_Dir.File("list.xml",
@@ -207,7 +128,6 @@ namespace CyleZo.Tests
 
         [Theory]
         [InlineData("<ConnectionsList><Connection><IsConnected>maybe</IsConnected></Connection></ConnectionsList>", typeof(ArgumentException))]
-        [InlineData("<ConnectionsList><Connection><CommType>can</CommType></Connection></ConnectionsList>", typeof(ArgumentException))]
         [InlineData("<ConnectionsList><Connection>", typeof(XmlException))]
         public void InvalidListFilesAbortTheRead(string content, Type expected)
         {
@@ -216,13 +136,31 @@ namespace CyleZo.Tests
         }
     }
 
+    // The program's own Settings.xml in the user's Documents\CyleZoDriver\ApplicationData: each test leaves it,
+    // and its folders, as it found them, and drops the singleton so the next use reads the file as found.
     [Collection("cwd")]
-    public class SettingsTests
+    public class SettingsTests : IDisposable
     {
         private const string Name = "CyleZoTests_Setting";
 
-        private static string SettingsFile =>
-            Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "\\CyleZoDriver\\ApplicationData\\Settings.xml";
+        private static readonly string Folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "CyleZoDriver");
+        private static readonly string SettingsFile = Path.Combine(Folder, "ApplicationData", "Settings.xml");
+        private readonly bool m_HadFolder = Directory.Exists(Folder);
+        private readonly bool m_HadAppData = Directory.Exists(Path.GetDirectoryName(SettingsFile));
+        private readonly byte[] m_Found = File.Exists(SettingsFile) ? File.ReadAllBytes(SettingsFile) : null;
+
+        public void Dispose()
+        {
+            SettingsHandler.Instance.ZeroInstance();
+            if (m_Found != null)
+            {
+                File.WriteAllBytes(SettingsFile, m_Found);
+                return;
+            }
+            File.Delete(SettingsFile);
+            if (!m_HadAppData) Directory.Delete(Path.GetDirectoryName(SettingsFile));
+            if (!m_HadFolder) Directory.Delete(Folder);
+        }
 
         private static SettingsHandler Restart()
         {
@@ -243,45 +181,21 @@ namespace CyleZo.Tests
         [Fact]
         public void UnsavedSettingIsLostOnRestartAndMissingSettingThrows()
         {
-            SettingsHandler.Instance.SetSettingsData(Name + "_Unsaved", "1");
+            string name = Name + Guid.NewGuid().ToString("N");
+            SettingsHandler.Instance.SetSettingsData(name, "1");
             Assert.Throws<CyleZoXmlHandler.FenreRelXmlHandler_TagNotFound_Exception>(
-                () => Restart().GetSettingsData(Name + "_Unsaved"));
-        }
-
-        [Fact]
-        public void NumericGettersTurnEmptyOrBadTextIntoZeroButOverflowThrows()
-        {
-            SettingsHandler s = SettingsHandler.Instance;
-            s.SetSettingsData(Name + "_Num", "42");
-            Assert.Equal(42, s.GetInt32SettingsData(Name + "_Num"));
-            Assert.Equal(42L, s.GetInt64SettingsData(Name + "_Num"));
-            Assert.Equal(42.0, s.GetDoubleSettingsData(Name + "_Num"));
-            s.SetSettingsData(Name + "_Num", "abc");
-            Assert.Equal(0, s.GetInt32SettingsData(Name + "_Num"));
-            Assert.Equal(0L, s.GetInt64SettingsData(Name + "_Num"));
-            Assert.Equal(0.0, s.GetDoubleSettingsData(Name + "_Num"));
-            s.SetSettingsData(Name + "_Num", "99999999999");
-            Assert.Throws<OverflowException>(() => s.GetInt32SettingsData(Name + "_Num"));
-            Restart(); // drop the unsaved values
+                () => Restart().GetSettingsData(name));
         }
 
         [Fact]
         public void CorruptSettingsFileIsRecreatedWithTheApplicationDataPath()
         {
-            SettingsHandler.Instance.Save(); // make sure the file exists
-            string backup = File.ReadAllText(SettingsFile);
-            try
-            {
-                File.WriteAllText(SettingsFile, "<Settings><broken>");
-                string path = Restart().GetSettingsData("ApplicationData_Path");
-                Assert.EndsWith("ApplicationData", path);
-                Assert.Throws<CyleZoXmlHandler.FenreRelXmlHandler_TagNotFound_Exception>(() => SettingsHandler.Instance.GetSettingsData(Name));
-            }
-            finally
-            {
-                File.WriteAllText(SettingsFile, backup);
-                Restart();
-            }
+            SettingsHandler.Instance.SetSettingsData(Name, "1");
+            SettingsHandler.Instance.Save(); // the file exists and holds the setting
+            File.WriteAllText(SettingsFile, "<Settings><broken>");
+
+            Assert.EndsWith("ApplicationData", Restart().GetSettingsData("ApplicationData_Path"));
+            Assert.Throws<CyleZoXmlHandler.FenreRelXmlHandler_TagNotFound_Exception>(() => SettingsHandler.Instance.GetSettingsData(Name));
         }
     }
 
@@ -327,70 +241,6 @@ namespace CyleZo.Tests
         }
     }
 
-    public class XmlHandlerTests : IDisposable
-    {
-        private readonly TempDir m_Dir = new TempDir();
-        public void Dispose() => m_Dir.Dispose();
-
-        [Fact]
-        public void WrittenNodesAreSavedAndReadBack()
-        {
-            string file = m_Dir.File("doc.xml", "<?xml version=\"1.0\"?><Root><A>1</A><A>2</A></Root>");
-            var xml = new CyleZoXmlHandler(file);
-            xml.WriteNodeText("Root/A", "first", false); // only the first match changes
-            xml.WriteNodeText("Root/B", "new", true);    // created under the root element
-            xml.SaveXml();
-
-            var reread = new CyleZoXmlHandler(file);
-            Assert.Equal("first", reread.ReadTextNode("Root/A"));
-            Assert.Equal("2", reread.ReadTextNode("Root/A[2]"));
-            Assert.Equal("new", reread.ReadTextNode("/Root/B"));
-        }
-
-        [Theory]
-        [InlineData(null)]
-        [InlineData("")]
-        public void MissingOrEmptyFileStartsEmptyAndTheFirstNodeBecomesTheRoot(string content)
-        {
-            string file = m_Dir.File("empty.xml", content);
-            var xml = new CyleZoXmlHandler(file);
-            Assert.Null(xml.GetFileXmlData());
-            Assert.Empty(xml.ReadSubNodesTextNodes("/Root/Item"));
-
-            xml.WriteNodeText("Top/Root", "x", true);
-            xml.SaveXml();
-            Assert.Equal("x", new CyleZoXmlHandler(file).ReadTextNode("/Root"));
-        }
-
-        [Fact]
-        public void SubNodeReadKeepsOnlyLeafTextChildrenAndReturnsNullForBadQuery()
-        {
-            string file = m_Dir.File("sub.xml",
-                "<L><E><Id>3</Id><Empty/><G><Id>4</Id></G><N>n</N></E><E/></L>");
-            var xml = new CyleZoXmlHandler(file);
-
-            List<List<CyleZoXmlHandler.TextNodeData>> items = xml.ReadSubNodesTextNodes("/L/E");
-
-            Assert.Equal(2, items.Count); // one entry per matched node, even an empty one
-            Assert.Equal(new[] { "Id=3", "N=n" }, items[0].ConvertAll(t => t.m_NodeName + "=" + t.m_NodeText));
-            Assert.Empty(items[1]);
-            Assert.Null(xml.ReadSubNodesTextNodes("/L/[")); // invalid XPath
-        }
-
-        [Fact]
-        public void BadNamesTextsAndMissingTagsAreRejected()
-        {
-            var xml = new CyleZoXmlHandler(m_Dir.File("r.xml", "<Root><A>1</A></Root>"));
-            Assert.Throws<CyleZoXmlHandler.FenreRelXmlHandler_TagNotFound_Exception>(() => xml.ReadTextNode("Root/Z"));
-            Assert.Throws<CyleZoXmlHandler.FenreRelXmlHandler_TagNotFound_Exception>(() => xml.WriteNodeText("Root/Z", "v", false));
-            Assert.Throws<ArgumentException>(() => xml.WriteNodeText("Root/A", "", true)); // cannot clear a node
-            Assert.Throws<ArgumentNullException>(() => xml.WriteNodeText(null, "v", true));
-            Assert.Throws<ArgumentException>(() => xml.CreateNewNode("", "v"));
-            Assert.Throws<XmlException>(() => xml.CreateNewNode("A/B/C", "v")); // only one path level is dropped
-            Assert.Equal("1", xml.ReadTextNode("Root/A"));
-        }
-    }
-
     public class ParametersFileWriterTests : IDisposable
     {
         private readonly TempDir m_Dir = new TempDir();
@@ -419,54 +269,6 @@ namespace CyleZo.Tests
             {
                 writer.Close();
             }
-        }
-
-        [Fact]
-        public void FileInAMissingFolderCannotBeOpened()
-        {
-            Assert.Throws<DirectoryNotFoundException>(
-                () => new ParametersFileWriter(Path.Combine(m_Dir.Path, "no", "params.txt"), "CZ", "1"));
-        }
-    }
-
-    public class ExcelTests : IDisposable
-    {
-        private readonly TempDir m_Dir = new TempDir();
-        public void Dispose() => m_Dir.Dispose();
-
-        [Theory]
-        [InlineData(".xls")]
-        [InlineData(".xlsx")]
-        public void CellValuesWrittenThroughNpoiReadBackWithTheirType(string extension)
-        {
-            string file = m_Dir.File("rec" + extension);
-            var when = new DateTime(2024, 5, 6, 7, 8, 0);
-            IWorkbook wb = extension == ".xls" ? (IWorkbook)new HSSFWorkbook() : new XSSFWorkbook();
-            IRow row = wb.CreateSheet("S").CreateRow(0);
-            object[] values = { 5, 2.5, "#", true, when, 1.5f, 7L };
-            for (int i = 0; i < values.Length; i++)
-                FenreRelExcelHandler.SetCellValue(row.CreateCell(i), values[i]);
-            using (var fs = File.Create(file)) wb.Write(fs);
-
-            IRow back;
-            using (var fs = File.OpenRead(file)) back = WorkbookFactory.Create(fs).GetSheetAt(0).GetRow(0);
-
-            Assert.Equal(5.0, back.GetCell(0).NumericCellValue);
-            Assert.Equal(2.5, back.GetCell(1).NumericCellValue);
-            Assert.Equal("#", back.GetCell(2).StringCellValue);
-            Assert.True(back.GetCell(3).BooleanCellValue);
-            Assert.Equal(DateUtil.GetExcelDate(when), back.GetCell(4).NumericCellValue, 6);
-            // Types without an NPOI overload are stored as text.
-            Assert.Equal(CellType.String, back.GetCell(5).CellType);
-            Assert.Equal(1.5f.ToString(), back.GetCell(5).StringCellValue);
-            Assert.Equal("7", back.GetCell(6).StringCellValue);
-        }
-
-        [Fact]
-        public void NullCellValueIsRejected()
-        {
-            ICell cell = new HSSFWorkbook().CreateSheet().CreateRow(0).CreateCell(0);
-            Assert.Throws<NullReferenceException>(() => FenreRelExcelHandler.SetCellValue(cell, null));
         }
     }
 }

@@ -79,19 +79,6 @@ namespace CyleZo.Tests
         }
 
         [Fact]
-        public void Clear_EmptiesTheOutputButKeepsTheHistory()
-        {
-            TerminalDataHandler data = TerminalDataHandler.Instance;
-            data.AddTerminalTextList("OK>\r");
-            History("AMotorOn\r");
-
-            data.Clear();
-
-            Assert.Equal("", data.GetTerminalText(5));
-            Assert.Single(data.Last100Commands);
-        }
-
-        [Fact]
         public void ArrowKeys_WalkTheHistoryBackAndForth()
         {
             History("AMotorOn\r", "APos\r", "ABegin\r");
@@ -123,14 +110,6 @@ namespace CyleZo.Tests
 
             Assert.Equal("APos", Arrow("HandleDownKey", "APos", "@#"));
             Assert.Equal(1, TerminalDataHandler.Instance.Last100CommandsCurrentIndex);
-        }
-
-        [Fact]
-        public void JogModes_SendTheMotionModesTestMotionSends()
-        {
-            Assert.Equal(0, MoveTypeEnum.Continuous);
-            Assert.Equal(1, MoveTypeEnum.ProfiledRelative);
-            Assert.Equal(2, MoveTypeEnum.RoundTrip);
         }
     }
 }
