@@ -1055,10 +1055,12 @@ namespace OscilloscopeLibrary
             BTN_Stop_Click(null, null);
         }
 
-        //开始记录
+        //开始记录: a station's capture of the sources already chosen, uploaded and its flags raised as AddTestitem's
         public void StartRecord()
         {
-            BTN_StartRecording_Click(null, null);
+            m_IsTestItem = true;
+            Parameter.PCBAFZero[6] = Parameter.Osci_data[3] = false;
+            singlePling();
         }
 
         //清空观测参数

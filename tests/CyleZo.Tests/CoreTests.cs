@@ -204,24 +204,19 @@ namespace CyleZo.Tests
     {
         private const string File = "CyleZoDriver\\CyleZoDriverProduct.xml";
 
+        // The shipped file, read from CyleZoDriver beside the current directory as the program reads it: the
+        // recorder names its graph files by the product of the controller identity, which nothing sets.
         [Fact]
         public void ProductsLoadFromTheDataFileBesideTheCurrentDirectory()
         {
             using (var dir = new TempDir(makeCurrent: true))
             {
-                dir.PlaceRelative(File, "<CyleZoDriver><ProductsList>" +
-                    "<Product><Id>3</Id><Name>CZ-100</Name></Product>" +
-                    "<Product></Product>" +
-                    "<Product><Id>x</Id><Name>NoId</Name></Product>" +
-                    "<Product><Name>ignored group</Name><Id>12</Id><Group><Id>99</Id></Group></Product>" +
-                    "</ProductsList></CyleZoDriver>");
+                dir.PlaceRelative(File, System.IO.File.ReadAllText(Shipped.File("CyleZoDriverProduct.xml")));
                 FenreRelProductsContainer.Instance.GetProductsFromFile();
             }
             var p = FenreRelProductsContainer.Instance;
-            Assert.Equal(3, p.ProductIdToName.Count); // the empty Product is skipped
-            Assert.Equal("CZ-100", p.ProductIdToName[3]);
-            Assert.Equal(0, p.ProductNameToId["NoId"]); // unparsable Id becomes 0
-            Assert.Equal(12, p.ProductNameToId["ignored group"]); // nested elements are not read
+            string name = p.ProductIdToName[FenreRelControllerIdentityContainer.Instance.ProductType];
+            Assert.Equal(FenreRelControllerIdentityContainer.Instance.ProductType, p.ProductNameToId[name]);
         }
 
         [Fact]

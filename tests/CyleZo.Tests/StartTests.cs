@@ -54,15 +54,20 @@ namespace CyleZo.Tests
             Assert.Equal(other, XmlReader.readNodeValue(path, "初测界面//双读头步骤", ""));
         }
 
+        // The parameters view's reference file, whose 参数核对 section GetXMLKV reads: names in file order, a name
+        // attribute for a name an element cannot hold.
         [Fact]
         public void SectionFillsTheDictionaryInFileOrderAfterEmptyingIt()
         {
-            string path = m_Dir.File("params.xml",
-                "<Root><写入初始化参数><!-- note --><BreakVoltL>32768</BreakVoltL><MaxVel>100</MaxVel></写入初始化参数></Root>");
+            string path = Shipped.File(Path.Combine("configFile", "eRobs", "QualityConfigFile", "0", "MCXX.XX.X[A-E]",
+                "2ndMotor", "70", "100reducer", "Curr1", "0", "ConfigFile.xml"));
             var dic = new Dictionary<string, string> { { "Old", "1" } };
-            XmlReader.ReadSection(path, "写入初始化参数", dic);
-            Assert.Equal(new[] { "BreakVoltL", "MaxVel" }, new List<string>(dic.Keys));
-            Assert.Equal("32768", dic["BreakVoltL"]);
+            XmlReader.ReadSection(path, "参数核对", dic);
+            var keys = new List<string>(dic.Keys);
+            Assert.Equal("PoductType", keys[0]);
+            Assert.Equal("ErrFunOn[20]", keys[keys.Count - 1]);
+            Assert.Equal("0", dic["ErrFunOn[20]"]);
+            Assert.False(dic.ContainsKey("Old"));
 
             Assert.Equal("", XmlReader.ReadSection(path, "恢复保持电压", dic));
             Assert.Empty(dic);
