@@ -523,7 +523,7 @@ namespace OscilloscopeLibrary
         /// </summary>
         private void RaiseCaptureFlags()
         {
-            // A station's test item (AddTestitem): LoadTest, PlanA, AssistPage6, FixPage, Fault.
+            // A station's test item (StartRecord, AddTestitem): LoadTest, PlanA, AssistPage6, FixPage, Fault.
             if (m_IsTestItem)
             {
                 m_IsTestItem = false;

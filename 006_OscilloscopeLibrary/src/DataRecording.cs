@@ -1055,7 +1055,7 @@ namespace OscilloscopeLibrary
             BTN_Stop_Click(null, null);
         }
 
-        //开始记录: a station's capture of the sources already chosen, uploaded and its flags raised as AddTestitem's
+        //开始记录: a station's capture of the sources chosen, uploaded; its armed and uploaded flags start false
         public void StartRecord()
         {
             m_IsTestItem = true;
@@ -1087,9 +1087,6 @@ namespace OscilloscopeLibrary
         {
             this.Dispatcher.Invoke(new Action(delegate
             {
-                // The station waits for this capture's own flags (see RaiseCaptureFlags).
-                m_IsTestItem = true;
-                Parameter.PCBAFZero[6] = Parameter.Osci_data[3] = false;
                 RemoveList();
                 for (int i = 0; i < parametersCount; i++)
                 {
@@ -1114,7 +1111,8 @@ namespace OscilloscopeLibrary
                 CBOX_TriggerType.SelectedIndex = triggerTypeIndex;
                 com_TriggerPosition.SelectedIndex = triggerPositionIndex;
                 TBOX_TriggerValue.Text = triggerValue.ToString();
-                singlePling();
+                // The station waits for this capture's own flags (see RaiseCaptureFlags).
+                StartRecord();
             }));
         }
 

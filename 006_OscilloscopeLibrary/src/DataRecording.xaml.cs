@@ -118,7 +118,7 @@ namespace OscilloscopeLibrary
 
         public static DataRecording instance;
         private bool tdStatus;
-        // Set by AddTestitem until that capture's data is uploaded: the station's flags are raised.
+        // Set by StartRecord (AddTestitem) until that capture's data is uploaded: the station's flags are raised.
         private bool m_IsTestItem;
         // The test file a recording stopped by StopSaveTestFile is saved as once uploaded.
         private string m_TestFileName;
