@@ -1017,6 +1017,7 @@ namespace OscilloscopeLibrary
         /// </summary>
         public void TriggerDownloadDataToController()
         {
+            int parameterNumber = 0;
             TBOX_TriggerSource.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
             {
                 ParameterData parameterData = new ParameterData();
@@ -1025,7 +1026,7 @@ namespace OscilloscopeLibrary
                 // DownloadEnded; a null DataContext is passed on to the handler as is.
                 parameterData = (ParameterData)TBOX_TriggerSource.DataContext;
 
-                int parameterNumber = ParameterCanDescriptionHandler.CanDescriptionFromParameterData(parameterData);
+                parameterNumber = ParameterCanDescriptionHandler.CanDescriptionFromParameterData(parameterData);
 
                 // The text box is replaced by the numeric CAN description because the downloader
                 // reads control text; DownloadEnded turns it back into the readable form.
@@ -1038,7 +1039,9 @@ namespace OscilloscopeLibrary
 
             dataControlsDownloader.ErrorEvent += new SimpleEvent(TriggerErrorEventHandler);
 
-            dataControlsDownloader.StartDownloading(m_TriggerCommandsList, m_TriggerCommandStringToControl, "A");
+            // With no source chosen on the page (0) RecTrigSrc isn't sent: the drive keeps its own,
+            // such as the RecTrigSrc=13 QualityTesting and AssistPage4 send before their capture.
+            dataControlsDownloader.StartDownloading(parameterNumber == 0 ? m_TriggerCommandsList.FindAll(command => command != "RecTrigSrc") : m_TriggerCommandsList, m_TriggerCommandStringToControl, "A");
         }
 
         private void TriggerErrorEventHandler(object sender, FenreRelSimpleEventArgs e)

@@ -940,6 +940,9 @@ namespace OscilloscopeLibrary
         }
         private void ErrorEventEndProcessHandler(object sender, FenreRelSimpleEventArgs e)
         {
+            // A capture ended by an error or a timeout has no upload: it is no station's and no test file.
+            m_IsTestItem = false;
+            m_TestFileName = null;
             EndProcess();
         }
       
@@ -1002,7 +1005,6 @@ namespace OscilloscopeLibrary
                             BTN_StartRecordingAndShowGraph.IsEnabled = true;
                             LAB_RecordingGap.Visibility = Visibility.Visible;
                             TBOX_RecordingGap.Visibility = Visibility.Visible;
-                            IsAutoRecording = false;
                             CHECK_ContinueRecording.Visibility = Visibility.Visible;
                             CHECK_FreezeAxes.Visibility = Visibility.Visible;
                             BTN_ForceTrigger.IsEnabled = true;

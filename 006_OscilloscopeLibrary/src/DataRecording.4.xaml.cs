@@ -274,13 +274,16 @@ namespace OscilloscopeLibrary
             }
             m_IsRecording = false;
 
-            // When upload is enabled, the data is fetched next. Otherwise the process ends here.
+            // When upload is enabled, the data is fetched next. Otherwise the process ends here,
+            // without an upload: it is no station's capture and no test file.
             if (m_IsUploadData)
             {
                 StartUploading();
             }
             else
             {
+                m_IsTestItem = false;
+                m_TestFileName = null;
                 EndProcess();
             }
         }
@@ -353,9 +356,12 @@ namespace OscilloscopeLibrary
                 m_IsRecording = false;
                 // A recording stopped to be saved (StopSaveTestFile) is uploaded as one that ended;
                 // one not being watched (settings still downloading, or uploading) runs on to its
-                // upload.
+                // upload. Any other stop ends it without an upload: it is no station's capture.
                 if (m_TestFileName == null)
+                {
+                    m_IsTestItem = false;
                     EndProcess();
+                }
                 else if (m_WaitForRecordingToEnd != null)
                     RecordingEndedEventHandler(this, new FenreRelSimpleEventArgs());
             }
@@ -515,6 +521,13 @@ namespace OscilloscopeLibrary
                 if (Parameter.LoadTest)
                     Parameter.GetError = true;
             }
+            finally
+            {
+                // Handed out or failed, this upload's capture is done: it leaves no station's mark
+                // and no test file name for a later recording.
+                m_IsTestItem = false;
+                m_TestFileName = null;
+            }
         }
 
         /// <summary>
@@ -528,6 +541,14 @@ namespace OscilloscopeLibrary
             {
                 m_IsTestItem = false;
                 Parameter.Osci_data[3] = true;
+                // LoadTest's and PlanA's joint calibration (JointStat 1 -> 2 -> 3) and gearbox backlash
+                // (GearStat 1 -> 2 -> 0) wait for each of their two captures.
+                if (Parameter.JointStat == 1 || Parameter.JointStat == 2)
+                    Parameter.JointStat++;
+                if (Parameter.GearStat == 2)
+                    Parameter.GearStat = 0;
+                else if (Parameter.GearStat == 1)
+                    Parameter.GearStat = 2;
             }
             // LoadTest and PlanA, while their recorder is connected, run EndRec on each new upload.
             if (Parameter.tdStatus[0])
@@ -578,8 +599,8 @@ namespace OscilloscopeLibrary
         #region 数据处理方法
         /// <summary>
         /// Hands the loaded recording to the multi-Y-axis panes (all recorded parameters one after
-        /// another in chartDataMutiY, their names in m_ParaList) and the first recorded parameter
-        /// to the analysis lists.
+        /// another in chartDataMutiY, their names in m_ParaList), the first recorded parameter
+        /// to the analysis lists and the statistics of each later one to cMax, cMin, cPeak, cAvg.
         /// </summary>
         private void handleDataToMutiYAxis()
         {
@@ -599,6 +620,16 @@ namespace OscilloscopeLibrary
             {
                 Parameter.yAxisDataOrignal.AddRange(dataSourceList[1].Data);
                 Parameter.m_RecordingValue.AddRange(dataSourceList[1].Data.Select(value => (int)value));
+            }
+            // Each recorded parameter after the first (m_ParaList[i]) gets the statistics
+            // handleDataToNormal gives the first; an index with no recorded parameter reads 0.
+            for (int i = 1; i < Parameter.cMax.Length; i++)
+            {
+                List<int> recording = (i + 1 < dataSourceList.Count ? dataSourceList[i + 1].Data : new List<double>()).Select(value => Convert.ToInt32(value)).DefaultIfEmpty().ToList();
+                Parameter.cMax[i] = recording.Max();
+                Parameter.cMin[i] = recording.Min();
+                Parameter.cPeak[i] = Math.Abs(Parameter.cMax[i] - Parameter.cMin[i]);
+                Parameter.cAvg[i] = recording.Average();
             }
         }
 

@@ -1056,9 +1056,16 @@ namespace OscilloscopeLibrary
         }
 
         //开始记录: a station's capture of the sources chosen, uploaded; its armed and uploaded flags start false
+        //and its period is Parameter.SampTime seconds when that is set (for this capture only)
         public void StartRecord()
         {
-            m_IsTestItem = true;
+            if (Parameter.SampTime != "")
+            {
+                RecordingPeriodcomboboxTextBox.Text = Parameter.SampTime + "[sec]";
+                Parameter.SampTime = "";
+            }
+            // singlePling starts no capture for an empty list: then there is no station's capture.
+            m_IsTestItem = ChartListContainer.CBOX_ParametersList.Items.Count > 0;
             Parameter.PCBAFZero[6] = Parameter.Osci_data[3] = false;
             singlePling();
         }
@@ -1080,7 +1087,8 @@ namespace OscilloscopeLibrary
         /// Records the first parametersCount observation sources named by Parameter.ViewNum
         /// (positions in the observation source list; 0 is none, and a position the list or the
         /// drive doesn't know is skipped) with the given selections, as the WaitCommand presets
-        /// do, and a period of Parameter.SampTime seconds when set, and starts a single recording.
+        /// do, and a period of Parameter.SampTime seconds when set (see StartRecord), and starts a
+        /// single recording.
         /// Its armed (PCBAFZero[6]) and uploaded (Osci_data[3]) flags start false.
         /// </summary>
         public void AddTestitem(int recordingPeriodIndex, int recordingGapIndex, int parametersCount, int sortIndex, int singleIndex, int triggerTypeIndex, int triggerPositionIndex = 0, int triggerValue = 0)
@@ -1102,10 +1110,6 @@ namespace OscilloscopeLibrary
                 ChartListContainer.ParametersList();
                 Parameter.Instance.m_OscilloscopeData = ChartListContainer.CBOX_ParametersList.Items.Count;
                 ChangeTime(recordingPeriodIndex, recordingGapIndex);
-                if (Parameter.SampTime != "")
-                {
-                    RecordingPeriodcomboboxTextBox.Text = Parameter.SampTime + "[sec]";
-                }
                 com_sort.SelectedIndex = sortIndex;
                 com_Single.SelectedIndex = singleIndex;
                 CBOX_TriggerType.SelectedIndex = triggerTypeIndex;
@@ -1138,6 +1142,9 @@ namespace OscilloscopeLibrary
                 Dispatcher.Invoke(new Action(() => Save(testName)));
                 return;
             }
+            // Nothing recorded (uploaded or loaded) on the page yet: there is nothing to save.
+            if (LoadedGraphsData.Instance[GraphParent] == null)
+                return;
             ChartListPropertiesHandler.GraphFile = System.IO.Path.Combine(GetRecordingFilesDirectory(), testName + ".agf");
             ChartListPropertiesHandler.Save();
         }

@@ -118,9 +118,10 @@ namespace OscilloscopeLibrary
 
         public static DataRecording instance;
         private bool tdStatus;
-        // Set by StartRecord (AddTestitem) until that capture's data is uploaded: the station's flags are raised.
+        // Set by StartRecord (AddTestitem) for the capture it starts, until that capture's data is uploaded
+        // (the station's flags are raised) or it ends without an upload (an error, a timeout, a stop).
         private bool m_IsTestItem;
-        // The test file a recording stopped by StopSaveTestFile is saved as once uploaded.
+        // The test file a recording stopped by StopSaveTestFile is saved as once uploaded; dropped if none comes.
         private string m_TestFileName;
         
         #endregion //Variables
