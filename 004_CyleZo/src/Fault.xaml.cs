@@ -101,7 +101,7 @@ namespace CyleZo
 
                 }
 
-            } while (LanleRia.Parameter.stepsonlhq == true);
+            } while (LanleRia.Parameter.Oscipage == true);
         }
         public void OpenOsci()
         {

@@ -2493,6 +2493,8 @@ namespace CyleZo
             {
                 LanleRia.Parameter.adjustNum = "2";
                 LanleRia.Parameter.forceOrder[1] = true;
+                // The forward leg is done: WaitCommand_10 opens the reverse capture once.
+                LanleRia.Parameter.LockOpenAgain = false;
      
                 System.Timers.Timer waitingTimer = new System.Timers.Timer { Interval = 1000, };
                 waitingTimer.Elapsed += WaitCommand_10;
@@ -3522,6 +3524,15 @@ namespace CyleZo
         }
         private void OsciStat_TextChanged(object sender, TextChangedEventArgs e)
         {
+            // The recording state reaching "4" during the DeformMotor check starts its verdict.
+            if (OsciStat.Text == "4" && LanleRia.Parameter.DefCheck)
+            {
+                System.Timers.Timer waitingTimer = new System.Timers.Timer { Interval = 500, };
+                waitingTimer.Elapsed += WaitCommand_22;
+                waitingTimer.AutoReset = false;
+                waitingTimer.Enabled = true;
+                waitingTimer.Start();
+            }
         }
         #endregion
         private void WaitCommand_22(Object sender, System.Timers.ElapsedEventArgs e)
@@ -3532,6 +3543,7 @@ namespace CyleZo
                 {
                     if (LanleRia.Parameter.Static_flag == true)
                     {
+                        LanleRia.Parameter.DefCheck = false;
                         LanleRia.Parameter.Static_flag = false;
                         LanleRia.Parameter.autoSetFun[0] = false;
                         LanleRia.Parameter.TorquePic = true;
