@@ -523,7 +523,11 @@ namespace OscilloscopeLibrary
         public void DownloadDataToController()
         {
             if (!m_IsConnected)
+            {
+                // Not connected: no capture starts, so it is no station's.
+                m_IsTestItem = false;
                 return;
+            }
             StartSendingDataToController();
         }
         void StartSendingDataToController()
