@@ -762,7 +762,7 @@ namespace CyleZo
             {
                 if (LBOX_Connections.SelectedIndex > 0)
                 {
-                    Parameter.Instance.m_listFenreRelConnectionData.RemoveRange(LBOX_Connections.SelectedIndex - 1, 1);
+                    Parameter.Instance.m_listFenreRelConnectionData.RemoveRange(LBOX_Connections.SelectedIndex, 1);
                     LBOX_Connections.Items.RemoveAt(LBOX_Connections.SelectedIndex);                    //列表框
                     SaveList();
                 }
@@ -786,6 +786,9 @@ namespace CyleZo
 
             Parameter.Instance.m_listComunicationInfoShow.Clear();
             Parameter.Instance.m_listFenreRelConnectionData.Clear();
+            LBOX_Connections.Items.Clear();
+            SaveList();
+            writeItemList();
         }
 
         private void LBOX_Connections_PreviewMouseLeftButtonUp(object sender, MouseButtonEventArgs e)

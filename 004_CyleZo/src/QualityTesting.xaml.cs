@@ -2256,6 +2256,7 @@ namespace CyleZo
                 LanleRia.Parameter.pValueTest = "0";
                 m_MotionGeneralServices.WRParameter(Axis);
                 txt_Guide.AppendText("写入指令：DEFOFFMOTOR=0" + "\n");
+                txt_Speed.Text = "131072";
                 ContinuousRelative(131072);
                 txt_Guide.AppendText("电机正转,速度1转/s(131072)" + "\n");
                 txt_Guide.ScrollToEnd();
@@ -3520,6 +3521,7 @@ namespace CyleZo
                 m_MotionGeneralServices.MotorOn("A");
                 m_MotionGeneralServices.Begin("A");
                 LanleRia.Parameter.autoSetFun[0] = true;
+                LanleRia.Parameter.gLockNum = 0;
                 OpenOsci();
         }
         private void OsciStat_TextChanged(object sender, TextChangedEventArgs e)
@@ -4307,6 +4309,7 @@ namespace CyleZo
                System.Threading.Thread.Sleep(2000);
                this.Dispatcher.Invoke((Action)(() =>
                {
+                   txt_Speed.Text = "131072";
                    ContinuousRelative(131072);
                    txt_Guide.AppendText("电机正转,速度1转/s(131072)" + "\n");
                    txt_Guide.ScrollToEnd();

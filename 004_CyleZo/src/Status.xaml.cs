@@ -785,7 +785,7 @@ namespace CyleZo
                 }
                 else
                 {
-                    Parameter.motorStatus = "Disable";
+                    Parameter.motorStatus = "Disabled";
                 }
                 Parameter.MotorOn = "0";
                 WindowStatus.instance.updateInfo(Parameter.motorStatus);
@@ -836,7 +836,7 @@ namespace CyleZo
                 }
                 else
                 {
-                    Parameter.motorStatus = "Disable";
+                    Parameter.motorStatus = "Disabled";
                 }
                 Parameter.MotorOn = "0";
                 WindowStatus.instance.updateInfo(Parameter.motorStatus);

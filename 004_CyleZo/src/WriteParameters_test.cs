@@ -664,6 +664,7 @@ namespace CyleZo
             //启动电机
             ContinuousRelative();
             LanleRia.Parameter.autoSetFun[0] = true;
+            LanleRia.Parameter.gLockNum = 0;
             OpenOsci();
         }
 
