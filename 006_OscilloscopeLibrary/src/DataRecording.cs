@@ -1062,6 +1062,7 @@ namespace OscilloscopeLibrary
             if (Parameter.SampTime != "")
             {
                 RecordingPeriodcomboboxTextBox.Text = Parameter.SampTime + "[sec]";
+                TBOX_RecordingPeriod.Text = Parameter.SampTime;
                 Parameter.SampTime = "";
             }
             // singlePling starts no capture for an empty list: then there is no station's capture.
