@@ -73,9 +73,9 @@ namespace BelviVo
                 {                
                     String mnemonicToAdd = mnemonic;
                     FenreRelControllerData data = m_MessagesDataContainer.MnemonicToData[mnemonicToAdd.ToUpper()];
-                    // Entries marked True are always listed, and Both only when this is not a
-                    // parameters list. Any other value is never listed.
-                    if ((data.IsParameter == FenreRelControllerData.BoolData.True) || (data.IsParameter == FenreRelControllerData.BoolData.Both && !m_IsParametersList))
+                    // Parameters (True) are always listed, and other entries (False) only when
+                    // this is not a parameters list.
+                    if ((data.IsParameter == FenreRelControllerData.BoolData.True) || (data.IsParameter == FenreRelControllerData.BoolData.False && !m_IsParametersList))
                     {
                         // The "All" branch lists the container's spelling of the mnemonic, which
                         // SelectedMessage relies on when it searches with IndexOf.
@@ -89,7 +89,7 @@ namespace BelviVo
                 {
                     String mnemonicToAdd = mnemonic;
                     FenreRelControllerData data = m_MessagesDataContainer.MnemonicToData[mnemonicToAdd.ToUpper()];
-                    if ((data.IsParameter == FenreRelControllerData.BoolData.True) || (data.IsParameter == FenreRelControllerData.BoolData.Both && !m_IsParametersList))
+                    if ((data.IsParameter == FenreRelControllerData.BoolData.True) || (data.IsParameter == FenreRelControllerData.BoolData.False && !m_IsParametersList))
                     {
                         CBOX_SelectMessages.Items.Add(mnemonicToAdd);
                     }
