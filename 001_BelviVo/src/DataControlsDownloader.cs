@@ -271,8 +271,8 @@ namespace BelviVo
             {
 
 
-                // A negative index means no download is in progress.
-                if (m_CurrentCommandIndex < 0) return;
+                // A negative index or a dropped list means no download is in progress.
+                if (m_CurrentCommandIndex < 0 || m_CommandsList == null) return;
                 if (m_CurrentCommandIndex >= m_CommandsList.Count)
                 {
                     // The end event is raised before the list is dropped and the index reset.
@@ -288,14 +288,17 @@ namespace BelviVo
 
                 FenreRelCommHandler theComm = FenreRelConnHandlerList.Instance.GetConnection(FenreRelConnHandlerList.Instance.CurrentConnectionIndex);
                 // With no current connection nothing is sent and no reply follows, so neither the
-                // end event nor the error event is raised. Exceptions in this method are swallowed
-                // as well.
+                // end event nor the error event is raised. Exceptions in this method are reported
+                // through ErrorEvent.
                 if (theComm == null) return;
                 FenreRelCommunication.Instance.SendMessageToServo(m_CommunicatorId, m_CommandsList[m_CurrentCommandIndex], theComm , 2000);
             }
             catch (Exception e)
             {
-
+                if (ErrorEvent != null)
+                {
+                    ErrorEvent(this, new FenreRelSimpleEventArgs(e.Message));
+                }
             }
         }
 
