@@ -71,6 +71,7 @@ namespace BelviVo
 
             m_CommandsList = commandsList;
             m_CommandStringToControl = commandStringToControl;
+            m_CommandStringToString = null;
 
             m_Axis = axis;
             m_CurrentCommandIndex = 0;
@@ -91,6 +92,7 @@ namespace BelviVo
 
             m_CommandsList = commandsList;
             m_CommandStringToString = commandStringToString;
+            m_CommandStringToControl = null;
 
             m_Axis = axis;
             m_CurrentCommandIndex = 0;
@@ -125,6 +127,14 @@ namespace BelviVo
                 // This assumes the axis prefix is a single character. The remaining text must
                 // equal a key of m_CommandStringToControl, or the lookup below throws.
                 sendMessage = sendMessage.Substring(0, sendMessage.Length - 1);  // delete "\r"
+
+                if (m_CommandStringToString != null)
+                {
+                    m_CommandStringToString[sendMessage] = e.MessageFromController.Trim(new char[2] { '>', '\r' });
+                    m_CurrentCommandIndex++;
+                    SendCommandToController();
+                    return;
+                }
 
                 if (!m_CommandStringToControl.ContainsKey(sendMessage))
                 {
