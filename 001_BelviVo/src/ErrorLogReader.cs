@@ -57,8 +57,8 @@ namespace BelviVo
         }
 
         /// <summary>
-        /// A reply arriving once the index has reached this value is not parsed; the log is built
-        /// from the entries collected so far.
+        /// The last log index read: once its reply is parsed, the log is built from the entries
+        /// collected so far.
         /// </summary>
         const int MAX_ERROR_INDEX = 64;
 
@@ -155,12 +155,6 @@ namespace BelviVo
                 return;
             }
 
-            if (m_ErrorIndex == MAX_ERROR_INDEX)
-            {
-                CreateErrorLogDescription();
-                return;
-            }
-
             try
             {
                 // Replies to odd log indices carry an error code, and replies to even ones carry
@@ -215,6 +209,11 @@ namespace BelviVo
                 return;
             }
 
+            if (m_ErrorIndex > MAX_ERROR_INDEX)
+            {
+                CreateErrorLogDescription();
+                return;
+            }
             ReadNextError();
         }
 
