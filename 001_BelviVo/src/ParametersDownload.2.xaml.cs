@@ -252,6 +252,16 @@ namespace BelviVo
                 System.Windows.MessageBox.Show("输入文件路径", "提示");
                 return;
             }
+            catch (IOException)
+            {
+                System.Windows.MessageBox.Show("无法访问参数文件", "错误");
+                return;
+            }
+            catch (UnauthorizedAccessException)
+            {
+                System.Windows.MessageBox.Show("无法访问参数文件", "错误");
+                return;
+            }
 
             if (m_FileDataList == null || m_FileDataList.Count == 0)
             {
@@ -315,19 +325,25 @@ namespace BelviVo
             }
 
             string strPath = TBOX_ParametersSaveFile.Text;
-            string strContext = System.IO.File.ReadAllText(strPath, System.Text.Encoding.Default);
+            string strContext = System.IO.File.ReadAllText(strPath, System.Text.Encoding.UTF8);
 
             char[] strContextChs = strContext.ToCharArray();
             strContext = DecryptTXT(strContextChs, "err");
             System.IO.File.WriteAllText(strPath, strContext);
 
             
-            m_FileDataList = reader.ReadAllParameters(TBOX_ParametersSaveFile.Text);
+            try
+            {
+                m_FileDataList = reader.ReadAllParameters(TBOX_ParametersSaveFile.Text);
+            }
+            finally
+            {
 
-            strContext = System.IO.File.ReadAllText(strPath, System.Text.Encoding.Default);
-            char[] strContextChs2 = EncryptTXT(strContext, "err");
-            strContext = new String(strContextChs2);
-            System.IO.File.WriteAllText(strPath, strContext);
+                strContext = System.IO.File.ReadAllText(strPath, System.Text.Encoding.UTF8);
+                char[] strContextChs2 = EncryptTXT(strContext, "err");
+                strContext = new String(strContextChs2);
+                System.IO.File.WriteAllText(strPath, strContext);
+            }
 
 
             if (m_FileDataList.Count == 0)
