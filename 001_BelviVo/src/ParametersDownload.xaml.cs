@@ -274,6 +274,18 @@ namespace BelviVo
                 }
                 return;
             }
+            catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
+            {
+                if (!Parameter.comboboxStyle)
+                {
+                    MessageBox.Show("无法访问参数文件", "错误");
+                }
+                else
+                {
+                    MessageBox.Show("Cannot access the parameter file", "Err");
+                }
+                return;
+            }
 
             if (m_FileDataList == null || m_FileDataList.Count == 0)
                 return;
@@ -346,6 +358,18 @@ namespace BelviVo
                 }
                 return;
             }
+            catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
+            {
+                if (!Parameter.comboboxStyle)
+                {
+                    MessageBox.Show("无法访问参数文件", "错误");
+                }
+                else
+                {
+                    MessageBox.Show("Cannot access the parameter file", "Err");
+                }
+                return;
+            }
 
             if (m_FileDataList == null || m_FileDataList.Count == 0)
                 return;
@@ -392,9 +416,12 @@ namespace BelviVo
             if (TBOX_ParametersSaveFile.Text == "")
                 throw new ParametersDownloader_NoFilePath_Exception();
             if (!IsFileValid(TBOX_ParametersSaveFile.Text))
+            {
+                m_FileDataList = null;
                 return;
+            }
             string str1 = TBOX_ParametersSaveFile.Text;
-            string str = System.IO.File.ReadAllText(str1, System.Text.Encoding.Default);
+            string str = System.IO.File.ReadAllText(str1, System.Text.Encoding.UTF8);
             char[] charss = str.ToCharArray();
             str = DecryptTXT(charss, "err");
             System.IO.File.WriteAllText(str1, str);
@@ -404,7 +431,7 @@ namespace BelviVo
             }
             finally
             {
-                str = System.IO.File.ReadAllText(str1, System.Text.Encoding.Default);
+                str = System.IO.File.ReadAllText(str1, System.Text.Encoding.UTF8);
                 string en = new string(EncryptTXT(str, "err"));
                 System.IO.File.WriteAllText(str1, en);
             }
@@ -637,6 +664,7 @@ namespace BelviVo
              if (Parameter.Versions != "I" && Parameter.Versions != "Q" && Parameter.Versions != "C" && Parameter.Versions != "L")
              {
                  TBOX_ParametersSaveFile.Text = "";
+                 return;
              }
              s_path = paths;
              System.Timers.Timer Timer_6665 = new System.Timers.Timer();
