@@ -232,13 +232,19 @@ namespace BelviVo
             catch (XmlException)
             {
                 MessageBox.Show("上传的参数列表无效", "错误");
+                m_IsExecuting = false;
+                m_ParametersHandlingServices.EndHandling(parametersHandlingStatus, m_ParametersHandleSummary, m_IsCancelPressed, "uploaded", "", ref m_IsCanExitPage);
                 return;
             }
             catch (IOException)
             {
                 MessageBox.Show("文件正在使用中", "错误");
+                m_IsExecuting = false;
+                m_ParametersHandlingServices.EndHandling(parametersHandlingStatus, m_ParametersHandleSummary, m_IsCancelPressed, "uploaded", "", ref m_IsCanExitPage);
                 return;
             }
+            if (m_IsEndUploading)
+                return;
             if (StartParametersHandlingEvent != null)
             {
                 StartParametersHandlingEvent(this, new FenreRelSimpleEventArgs("Upload"));
