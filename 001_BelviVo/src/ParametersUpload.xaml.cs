@@ -263,11 +263,10 @@ namespace BelviVo
 
                 }
 
-                // Resets the watchdog's count of "0%" samples before its thread starts for this
-                // run.
+                // Resets the watchdog's count of "0%" samples, and the label to "0%", before its
+                // thread starts for this run.
                 tagNum = 0;
-                parameterThread = new Thread(autoTest);
-                parameterThread.Start();
+                T1.Content = "0%";
                 if (!IsFileValid(TBOX_ParametersSaveFile.Text))
                 {
                     if (!Parameter.comboboxStyle)
@@ -276,6 +275,8 @@ namespace BelviVo
                         System.Windows.Forms.MessageBox.Show("The configuration file cannot be read. Please reconnect the software！", "Tips");
                     return;
                 }
+                parameterThread = new Thread(autoTest);
+                parameterThread.Start();
 
                 m_IsExecuting = true;
                 m_IsEndUploading = false;
@@ -291,18 +292,28 @@ namespace BelviVo
                 }
                 catch (XmlException exception)
                 {
+                    m_IsExecuting = false;
+                    parameterThread.Abort();
                     if (!Parameter.comboboxStyle)
                         System.Windows.MessageBox.Show("上传的参数列表无效", "错误");
                     else
                         System.Windows.MessageBox.Show("The uploaded parameter list is invalid", "Err");
+                    m_ParametersHandlingServices.EndHandling(parametersHandlingStatus, m_ParametersHandleSummary, m_IsCancelPressed, "uploaded", "", ref m_IsCanExitPage);
                     return;
                 }
                 catch (IOException exception)
                 {
+                    m_IsExecuting = false;
+                    parameterThread.Abort();
                     if (!Parameter.comboboxStyle)
                         System.Windows.MessageBox.Show("文件正在使用中", "错误");
                     else
                         System.Windows.MessageBox.Show("The file is in use", "Err");
+                    m_ParametersHandlingServices.EndHandling(parametersHandlingStatus, m_ParametersHandleSummary, m_IsCancelPressed, "uploaded", "", ref m_IsCanExitPage);
+                    return;
+                }
+                if (m_IsEndUploading)
+                {
                     return;
                 }
                 if (StartParametersHandlingEvent != null)
@@ -543,6 +554,7 @@ namespace BelviVo
             }
             else
             {
+                parameterThread.Abort();
                 EndUpload();
                 return;
             }
@@ -554,6 +566,7 @@ namespace BelviVo
         private void Cancel(object sender, FenreRelSimpleEventArgs e)
         {
             // Cancelling from the status control ends the upload without asking for confirmation.
+            parameterThread.Abort();
             m_IsCancelPressed = true;
             EndUpload();
         }
