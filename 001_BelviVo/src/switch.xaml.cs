@@ -43,9 +43,9 @@ namespace BelviVo
         /// </summary>
         public ImageSource MyImageSource
         {
-            // Setting this does not cause a redraw; the new image shows at the next render pass.
+            // Setting this requests a redraw so the new image is shown.
             get { return m_ImageSource; }
-            set { m_ImageSource = value; }
+            set { m_ImageSource = value; InvalidateVisual(); }
         }
 
         /// <summary>
@@ -53,9 +53,9 @@ namespace BelviVo
         /// </summary>
         public string Text
         {
-            // As with the image, a new value shows only at the next render pass.
+            // As with the image, a new value requests a redraw.
             get { return m_Text; }
-            set { m_Text = value; }
+            set { m_Text = value; InvalidateVisual(); }
         }
     }
 }
