@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Xml;
 
 namespace PriveVel
@@ -169,17 +170,17 @@ namespace PriveVel
             NewElem.InnerText = nodeText;
 
             XmlNode ParentNode = null;
-            if (m_XmlDocument.ChildNodes.Count > 0)
+            if (m_XmlDocument.DocumentElement != null)
             {
-                // The new element always goes under the first non-declaration child. A comment or
-                // other node before the root shifts which node that is.
+                // The new element always goes under the root element, after any leading
+                // declaration or comment.
                 if (m_XmlDocument.ChildNodes[0].GetType().Name == "XmlDeclaration")
                 {
-                    ParentNode = m_XmlDocument.ChildNodes[1];
+                    ParentNode = m_XmlDocument.DocumentElement;
                 }
                 else
                 {
-                    ParentNode = m_XmlDocument.ChildNodes[0];
+                    ParentNode = m_XmlDocument.DocumentElement;
                 }
 
             }
@@ -241,8 +242,9 @@ namespace PriveVel
         public void SaveXml()
         {
             Boolean fileClosed = false;
-            // IOException is retried with no delay and no limit, so this blocks until the file can
-            // be written; any other exception propagates.
+            int attempts = 0;
+            // IOException is retried after a short pause, a bounded number of times, then rethrown;
+            // a missing directory and any other exception propagate at once.
             while (!fileClosed)
             {
                 try
@@ -250,10 +252,18 @@ namespace PriveVel
                     m_XmlDocument.Save(m_XmlFilePath);
                     fileClosed = true;
                 }
+                catch (System.IO.DirectoryNotFoundException)
+                {
+                    throw;
+                }
                 catch (System.IO.IOException)
                 {
-                    //	Retry until we can access the desired file.
+                    //	Retry for a while until we can access the desired file.
                     //I'm waiting for others tasks to close the xml file ...
+                    attempts++;
+                    if (attempts >= 50)
+                        throw;
+                    Thread.Sleep(100);
                     continue;
                 }
             }
