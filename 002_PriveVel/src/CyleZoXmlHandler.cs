@@ -185,17 +185,17 @@ namespace PriveVel
 
             XmlNode _rootNode = null;
 
-            if (m_XmlDocument.ChildNodes.Count > 0)
+            if (m_XmlDocument.DocumentElement != null)
             {
                 // The new element always goes under the root element, after any leading
                 // declaration, whatever parent the path named.
                 if (m_XmlDocument.ChildNodes[0].GetType ().Name == "XmlDeclaration")
                 {
-                    _rootNode = m_XmlDocument.ChildNodes[1];
+                    _rootNode = m_XmlDocument.DocumentElement;
                 }
                 else
                 {
-                    _rootNode = m_XmlDocument.ChildNodes[0];
+                    _rootNode = m_XmlDocument.DocumentElement;
                 }
             }
             else
@@ -268,17 +268,26 @@ namespace PriveVel
         public void SaveXml ()
         {
             var _saved = true;
+            var _attempts = 0;
 
-            // Retries with no limit or delay while Save raises IOException, for example when the
-            // file is locked. Other exceptions propagate.
+            // An IOException from Save, for example while another task holds the file, is retried
+            // after a short pause, a bounded number of times, then passed on to the caller; a
+            // missing directory and other exceptions propagate at once.
             while (_saved)
             {
                 try
                 {
                     m_XmlDocument.Save (m_XmlFilePath);
                 }
+                catch (DirectoryNotFoundException)
+                {
+                    throw;
+                }
                 catch (IOException)
                 {
+                    if (++_attempts >= 50)
+                        throw;
+                    System.Threading.Thread.Sleep (100);
                     continue;
                 }
                 _saved = false;
