@@ -228,7 +228,11 @@ namespace PriveVel
             {
                 return 0;
             }
-            // At least one character must follow ERR, or Substring throws.
+            // Nothing after ERR also gives 0.
+            if (error.Length < errorIndex + "ERR".Length + 1)
+            {
+                return 0;
+            }
             error = error.Substring(errorIndex + "ERR".Length +1);
             int code = 0;
             if (!Int32.TryParse(error, out code))
