@@ -162,7 +162,11 @@ namespace PriveVel
                 return 0;
             }
             // Same rule as the fault parser: one separator character is skipped after ERR, so "ERR
-            // 7" gives 7. Nothing after it makes Substring throw.
+            // 7" gives 7. Nothing after it gives 0.
+            if (error.Length < errorIndex + "ERR".Length + 1)
+            {
+                return 0;
+            }
             error = error.Substring(errorIndex + "ERR".Length + 1);
             int code = 0;
             if (!Int32.TryParse(error, out code))
