@@ -167,6 +167,7 @@ namespace PriveVel
             }
             catch (Exception ex)
             {
+                throw;
             }
         }
 
@@ -449,7 +450,7 @@ namespace PriveVel
                 // Curve n is appended to xAxisDataNew(n+1) and yAxisDataNew(n+1). For example,
                 // curve 1 goes to the ...New2 lists, read from column1 and column2.
                 LanleRia.Parameter.pNameNum = 1;
-                for (int i = 2; i < iRows; i++)
+                for (int i = 2; i <= iRows; i++)
                 {
                     String a1 = oSheet.Cells[i, column1].Text.ToString();
                     LanleRia.Parameter.xAxisDataNew2.Add(Convert.ToDouble(a1));//x轴数据
@@ -461,7 +462,7 @@ namespace PriveVel
             if (LanleRia.Parameter.pNameDes[0].Length > 1 && LanleRia.Parameter.pNameDes[1].Length > 1 && LanleRia.Parameter.pNameDes[2].Length < 1 && LanleRia.Parameter.pNameDes[3].Length < 1)
             {
                 LanleRia.Parameter.pNameNum = 2;
-                for (int i = 2; i < iRows; i++)
+                for (int i = 2; i <= iRows; i++)
                 {
                     String a1 = oSheet.Cells[i, column1].Text.ToString();
                     LanleRia.Parameter.xAxisDataNew2.Add(Convert.ToDouble(a1));//x轴数据
@@ -479,7 +480,7 @@ namespace PriveVel
             if (LanleRia.Parameter.pNameDes[0].Length > 1 && LanleRia.Parameter.pNameDes[1].Length > 1 && LanleRia.Parameter.pNameDes[2].Length > 1 && LanleRia.Parameter.pNameDes[3].Length < 1)
             {
                 LanleRia.Parameter.pNameNum = 3;
-                for (int i = 2; i < iRows; i++)
+                for (int i = 2; i <= iRows; i++)
                 {
                     String a1 = oSheet.Cells[i, column1].Text.ToString();
                     LanleRia.Parameter.xAxisDataNew2.Add(Convert.ToDouble(a1));//x轴数据
@@ -503,7 +504,7 @@ namespace PriveVel
             if (LanleRia.Parameter.pNameDes[0].Length > 1 && LanleRia.Parameter.pNameDes[1].Length > 1 && LanleRia.Parameter.pNameDes[2].Length > 1 && LanleRia.Parameter.pNameDes[3].Length > 1)
             {
                 LanleRia.Parameter.pNameNum = 4;
-                for (int i = 2; i < iRows; i++)
+                for (int i = 2; i <= iRows; i++)
                 {
                     String a1 = oSheet.Cells[i, column1].Text.ToString();
                     LanleRia.Parameter.xAxisDataNew2.Add(Convert.ToDouble(a1));//x轴数据
@@ -530,6 +531,8 @@ namespace PriveVel
                     LanleRia.Parameter.yAxisDataNew5.Add(Convert.ToDouble(a8));//y轴数据                       
                 }
             }
+            oWB.Close(false, Type.Missing, Type.Missing);
+            oXL.Quit();
         }
 
 
@@ -907,7 +910,7 @@ namespace PriveVel
 
             try
             {
-                FileStream fileStream1 = File.OpenWrite(filePath);
+                FileStream fileStream1 = File.Create(filePath);
                 workbook.Write(fileStream1);
                 fileStream1.Close();
                 // resetStatus is set only when the write completes. A failure shows a message box
@@ -1087,7 +1090,7 @@ namespace PriveVel
             }
             try
             {
-                FileStream fileStream1 = File.OpenWrite(filePath);
+                FileStream fileStream1 = File.Create(filePath);
                 workbook.Write(fileStream1);//向打开的这个Excel文件中写入表并保存。  
                 fileStream1.Close();
             }
