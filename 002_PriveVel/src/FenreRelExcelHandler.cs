@@ -176,8 +176,7 @@ namespace PriveVel
         }
 
         /// <summary>
-        /// Writes to the path given to OpenFile. Any failure is ignored, and nothing reports it to
-        /// the caller.
+        /// Writes to the path given to OpenFile. Any failure is passed on to the caller.
         /// </summary>
         public void Save()
         {
@@ -188,7 +187,7 @@ namespace PriveVel
                     Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
             }
             catch (Exception)
-            { }
+            { throw; }
         }
 
         /// <summary>
@@ -429,7 +428,7 @@ namespace PriveVel
             {
                 Parameter.pNameNum = 1;
                 // Data start at row 2, the first row under the header.
-                for (int i = 2; i < rows; i++)
+                for (int i = 2; i <= rows; i++)
                 {
                     string strValue = xSheet.Cells[i, column1].Text;
                     Parameter.xAxisDataNew2.Add(Convert.ToDouble(strValue));
@@ -442,7 +441,7 @@ namespace PriveVel
             if (Parameter.pNameDes[0].Length > 1 && Parameter.pNameDes[1].Length > 1 && Parameter.pNameDes[2].Length < 1 && Parameter.pNameDes[3].Length < 1)
             {
                 Parameter.pNameNum = 2;
-                for (int i = 2; i < rows; i++)
+                for (int i = 2; i <= rows; i++)
                 {
                     string strValue = xSheet.Cells[i, column1].Text;
                     Parameter.xAxisDataNew2.Add(Convert.ToDouble(strValue));
@@ -461,7 +460,7 @@ namespace PriveVel
             if (Parameter.pNameDes[0].Length > 1 && Parameter.pNameDes[1].Length > 1 && Parameter.pNameDes[2].Length > 1 && Parameter.pNameDes[3].Length < 1)
             {
                 Parameter.pNameNum = 3;
-                for (int i = 2; i < rows; i++)
+                for (int i = 2; i <= rows; i++)
                 {
                     string strValue = xSheet.Cells[i, column1].Text;
                     Parameter.xAxisDataNew2.Add(Convert.ToDouble(strValue));
@@ -486,7 +485,7 @@ namespace PriveVel
             if (Parameter.pNameDes[0].Length > 1 && Parameter.pNameDes[1].Length > 1 && Parameter.pNameDes[2].Length > 1 && Parameter.pNameDes[3].Length > 1)
             {
                 Parameter.pNameNum = 4;
-                for (int i = 2; i < rows; i++)
+                for (int i = 2; i <= rows; i++)
                 {
                     string strValue = xSheet.Cells[i, column1].Text;
                     Parameter.xAxisDataNew2.Add(Convert.ToDouble(strValue));
@@ -514,6 +513,8 @@ namespace PriveVel
                 }
 
             }
+            xBook.Close(false, missing, missing);
+            xApp.Quit();
         }
 
         /// <summary>
@@ -708,9 +709,8 @@ namespace PriveVel
                             {
                                 Parameter.xAxisDataOrignal.Add(double.Parse(valuetemp));
                                 Parameter.xAxisDataNew2.Add(double.Parse(valuetemp));
-                                // m_xAxisDataList1 receives the x values of all four curves (rows
-                                // 0, 2, 4 and 6) one after another, while xAxisDataOrignal gets
-                                // only curve 1.
+                                // m_xAxisDataList1 and xAxisDataOrignal both receive the x values
+                                // of curve 1.
                                 Parameter.m_xAxisDataList1.Add(double.Parse(valuetemp));
                             }
                             else if (TimeIndex == 1)
@@ -728,7 +728,7 @@ namespace PriveVel
                             else if (TimeIndex == 2)
                             {
                                 Parameter.xAxisDataNew3.Add(double.Parse(valuetemp));
-                                Parameter.m_xAxisDataList1.Add(double.Parse(valuetemp));
+                                Parameter.m_xAxisDataList2.Add(double.Parse(valuetemp));
                             }
                             else if (TimeIndex == 3)
                             {
@@ -742,7 +742,7 @@ namespace PriveVel
                             else if (TimeIndex == 4)
                             {
                                 Parameter.xAxisDataNew4.Add(double.Parse(valuetemp));
-                                Parameter.m_xAxisDataList1.Add(double.Parse(valuetemp));
+                                Parameter.m_xAxisDataList3.Add(double.Parse(valuetemp));
                             }
                             else if (TimeIndex == 5)
                             {
@@ -759,7 +759,7 @@ namespace PriveVel
                             else if (TimeIndex == 6)
                             {
                                 Parameter.xAxisDataNew5.Add(double.Parse(valuetemp));
-                                Parameter.m_xAxisDataList1.Add(double.Parse(valuetemp));
+                                Parameter.m_xAxisDataList4.Add(double.Parse(valuetemp));
                             }
                             else if (TimeIndex == 7)
                             {
