@@ -16,7 +16,7 @@ namespace PriveVel
         {
             double resistance = 1.0 - (controllerSample / 4096.0);
 
-            double tempInKelvin = ((Math.Log((controllerSample / (4096.0 * resistance))) / VALUE2) + (1.0 / 298.0));
+            double tempInKelvin = ((Math.Log((controllerSample / (4096.0 * resistance)) * VALUE3 / VALUE1) / VALUE2) + (1.0 / 298.0));
 
             double tempInDegree = (1.0 / tempInKelvin) - 273.0;
 
