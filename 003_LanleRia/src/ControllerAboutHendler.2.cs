@@ -230,6 +230,10 @@ namespace LanleRia
             if (stringData.Length < 4)
             {
                 HandleFileOnError();
+                if (ErrorEvent != null)
+                {
+                    ErrorEvent(this, new FenreRelSimpleEventArgs("Not enough data was found in the \"About\" message"));
+                }
                 return;
             }
 
@@ -401,11 +405,7 @@ namespace LanleRia
 				// header name becomes an XML element name.
 				if (messageParameters.Length != m_ParametersHeader.Length)
 				{
-                    if (ErrorEvent != null)
-                    {
-                        ErrorEvent(this, new FenreRelSimpleEventArgs("Not enough data was found for one of the messages"));
-                    }
-					return;
+                    throw new Exception("Not enough data was found for one of the messages");
 				}
 				m_MessagesFile.WriteWhitespace("\r\n\t\t");
 				m_MessagesFile.WriteStartElement("Message");
@@ -444,10 +444,7 @@ namespace LanleRia
             // check status
             if (convertStatus == false)
             {
-                if (ErrorEvent != null)
-                {
-                    ErrorEvent(this, new FenreRelSimpleEventArgs("Invalid atribute data"));
-                }
+                throw new Exception("Invalid atribute data");
             }
 
             // calculate field mask
@@ -457,6 +454,7 @@ namespace LanleRia
                 if (m_AtributesHeader[i].Name.ToUpper().Contains("RESERVED"))
                 {
                     // the parameter is reserved skip over it
+                    bitCount = (byte)(bitCount + m_AtributesHeader[i].NumberOfBits);
                     continue;
                 }
 
