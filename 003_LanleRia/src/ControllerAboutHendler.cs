@@ -199,6 +199,10 @@ namespace LanleRia
             if (parsedMessage.Length < 4)
             {
                 HandleFileOnError();
+                if (ErrorEvent != null)
+                {
+                    ErrorEvent(this, new FenreRelSimpleEventArgs(@"""About"" message is too short"));
+                }
                 return;
             }
 
@@ -382,11 +386,7 @@ namespace LanleRia
                 // are matched by position.
                 if (messageData.Length != m_ParametersHeader.Length)
                 {
-                    if (ErrorEvent != null)
-                    {
-                        ErrorEvent(this, new FenreRelSimpleEventArgs("Not enough data was found for one of the messages"));
-                    }
-                    return ;
+                    throw new InvalidDataException("Not enough data was found for one of the messages");
                 }
 
                 m_MessagesFile.WriteWhitespace("\r\n\t\t");
@@ -423,10 +423,7 @@ namespace LanleRia
             int attribuatesNumber = 0;
             if (!Int32.TryParse(attributsStr, out attribuatesNumber))
             {
-                if (ErrorEvent != null)
-                {
-                    ErrorEvent(this, new FenreRelSimpleEventArgs("Invalid atribute data"));
-                }
+                throw new InvalidDataException("Invalid atribute data");
             }
 
             byte bitShift = 0;
@@ -434,6 +431,7 @@ namespace LanleRia
             {
                 if (m_AtributesHeader[counter].Name.ToUpper().Contains("RESERVED"))
                 {
+                    bitShift += m_AtributesHeader[counter].NumberOfBits;
                     continue;
                 }
 
