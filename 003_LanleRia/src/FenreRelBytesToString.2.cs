@@ -21,9 +21,9 @@ namespace LanleRia
             byte[] messageBytes = null;
             int messageLength = 0;
             GetBytesFromString(inputMessage, out messageBytes, out messageLength);
-            // Starts empty and is dropped after the call, so partial replies split over several
+            // Starts null and is dropped after the call, so partial replies split over several
             // frames are never joined here.
-            string continuousReplay = "";
+            string continuousReplay = null;
             string OutputString = TranslateCanMessageToString(messageBytes, messageLength, ref continuousReplay);
             return OutputString;
         }
@@ -89,8 +89,7 @@ namespace LanleRia
                     //OK代表后面
                     if (Convert.ToChar(recievedMessage[0]) == '>')
                     {
-                        // With continuousReplay passed as "", this branch always runs, so "OK>"
-                        // appears only when the caller passes null.
+                        // With no pending text (null), a lone '>' gives "OK>".
                         if (continuousReplay != null)
                         {
                             returnString = continuousReplay + ">" + "\r";
