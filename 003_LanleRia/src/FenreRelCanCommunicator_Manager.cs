@@ -267,7 +267,8 @@ namespace LanleRia
             //更新最近消息
             m_LatestMessageSend = message;
             // 截取字符串中的内容，目前只是为了显示
-            string hdg = m_LatestMessageSend.Substring(0, m_LatestMessageSend.IndexOf('\r')).Substring(1);
+            int crIndex = m_LatestMessageSend.IndexOf('\r');
+            string hdg = m_LatestMessageSend.Substring(0, crIndex < 0 ? m_LatestMessageSend.Length : crIndex).Substring(1);
 
             //发送信息
             m_CanBusWrapper.Send((uint)m_iSendID, arrayOfData, nDataLength, false, false);
@@ -408,6 +409,7 @@ namespace LanleRia
                 // Set first, so the poll loop exits after its current pass. Exceptions raised
                 // during close are swallowed.
                 m_WaitForMessageStop = true;
+                m_bThreadStatus = false;
 
                 if (m_CanBusWrapper != null)
                 {
