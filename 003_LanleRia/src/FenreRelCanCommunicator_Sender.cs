@@ -205,7 +205,7 @@ namespace LanleRia
             int arrayIndex;
             long assignValue;
             short equalSignPos = 0;
-            char axis;
+            int axis;
             short hasAssign = 0, hasSQbrackets = 0; 
             int EOM= 1024;
             int flag=0;              
@@ -256,11 +256,11 @@ namespace LanleRia
 
             // The upper-case offset is tried first and then the lower-case one. With 2 axes, A, B,
             // a and b pass.
-            axis = Convert.ToChar(csInputString[num] - UPPER_A);
+            axis = csInputString[num] - UPPER_A;
            
             if (axis < 0 || axis > (NUM_AXES - 1))
             {
-                axis = Convert.ToChar(csInputString[num] - LOWER_a);
+                axis = csInputString[num] - LOWER_a;
                
                 if (axis < 0 || axis > (NUM_AXES -1))
                 {
@@ -368,7 +368,7 @@ namespace LanleRia
                         return result;
                     }
                
-                    if (assignValue > long.MaxValue || assignValue < long.MinValue)
+                    if (assignValue > int.MaxValue || assignValue < int.MinValue)
                     {
                         result = ASSIGNVALUEOUTOFRANGE;
                         return result;
@@ -442,8 +442,8 @@ namespace LanleRia
             {
                 isAssignment = true;
                 equalSignPosition = equalSignPosition + 1;
-                // The value is parsed as an int, up to the '\r'. A value that passes the long
-                // check but is outside int range throws here.
+                // The value is parsed as an int, up to the '\r'. A value outside int range is
+                // reported earlier by the 32-bit check.
                 if (!int.TryParse(message.Substring(equalSignPosition, lineEndPosition - equalSignPosition), out assignmentValue))
                 {
                     throw new CommHandler_InvalidAssignmentValue_Exception();
