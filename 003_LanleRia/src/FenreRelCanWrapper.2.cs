@@ -106,20 +106,23 @@ namespace LanleRia
             return returnStr;
         }
 		
-		/// <summary>
-		/// eBoud is not used: the bus is always set to 1 Mbit/s.
-		/// </summary>
 		public void InitCanChannel(int channelNumber, CanBitArray eBoud, int sendPortId)
 		{
             Canlib.canStatus stat;
 			m_EmptyMessagesCounter = 0;
+			if (m_ReadWaitThread != null && m_ReadWaitThread != Thread.CurrentThread)
+			{
+				m_WaitForMessageStop = true;
+				m_ReadWaitThread.Join();
+			}
+			m_WaitForMessageStop = false;
 
 			m_SendPortId = sendPortId;
 
 			try
 			{
-				// If any step fails, the handle is closed and the exception is thrown again; the
-				// wait thread may already be running by then.
+				// If any step fails, the handle is closed, a wait thread already started is told
+				// to stop, and the exception is thrown again.
 				Canlib.canInitializeLibrary();
 				m_CanHandle = Canlib.canOpenChannel(channelNumber, Canlib.canOPEN_ACCEPT_VIRTUAL);
 				if (m_CanHandle < 0)
@@ -127,7 +130,7 @@ namespace LanleRia
 					throw new CanBusWrapper_Init_Exception(GetErrorDescription((Canlib.canStatus)m_CanHandle, "canOpenChannel"));
 				}
 
-				stat = Canlib.canSetBusParams(m_CanHandle, Canlib.canBITRATE_1M, 0, 0, 0, 0, 0);
+				stat = Canlib.canSetBusParams(m_CanHandle, (int)eBoud, 0, 0, 0, 0, 0);
 				if (stat != Canlib.canStatus.canOK)
 				{
 					throw new CanBusWrapper_Init_Exception(GetErrorDescription(stat, "canSetBusParams"));
@@ -159,6 +162,7 @@ namespace LanleRia
 			}
 			catch (Exception e)
 			{
+				m_WaitForMessageStop = true;
 				if (m_CanHandle >= 0)
 					Canlib.canClose(m_CanHandle);
 				throw e;
@@ -175,7 +179,7 @@ namespace LanleRia
                 // A 1 s timeout makes the loop check the stop flag at least once a second, so
                 // Close can end it.
                 int index = WaitHandle.WaitAny(m_WaitHandles, 1000, false);
-                if (index < 0)
+                if (index == WaitHandle.WaitTimeout)
                 {
                     // time out
                 }
@@ -196,13 +200,13 @@ namespace LanleRia
 
         public void Close()
         {
-            // The library is unloaded before bus off and close on the same handle; keep this order
+            // The library is unloaded after bus off and close on the same handle; keep this order
             // in mind when changing it.
             if (m_CanHandle >= 0)
             {
-                Canlib.canUnloadLibrary();
                 Canlib.canStatus stat = Canlib.canBusOff(m_CanHandle);
                 stat = Canlib.canClose(m_CanHandle);
+                Canlib.canUnloadLibrary();
             }
             // The flag is set last, so the wait thread can wake once more before it stops.
             m_WaitForMessageStop = true;
