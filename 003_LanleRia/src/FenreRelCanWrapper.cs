@@ -52,6 +52,7 @@ namespace LanleRia
         public void InitCanChannel(int channelNumber, CanBitArray eBoud, int sendPortId)
         {
             m_EmptyMessagesCounter = 0;
+            m_WaitForMessageStop = false;
             m_SendPortId = sendPortId;
 
             try
@@ -68,7 +69,7 @@ namespace LanleRia
 
                 canlibCLSNET.Canlib.canStatus status;
                 status = canlibCLSNET.Canlib.canSetBusParams(m_CanHandle,
-                            canlibCLSNET.Canlib.canBITRATE_1M,
+                            (int)eBoud,
                             0,
                             0,
                             0,
@@ -111,6 +112,7 @@ namespace LanleRia
             catch (Exception ex)
             {
                 // The channel is closed on any init failure before the exception is rethrown.
+                m_WaitForMessageStop = true;
                 if(m_CanHandle >=0 )
                 {
                     Canlib.canClose(m_CanHandle);
@@ -126,11 +128,10 @@ namespace LanleRia
         {
             while (!m_WaitForMessageStop)
             {
-                // On timeout WaitAny returns WaitHandle.WaitTimeout (258), which also passes this
-                // test. Subscribers are therefore raised about once a second even with no traffic,
-                // and must cope with an empty read.
+                // On timeout WaitAny returns WaitHandle.WaitTimeout (258); only a signal raises
+                // the event.
                 int whichOne = System.Threading.WaitHandle.WaitAny(m_WaitHandles, 1000);
-                if (whichOne >= 0)
+                if (whichOne != System.Threading.WaitHandle.WaitTimeout)
                  {
                     if (m_WaitForMessageStop)
                     {
@@ -154,9 +155,9 @@ namespace LanleRia
         {
             if (m_CanHandle >= 0)
             {
-                canlibCLSNET.Canlib.canUnloadLibrary();
                 canlibCLSNET.Canlib.canBusOff(m_CanHandle);
                 canlibCLSNET.Canlib.canClose(m_CanHandle);
+                canlibCLSNET.Canlib.canUnloadLibrary();
             }
 
             // Set after the channel is closed. The wait loop sees it within one 1-second wait.
