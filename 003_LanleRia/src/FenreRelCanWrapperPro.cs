@@ -70,9 +70,10 @@ namespace LanleRia
             Parameter.Instance.m_Timer.Interval = 4000;
             try
             {
-                // The monitor thread loops forever and is not a background thread, so it can keep
-                // the process alive after the UI closes.
+                // The monitor thread loops forever and runs as a background thread, so it ends
+                // with the process after the UI closes.
                 monitoringThread = new Thread(MonitorOsciStatus);
+                monitoringThread.IsBackground = true;
                 monitoringThread.Start();
             }
             catch (System.Exception)
