@@ -40,10 +40,10 @@ namespace LanleRia
             if (message.Contains("@#Continuous:"))
             {
                 char[] seps = { ':' };
-                // Only the part up to the second ':' is kept, so any later ':' in the command is
-                // lost. Example: "@#Continuous:Cmd\r" gives prefix "@#Continuous:" and message
+                // Only the first ':' separates the prefix, so any later ':' in the command is
+                // kept. Example: "@#Continuous:Cmd\r" gives prefix "@#Continuous:" and message
                 // "Cmd\r".
-                string[] subs = message.Split(seps);
+                string[] subs = message.Split(seps, 2);
 
                 preflush = subs[0] + ":";
                 message = subs[1];
@@ -62,7 +62,7 @@ namespace LanleRia
             // text.
             if (message.Contains("@#Firmware:"))
             {
-                ret = "Message;" + message + ">\r";
+                ret = m_ConnectionData.ToString() + ";Message;" + message + ">\r";
                 return ret;
             }
 
@@ -109,7 +109,7 @@ namespace LanleRia
             if (message.Contains("@#Continuous:"))
             {
                 char[] seps = { ':' };
-                string[] subs = message.Split(seps);
+                string[] subs = message.Split(seps, 2);
 
                 preflushMsg = subs[0] + ":";
                 message = subs[1];
