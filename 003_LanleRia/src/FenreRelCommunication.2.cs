@@ -327,6 +327,7 @@ namespace LanleRia
                 if (this.m_ConnDataDescToCommunicator.ContainsKey(connData.GetImportantDataDescription()) == false)
                 {
                     ReceiveMessageFromDrive("提示: Communication is not open", true);
+                    MsgReceivEventHandlerForUI(this, new MsgReceivEventArgs() { message = "提示: Communication is not open" });
                     return;
                 }
 
@@ -337,10 +338,14 @@ namespace LanleRia
             catch (FenreRelCanWrapper.CanBusWrapper_SendFailed_Exception)
             {
                 ReceiveMessageFromDrive("提示: Failed to sned message: " + MessageData.m_MessageData, true);
+                m_IsInProcess = false;
+                SendMessageFromQnqueue();
             }
             catch (Exception exc)
             {
                 ReceiveMessageFromDrive("提示: Exception on send message: " + exc.Message, true);
+                m_IsInProcess = false;
+                SendMessageFromQnqueue();
             }
         }
 
@@ -426,6 +431,7 @@ namespace LanleRia
             catch (FenreRelRs232Communicator.Rs232Communicator_Open_Exception exc)
             {
                 ReceiveMessageFromDrive("提示: Failed to open RS-232 port exception:" + exc.Message, true);
+                m_IsInProcess = false;
 
                 if (newCommunicator != null)
                 {
@@ -442,6 +448,7 @@ namespace LanleRia
             catch (Exception exc)
             {
                 ReceiveMessageFromDrive("提示: Failed to open port - " + exc.Message, true);
+                m_IsInProcess = false;
 
                 if (newCommunicator != null)
                 {
@@ -534,7 +541,7 @@ namespace LanleRia
             if (endIndex < 0)
             {
                 // No end marker yet, so nothing is returned and the text accumulates.
-                partialReceivedMessage = partialReceivedMessage + message;
+                partialReceivedMessage = messageToSend + message;
                 return "";
             }
 
@@ -758,8 +765,8 @@ namespace LanleRia
             {
                 // The owner unregistered, so the next message is started without delivering this
                 // reply.
-                SendMessageFromQnqueue();
                 m_IsInProcess = false;
+                SendMessageFromQnqueue();
             }
             else
             {
