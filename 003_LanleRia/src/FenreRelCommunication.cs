@@ -376,6 +376,7 @@ namespace LanleRia
                 FenreRelConnectionData connData = FenreRelConnectionData.FromDescriptionString(MessageData.m_ConnectionDataDescription);
                 if (m_ConnDataDescToCommunicator.ContainsKey(connData.GetImportantDataDescription()) == false)
                 {
+                    m_IsInProcess = false;
                     ReceiveMessageFromDrive("提示: Communication is not open", true);
                     return;
                 }
@@ -385,10 +386,12 @@ namespace LanleRia
             }
             catch (CanBusWrapper_SendFailed_Exception)
             {
+                m_IsInProcess = false;
                 ReceiveMessageFromDrive("提示: Failed to send message: " + MessageData.m_MessageData, true);
             }
             catch (Exception ex)
             {
+                m_IsInProcess = false;
                 ReceiveMessageFromDrive("提示: Exception on send message: " + ex.Message, true);
             }
         }
@@ -469,6 +472,7 @@ namespace LanleRia
             }
             catch (FenreRelRs232Communicator.Rs232Communicator_Open_Exception ex)
             {
+                m_IsInProcess = false;
                 ReceiveMessageFromDrive("提示: Failed to open RS-232 port exception:" + ex.Message, true);
                 if (communicator != null)
                 {
@@ -481,6 +485,7 @@ namespace LanleRia
             }
             catch (Exception ex)
             {
+                m_IsInProcess = false;
                 ReceiveMessageFromDrive("提示: Failed to open port - " + ex.Message, true);
                 if (communicator != null)
                 {
@@ -736,10 +741,10 @@ namespace LanleRia
             //获取handler唯一编号（将reciev到的字符串通过if后向下传）
             if (m_ClientIdToEventHandler.ContainsKey(m_CommunicatorCurrentMessage.CurrentMessageId) == false)
             {
-                // m_IsInProcess is still true at this call, so nothing is sent here. The next send
-                // waits for the next SendMessageToServo.
-                SendMessageFromQnqueue();
+                // m_IsInProcess is cleared before this call, so the next pending command is sent
+                // here.
                 m_IsInProcess = false;
+                SendMessageFromQnqueue();
                 return;
             }
             //获取真正的数据
