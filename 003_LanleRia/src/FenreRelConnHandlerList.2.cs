@@ -109,6 +109,8 @@ namespace LanleRia
             // back next.
             m_CommHandlerList = ReadListFromFile(applicationDataPath +
                                                  "\\ConnectionsList.xml");
+            if (m_CommHandlerList == null)
+                m_CommHandlerList = new List<FenreRelCommHandler>();
 
 
             // locale communicator
@@ -122,6 +124,8 @@ namespace LanleRia
         public void InitList(string filePath)
         {
             m_CommHandlerList = ReadListFromFile(filePath);
+            if (m_CommHandlerList == null)
+                m_CommHandlerList = new List<FenreRelCommHandler>();
 
             // locale communicator
             m_CommHandlerList.Insert(0, null);
@@ -212,7 +216,7 @@ namespace LanleRia
                     if( textNodeData.m_NodeName == "Name")
                         connData.m_Name = textNodeData.m_NodeText;
 
-                    else if (textNodeData.m_NodeName == "ControllerType")
+                    else if (textNodeData.m_NodeName == "ControllerType" || textNodeData.m_NodeName == "CanModel")
                     {
                         try
                         {
@@ -315,8 +319,7 @@ namespace LanleRia
                 xmlListWriter.WriteEndElement();
 
                 xmlListWriter.WriteWhitespace("\r\n\t\t");
-                // ReadListFromFile reads ControllerType, not this element name, so on reload
-                // m_ControllerType keeps its constructor default.
+                // ReadListFromFile reads this element name as well as ControllerType.
                 xmlListWriter.WriteStartElement("CanModel");
                 xmlListWriter.WriteString(ced.m_ControllerType.ToString());
                 xmlListWriter.WriteEndElement();
@@ -410,8 +413,8 @@ namespace LanleRia
 
 
         /// <summary>
-        /// Null data, or a comm type other than RS_232 or CAN, adds nothing and raises no event. No
-        /// event handlers are attached to the new handler here.
+        /// Null data, or a comm type other than RS_232 or CAN, adds nothing and raises no event.
+        /// Event handlers are attached to the new handler here.
         /// </summary>
         public void AddConnection(FenreRelConnectionData connectionData)
         {
@@ -431,6 +434,9 @@ namespace LanleRia
                 default:
                     return;
             }
+
+            commHandler.CommunicatorClosedEvent += new SimpleEvent(CommunicatorClosedEventHandler);
+            commHandler.SocketErrorEvent += new SimpleEvent(SocketErrorEventHandler);
 
             m_CommHandlerList.Add(commHandler);
 
@@ -524,9 +530,10 @@ namespace LanleRia
 
 
            
-            // Repeats SaveList for as long as it throws IOException, so a file that stays locked
-            // keeps this loop running. Other exceptions pass to the caller.
+            // Retries SaveList at once on an IOException, such as a locked file, at most 10 times,
+            // so Close still returns. Other exceptions pass to the caller.
             bool bTryIoException = true;
+            int attemptsLeft = 10;
 
             while (bTryIoException)
             {
@@ -537,7 +544,8 @@ namespace LanleRia
                 }
                 catch (System.IO.IOException)
                 {
-                    continue;
+                    if (--attemptsLeft > 0)
+                        continue;
                 }
 
                 bTryIoException = false;
@@ -548,12 +556,15 @@ namespace LanleRia
         }
 
         /// <summary>
-        /// Moves the entry one place later and makes that new position current. The index is not
-        /// range-checked here.
+        /// Moves the entry one place later and makes that new position current. The last entry
+        /// is left in place.
         /// </summary>
         public void MoveItemDown(int index)
         {
             if (m_CommHandlerList == null)
+                return;
+
+            if (index >= m_CommHandlerList.Count - 1)
                 return;
 
             FenreRelCommHandler commHandler = m_CommHandlerList[index];
@@ -570,13 +581,12 @@ namespace LanleRia
             if (m_CommHandlerList == null)
                 return;
 
-            if (index < 0 || index >= m_CommHandlerList.Count)
+            if (index <= 0 || index >= m_CommHandlerList.Count)
                 return;
 
             FenreRelCommHandler commHandler = m_CommHandlerList[index];
             m_CommHandlerList.RemoveAt(index);
-            // Index 0 gives an insert position of -1, which List rejects with
-            // ArgumentOutOfRangeException.
+            // Index 0 returns above, so the insert position is never negative.
             m_CommHandlerList.Insert(index - 1, commHandler);
             m_CurrentConnectionIndex = index - 1;
 
