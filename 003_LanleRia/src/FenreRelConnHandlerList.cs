@@ -53,7 +53,7 @@ namespace LanleRia
 
             // This replaces the whole list, including the null slot made by the constructor. The
             // next line restores that slot.
-            m_CommHandlerList = ReadListFromFile(appDataPath + @"\ConnectionsList.xml");
+            m_CommHandlerList = ReadListFromFile(appDataPath + @"\ConnectionsList.xml") ?? new List<FenreRelCommHandler>();
 
             //insert one empty element. this is for indication of 'No connection desired'
             m_CommHandlerList.Insert(0, null);
@@ -65,7 +65,7 @@ namespace LanleRia
 
         public void InitList(string filePath)
         {
-            m_CommHandlerList = ReadListFromFile(filePath);
+            m_CommHandlerList = ReadListFromFile(filePath) ?? new List<FenreRelCommHandler>();
 
             //insert one empty element. this is for indication of 'No connection desired'
             m_CommHandlerList.Insert(0, null);
@@ -172,7 +172,7 @@ namespace LanleRia
                     {
                         connData.m_Name = connValue.m_NodeText;
                     }
-                    else if (connValue.m_NodeName == "ControllerType")
+                    else if (connValue.m_NodeName == "ControllerType" || connValue.m_NodeName == "CanModel")
                     {
                         try
                         {
@@ -381,6 +381,8 @@ namespace LanleRia
             }
 
             m_CommHandlerList.Add(commHandler);
+            commHandler.CommunicatorClosedEvent += CommunicatorClosedEventHandler;
+            commHandler.SocketErrorEvent += SocketErrorEventHandler;
 
             if (ConnectionsListChangesEvent != null)
             {
@@ -520,9 +522,10 @@ namespace LanleRia
             // try to save several times...
             // workaround for solving 'IOException' during savinf the file.
             bool repeatLoop = true;
+            int attemptsLeft = 10;
 
-            // Only IOException is retried, at once and with no count or delay. Any other exception
-            // leaves the loop and propagates out of Close.
+            // Only IOException is retried, at once and at most 10 times; then Close returns
+            // without saving. Any other exception leaves the loop and propagates out of Close.
             while (repeatLoop)
             {
                 try
@@ -531,7 +534,10 @@ namespace LanleRia
                 }
                 catch (IOException)
                 {
-                    continue;
+                    if (--attemptsLeft > 0)
+                    {
+                        continue;
+                    }
                 }
                 repeatLoop = false;
             }
@@ -598,9 +604,13 @@ namespace LanleRia
                 return;
             }
 
-            // No bounds check: index must be from 0 to Count - 2, or RemoveAt/Insert throw
-            // ArgumentOutOfRangeException. Example: index 2 in a list of 5 moves that entry to 3
-            // and sets CurrentConnectionIndex to 3.
+            // The last entry is left in place. Example: index 2 in a list of 5 moves that entry
+            // to 3 and sets CurrentConnectionIndex to 3.
+            if (index >= m_CommHandlerList.Count - 1)
+            {
+                return;
+            }
+
             FenreRelCommHandler commHandler = m_CommHandlerList[index];
             m_CommHandlerList.RemoveAt(index);
             m_CommHandlerList.Insert(index + 1, commHandler);
@@ -626,7 +636,7 @@ namespace LanleRia
             }
 
             // out of bound
-            if (index < 0 || index >= m_CommHandlerList.Count)
+            if (index < 1 || index >= m_CommHandlerList.Count)
             {
                 return;
             }
