@@ -100,15 +100,15 @@ namespace LanleRia
         }
 
         /// <summary>
-        /// Returns null for text with no comma, or when the third token names neither RS-232 nor
-        /// Can. The new object keeps the constructor defaults for any field not read here.
+        /// Returns null for text with no comma, or when neither the second token names RS-232 nor
+        /// the third names Can. The new object keeps the constructor defaults for any field not read here.
         /// </summary>
         public static FenreRelConnectionData FromDescriptionString(string str)
         {
             char[] splitter = { ',' };
             string[] tokens = str.Split(splitter);
 
-            // Text with at least two tokens is indexed up to tokens[4] or tokens[7] below. Fewer
+            // Text with at least two tokens is indexed up to tokens[3] or tokens[7] below. Fewer
             // tokens than that throws IndexOutOfRangeException.
             if (tokens.Length <= 1)
                 return null;
@@ -118,20 +118,20 @@ namespace LanleRia
             ret.m_Name = tokens[0].Trim(trimChars);
             ret.m_ControllerType = 1;
 
-            // Matching is by substring and is case sensitive, so "CANOPEN" must be tested before
-            // "Can".
-            if (tokens[1].Contains("CANOPEN") )
+            // Matching is by substring and is case sensitive, so "CANOPEN" and "CanOpen" must be
+            // tested before "Can".
+            if (tokens[2].Contains("CANOPEN") || tokens[2].Contains("CanOpen") )
                 ret.m_CAN_CanMode = Parameter.CommunicationMode.CanOpen;
-            else if (tokens[1].Contains("Can") )
+            else if (tokens[2].Contains("Can") )
                 ret.m_CAN_CanMode = Parameter.CommunicationMode.Can;
 
-            if (tokens[2].Contains("RS-232")  )
+            if (tokens[1].Contains("RS-232")  )
             {
                 ret.m_CommType = FenreRelCommHandler.CommTypes.RS_232;
-                ret.m_Rs232_PortName = tokens[3].Trim(trimChars);
+                ret.m_Rs232_PortName = tokens[2].Trim(trimChars);
                 // When a token does not parse, TryParse sets the field to 0 rather than keeping
                 // its default.
-                Int32.TryParse(tokens[4], out ret.m_Rs232_BaudRate);
+                Int32.TryParse(tokens[3], out ret.m_Rs232_BaudRate);
             }
             
             else if (tokens[2].Contains("Can"))
