@@ -160,8 +160,8 @@ namespace LanleRia
 
 		/// <summary>
 		/// Chunks with no '&gt;' are held until one arrives, then prefixed to it. Example: "Comm"
-		/// then "and OK&gt;PT" yields events for "Command OK" and "PT". Text after the last '&gt;'
-		/// goes out as its own event rather than being held.
+		/// then "and OK&gt;PT" yields an event for "Command OK" and holds "PT". Text after the last
+		/// '&gt;' is held until the next chunk arrives.
 		/// </summary>
 		private void HandleReceivedMessage(string message)
 		{
@@ -184,6 +184,10 @@ namespace LanleRia
                     }
                 }
 
+
+                int iLastDelimiter = message.LastIndexOf('>');
+                m_UnFinishedMessage = message.Substring(iLastDelimiter + 1); //Keeping the text after the last '>' for the next chunk
+                message = message.Substring(0, iLastDelimiter + 1);
 
                 string[] asSplitAnswerIndex = message.Split('>');    //If the c# string contains a sequence of char "OK>InvCmd> ..." then asSplitAnswerIndex will point to a c# string containing "OK","InvCmd",...
 					//  For empty string: {""}; for null: is null
