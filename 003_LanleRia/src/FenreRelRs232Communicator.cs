@@ -169,6 +169,10 @@ namespace LanleRia
 
                 string[] subMessages = message.Split('>');
 
+                // The part after the last '>' is not complete yet; keep it for the next read.
+                m_UnFinishedMessage = subMessages[subMessages.Length - 1];
+                subMessages[subMessages.Length - 1] = "";
+
                 // handle each block of data...
                 foreach (string subMessage in subMessages)
                 {
