@@ -73,11 +73,12 @@ namespace LanleRia
             // ending in '\r', because both the parser and the tokenizer need it.
             message = message.Replace(" ", string.Empty);
 
-            // Validity check of the message; the status is only shown to the user
+            // Validity check of the message; on a failure the status is shown and no frame is built
             short lCheckStatus = CheckMessageValidity((short)numberOfAxes, message);
             if (lCheckStatus > 0)
             {
                 MessageBox.Show(lCheckStatus.ToString(), "提示");
+                return;
             }
 
             messageLength = 2;
@@ -195,7 +196,7 @@ namespace LanleRia
             char cTemp = csInputString.ToUpper()[iInputStringPos];
             // Converts the axis letter to a zero-based number: 'A' gives 0, 'C' gives 2. With
             // three axes, 'A' to 'C' pass and 'D' returns ILLEGAL_AXIS.
-            cAxisName = Convert.ToChar(cTemp - ByteLetterA);
+            cAxisName = unchecked((char)(cTemp - ByteLetterA));
 
             if ((cAxisName < 0) || (cAxisName > (lAxesNumberForParCheck - 1)))
             {
@@ -337,7 +338,7 @@ namespace LanleRia
                             return (Result);
                         }
 
-                        if ((dParam > Int64.MaxValue) || (dParam < Int64.MinValue))
+                        if ((dParam > Int32.MaxValue) || (dParam < Int32.MinValue))
                         {
                             Result = lStsValueOutOfRange;
                             return (Result);
@@ -438,6 +439,7 @@ namespace LanleRia
                     }
                 }
             }
+            catch (CanMessageHandler_InvalidAssignmentValue_Exception) { throw; }
             catch (Exception) { };
 
         }
