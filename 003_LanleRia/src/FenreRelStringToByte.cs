@@ -77,6 +77,7 @@ namespace LanleRia
             {
                 MessageBox.Show(message + numberOfAxes);
                 MessageBox.Show(err.ToString(), "Tips");
+                return;
             }
             messageLength = 2;
             byte axisCode = 0;
@@ -160,7 +161,7 @@ namespace LanleRia
             }
             #region 检查轴号
             // 'A' or 'a' maps to axis 0 and 'B' to 1. With numberOfAxes 3, only A to C pass.
-            axisCode = (System.Convert.ToChar(csInputString.ToUpper()[assIndex] - a_ascii));
+            axisCode = (char)(csInputString.ToUpper()[assIndex] - a_ascii);
 
             if (axisCode >= 0 && axisCode < (numberOfAxes)) { }
             else
