@@ -71,7 +71,7 @@ namespace LanleRia
                     // This loop polls Parameter.OsciStatusF every 100 ms. Index 3 switches the
                     // response timeout to 30000 ms and index 4 switches it back to 4500 ms. Each
                     // flag is cleared before it is acted on, so one request is applied once.
-                    while (true)
+                    while (instanse == this)
                     {
                         if (Parameter.OsciStatusF[3] == true)
                         {
@@ -89,6 +89,7 @@ namespace LanleRia
                     }
 
                 });
+                progressThd.IsBackground = true;
                 progressThd.Start();
             }
             catch (System.Exception) { }
@@ -559,7 +560,7 @@ namespace LanleRia
             if (message.Contains("@#Continuous:"))
             {
                 char[] charSep = new char[] { ':' };
-                string[] continuousRequestSplit = message.Split(charSep);
+                string[] continuousRequestSplit = message.Split(charSep, 2);
 
                 sortOfHack = continuousRequestSplit[0] + ":";
                 message = continuousRequestSplit[1];
@@ -571,7 +572,7 @@ namespace LanleRia
 
             // Firmware messages skip byte encoding and are sent as plain text.
             if (message.Contains("@#Firmware:"))
-                return "Message;" + message + ">\r";
+                return m_ConnectionData.ToString() + ";Message;" + message + ">\r";
             
             FenreRelStringToByte stringToByteConverter = new FenreRelStringToByte();
             byte[] convertedMessage = null;
@@ -608,7 +609,7 @@ namespace LanleRia
             if (message.Contains("@#Continuous:"))
             {
                 char[] charSep = new char[] { ':' };
-                string[] continuousRequestSplit = message.Split(charSep);
+                string[] continuousRequestSplit = message.Split(charSep, 2);
 
                 sortOfHack = continuousRequestSplit[0] + ":";
                 message = continuousRequestSplit[1];
