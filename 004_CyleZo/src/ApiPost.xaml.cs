@@ -345,9 +345,10 @@ namespace CyleZo
                 // wrapped in AggregateException, whose Message is a generic text rather than the
                 // inner cause.
                 var infoPosttask = httpClient.PostAsync("api/MESTest/SavePCBA", contentInfo).Result;
+                infoPosttask.EnsureSuccessStatusCode();
 
-                // Shown for any completed response, whatever its HTTP status code. Only exceptions
-                // lead to the failure message.
+                // Shown only for a success HTTP status code. Other status codes throw and lead to
+                // the failure message.
                 MessageBox.Show("保存成功!");
 
             }
@@ -398,6 +399,7 @@ namespace CyleZo
                 HttpContent contentInfo = new StringContent(JsonConvert.SerializeObject(mFirst));
                 contentInfo.Headers.ContentType = new MediaTypeHeaderValue("application/json");
                 var infoPosttask = httpClient.PostAsync("api/MESTest/SaveFirstTest", contentInfo).Result;
+                infoPosttask.EnsureSuccessStatusCode();
 
                 MessageBox.Show("保存成功!");
             }
@@ -431,6 +433,7 @@ namespace CyleZo
                 HttpContent contentInfo = new StringContent(JsonConvert.SerializeObject(mLoad));
                 contentInfo.Headers.ContentType = new MediaTypeHeaderValue("application/json");
                 var infoPosttask = httpClient.PostAsync("api/MESTest/SaveLoadTest", contentInfo).Result;
+                infoPosttask.EnsureSuccessStatusCode();
 
                 MessageBox.Show("保存成功!");
 
@@ -460,6 +463,7 @@ namespace CyleZo
                 HttpContent contentInfo = new StringContent(JsonConvert.SerializeObject(mBrake));
                 contentInfo.Headers.ContentType = new MediaTypeHeaderValue("application/json");
                 var infoPosttask = httpClient.PostAsync("api/MESTest/SaveBrake", contentInfo).Result;
+                infoPosttask.EnsureSuccessStatusCode();
 
                 MessageBox.Show("保存成功!");
 
@@ -490,6 +494,7 @@ namespace CyleZo
                 HttpContent contentInfo = new StringContent(JsonConvert.SerializeObject(mPro));
                 contentInfo.Headers.ContentType = new MediaTypeHeaderValue("application/json");
                 var infoPosttask = httpClient.PostAsync("api/MESTest/SaveProTest", contentInfo).Result;
+                infoPosttask.EnsureSuccessStatusCode();
 
                 MessageBox.Show("保存成功!");
 
