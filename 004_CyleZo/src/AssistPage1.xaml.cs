@@ -178,6 +178,10 @@ namespace CyleZo
             this.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
             {
                 IMG_Exit.IsEnabled = true;
+                if (prog.Visibility != Visibility.Visible)
+                {
+                    this.IsEnabled = true;
+                }
             }));
             m_IsCanExitTool = true;
 
@@ -878,6 +882,10 @@ namespace CyleZo
                 if (txt_RSCOMMode.Text != "0")
                 {
                     MessageBox.Show("RSCOMMode参数写入异常，请重新写入或手动设置RSCOMMode=0（连接设置界面，串口通讯方式设置成0） !","提示");
+                    Save_Timer.Stop();
+                    prog.Visibility = Visibility.Hidden;
+                    prog.Value = 0;
+                    this.IsEnabled = true;
                 }
                 else
                 {
@@ -903,6 +911,10 @@ namespace CyleZo
                 if (txt_ComtMode.Text != "2")
                 {
                     MessageBox.Show("ComtMode[1]参数写入异常，请重新写入或手动设置ComtMode[1]=2（设置马达界面，启动找零方式设置成'使用绝对位置'） !", "提示");
+                    Save_Timer.Stop();
+                    prog.Visibility = Visibility.Hidden;
+                    prog.Value = 0;
+                    this.IsEnabled = true;
                 }
                 else
                 {
@@ -1045,7 +1057,7 @@ namespace CyleZo
         }
         private void readConfigFiles()
         {
-            string defValue = "";
+            string defValue = "0";
             setpNum = Convert.ToInt32(XmlReader.readNodeValue(xmlpath, "编码器校准与测量界面//步骤", defValue));
         }
 
