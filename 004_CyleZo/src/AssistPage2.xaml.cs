@@ -646,11 +646,13 @@ namespace CyleZo
             }));
         }
         /// <summary>
-        /// Sends ForceZerojudgment("A", "0") and then ForceZero("A"). Each call adds another
-        /// ErrorEvent and ServiceEndedEvent subscription to the same services object.
+        /// Sends ForceZerojudgment("A", "0") and then ForceZero("A"). Each call leaves a single
+        /// ErrorEvent and ServiceEndedEvent subscription on the same services object.
         /// </summary>
         public void OpenMottorConfigure()
         {
+            this.m_MotionGeneralServices.ErrorEvent -= new SimpleEvent(ErrorEventHandler);
+            this.m_MotionGeneralServices.ServiceEndedEvent -= new CommunicatorEvent(ServiceEndedEvent);
             this.m_MotionGeneralServices.ErrorEvent += new SimpleEvent(ErrorEventHandler); // 绑定 外部事件 ->
             this.m_MotionGeneralServices.ServiceEndedEvent += new CommunicatorEvent(ServiceEndedEvent);
 
@@ -740,11 +742,11 @@ namespace CyleZo
 
         /// <summary>
         /// Connect uses this node, not the "设置电角度补偿值界面" one, to restore the buttons.
-        /// Convert.ToInt32 turns a null result into 0, which is step 0.
+        /// A missing node gives "0", which is step 0.
         /// </summary>
         private void readConfigFiles()
         {
-            string ReadXmlpathspResult = "";
+            string ReadXmlpathspResult = "0";
             setpNum = Convert.ToInt32(XmlReader.readNodeValue(xmlpath, @"编码器校准与测量界面//步骤", ReadXmlpathspResult));
         }
 
