@@ -641,16 +641,23 @@ namespace CyleZo
 
         private void BTN_AbsolutBack_Click(object sender, RoutedEventArgs e)
         {
-            if (txt_Speed.Text.Contains("-"))
+            try
             {
-                ContinuousRelative(Convert.ToInt32(txt_Speed.Text));
+                if (txt_Speed.Text.Contains("-"))
+                {
+                    ContinuousRelative(Convert.ToInt32(txt_Speed.Text));
+                }
+                else
+                {
+                    // For example, "300" becomes "-300". Text that already contains "-" is sent
+                    // unchanged.
+                    txt_Speed.Text = "-" + txt_Speed.Text;
+                    ContinuousRelative(Convert.ToInt32(txt_Speed.Text));
+                }
             }
-            else
+            catch (Exception ex)
             {
-                // For example, "300" becomes "-300". Text that already contains "-" is sent
-                // unchanged.
-                txt_Speed.Text = "-" + txt_Speed.Text;
-                ContinuousRelative(Convert.ToInt32(txt_Speed.Text));
+                MessageBox.Show(ex.Message);
             }
         }
         public void ContinuousRelative(int Speed)
@@ -742,34 +749,42 @@ namespace CyleZo
             return signString + money + pointString;
         }
 
+        private Oscilloscope m_Osci;
+
         public void OpenOsci()
         {
-            Oscilloscope p1 = new Oscilloscope();
+            Oscilloscope p1 = m_Osci ?? new Oscilloscope();
+            m_Osci = p1;
             if (p1.m_ONOFF == "Close")
             {
                 p1 = new Oscilloscope();
+                m_Osci = p1;
                 p1.m_startup = true;
                 p1.Show();
                 p1.Connect();
             }
             else if (p1.m_ONOFF == "first")
             {
-                p1 = new Oscilloscope();
                 p1.m_startup = true;
                 p1.Show();
                 p1.Connect();
             }
             else
             {
+                // The open window is reused; Connect arms the recording this step asks for.
                 p1.Hide();
                 p1.Show();
+                p1.Connect();
             }
         }
 
         public void CloseOsci()
         {
-            Oscilloscope p1 = new Oscilloscope();
-            p1.Close();
+            Oscilloscope p1 = m_Osci;
+            if (p1 != null)
+            {
+                p1.Close();
+            }
         }
 
         private void setSpeed(string num)
@@ -1117,7 +1132,7 @@ namespace CyleZo
         {
             string path = Datapath + "\\" + Parameter.eRobSNo + "_" + Parameter.MotorType + "_" + Parameter.m_Mode + "_" + Parameter.m_Geration + "\\扭矩标定报告.txt";
             // This step does not check that the report exists. File.AppendAllText creates the file
-            // when it is missing, but it throws if the serial folder does not exist yet.
+            // when it is missing, and the serial folder is created before the first write.
             infoCondition = true;
             readXML2(getModeItem());
             if (speedList.Count == 0)
@@ -1131,6 +1146,7 @@ namespace CyleZo
             Parameter.asp3Setp = 7;
             Parameter.autoSetOK = true;
             Parameter.asp3Rec = true;
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
             // The direction comes from whatever txt_Speed already holds, because this step does
             // not set a speed.
             if (txt_Speed.Text.Contains("-"))
@@ -1347,6 +1363,7 @@ namespace CyleZo
         private void BTN_ReadAVG_Click(object sender, RoutedEventArgs e)
         {
             string path = Datapath + "\\" + Parameter.eRobSNo + "_" + Parameter.MotorType + "_" + Parameter.m_Mode + "_" + Parameter.m_Geration + "\\扭矩标定报告.txt";
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
             txt_Guide.AppendText("DeformMotor平均值=" + Convert.ToInt32(Parameter.cAvg[0]).ToString() + "\r\n");
             File.AppendAllText(path, "DeformMotor平均值=" + Convert.ToInt32(Parameter.cAvg[0]).ToString() + "\r\n");
             txt_Guide.ScrollToEnd();
