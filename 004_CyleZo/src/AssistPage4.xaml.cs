@@ -383,6 +383,7 @@ namespace CyleZo
                 }
                 if (!Parameter.ok1 || !Parameter.ok2 || !Parameter.ok3)
                 {
+                    Parameter.ok1 = false; Parameter.ok2 = false; Parameter.ok3 = false;
                     MessageBox.Show("失败，烧录固件版本与固件匹配参数不符！");
                     return;
                 }
@@ -1184,8 +1185,8 @@ namespace CyleZo
                     string anltemp = txt_PwrTemp.Text;
                     if (anltemp.Contains(",") || anltemp.Contains("."))
                     {
-                        anltemp.Replace(",", "");
-                        anltemp.Replace(".", "");
+                        anltemp = anltemp.Replace(",", "");
+                        anltemp = anltemp.Replace(".", "");
                     }
                     if (Convert.ToInt32(anltemp) < altmp || Convert.ToInt32(anltemp) > altemp)
                     {
@@ -1517,15 +1518,17 @@ namespace CyleZo
                 RetrieveData.m_Status.Show();
             }
         }
+        private Oscilloscope m_Oscilloscope;
+
         public void OpenOsci()
         {
             this.Dispatcher.Invoke((Action)(() =>
             {
                 Parameter.LockOpenAgain = true;
 
-                // A new instance is built on every call before its state is read. The dispatcher
+                // The window opened by an earlier call is reused while it is open. The dispatcher
                 // lets timer threads call this method too.
-                Oscilloscope m_Oscilloscope = new Oscilloscope();
+                if (m_Oscilloscope == null) m_Oscilloscope = new Oscilloscope();
                 if (m_Oscilloscope.m_ONOFF == "Close")
                 {
                     m_Oscilloscope = new Oscilloscope();
@@ -1535,7 +1538,6 @@ namespace CyleZo
                 }
                 else if (m_Oscilloscope.m_ONOFF == "first")
                 {
-                    m_Oscilloscope = new Oscilloscope();
                     m_Oscilloscope.m_startup = true;
 
                     m_Oscilloscope.Show();
@@ -1543,8 +1545,10 @@ namespace CyleZo
                 }
                 else
                 {
+                    // Connect arms the recording this step asks for.
                     m_Oscilloscope.Hide();
                     m_Oscilloscope.Show();
+                    m_Oscilloscope.Connect();
                 }
             }));
 
