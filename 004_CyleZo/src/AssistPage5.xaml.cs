@@ -134,9 +134,11 @@ namespace CyleZo
             Save_Timer.Interval = TimeSpan.FromMilliseconds(40);
             Save_Timer.Tick += new EventHandler(SaveTimer_Start);
             BindButton();
-            string ipStringDefault = "";
+            string ipStringDefault = "0";
+            int stepValue = 0;
+            int.TryParse(XmlReader.readNodeValue(newpath, "质检界面//编码器测试步骤", ipStringDefault), out stepValue);
             // BindButton must run first because Setgreen looks the buttons up in hst.
-            Setgreen(Convert.ToInt32(XmlReader.readNodeValue(newpath, "质检界面//编码器测试步骤", ipStringDefault)));
+            Setgreen(stepValue);
         }
         private void BindButton()
         {
