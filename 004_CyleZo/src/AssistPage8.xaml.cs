@@ -298,7 +298,11 @@ namespace CyleZo
            else
             MountType_ = "0";
             // The motor code is the first character of the selected item's text, not its index.
-            // With no selection the text is empty and Substring(0, 1) throws.
+            // With no selection the text is empty, a warning is shown and nothing is sent.
+            if (MotorType.Text == "")
+            {
+                MessageBox.Show("请选择电机类型!", "警告!"); return;
+            }
             string MotorType_ = MotorType.Text.Substring(0, 1);
             string Iscan_ = "1";
             // The digit strings are joined and then read as hexadecimal, one nibble per field in
@@ -355,9 +359,9 @@ namespace CyleZo
                 }
                 // Three-digit sizes are tried before two-digit ones so that 110, 142 and 170 lose
                 // all three digits, while 70 falls through to the two-digit case.
-                string s1 = side[0].Substring(0,3);
+                string s1 = side[0].Length >= 3 ? side[0].Substring(0,3) : "";
                 int cnt;
-                string s2 = side[0].Substring(0, 2);
+                string s2 = side[0].Length >= 2 ? side[0].Substring(0, 2) : "";
                 //去掉型号中间的数字
                 if (Int32.TryParse(s1, out cnt)) side[0] = side[0].Remove(0, 3);
                 else if (Int32.TryParse(s2, out cnt)) side[0] = side[0].Remove(0, 2);
