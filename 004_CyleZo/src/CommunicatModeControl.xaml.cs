@@ -172,7 +172,7 @@ namespace CyleZo
         private void InitHVStringToControlCANID(out Dictionary<String, Control> commandStringToControl)
         {
             commandStringToControl = new Dictionary<string, Control>();
-            CommandsDictVision("HardVersion", TextB_CANAddr, commandStringToControl);
+            CommandsDictVision("HardVersion", Text_Hardversion, commandStringToControl);
         }
         private void InitCommandListSerialNumber(out List<String> commandsList)
         {
@@ -830,15 +830,20 @@ namespace CyleZo
             btnOK.IsEnabled = isEnable;
         }
         /// <summary>
-        /// Text that does not parse sends nothing and shows nothing. Only the upper bound is
-        /// checked: 64 normally and 127 in sfMode. Above it, the text is clamped to the limit and
-        /// nothing is sent. Values at or below zero pass this check.
+        /// Text that does not parse sends nothing and shows nothing. The range is 1 to 64
+        /// normally and 1 to 127 in sfMode. Above it, the text is clamped to the limit and
+        /// nothing is sent. Values below 1 show the range and send nothing.
         /// </summary>
         private void btn_CANAddr_Click(object sender, RoutedEventArgs e)
         {
              int  _CanID = 0;
             if (!Int32.TryParse(TextB_CANAddr.Text, out _CanID))
                 return;
+            if (_CanID < 1)
+            {
+                MessageBox.Show(Parameter.sfMode ? "CAN ID Range is [1-127]" : "CAN ID Range is [1-64]", "Tip");
+                return;
+            }
             if (!Parameter.sfMode)
             {
                 if (_CanID > 64)
