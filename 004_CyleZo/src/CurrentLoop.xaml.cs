@@ -191,14 +191,10 @@ namespace CyleZo
                 // Only messages with "=" carry a parameter name; the window is still re-enabled
                 // below in either case.
                 int pos = e.Message.IndexOf("=");
-                if (pos < 0)
-                {
-                    return;
-                }
 
                 // Skips the first character and takes the text up to "=", so "xCurrGain=5" gives
                 // "CurrGain".
-                string str_name = e.Message.Substring(1, pos - 1); 
+                string str_name = pos < 0 ? "" : e.Message.Substring(1, pos - 1); 
                 this.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
                 {
                     switch (str_name)
@@ -534,10 +530,11 @@ namespace CyleZo
         private void btn_Injectcurrent_Click(object sender, RoutedEventArgs e)
         {
             // This asks for the motor-on state; the reply in ServiceEndedEvent downloads all
-            // parameters. Then the inject point and motor-on are sent, always for axis "A".
+            // parameters. Then the inject point and motor-on are sent for the current axis, or "A".
             StartDownloading();
-            m_MotionGeneralServices.IssuedInjectPoint("A", 0);
-            m_MotionGeneralServices.IssuedMotorOn("A", 1);
+            string strChecked = string.IsNullOrEmpty(Axis) ? "A" : Axis;
+            m_MotionGeneralServices.IssuedInjectPoint(strChecked, 0);
+            m_MotionGeneralServices.IssuedMotorOn(strChecked, 1);
 
             // A one-shot timer sends the inject type 800 ms after the commands above, not together
             // with them.
@@ -551,15 +548,16 @@ namespace CyleZo
 
         private void WaitCommand_999(object sender, ElapsedEventArgs e)
         {
-            // Runs on a thread-pool thread, so it reads only the field set by the type combo and
-            // touches no controls.
+            // Runs on a thread-pool thread, so it reads only the fields set by the type combo and
+            // the axis and touches no controls.
+            string strChecked = string.IsNullOrEmpty(Axis) ? "A" : Axis;
             if (Com_InjectType_Index == 3)
             {
-                m_MotionGeneralServices.IssuedInjectTypet("A", 3);
+                m_MotionGeneralServices.IssuedInjectTypet(strChecked, 3);
             }
             if (Com_InjectType_Index == 1)
             {
-                m_MotionGeneralServices.IssuedInjectTypet("A", 1);
+                m_MotionGeneralServices.IssuedInjectTypet(strChecked, 1);
             }
         }
 
