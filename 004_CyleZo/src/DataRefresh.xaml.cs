@@ -953,11 +953,13 @@ namespace CyleZo
                 InitCommandStringToControlOsci(true, out m_CommandStringToControl);
                 StartUploadingData();
 
-                // The first oscilloscope channel is appended as an Int32, so txt_100 must hold
-                // plain integer text at this point.
-                if (this.txt_100.Text.Length > 0)
+                // The first oscilloscope channel is appended as an Int32; a decimal value is
+                // rounded, and text that is not a number in Int32 range is skipped.
+                double osciValue;
+                if (this.txt_100.Text.Length > 0 && Double.TryParse(this.txt_100.Text, out osciValue)
+                    && osciValue >= int.MinValue && osciValue <= int.MaxValue)
                 {
-                    LanleRia.Parameter.realYAxisData1.Add(Convert.ToInt32(this.txt_100.Text));
+                    LanleRia.Parameter.realYAxisData1.Add(Convert.ToInt32(osciValue));
                 }
             }));
         }
