@@ -290,8 +290,9 @@ namespace CyleZo
 
         private void StartUploadingData()
         {
-            // Appended on every upload; each path that downloads removes it first.
-            m_CommandsList.Add("EncRes");
+            // Added once for uploads; each path that downloads removes it first.
+            if (!m_CommandsList.Contains("EncRes"))
+                m_CommandsList.Add("EncRes");
 
             this.Velocity_Filters.BTN_CancelChanges_Click();
             this.Position_Filters.BTN_CancelChanges_Click();
@@ -602,8 +603,8 @@ namespace CyleZo
             m_MotionGeneralServices = new MotionGeneralServices();
             m_MotionGeneralServices.ErrorEvent += ErrorEventHandler;
             m_MotionGeneralServices.ServiceEndedEvent += ServiceEndedEvent;
-            m_MotionGeneralServices.IssuedInjectPoint("A", 1);
-            m_MotionGeneralServices.IssuedMotorOn("A", 1);
+            m_MotionGeneralServices.IssuedInjectPoint(Axis ?? "A", 1);
+            m_MotionGeneralServices.IssuedMotorOn(Axis ?? "A", 1);
             
             System.Timers.Timer t = new System.Timers.Timer(1000);
             t.Interval = 1000;
@@ -618,11 +619,11 @@ namespace CyleZo
             // Types other than 3 and 1 send nothing.
             if (Com_InjectVelType_Index == 3)
             {
-                m_MotionGeneralServices.IssuedInjectTypet("A", 3);
+                m_MotionGeneralServices.IssuedInjectTypet(Axis ?? "A", 3);
             }
             else if(Com_InjectVelType_Index == 1)
             {
-                m_MotionGeneralServices.IssuedInjectTypet("A", 1);
+                m_MotionGeneralServices.IssuedInjectTypet(Axis ?? "A", 1);
             }
         }
 
@@ -722,8 +723,8 @@ namespace CyleZo
             m_MotionGeneralServices.ErrorEvent += ErrorEventHandler;
             m_MotionGeneralServices.ServiceEndedEvent += ServiceEndedEvent;
 
-            m_MotionGeneralServices.IssuedInjectPoint("A", 2);
-            m_MotionGeneralServices.IssuedMotorOn("A", 1);
+            m_MotionGeneralServices.IssuedInjectPoint(Axis ?? "A", 2);
+            m_MotionGeneralServices.IssuedMotorOn(Axis ?? "A", 1);
 
             // Same sequence as the velocity inject, but with inject point 2 and an 800 ms wait
             // before the type is sent.
@@ -737,7 +738,7 @@ namespace CyleZo
 
         private void WaitCommand_ChangeInjectType_1(object sender, ElapsedEventArgs e)
         {
-                m_MotionGeneralServices.IssuedInjectTypet("A", Com_InjectPosType_Index);
+                m_MotionGeneralServices.IssuedInjectTypet(Axis ?? "A", Com_InjectPosType_Index);
         }
 
         /// <summary>
@@ -1033,21 +1034,28 @@ namespace CyleZo
                             // Raw value = percent × 163.84, so 100 % is 16384 and 50 % is 8192.
                             // Convert.ToInt32 rounds to nearest, so 8200 / 163.84 = 50.05 shows as
                             // 50.
-                            this.txt_Vel_FFWfactor_input.Text = Convert.ToInt32((Convert.ToDouble(this.txt_Vel_FFWfactor.Text)) / 163.84).ToString("D");
+                            m_IsSyncingFFWfactor = true;
+                            try { this.txt_Vel_FFWfactor_input.Text = Convert.ToInt32((Convert.ToDouble(this.txt_Vel_FFWfactor.Text)) / 163.84).ToString("D"); }
+                            finally { m_IsSyncingFFWfactor = false; }
                         }
                     }
                     catch { }
                 }
                 else
                 {
-                    this.txt_Vel_FFWfactor_input.Text = Convert.ToInt32((Convert.ToDouble(this.txt_Vel_FFWfactor.Text)) / 163.84).ToString("D");
+                    m_IsSyncingFFWfactor = true;
+                    try { this.txt_Vel_FFWfactor_input.Text = Convert.ToInt32((Convert.ToDouble(this.txt_Vel_FFWfactor.Text)) / 163.84).ToString("D"); }
+                    finally { m_IsSyncingFFWfactor = false; }
                 }
             }
             catch
             { }
         }
+        private bool m_IsSyncingFFWfactor;
         private void txt_Vel_FFWfactor_input_TextChanged(object sender, TextChangedEventArgs e)
         {
+            if (m_IsSyncingFFWfactor)
+                return;
             try
             {
                 if ((txt_Vel_FFWfactor.Text != "") && (txt_Vel_FFWfactor_input.Text != ""))
