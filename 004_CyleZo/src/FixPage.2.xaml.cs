@@ -387,14 +387,14 @@ namespace CyleZo
                     string str2;
                     string str3;
                     string str4;
-                    if (txt_sNo.Text.Substring(4, 1) == "0" && txt_sNo.Text.Substring(4, 1) == "1" && txt_sNo.Text.Substring(4, 1) == "2")
+                    if (txt_sNo.Text.Substring(4, 1) == "0" || txt_sNo.Text.Substring(4, 1) == "1" || txt_sNo.Text.Substring(4, 1) == "2")
                     {
                         str1 = txt_sNo.Text.Substring(4, 3);
                         str2 = txt_sNo.Text.Substring(7, 1);
                         str3 = txt_sNo.Text.Substring(8, 1);
                         str4 = txt_sNo.Text.Substring(9, 1);
                     }
-                    else if (txt_sNo.Text.Substring(4, 1) == "7" && txt_sNo.Text.Substring(4, 1) == "8" && txt_sNo.Text.Substring(4, 1) == "9")
+                    else if (txt_sNo.Text.Substring(4, 1) == "7" || txt_sNo.Text.Substring(4, 1) == "8" || txt_sNo.Text.Substring(4, 1) == "9")
                     {
                         str1 = txt_sNo.Text.Substring(4, 2);
                         str2 = txt_sNo.Text.Substring(6, 1);
