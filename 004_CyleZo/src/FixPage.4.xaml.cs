@@ -72,8 +72,8 @@ namespace CyleZo
                 if (txt_12.Text == "0" || txt_13.Text == "0")
                 {
                     if (txt_sNo.Text != "" &&
-    txt_sNo.Text != " "&&txt_sNo.Text.Equals("eRob")
-    && txt_sNo.Text.ToUpper().Equals("EROB") && txt_sNo.Text.Length >= 11
+    txt_sNo.Text != " "
+    && txt_sNo.Text.ToUpper().StartsWith("EROB") && txt_sNo.Text.Length >= 11
     && (txt_sNo.Text.ToUpper().Contains("1A")|| txt_sNo.Text.ToUpper().Contains("2A")|| txt_sNo.Text.ToUpper().Contains("3A")|| txt_sNo.Text.ToUpper().Contains("1B")
     || txt_sNo.Text.ToUpper().Contains("2B")|| txt_sNo.Text.ToUpper().Contains("3B")))
                     {
@@ -410,9 +410,12 @@ namespace CyleZo
                         Reduction = item.Key;
                     }
                 }
-                // Drops the first character of the matched Parameter3 key. An empty Reduction
-                // makes Substring throw ArgumentOutOfRangeException.
-                Reduction = Reduction.Substring(1, Reduction.Length - 1);
+                // Drops the first character of the matched Parameter3 key. An empty Reduction is
+                // left empty, so no test file is found for it.
+                if (Reduction != "")
+                {
+                    Reduction = Reduction.Substring(1, Reduction.Length - 1);
+                }
 
                 //根据修改域获取关节型号
                 XmlReader.EstimateType(Fixpath, "Parameter6", txt_105.Text, txt_106.Text, txt_107.Text, out eRobType);
@@ -540,8 +543,7 @@ namespace CyleZo
                 // The sweep starts at the whole-percent voltage and steps down by txt_BreakNum
                 // while it stays at or above zero. With num 76 and a step of 5000 it yields 49806,
                 // 44806, ..., 4806, ten entries. The list always has at least one entry, because s
-                // = 0 still passes the test. txt_BreakNum must be a positive integer or the loop
-                // never ends.
+                // = 0 still passes the test. A step of zero or less yields only the first entry.
                 for (double s = num * 0.01 * 65535; s >= 0; s -= Convert.ToInt32(txt_BreakNum.Text))
                 {
                     // Cutting the text at the decimal point drops the fraction. Since s is never
@@ -556,6 +558,10 @@ namespace CyleZo
                     // AtestList holds the descending steps as strings. Its length sets how many
                     // ticks of WaitCommand_2000 send a command.
                     LanleRia.Parameter.AtestList.Add(x.ToString());
+                    if (Convert.ToInt32(txt_BreakNum.Text) <= 0)
+                    {
+                        break;
+                    }
                 }
                 m_MotionGeneralServices.writeCommandTest("A");
 
