@@ -150,14 +150,14 @@ namespace CyleZo
                     string type = string.Empty;
                     string year = string.Empty;
                     string test = string.Empty;
-                    if (txt_sNo.Text.Substring(4, 1) == "0" && txt_sNo.Text.Substring(4, 1) == "1" && txt_sNo.Text.Substring(4, 1) == "2")
+                    if (txt_sNo.Text.Substring(4, 1) == "0" || txt_sNo.Text.Substring(4, 1) == "1" || txt_sNo.Text.Substring(4, 1) == "2")
                     {
                         size = txt_sNo.Text.Substring(4, 3);
                         type = txt_sNo.Text.Substring(7, 1);
                         year = txt_sNo.Text.Substring(8, 1);
                         test = txt_sNo.Text.Substring(9, 1);
                     }
-                    else if (txt_sNo.Text.Substring(4, 1) == "7" && txt_sNo.Text.Substring(4, 1) == "8" && txt_sNo.Text.Substring(4, 1) == "9")
+                    else if (txt_sNo.Text.Substring(4, 1) == "7" || txt_sNo.Text.Substring(4, 1) == "8" || txt_sNo.Text.Substring(4, 1) == "9")
                     {
                         size = txt_sNo.Text.Substring(4, 2);
                         type = txt_sNo.Text.Substring(6, 1);
@@ -277,7 +277,8 @@ namespace CyleZo
             string tsize = "";
             string ttype = "";
             string tyear = "";
-            string type1 = Convert.ToInt32(txt_13.Text).ToString("X5");
+            int.TryParse(txt_13.Text, out int n13);
+            string type1 = n13.ToString("X5");
             if (type1.Substring(2, 1) == "0")
             {
                 //电机型号限定在070-170
@@ -381,7 +382,7 @@ namespace CyleZo
             // to seven hex digits, and each digit position is one option field.
             if (txt_13.Text != "" && txt_13.Text != " " && txt_13.Text != "0" && txt_16.Text != "" && txt_16.Text != " " && txt_16.Text != "0")
             {
-                type1 = Convert.ToInt32(txt_13.Text).ToString("X5");
+                type1 = n13.ToString("X5");
                 string year = Convert.ToInt32(txt_16.Text).ToString("X7");
 
                 string size = "";
@@ -570,6 +571,7 @@ namespace CyleZo
         {
             // ml runs synchronously on the UI thread before polling starts.
             this.Dispatcher.Invoke(new Action(ml));
+            bool gotInfo = false;
             while (true)
             {
                 // The times field counts polls across the loop. It allows at most 150 polls 30 ms
@@ -584,6 +586,7 @@ namespace CyleZo
                     // The flag is cleared as soon as it is seen, so the next request waits for a
                     // fresh report instead of reusing this one.
                     LanleRia.Parameter.GetDevInfo = false;
+                    gotInfo = true;
                     break;
                 }
                 else { Thread.Sleep(30); }
@@ -592,7 +595,7 @@ namespace CyleZo
                 () =>
                 {
                     times = 0;
-                    if (!LanleRia.Parameter.GetDevInfo)
+                    if (gotInfo)
                     {
                         string txt = "";
                         if (txt_sNo.Text.Length >= 10 && (txt_sNo.Text.ToUpper().Contains("EROB")))
@@ -630,9 +633,9 @@ namespace CyleZo
                                 m_ParametersView.funtest("eRob" + eRobType.Replace("Type", "") + "I" + DeviceType.Substring(0, 1) + "A1111110", out txt);
                             }
                         }
-                        // "!" ends the callback before Change_Controls_IsEnabled, so nothing is
-                        // printed and the controls keep their current state.
-                        if (txt == "!") { return; }
+                        // "!" ends the callback after re-enabling the controls, so nothing is
+                        // printed.
+                        if (txt == "!") { Change_Controls_IsEnabled(); return; }
                         else
                         {
                             // "yes" means every parameter matched the reference values. Any other
