@@ -214,9 +214,12 @@ namespace CyleZo
                     Reduction = das.Key;
                 }
             }
-            // The first character of the key is dropped. The key must not be empty, or Substring
-            // throws.
-            Reduction = Reduction.Substring(1, Reduction.Length - 1);
+            // The first character of the key is dropped. An empty key is left empty, so no test
+            // file is found for it.
+            if (Reduction != "")
+            {
+                Reduction = Reduction.Substring(1, Reduction.Length - 1);
+            }
             Reduction = Reduction.Replace("减速比", "reducer");
             if (Parameter.Versions == "Q" || Parameter.Versions == "C" || Parameter.Versions == "L")
             {
@@ -235,8 +238,8 @@ namespace CyleZo
             System.Windows.Forms.DialogResult a;
             if (!Parameter.comboboxStyle)
             {
-                // txt_15 and txt_13 must parse as integers here, or Convert throws.
-                a = System.Windows.Forms.MessageBox.Show("txt_15.Text=" + Convert.ToInt32(this.txt_15.Text).ToString("X5") + "\r\ntxt_13.Text=" + Convert.ToInt32(this.txt_13.Text).ToString("X5") + "\r\n是否开始关节校准？", "确认启动", System.Windows.Forms.MessageBoxButtons.OKCancel, MessageBoxIcon.Question);
+                // txt_15 and txt_13 are shown in hex when they parse as integers, otherwise as typed.
+                a = System.Windows.Forms.MessageBox.Show("txt_15.Text=" + ToHex5(this.txt_15.Text) + "\r\ntxt_13.Text=" + ToHex5(this.txt_13.Text) + "\r\n是否开始关节校准？", "确认启动", System.Windows.Forms.MessageBoxButtons.OKCancel, MessageBoxIcon.Question);
             }
             else
             {
@@ -293,6 +296,9 @@ namespace CyleZo
                     {
                         System.Windows.MessageBox.Show("The configuration file of this model module was not found, please contact R&D for confirmation!");
                     }
+                    running = false;
+                    TestItem[0] = false;
+                    this.btn_D.IsEnabled = true;
                     return;
                 }
             }
@@ -311,6 +317,9 @@ namespace CyleZo
                     {
                         System.Windows.MessageBox.Show("The configuration file of this model module was not found, please contact R&D for confirmation!");
                     }
+                    running = false;
+                    TestItem[0] = false;
+                    this.btn_D.IsEnabled = true;
                     return;
                 }
             }
@@ -794,6 +803,11 @@ namespace CyleZo
                 // last step of the sequence.
                 Parameter.lockS[0] = false; //校准结束后解锁
             }));
+        }
+        private static string ToHex5(string text)
+        {
+            int value;
+            return int.TryParse(text, out value) ? value.ToString("X5") : text;
         }
         /// <summary>
         /// Forward lookup in eRobInfo.xml. Each code is matched against keys of the form "S"+code,
