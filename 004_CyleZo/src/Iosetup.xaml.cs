@@ -100,6 +100,7 @@ namespace CyleZo
             m_InOrOutModeValue["Motor Fault"] = "1";
             m_InOrOutModeValue["End of Motion Signal Output"] = "2";
             m_InOrOutModeValue["Motor Status"] = "3";
+            m_InOrOutModeValue["Motor Brake Signal Output"] = "16";
 
         }
 
@@ -820,6 +821,8 @@ namespace CyleZo
 
         private void ErrorEventHandler(object sender, FenreRelSimpleEventArgs e)
         {
+            m_IsUploading = false;
+
             //Positional parameters to enable more partial parameter modification prompt is located
             if (sender is Move_Ptp_Absolute || sender is Move_Ptp_Relative)
             {
@@ -1409,7 +1412,7 @@ namespace CyleZo
                 DOut_FunctionList.Add("Motor Fault");
                 DOut_FunctionList.Add("End of Motion Signal Output");
                 DOut_FunctionList.Add("Motor Status");
-                DOut_FunctionList.Add("Brake");
+                DOut_FunctionList.Add("Motor Brake Signal Output");
 
                 this.DOut01_Function.ItemsSource = DOut_FunctionList;
                 this.DOut02_Function.ItemsSource = DOut_FunctionList;
