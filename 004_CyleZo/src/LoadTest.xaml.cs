@@ -1523,7 +1523,7 @@ namespace CyleZo
                 FenreRelSimpleEventArgs args = new FenreRelSimpleEventArgs();
                 ResetGraphEvent(this, args);
             }
-            int num = 0;
+            int num = hst1.Count;
             string MyDesktopPath = Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop);//获取电脑桌面目录
             string files = "";
             if (Parameter.Versions == "Q")
@@ -3062,6 +3062,7 @@ namespace CyleZo
         private void autoTest()
         {
             #region Formal code
+            bool stopTest = false;
             XmlReader.GetXMLKV(Parameter.xmlPath, "恢复保持电压");
             m_MotionGeneralServices.writeCommand("A", false);
             XmlReader.GetXMLKV(Parameter.xmlPath,"关节校准");
@@ -3104,9 +3105,15 @@ namespace CyleZo
                 else
                 {
                     System.Windows.MessageBox.Show("请取消全闭环控制，再点击关节校准！");
+                    stopTest = true;
                     return;
                 }
             }));
+            if (stopTest)
+            {
+                btnTag[0] = false;
+                return;
+            }
             Thread.Sleep(2000);
             this.Dispatcher.Invoke(new Action(() =>
             {
@@ -3155,6 +3162,7 @@ namespace CyleZo
                 if (Math.Abs(Convert.ToInt32(TBOX_P2.Text)) > num)
                 {
                     System.Windows.MessageBox.Show("GEARDEFORM值超出标准范围，请停止测试，联系研发确认！");
+                    stopTest = true;
                     return;
 
                 }
@@ -3178,6 +3186,12 @@ namespace CyleZo
                 TXT_Gui.ScrollToEnd();
                 
             }));
+            if (stopTest)
+            {
+                m_MotionGeneralServices.MotorOff("A");
+                btnTag[0] = false;
+                return;
+            }
             Thread.Sleep((int.Parse(Parameter.delayTime) + 15) * 1000);
             this.Dispatcher.Invoke(new Action(() =>
             {
@@ -3385,6 +3399,7 @@ namespace CyleZo
             // worker sees their values once each call returns.
             int Record1 = 0;
             int Record2 = 0;
+            bool reverseOk = true;
             this.Dispatcher.Invoke(new Action(() =>
             {
                 #region Text Clear
@@ -3457,9 +3472,10 @@ namespace CyleZo
                     Record2 = Convert.ToInt32(Parameter.currentG.Replace(",", ""));
                     TXT_Gui.AppendText("\r\n");
                 }
-                catch
+                catch (Exception e)
                 {
-
+                    reverseOk = false;
+                    System.Windows.MessageBox.Show(e.Message);
                 }
             }));
             #endregion
@@ -3472,7 +3488,7 @@ namespace CyleZo
                 TXT_Gui.AppendText("相对电流误差 = " + Math.Abs(Record1 + Record2) + "mA\r\n");
                 TXT_Gui.AppendText("\r\n");
                 TXT_Gui.AppendText("测试结束");
-                EndTest(Record1, Record2);
+                if (reverseOk) EndTest(Record1, Record2);
                 #region 存储到测试报告中
                 try
                 {
@@ -3670,6 +3686,7 @@ namespace CyleZo
             {
                 Thread.Sleep(100);
             } while (!(MotorStat == "4") || !Parameter.Osci_data[3]);
+            Parameter.Osci_data[3] = false;
             Thread.Sleep(2000);
             // 反100圈
             this.Dispatcher.Invoke(new Action(() =>
