@@ -822,7 +822,7 @@ namespace CyleZo
         {
             // Only MotorOn messages without "=" start a parameter download, and only when the
             // controller reply contains "0". The window is disabled first and re-enabled by
-            // DownloadEndedEventHandler.
+            // DownloadEndedEventHandler, or at once when no download starts.
             if (e.MessageSend.Contains("MotorOn")&&! e.MessageSend.Contains("="))
             {
                 // Service events can arrive off the UI thread, so UI changes go through the
@@ -844,6 +844,13 @@ namespace CyleZo
                 if (e.MessageFromController.Contains("0"))
                 {
                     m_DataControlsDownloader.StartDownloading(m_CommandsList, m_CommandStringToControl, axis);
+                }
+                else
+                {
+                    this.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
+                    {
+                        this.IsEnabled = true;
+                    }));
                 }
             }
       
