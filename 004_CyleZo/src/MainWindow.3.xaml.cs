@@ -976,9 +976,8 @@ namespace CyleZo
             {
                 if (process.ProcessName == curProcess.ProcessName && process.Id != curProcess.Id)
                 {
-                    StopProcess("CyleZo.vshost.exe");
-                    StopProcess("CyleZo.exe");
-                    System.Environment.Exit(1);
+                    bIsExist = true;
+                    break;
                 }
 
             }
