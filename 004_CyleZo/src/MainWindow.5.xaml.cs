@@ -29,12 +29,12 @@ namespace CyleZo
         /// 156 under tree 0, 68 under tree 1, plus the history file. Nothing scans the folders. A
         /// ConfigFile.xml that is not named here is never processed, and each new variant needs its
         /// own line. Every call passes the same second argument, "Category". Exceptions from the
-        /// calls are swallowed by the catch at the end, so nothing is reported back.
+        /// calls are logged by the catch at the end, and nothing is returned to the caller.
         /// </summary>
         public void EncryptXml()
         {
-            // One try covers every call, and the catch below is empty. The first call that throws
-            // ends the whole run with no message, log or return value. Files listed before it have
+            // One try covers every call, and the catch below logs the exception. The first call that
+            // throws ends the whole run, with a log entry but no return value. Files listed before it have
             // already gone through EncryptionOrder2, and files after it are not touched. A caller
             // cannot tell from this method how far the run got.
             try
@@ -293,8 +293,9 @@ EncryptionOrder2("CyleZoDriver\\configFile\\eRobs\\QualityConfigFile\\1\\3代电
 // variant file leaves this file unprocessed as well. Moving it earlier in the list changes that.
 EncryptionOrder2("CyleZoDriver\\configFile\\eRobs\\QualityConfigFile\\历史记录\\历史记录配置文件.xml", "Category");
 }
-catch
+catch (System.Exception ex)
 {
+   OscilloscopeLibrary.ErrLog.WriteError("EncryptXml stopped before all configuration files were processed: " + ex.Message);
    }
 }
 }
