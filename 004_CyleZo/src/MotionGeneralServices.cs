@@ -1338,8 +1338,7 @@ namespace CyleZo
                 return;
             string strCommand = "ComtMode";
             strCommand = strCommand.ToUpper();
-            // Same text as SetSpecialNum6, but gated on the plain ComtMode mnemonic rather than
-            // the indexed form.
+            // Same text as SetSpecialNum6, gated on the plain ComtMode mnemonic.
             if (FenreRelControllerDataContainer.Instance.AllMessagesMnemonic.Contains(strCommand))
               FenreRelCommunication.Instance.SendMessageToServo(m_CommunicatorId, axis + "ComtMode[1]=2\r", fenreRelCommHandler);
         }
@@ -1937,11 +1936,10 @@ namespace CyleZo
 
             if (fenreRelCommHandler == null)
                 return;
-            string strCommand = "ComtMode[1]";
+            string strCommand = "ComtMode";
             strCommand = strCommand.ToUpper();
-            // Unlike the other gates, the lookup string includes the index ("COMTMODE[1]"). The
-            // command is sent only if the mnemonic list holds that indexed form. ForceZeroSave
-            // sends the same text but checks the plain "COMTMODE" name.
+            // As with the other gates, the lookup uses the base name ("COMTMODE"). ForceZeroSave
+            // sends the same text under the same check.
             if (FenreRelControllerDataContainer.Instance.AllMessagesMnemonic.Contains(strCommand))
             {
                 FenreRelCommunication.Instance.SendMessageToServo(m_CommunicatorId, axis + "ComtMode[1]=2\r", fenreRelCommHandler);
