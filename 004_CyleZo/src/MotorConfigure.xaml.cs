@@ -630,7 +630,7 @@ namespace CyleZo
                 m_FindElectricalangelmode = com_FindElectricalangelmode.SelectedIndex;
             }
             // Modes 0 and 4 to 8 are sent as selected, and any other index is sent as 0. While
-            // forceOrder[2] is set, mode 4 is sent whatever the combo shows.
+            // forceOrder[2] is set, mode 4 is sent in place of modes 0 and 4 to 8.
             if (com_FindElectricalangelmode.SelectedIndex == 0 || com_FindElectricalangelmode.SelectedIndex == 4 || com_FindElectricalangelmode.SelectedIndex == 5 || com_FindElectricalangelmode.SelectedIndex == 6 || com_FindElectricalangelmode.SelectedIndex == 7 || com_FindElectricalangelmode.SelectedIndex == 8)
             {
                 if (Parameter.forceOrder[2])
@@ -961,7 +961,7 @@ namespace CyleZo
             m_MotionGeneralServices.ForceZero("A");
 
 
-            dt.Start();
+            Progress_Timer.Start();
 
             com_FindElectricalangelmode.SelectedIndex = m_FindElectricalangelmode;
             btn_Apply.IsEnabled = false;
