@@ -437,10 +437,10 @@ AppDomain.CurrentDomain.BaseDirectory + "CyleZoDriver\\configFile\\eRobs\\Qualit
                 int tt = 0;
                 foreach (KeyValuePair<string, string> item in LanleRia.Parameter.xmlDic)
                 {
-                    // The loop stops at the first key that contains "ResetLpos" or "LdEncOffset".
+                    // The loop stops at the first key that contains "ResetLPos" or "LdEncOffset".
                     // Any entries the reference file lists after that key are never compared here,
                     // so the order of keys in the file matters.
-                    if ((item.Key.Contains("ResetLpos")) || (item.Key.Contains("LdEncOffset")))
+                    if ((item.Key.Contains("ResetLPos")) || (item.Key.Contains("LdEncOffset")))
                     {
                         break;
                     }
@@ -1294,6 +1294,7 @@ LanleRia.Parameter.xmlPath;
             }
             catch (Exception er)
             {
+                tt = 1;
                 MessageBox.Show(er.Message);
             }
             if (tt == 0)
@@ -1783,11 +1784,12 @@ LanleRia.Parameter.xmlPath;
                         DeviceType = "3ndMotor";
                         break;
                     case "4":
-                        // Here "4" maps to "4ndMotor" and "6" to "6ndMotor". In funtest and
-                        // Getdata, "4" maps to "6ndMotor" and "5" to "4ndMotor", so the same
-                        // CustomArray[2] value can give different folders depending on the method.
-                        DeviceType = "4ndMotor";
+                        // As in funtest and Getdata, "4" maps to "6ndMotor" and "5" to
+                        // "4ndMotor"; "6" also maps to "6ndMotor" here.
+                        DeviceType = "6ndMotor";
                         break;
+                    case "5":
+                        DeviceType = "4ndMotor"; break;
                     case "6":
                         DeviceType = "6ndMotor"; break;
                 }
