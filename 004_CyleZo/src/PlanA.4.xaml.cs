@@ -318,6 +318,7 @@ namespace CyleZo
             InitCommandStringToControl(out m_CommandStringToControl);
             StartUploadingData();
             Thread.Sleep(2000);
+            bool abort = false;
             this.Dispatcher.Invoke(new Action(() =>
             {
                 TXT_Gui.Clear();
@@ -349,8 +350,10 @@ namespace CyleZo
                 else
                 {
                     MessageBox.Show("请取消全闭环控制，再点击关节校准！");
+                    abort = true;
                 }
             }));
+            if (abort) { btnTag[0] = false; return; }
             Thread.Sleep(2000);
             // The log text treats 131072 counts per second as one motor turn per second.
             Int32 test = 131072;
@@ -409,6 +412,7 @@ namespace CyleZo
                 if (Math.Abs(Convert.ToInt32(TBOX_P2.Text)) > num)
                 {
                     MessageBox.Show("GEARDEFORM值超出标准范围，请停止测试，联系研发确认！");
+                    abort = true;
                     return;
                 }
                 File.AppendAllText(TxtPath, "GEARDEFORM  =  " + TBOX_P2.Text + "\r\n");
@@ -427,6 +431,7 @@ namespace CyleZo
                 TXT_Gui.AppendText("电机运动距离：" + ((int.Parse(Parameter.delayTime) + 15) * 131072) + "cnt\n");
                 TXT_Gui.ScrollToEnd();
             }));
+            if (abort) { m_MotionGeneralServices.MotorOff("A"); btnTag[0] = false; return; }
             // The sleep uses the same formula as the logged hold time, so the two must change
             // together.
             Thread.Sleep((int.Parse(Parameter.delayTime) + 15) * 1000);
@@ -572,8 +577,8 @@ namespace CyleZo
                 Save_Timer.Start();
             }));
 
-            // The flag is cleared only when the whole sequence reaches this line. An exception
-            // earlier leaves it set.
+            // The flag is cleared when the whole sequence reaches this line or stops on a failed
+            // check. An exception earlier leaves it set.
             btnTag[0] = false;
         }
 
@@ -687,6 +692,7 @@ namespace CyleZo
         {
             int Record1 = 0;
             int Record2 = 0;
+            bool reverseOk = true;
             this.Dispatcher.Invoke(new Action(() =>
             {
                 TXT_Gui.Clear();
@@ -758,13 +764,14 @@ namespace CyleZo
                 {
                     m_MotionGeneralServices.MotorOff("A");
                     TXT_Gui.AppendText("反向电流 = " + Parameter.currentG + " mA\r\n");
-                    // A failed reading here is swallowed, so Record2 stays 0 and EndTest still
-                    // runs with it.
+                    // A failed reading here is shown and EndTest is then skipped.
                     Record2 = Convert.ToInt32(Parameter.currentG.Replace(",", ""));
                     TXT_Gui.AppendText("\r\n");
                 }
-                catch
+                catch (Exception ex)
                 {
+                    reverseOk = false;
+                    MessageBox.Show(ex.Message);
                 }
 
             }));
@@ -777,7 +784,7 @@ namespace CyleZo
                 TXT_Gui.AppendText("\r\n");
                 TXT_Gui.AppendText("测试结束");
 
-                EndTest(Record1, Record2);//正反向电流判断公式
+                if (reverseOk) EndTest(Record1, Record2);//正反向电流判断公式
 
                 try
                 {
