@@ -113,6 +113,7 @@ namespace CyleZo
             Thread.Sleep(5000);
             int StartPos = 0;
             int EndPos = 0;
+            bool setupFailed = false;
             this.Dispatcher.Invoke(new Action(() =>
             {
                 Parameter.picName = "负载测试_正100圈";
@@ -163,8 +164,14 @@ namespace CyleZo
                 catch (Exception ex)
                 {
                     MessageBox.Show(ex.Message);
+                    setupFailed = true;
                 }
             }));
+            if (setupFailed)
+            {
+                btnTag[5] = false;
+                return;
+            }
             Thread.Sleep(2000);
 
             // Begin is issued from the worker thread after a two-second wait, outside the
@@ -202,6 +209,7 @@ namespace CyleZo
                 Thread.Sleep(100);
             }
             while ((MotorStat != "4") || Parameter.Osci_data[3] != true);
+            Parameter.Osci_data[3] = false;
             Thread.Sleep(2000);
 
             this.Dispatcher.Invoke(new Action(() =>
@@ -424,7 +432,8 @@ namespace CyleZo
             }));
             
             
-            // Cleared only on normal completion. An exception thrown outside a try leaves it set.
+            // Cleared on normal completion and when the setup fails. An exception thrown outside a
+            // try leaves it set.
             btnTag[5] = false;
         }
         /// <summary>
@@ -449,6 +458,7 @@ namespace CyleZo
             Thread.Sleep(5000);
             int StartPos = 0;
             
+            bool setupFailed = false;
             this.Dispatcher.Invoke(new Action(() =>
             {
                 Parameter.picName = "负载测试_正100圈";
@@ -492,8 +502,14 @@ namespace CyleZo
                 catch (Exception ex)
                 {
                     MessageBox.Show(ex.Message);
+                    setupFailed = true;
                 }
             }));
+            if (setupFailed)
+            {
+                btnTag[5] = false;
+                return;
+            }
             Thread.Sleep(2000);
 
             m_MotionGeneralServices.Begin("A");
@@ -527,6 +543,7 @@ namespace CyleZo
                 Thread.Sleep(100);
             }
             while ((MotorStat != "4") || Parameter.Osci_data[3] != true);
+            Parameter.Osci_data[3] = false;
             Thread.Sleep(2000);
 
             this.Dispatcher.Invoke(new Action(() =>
@@ -848,6 +865,9 @@ namespace CyleZo
                     else
                     {
                         MessageBox.Show("失败，烧录固件版本与固件匹配参数不符！");
+                        Parameter.ok1 = false;
+                        Parameter.ok2 = false;
+                        Parameter.ok3 = false;
                         this.buttonLock(step - 1);
                         return;
                     }
