@@ -1069,7 +1069,7 @@ namespace CyleZo
         {
              // Serial and type number are required and must validate. The version number is
              // optional but must validate when given.
-             if(txt_SNo.Text == "" || ( txt_TNo.Text == "" || CheckTypeNumVaildAndGet(txt_TNo.Text) == null) || ( txt_VNo.Text != "" && CheckVersionNumVaildAndGet(txt_VNo.Text) == null))
+             if(txt_SNo.Text == "" || txt_SNo.Text.Length < 8 || ( txt_TNo.Text == "" || CheckTypeNumVaildAndGet(txt_TNo.Text) == null) || ( txt_VNo.Text != "" && CheckVersionNumVaildAndGet(txt_VNo.Text) == null))
             {
                 MessageBox.Show("模组序列号或模组型号格式不正确", "提示");
                 return;
@@ -1110,7 +1110,7 @@ namespace CyleZo
             int D6 = Convert.ToInt32(D2, 16);
             int D7 = Convert.ToInt32(D3, 16);
             // The last eight serial characters are sent as text, unparsed; a serial shorter than
-            // eight throws here.
+            // eight is rejected above.
             string D5 = txt_SNo.Text.Substring(txt_SNo.Text.Length - 8, 8);
 
 
