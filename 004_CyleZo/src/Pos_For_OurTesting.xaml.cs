@@ -49,6 +49,7 @@ namespace CyleZo
         private DataControlsUploader m_DataControlsUploader;
         private MotionGeneralServices m_MotionGeneralServices;
         private bool m_IsConnected = false;
+        private int m_RecStatLoopId = 0;
         private string m_Axis = null;
         private ulong m_CommunicatorId;
         private bool m_IsMoveForward = false;
@@ -135,13 +136,14 @@ namespace CyleZo
 
             RetrieveData.m_Status.GetTestMotion();
 
-            // This loop never leaves its while(true). Every second it points the shared command
-            // pair at RecStat and starts a read. Any sequence that assigns other commands and then
-            // reads or writes can therefore find the pair swapped in between. While
-            // Parameter.OsciTriger is set it closes the window on each pass.
+            // This loop runs until the window closes, also while it is hidden, and a later Connect
+            // replaces it. Every second it points the shared command pair at RecStat and starts a
+            // read. Any sequence that assigns other commands and then reads can therefore find the
+            // pair swapped in between. While Parameter.OsciTriger is set it closes the window.
+            int recStatLoopId = ++m_RecStatLoopId;
             Thread check_Load_Testing = new Thread(() =>
             {
-                while (true)
+                while (recStatLoopId == m_RecStatLoopId && m_ONOFF != "Close")
                 {
                     this.Dispatcher.Invoke((Action)(() =>
                     {
@@ -379,8 +381,8 @@ namespace CyleZo
         private void btn_Test_Click(object sender, RoutedEventArgs e)
         {
             TBOX_Test.Clear();
-            // Re-enabled only by WaitCommand_9, at the end of a run that passed the GEARDEFORM
-            // range check.
+            // Re-enabled by WaitCommand_9 at the end of a run, or when the run cannot start or
+            // fails the GEARDEFORM range check.
             btn_Test.IsEnabled = false;
 
             Parameter.m_RecordingMode2 = true;
@@ -477,6 +479,7 @@ namespace CyleZo
             }
             else 
             {
+                btn_Test.IsEnabled = true;
                 if (!Parameter.comboboxStyle)
                 {
                     System.Windows.MessageBox.Show("请取消闭环控制，再启动一键校准！");
@@ -761,7 +764,7 @@ namespace CyleZo
                     {
                         double temp = Parameter.m_defoffmotor.Average();
                         TBOX_Test.AppendText("Defoffmotor的平均值=" + temp.ToString() + "\n");
-                        defoffmotorCount = 0;
+                        defoffmotorCount = 1;
                         Parameter.m_defoffmotor.Clear();
                         try
                         {
@@ -848,6 +851,7 @@ namespace CyleZo
                         TBOX_Test.AppendText("读取指令：GEARDEFORM=" + TBOX_P2.Text + "\n");
                         TBOX_Test.AppendText("GearDeform值超范围，请重新校准！");
                         Parameter.autoOsciStatus = false;//关闭双环行程磨损测试弹窗
+                        btn_Test.IsEnabled = true;
                     }
                 }));
 
@@ -990,7 +994,7 @@ namespace CyleZo
                 TBOX_Speed.Text = "2621440";
 
                 // StartDownloading only queries MotorOn. The write itself happens in
-                // ServiceEndedEvent with whichever command pair is current at that moment.
+                // ServiceEndedEvent with the main command pair.
                 StartDownloading();
 
                 //设置电机开始运动
@@ -1613,10 +1617,14 @@ namespace CyleZo
             // nothing and leaves the window disabled.
             if (e.MessageSend.Contains("MotorOn") && !e.MessageSend.Contains("="))
             {
+                List<string> downloadCommandsList = null;
+                Dictionary<string, Control> downloadCommandStringToControl = null;
                 this.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal,
                 new Action(delegate
                 {
                     this.IsEnabled = false;
+                    InitCommandList(out downloadCommandsList);
+                    InitCommandStringToControl(out downloadCommandStringToControl);
                 }));
 
                 DataControlsDownloader dataControlsDownloader = new DataControlsDownloader();
@@ -1631,12 +1639,12 @@ namespace CyleZo
                 }
                 if (e.MessageFromController.Contains("0"))
                 {
-                    dataControlsDownloader.StartDownloading(m_CommandsList, m_CommandStringToControl, axis);
+                    dataControlsDownloader.StartDownloading(downloadCommandsList, downloadCommandStringToControl, axis);
                 }
                 else if (e.MessageFromController.Contains("1"))
                 {
 
-                    dataControlsDownloader.StartDownloading(m_CommandsList, m_CommandStringToControl, axis);
+                    dataControlsDownloader.StartDownloading(downloadCommandsList, downloadCommandStringToControl, axis);
                 }
             }
 
@@ -1702,9 +1710,9 @@ namespace CyleZo
         /// </summary>
         private void StartDownloading()
         {
-            // Only asks for MotorOn. ServiceEndedEvent performs the actual write with the shared
-            // pair current when the reply arrives, and DownloadEndedEventHandler then reads it
-            // back.
+            // Only asks for MotorOn. ServiceEndedEvent performs the actual write with the main
+            // command pair when the reply arrives, and DownloadEndedEventHandler then starts a
+            // read of the shared pair.
             m_MotionGeneralServices.GetMotorOn(Axis);
         }
 
@@ -3501,7 +3509,19 @@ namespace CyleZo
                                                               Get_Pos1 = TBOX_Pos.Text;
                                                           }));
                     string Get_Pos1_splitComma = Regex.Replace(Get_Pos1, ",", "");
-                    int num_Get_Pos_1 = int.Parse(Get_Pos1_splitComma);
+                    int num_Get_Pos_1;
+                    try
+                    {
+                        num_Get_Pos_1 = int.Parse(Get_Pos1_splitComma);
+                    }
+                    catch (Exception ex)
+                    {
+                        TBOX_Test.Dispatcher.Invoke((Action)(() =>
+                        {
+                            System.Windows.MessageBox.Show(ex.ToString(), "");
+                        }));
+                        return;
+                    }
                     int num_Forward_Backward_1 = num_Get_Pos_1 + 52428800;
                     TBOX_Test.Dispatcher.Invoke((Action)(() =>
                     {
@@ -4177,6 +4197,7 @@ namespace CyleZo
 
                 CommandStringToControlAutoComparison(out m_CommandStringToControl);//实时获取控件
 
+                TBOX_ConfigParameter.Text = "";
                 StartUploadingData();
 
                 Parameter.compareProgress = s_index;
@@ -4203,8 +4224,8 @@ namespace CyleZo
         {
             this.Dispatcher.Invoke((Action)(() =>
             {
-                // The box is not cleared between parameters, so whatever it shows after 150 ms is
-                // recorded for s_index. A blank box stops the whole run with a message.
+                // The box is emptied before each read, so only a reply for s_index is recorded. A
+                // blank box, also a reply later than 150 ms, stops the whole run with a message.
                 if (!string.IsNullOrWhiteSpace(TBOX_ConfigParameter.Text))
                 {
                     Parameter.configCommandsList2.Add(TBOX_ConfigParameter.Text);
