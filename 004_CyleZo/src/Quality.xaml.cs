@@ -241,7 +241,8 @@ namespace CyleZo
 
         /// <summary>
         /// Only the exit icon is re-enabled here; the window is re-enabled in
-        /// txt_1111_TextChanged_1 when the upload changes that box.
+        /// txt_1111_TextChanged_1 when the upload changes that box, or at the end of the
+        /// factory-parameter comparison.
         /// </summary>
         private void UploadEndedEventHandler(object sender, FenreRelSimpleEventArgs e)
         {
@@ -1130,10 +1131,11 @@ namespace CyleZo
             {
                 CommandListForAutoComparison(out m_CommandsList);
                 CommandStringToControlAutoComparison(out m_CommandStringToControl);
+                txt_data.Text = "";
                 StartUploadingData();
                 Parameter.compareProgress = s_index;
                 // txt_data is read 250 ms after the upload starts, so the value must have arrived
-                // by then.
+                // by then; it is emptied first, so a late reply counts as a failed read.
                 System.Timers.Timer timer_list = new System.Timers.Timer { Interval = 250 };
                 timer_list.Elapsed += new ElapsedEventHandler(WaitCommand_2004);
                 timer_list.AutoReset = false;
@@ -1213,6 +1215,7 @@ namespace CyleZo
                 }
                 else
                 {
+                    this.IsEnabled = true;
                     MessageBox.Show("采集数据异常，请重启软件再采集！", "提示");
                 }
             }));
@@ -1262,6 +1265,7 @@ namespace CyleZo
                         }
                         else
                         {
+                            this.IsEnabled = true;
                             MessageBox.Show("参数核对异常，请重启软件后再核对！", "提示");
                             return;
                         }
@@ -1284,6 +1288,7 @@ namespace CyleZo
             {
                 this.Dispatcher.Invoke(new Action(() =>
                 {
+                    this.IsEnabled = true;
                     if (Parameter.configCommandsList4.Count < 1)
                     {
                         MessageBox.Show("出厂参数核对无误！", "提示");
@@ -1603,6 +1608,8 @@ namespace CyleZo
             {
 
                 MessageBox.Show(e.Message);
+                btnTag = false;
+                return;
             }
             Thread.Sleep(2000);
             m_MotionGeneralServices.Begin("A");
@@ -1855,6 +1862,7 @@ namespace CyleZo
             }
             // Each section is loaded into the shared Parameter.xmlDic2 just before its loop; the
             // last key whose value matches the box wins.
+            User = ""; DeviceType = ""; Reduction = ""; Curr = ""; LoadMultiT = "";
             XmlReader.ContrastXml_(Fixpath, "Parameter1");
             foreach (var param in Parameter.xmlDic2)
             {
@@ -1920,7 +1928,10 @@ namespace CyleZo
             }
 
             // Drops the first character of the matched key.
-            Reduction = Reduction.Substring(1, (Reduction.Length - 1));
+            if (Reduction != "")
+            {
+                Reduction = Reduction.Substring(1, (Reduction.Length - 1));
+            }
             XmlReader.ContrastXml_(Fixpath, "Parameter4");
             foreach (var param in Parameter.xmlDic2)
             {
@@ -2315,8 +2326,8 @@ namespace CyleZo
                 string s = txt_pwr.Text;
                 if (s.Contains(",") || s.Contains("."))
                 {
-                    s.Replace(",", "");
-                    s.Replace(".", "");
+                    s = s.Replace(",", "");
+                    s = s.Replace(".", "");
                 }
                 if (Convert.ToInt32(s) < low || Convert.ToInt32(s) > high)
                 {
@@ -2332,6 +2343,7 @@ namespace CyleZo
             catch (System.Exception ex)
             {
                 MessageBox.Show(ex.Message);
+                return;
             }
             step = 8;
             XmlWriter.writeNodeValue(xmlpath, "质检界面//步骤", step.ToString());
