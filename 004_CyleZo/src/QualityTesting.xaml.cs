@@ -2022,8 +2022,6 @@ namespace CyleZo
                 RDMaptable(out m_CommandsList);
                 RSMaptable(out m_CommandStringToControl);
                 StartUploadingData();
-                txt_Guide.AppendText(txt_Test.Text + "\r\n");
-                txt_Guide.ScrollToEnd();
                 System.Timers.Timer waitingTimer = new System.Timers.Timer { Interval =50, };
                 waitingTimer.Elapsed += WaitCommand_701;
                 waitingTimer.AutoReset = false;
@@ -2037,6 +2035,8 @@ namespace CyleZo
         {
             this.Dispatcher.Invoke((Action)(() =>
             {
+                txt_Guide.AppendText(txt_Test.Text + "\r\n");
+                txt_Guide.ScrollToEnd();
                 // Reading stops once entry 2049 has been requested.
                 if (maptableIndex < 2049)
                 {
@@ -2052,6 +2052,7 @@ namespace CyleZo
                 }
                 else
                 {
+                    outputData(txt_Guide.Text);
                     this.txt_Test.Visibility = Visibility.Hidden;
                     System.Windows.MessageBox.Show("MapTable数据已保存至 " + matablePath + " ！", "提示");
                 }
@@ -3386,6 +3387,7 @@ namespace CyleZo
 
             }));
             System.Threading.Thread.Sleep(10000);
+            bool reverseOk = true;
             this.Dispatcher.Invoke((Action)(() =>
             {
                 try
@@ -3395,8 +3397,10 @@ namespace CyleZo
                     Record2 = Convert.ToInt32(LanleRia.Parameter.currentG.Replace(",", ""));
                     txt_Guide.AppendText("\r\n");
                 }
-                catch
+                catch (Exception ex)
                 {
+                    reverseOk = false;
+                    System.Windows.MessageBox.Show(ex.Message);
                 }
             }));
             this.Dispatcher.Invoke((Action)(() =>
@@ -3406,7 +3410,7 @@ namespace CyleZo
                 txt_Guide.AppendText("相对电流误差 = " + Math.Abs(Record1 + Record2).ToString()+"mA" + "\r\n");
                 txt_Guide.AppendText("\r\n");
                 txt_Guide.AppendText("测试结束");
-                EndTest(Record1, Record2);
+                if (reverseOk) EndTest(Record1, Record2);
                 try
                 {
                     System.IO.File.AppendAllText(reportPath + "\\" + LanleRia.Parameter.eRobSNo + "\\初测数据.txt", txt_Guide.Text);
@@ -3550,8 +3554,11 @@ namespace CyleZo
                         LanleRia.Parameter.autoSetFun[0] = false;
                         LanleRia.Parameter.TorquePic = true;
                         // The check passes when both |cMax[0]| and |cMin[0]| are strictly below
-                        // TBOX_DefErr. The motor is turned off either way.
-                        if (Math.Abs(LanleRia.Parameter.cMax[0]) < Convert.ToInt32(TBOX_DefErr.Text) && Math.Abs(LanleRia.Parameter.cMin[0]) < Convert.ToInt32(TBOX_DefErr.Text))
+                        // TBOX_DefErr; non-numeric text falls back to the saved tolerance. The motor
+                        // is turned off either way.
+                        int defErr;
+                        if (!int.TryParse(TBOX_DefErr.Text, out defErr)) defErr = m_DeformMotorErr;
+                        if (Math.Abs(LanleRia.Parameter.cMax[0]) < defErr && Math.Abs(LanleRia.Parameter.cMin[0]) < defErr)
                         {
                             System.Windows.MessageBox.Show("测试通过");
                             m_MotionGeneralServices.MotorOff("A");
@@ -4298,6 +4305,8 @@ namespace CyleZo
                     else
                     {
                         System.Windows.MessageBox.Show("请取消全闭环控制，再点击关节校准！");
+                        LanleRia.Parameter.running = false;
+                        teskend = true;
                     }
 
                }));
@@ -4377,6 +4386,8 @@ namespace CyleZo
                    if(Math.Abs(Convert.ToInt32(TBOX_P2.Text)) > num)
                     {
                         System.Windows.MessageBox.Show("GEARDEFORM值超出标准范围，请停止测试，联系研发确认！");
+                        m_MotionGeneralServices.MotorOff(Axis);
+                        LanleRia.Parameter.running = false;
                         // This return leaves only this delegate. Setting teskend is what makes the
                         // check right after this Invoke end the task.
                         teskend = true;
@@ -4445,8 +4456,8 @@ namespace CyleZo
                
 
            });
-            // This watcher runs every 500 ms until the window closes. Once task1 has finished
-            // after a cancel, it disposes task1 and clears teskend.
+            // This watcher runs every 500 ms until task1 finishes or the window closes. Once task1
+            // has finished after a cancel, it disposes task1 and clears teskend.
             Task.Factory.StartNew(() =>
            {
                do
@@ -4456,6 +4467,10 @@ namespace CyleZo
                    {
                        task1.Dispose();
                        teskend = false;
+                       return;
+                   }
+                   if (task1.IsCompleted)
+                   {
                        return;
                    }
                } while (m_ONOFF != "Close");
