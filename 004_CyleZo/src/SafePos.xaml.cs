@@ -453,7 +453,7 @@ namespace CyleZo
             if (changes[0].AddedLength > 0)
             {
                 double num = 0;
-                if (!Double.TryParse(tb.Text, out num))
+                if (tb.Text != "-" && !Double.TryParse(tb.Text, out num))
                 {
                     tb.Text = tb.Text.Remove(offset, changes[0].AddedLength);
                     tb.Select(offset, 0);
