@@ -389,8 +389,8 @@ namespace CyleZo
         }
 
         /// <summary>
-        /// The text must parse as an Int32. Empty text or a decimal such as 2.5 makes Int32.Parse
-        /// throw FormatException. The value is always sent to axis "A", whatever Axis holds.
+        /// The text must parse as an Int32. Otherwise the box is marked red and nothing is sent.
+        /// The value is sent to Axis, or to axis "A" when Axis is null or empty.
         /// </summary>
         public void Current()
         {
@@ -399,7 +399,18 @@ namespace CyleZo
             m_MotionGeneralServices = new MotionGeneralServices();
             m_MotionGeneralServices.ErrorEvent += new SimpleEvent(ErrorEventHandler);
             m_MotionGeneralServices.ServiceEndedEvent += new CommunicatorEvent(ServiceEndedEvent);
-            m_MotionGeneralServices.SetContCL("A", Int32.Parse(txt_Continuo_us_Current.Text.ToString()));
+            int contCL;
+            if (!Int32.TryParse(txt_Continuo_us_Current.Text.ToString(), out contCL))
+            {
+                txt_Continuo_us_Current.Foreground = System.Windows.Media.Brushes.Red;
+                return;
+            }
+            string axis = this.Axis;
+            if (axis == null || axis == "")
+            {
+                axis = "A";
+            }
+            m_MotionGeneralServices.SetContCL(axis, contCL);
             txt_Continuo_us_Current.Foreground = System.Windows.Media.Brushes.Black;
         }
 
