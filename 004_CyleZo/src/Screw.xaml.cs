@@ -185,19 +185,26 @@ namespace CyleZo
         /// <summary>
         /// The three speed fields are shown in units ten times larger than the raw values kept in
         /// the hidden *_value boxes, which are the controls actually mapped to those commands.
-        /// Typing 150 writes 1500. int.Parse throws FormatException if any of the three boxes is
-        /// empty or not an integer, and in that case nothing is downloaded.
+        /// Typing 150 writes 1500. If any of the three boxes is empty or not an integer, nothing is
+        /// changed and nothing is downloaded.
         /// </summary>
         private void btn_Apply_Click(object sender, RoutedEventArgs e)
         {
             //写入电批扭矩、速度等相关值
-            txt_VelRPMLimRev_value.Text = (int.Parse(txt_VelRPMLimRev.Text) * 10).ToString();
+            int velRPMLimRev, targetVelRPM, velDecRPM;
+            if (!int.TryParse(txt_VelRPMLimRev.Text, out velRPMLimRev)
+                || !int.TryParse(txt_TargetVelRPM.Text, out targetVelRPM)
+                || !int.TryParse(txt_VelDecRPM.Text, out velDecRPM))
+            {
+                return;
+            }
+            txt_VelRPMLimRev_value.Text = (velRPMLimRev * 10).ToString();
             // Only these three boxes are reset to black here. Other edited fields keep their
             // RoyalBlue colour.
             txt_VelRPMLimRev.Foreground = Brushes.Black;
-            txt_TargetVelRPM_value.Text = (int.Parse(txt_TargetVelRPM.Text) * 10).ToString();
+            txt_TargetVelRPM_value.Text = (targetVelRPM * 10).ToString();
             txt_TargetVelRPM.Foreground = Brushes.Black;
-            txt_VelDecRPM_value.Text = (int.Parse(txt_VelDecRPM.Text) * 10).ToString();
+            txt_VelDecRPM_value.Text = (velDecRPM * 10).ToString();
             txt_VelDecRPM.Foreground = Brushes.Black;
             // CurrLimMode is always sent as item "3". Its combo box is collapsed, so the user
             // never chooses it.
@@ -282,11 +289,11 @@ namespace CyleZo
         {
             // Only these senders get a field marked red. Errors from other senders skip the
             // marking but still re-enable the window and raise ErrorEvent.
-            if (sender is Move_Ptp_Absolute || sender is Move_Ptp_Relative)
+            if ((sender is Move_Ptp_Absolute || sender is Move_Ptp_Relative)
+                && e.Message.IndexOf(@"=") >= 0)
             {
                 // The name is taken from the second character up to "=", so "xHoldTime=5" gives
-                // "HoldTime". Without an "=", this method returns here and never re-enables the
-                // window or raises ErrorEvent.
+                // "HoldTime". Without an "=", no field is marked.
                 int index = e.Message.IndexOf(@"=");
                 if (index < 0)
                 {
