@@ -189,9 +189,9 @@ namespace CyleZo
             m_MotionGeneralServices = new MotionGeneralServices();
             flag = true;
             Connect();
-            Getinfomation();
             readSelectXML();
             iniSelect();
+            Getinfomation();
         }
         /// <summary>
         /// Polls drive status once a second while flag is true. Invoke is synchronous, so each poll
