@@ -590,7 +590,7 @@ namespace CyleZo
         {
             // Decoding starts when txt_5 gets a real value. The clear in BTN_Get_Click also fires
             // this event and is filtered out here.
-            if (txt_5.Text != "" && txt_5.Text != " " && txt_5.Text != "0" && txt_5.Text != null)
+            if (txt_5.Text != "" && txt_5.Text != " " && txt_5.Text != null)
             {
                 GetValue();
             }
