@@ -194,6 +194,17 @@ namespace CyleZo
                 }));
             m_IsCanExitTool = true;
 
+            // This one-shot 100 ms timer starts the re-read once the download has ended. It fires
+            // on a thread-pool thread, which is why StartUploadingData marshals through the
+            // Dispatcher.
+            System.Timers.Timer wait_9000 = new System.Timers.Timer();
+            wait_9000.Interval = 100;
+
+            wait_9000.Elapsed += new System.Timers.ElapsedEventHandler(WaitCommand_9000);
+            wait_9000.AutoReset = false;
+            wait_9000.Enabled = true;
+            wait_9000.Start();
+
             if (DownloadEndedEvent != null)
             {
                 DownloadEndedEvent(sender, e);
@@ -272,11 +283,8 @@ namespace CyleZo
             if ((sender is Move_Ptp_Absolute) || (sender is Move_Ptp_Relative))
             {
                 int lengthStingMessage = e.Message.IndexOf("=");
-                // With no "=" in the message, the handler returns before re-enabling the window
-                // and before raising ErrorEvent.
-                if (lengthStingMessage < 0)
-                    return;
-                string comparisonString = e.Message.Substring(1, lengthStingMessage - 1);
+                // With no "=" in the message, no box is marked red.
+                string comparisonString = lengthStingMessage < 0 ? "" : e.Message.Substring(1, lengthStingMessage - 1);
 
                 this.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal,
                      new Action(() =>
@@ -393,9 +401,8 @@ namespace CyleZo
             // back as 999.9.
             percentcurr = Convert.ToDouble(txt_PercentCurr.Text);
             percentcurr = double.Parse(percentcurr.ToString("f2"));
-            // ContCL is read with Convert.ToInt32 here, so its text must be a whole number or this
-            // throws.
-            percentcurr = percentcurr / 100.00 * (Convert.ToInt32(txt_ContCLCurr.Text));
+            // ContCL is read with Convert.ToDouble here, the same as on upload.
+            percentcurr = percentcurr / 100.00 * (Convert.ToDouble(txt_ContCLCurr.Text));
             txt_StuckCurr.Text = percentcurr.ToString();
 
 
@@ -407,24 +414,13 @@ namespace CyleZo
                 double sPercentCurr = 0;
                 sPercentCurr = Convert.ToDouble(txt_sPercentCurr.Text);
                 sPercentCurr = double.Parse(sPercentCurr.ToString("f2"));
-                sPercentCurr = sPercentCurr / 100.00 * (Convert.ToInt32(txt_ContCLCurr.Text));
+                sPercentCurr = sPercentCurr / 100.00 * (Convert.ToDouble(txt_ContCLCurr.Text));
                 txt_sPercentCurr.Text = sPercentCurr.ToString();
             }
 
             // This only queries MotorOn. The write itself starts in ServiceEndedEvent when the
             // reply arrives.
             StartDownloading();
-
-            // This one-shot 100 ms timer starts the re-read whether or not the download reply has
-            // come. It fires on a thread-pool thread, which is why StartUploadingData marshals
-            // through the Dispatcher.
-            System.Timers.Timer wait_9000 = new System.Timers.Timer();
-            wait_9000.Interval = 100;
-
-            wait_9000.Elapsed += new System.Timers.ElapsedEventHandler(WaitCommand_9000);
-            wait_9000.AutoReset = false;
-            wait_9000.Enabled = true;
-            wait_9000.Start();
         }
 
         private void btn_Read_Click(object sender, RoutedEventArgs e)
