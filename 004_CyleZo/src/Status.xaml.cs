@@ -287,7 +287,7 @@ namespace CyleZo
                     Parameter.Errinfo = "已使能";
                     txt_conflt.Text = "";
                 }
-                if (Parameter.drPageList[0].Length > 0)
+                if (Parameter.drPageList.Count > 0 && Parameter.drPageList[0].Length > 0)
                 {
                     // The error code text must be an integer. GetErrorTips reads the value stored
                     // here.
@@ -733,7 +733,8 @@ namespace CyleZo
         public void btn_Stop_Click(object sender, RoutedEventArgs e)
         {
             // Stopping closes the handler, stops the LED timer and hides the status text. The
-            // other branch resets the flag and the caption.
+            // other branch closes any handler still running, reconnects, restarts the timer, shows
+            // the status text and resets the flag and the caption.
             if (isStop == false)
             {
                 if (m_StatusHandler != null)
@@ -749,6 +750,10 @@ namespace CyleZo
             }
             else
             {
+                StopStatusHandler();
+                Connect();
+                LED_Timer.Start();
+                lbs3.Visibility = Visibility.Visible;
                 isStop = false;
                 btn_Stop.Content = Parameter.comboboxStyle ? "Stop Monitoring" : "停止监控";
             }
