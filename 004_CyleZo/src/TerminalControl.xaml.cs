@@ -197,6 +197,7 @@ namespace CyleZo
                 TBOX_Terminal.ScrollToEnd();
                 m_IsInProcess = false;
                 m_AllArrayItems = null;
+                m_AllAxisMessage = null;
                 return;
             }
 
@@ -372,7 +373,6 @@ namespace CyleZo
             if (message.Contains("OK>"))
             {
                 SetReceivedMessageToTextBox(message);
-                return;
             }
             else
             {
@@ -1522,8 +1522,9 @@ namespace CyleZo
 
             int currentIndex = FenreRelConnHandlerList.Instance.CurrentConnectionIndex;
 
-            // Returns early when a connection is selected and TerminalDataHandler still reports it
-            // connected. Otherwise the terminal is disabled and detached from the connection.
+            // Returns early only when a connection is selected and TerminalDataHandler reports it
+            // not connected. IsConnected is never cleared, so the terminal is disabled and
+            // detached from the connection.
             if (FenreRelConnHandlerList.Instance.GetConnection(currentIndex) != null)
                 if (!TerminalDataHandler.Instance.IsConnected)
                     return;
