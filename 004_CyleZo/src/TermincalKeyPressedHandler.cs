@@ -93,18 +93,19 @@ namespace CyleZo
         }
 
         /// <summary>
-        /// Removes whatever was typed after the last "\r\n". When the text already ends with
-        /// "\r\n", there is nothing to remove and the text is left as is.
+        /// Removes whatever was typed after the last "\r\n", or all the text when it has none.
+        /// When the text already ends with "\r\n", there is nothing to remove and the text is
+        /// left as is.
         /// </summary>
         private void HandleEscapeKey(ref KeyEventArgs e, ref TextBox terminal)
         {
             int index = terminal.Text.LastIndexOf("\r\n");
-            if (index == terminal.Text.Length - "\r\n".Length)
+            if (index >= 0 && index == terminal.Text.Length - "\r\n".Length)
             {
                 return;
             }
 
-            terminal.Text = terminal.Text.Substring(0, index + "\r\n".Length);
+            terminal.Text = index < 0 ? "" : terminal.Text.Substring(0, index + "\r\n".Length);
             terminal.CaretIndex = terminal.Text.Length;
         }
         /// <summary>
