@@ -871,8 +871,6 @@ namespace CyleZo
 
             this.IsEnabled = false;
 
-            LanleRia.FenreRelCommunication.Instance.Register(RegisterCommunicatorEvent, out m_CommunicatorId);
-
             m_IsMoveForward = false;
             m_IsMoveBackward = false;
 
@@ -896,10 +894,15 @@ namespace CyleZo
         private void BTN_AbsolutFwd_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
             // Forward jog always uses a positive speed. Trim drops every leading and trailing '-',
-            // so "-500" becomes "500", and the box is updated to match. int.Parse throws if the
-            // box is empty or holds a decimal point.
+            // so "-500" becomes "500", and the box is updated to match. A box that is empty or
+            // holds a decimal point starts no jog.
             TBOX_Speed.Text = TBOX_Speed.Text.Trim('-');
-            ContinuousRelative(int.Parse(TBOX_Speed.Text));
+            int speed;
+            if (!int.TryParse(TBOX_Speed.Text, out speed))
+            {
+                return;
+            }
+            ContinuousRelative(speed);
             // Jog watchdog. 800 ms after the press it starts polling IsPressed every 100 ms with
             // one-shot timers. Timer callbacks run on the thread pool, which is why the check goes
             // through the Dispatcher.
@@ -970,14 +973,23 @@ namespace CyleZo
             // Backward jog uses a negative speed and writes it back into the box. For example
             // "500" becomes "-500", and it stays negative until a forward press trims it. The
             // check looks for '-' anywhere in the text, not only at the start.
+            int speed;
             if (TBOX_Speed.Text.Contains("-"))
             {
-                ContinuousRelative(int.Parse(TBOX_Speed.Text));
+                if (!int.TryParse(TBOX_Speed.Text, out speed))
+                {
+                    return;
+                }
+                ContinuousRelative(speed);
             }
             else
             {
                 TBOX_Speed.Text = "-" + TBOX_Speed.Text;
-                ContinuousRelative(int.Parse(TBOX_Speed.Text));
+                if (!int.TryParse(TBOX_Speed.Text, out speed))
+                {
+                    return;
+                }
+                ContinuousRelative(speed);
             }
             var coundDown = new System.Timers.Timer { Interval = 800 };
             coundDown.Elapsed += new System.Timers.ElapsedEventHandler(autoTest2);
@@ -1229,19 +1241,22 @@ namespace CyleZo
             dataControlsDownloader.StartDownloading(m_CommandsListSetPosition, m_CommandStringToControlSetPosition, axis);
         }
 
+        private static Oscilloscope m_Oscilloscope;
+
         public void OpenOsci()
         {
-            Oscilloscope show = new Oscilloscope();
+            Oscilloscope show = m_Oscilloscope ?? new Oscilloscope();
             if (show.m_ONOFF == "Close")
             {
                 show = new Oscilloscope();
+                m_Oscilloscope = show;
                 show.m_startup = true;
                 show.Show();
                 show.Connect();
             }
             else if (show.m_ONOFF == "first")
             {
-                show = new Oscilloscope();
+                m_Oscilloscope = show;
                 show.m_startup = true;
                 show.Show();
                 show.Connect();
