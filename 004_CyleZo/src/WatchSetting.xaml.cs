@@ -245,9 +245,8 @@ namespace CyleZo
         private void StartUploadingData()
         {
             if ((m_CommandsList == null) || (m_CommandStringToControl == null)) return;
-            // This blocks a second upload while one is running. Only UploadEndedEventHandler
-            // clears the flag; ErrorEventHandler leaves it set, so after an error a new upload
-            // starts only after a reload through Window_Loaded_1.
+            // This blocks a second upload while one is running. UploadEndedEventHandler and
+            // ErrorEventHandler clear the flag.
             if (m_IsUploading) return;
 
             m_IsUploading = true;
@@ -438,6 +437,8 @@ namespace CyleZo
         /// <param name="e">传入值</param>
         private void ErrorEventHandler(object sender, FenreRelSimpleEventArgs e)
         {
+            m_IsUploading = false;
+
             if (ErrorEvent != null)
             {
                 ErrorEvent(this, e);
