@@ -348,12 +348,13 @@ namespace CyleZo
                 t8 = "70";
 
 
-            // For 70F, t2 is emptied, so the box 2 part drops out of the code.
+            // For 70F, the box 2 part drops out of the code.
+            string part2 = t2;
             if (t8 == "70F")
             {
-                t2 = "";
+                part2 = "";
             }
-            Info.Text = "eRob" + t8 + t2 + t9 + t1 + "-" + t3 + t7 + "-" + t4 + t5 + t6;
+            Info.Text = "eRob" + t8 + part2 + t9 + t1 + "-" + t3 + t7 + "-" + t4 + t5 + t6;
         }
     }
 }
