@@ -461,6 +461,7 @@ namespace CyleZo
                 // filled.
                 CommandListForAutoComparison_new(out m_CommandsList);//命令获取
                 CommandStringToControlAutoComparison_new(out m_CommandStringToControl);//数据获取
+                txt_data.Text = "";
                 StartUploadingData();//通讯
                 LanleRia.Parameter.compareProgress = s_index;
                 Timer t = new System.Timers.Timer(250);
@@ -737,9 +738,11 @@ namespace CyleZo
                         // Both the peak and the trough must be strictly inside the tolerance to
                         // pass. With TBOX_DefErr at 50, cMax 49 and cMin -30 pass, while cMax 50
                         // fails. The tolerance is read from the box at this moment, so an edit
-                        // applies to this run but is not written back to xmlpath. Convert.ToInt32
-                        // throws FormatException on non-numeric text.
-                        if (Math.Abs(LanleRia.Parameter.cMax[0]) < Convert.ToInt32(TBOX_DefErr.Text) && Math.Abs(LanleRia.Parameter.cMin[0]) < Convert.ToInt32(TBOX_DefErr.Text))
+                        // applies to this run but is not written back to xmlpath. Non-numeric
+                        // text falls back to the saved tolerance.
+                        int defErr;
+                        if (!int.TryParse(TBOX_DefErr.Text, out defErr)) defErr = m_DeformMotorErr;
+                        if (Math.Abs(LanleRia.Parameter.cMax[0]) < defErr && Math.Abs(LanleRia.Parameter.cMin[0]) < defErr)
                         {
                             System.Windows.MessageBox.Show("测试通过");
                             // The motor is switched off in both outcomes. Each command string ends
