@@ -88,8 +88,10 @@ namespace VelraZo
 
         private void ReplyReceivedEventHandler(object sender, CommunicatorEventArgs e)
         {
-            // Replies are matched to m_GeneralLeds by position. Replies beyond its count are
-            // ignored.
+            // Replies are matched in order to the m_GeneralLeds entries that have a command.
+            // Replies beyond its count are ignored.
+            while (m_GeneralLedsIndex < m_GeneralLeds.Count && string.IsNullOrEmpty(m_GeneralLeds[m_GeneralLedsIndex].ControllerCommand))
+                m_GeneralLedsIndex++;
             if (m_GeneralLedsIndex >= m_GeneralLeds.Count)
                 return;
             var curGeneralLed = m_GeneralLeds[m_GeneralLedsIndex++];
@@ -112,14 +114,14 @@ namespace VelraZo
             char[] charsToTrim = { '>', '\r' };
             valueStr = valueStr.Trim(charsToTrim);
             UInt32 value;
-            // When parsing fails, TryParse leaves value at 0, so after the dialog the lamp still
-            // gets its colour for 0.
+            // When parsing fails, the dialog is shown and the lamp keeps its colour.
             if (!UInt32.TryParse(valueStr, out value))
             {
                 if (!LanleRia.Parameter.comboboxStyle)
                     System.Windows.Forms.MessageBox.Show("发送一个无效的IO值\r\n" + valueStr, "提示");
                 else
                     System.Windows.Forms.MessageBox.Show("Sent an invalid IO value\r\n" + valueStr, "Tips");
+                return;
             }
             LedsServices.Handle(curGeneralLed.TheType, value, curGeneralLed.TheLed);
         }
