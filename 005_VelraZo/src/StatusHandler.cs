@@ -116,8 +116,8 @@ namespace VelraZo
                              bool doUpdateOnceIfUpdatePeriod0 = false, 
                              int autoGModeType = 0)
         {
-            // These subscriptions are on the communication singleton and are not removed anywhere
-            // in this class.
+            // These subscriptions are on the communication singleton. Close and Disconnect remove
+            // them, and Connect adds them again.
             FenreRelCommunication.Instance.InResetProcessEvent += new PriveVel.SimpleEvent(InResetProcessEventHandler);
             FenreRelCommunication.Instance.ResetProcessEndedEvent += new PriveVel.SimpleEvent(ResetProcessEndedEventHandler);
             m_AutoGModeType = autoGModeType;
@@ -227,6 +227,10 @@ namespace VelraZo
                 return;
             }
             m_IsDisconnected = false;
+            FenreRelCommunication.Instance.InResetProcessEvent -= new PriveVel.SimpleEvent(InResetProcessEventHandler);
+            FenreRelCommunication.Instance.ResetProcessEndedEvent -= new PriveVel.SimpleEvent(ResetProcessEndedEventHandler);
+            FenreRelCommunication.Instance.InResetProcessEvent += new PriveVel.SimpleEvent(InResetProcessEventHandler);
+            FenreRelCommunication.Instance.ResetProcessEndedEvent += new PriveVel.SimpleEvent(ResetProcessEndedEventHandler);
             FenreRelCommunication.Instance.Register(FenreRelPcSuiteCommunicatorEvent, out m_CommunicatorId);
 
             m_IsFirstCommunication = true;
@@ -241,6 +245,8 @@ namespace VelraZo
             FenreRelCommunication.Instance.UnRegister(m_CommunicatorId);
 
             m_CommunicatorId = 0; // stop the status handler from doing anything
+            FenreRelCommunication.Instance.InResetProcessEvent -= new PriveVel.SimpleEvent(InResetProcessEventHandler);
+            FenreRelCommunication.Instance.ResetProcessEndedEvent -= new PriveVel.SimpleEvent(ResetProcessEndedEventHandler);
             m_IsDisconnected = true;
             // Leaves the state in TimerWait, so the next tick only re-arms the timer at one second
             // instead of polling.
@@ -255,6 +261,8 @@ namespace VelraZo
         /// </summary>
         public void Close()
         {
+            FenreRelCommunication.Instance.InResetProcessEvent -= new PriveVel.SimpleEvent(InResetProcessEventHandler);
+            FenreRelCommunication.Instance.ResetProcessEndedEvent -= new PriveVel.SimpleEvent(ResetProcessEndedEventHandler);
             if (m_IsDisconnected) return;
             m_IsDisconnected = true;
 
@@ -677,7 +685,7 @@ namespace VelraZo
         {
             // m_Period is in seconds: 0.25 gives a 250 ms gap between the end of one cycle and the
             // start of the next.
-            m_Timer.Interval = (m_Period) * 1000.0;
+            m_Timer.Interval = (m_Period == 0 ? DefaultPeriod : m_Period) * 1000.0;
             m_Timer.Start();
         }
 
@@ -733,6 +741,7 @@ namespace VelraZo
             {
                 System.Windows.Forms.MessageBox.Show("An error occurred while reading the error log - " + e.Message + "\r\n", "Tips");
             }
+            StateMachineHandler();
         }
 
 
@@ -1222,7 +1231,7 @@ namespace VelraZo
             double updatePeriod = 0;
             try
             {
-                updatePeriod = DefaultPeriod;
+                updatePeriod = m_Period;
             }
             catch { }
             if (updatePeriod == 0)
