@@ -99,6 +99,11 @@ namespace VelraZo
                 {
                     MessageBox.Show("Sent an invalid IO value\\r\\n" + rxData, "Tips");
                 }
+                if (ErrorEvent != null)
+                {
+                    ErrorEvent(this, new PriveVel.FenreRelSimpleEventArgs(e.MessageFromController));
+                }
+                return;
             }
             byte k = 0; // bit offset in the RxData integer
             // Example: a value of 5 (binary 101) lights the first and third LEDs and turns the
