@@ -346,11 +346,14 @@ namespace OscilloscopeLibrary
             ParameterData paramDataToGet = (ParameterData)CBOX_ParametersList.SelectedItem;
             DATAREC_ParameterSelection.ParameterData = paramDataToGet.ParameterFullData;
             DATAREC_ParameterSelection.AxisLetter = paramDataToGet.ParameterAxis;
-            // An index of 0 is not copied back, so the selector keeps whatever ArrayIndex it
-            // already held.
+            // An index of 0 is shown as no index, which Update records as index 0.
             if (paramDataToGet.ParameterIndex > 0)
             {
                 DATAREC_ParameterSelection.ArrayIndex = paramDataToGet.ParameterIndex;
+            }
+            else
+            {
+                DATAREC_ParameterSelection.ArrayIndex = -1;
             }
 
             ParametersList();
@@ -426,7 +429,7 @@ namespace OscilloscopeLibrary
 
                             Parameter.Instance.m_listStrParameter.Add(CBOX_ParametersList.Items[i].ToString());
 
-                            continue;
+                            break;
                         }
                         if (CBOX_ParametersList.Items[i].ToString().Contains("AInPort[1]"))
                         {
@@ -436,7 +439,7 @@ namespace OscilloscopeLibrary
                                 m_listLabelParameter[i].Content = "Analog Input Port1";
 
                             Parameter.Instance.m_listStrParameter.Add(CBOX_ParametersList.Items[i].ToString());
-                            continue;
+                            break;
                         }
                         if (CBOX_ParametersList.Items[i].ToString().Contains("AInPort[2]"))
                         {
@@ -446,7 +449,7 @@ namespace OscilloscopeLibrary
                                 m_listLabelParameter[i].Content = "Analog Input Port2";
 
                             Parameter.Instance.m_listStrParameter.Add(CBOX_ParametersList.Items[i].ToString());
-                            continue;
+                            break;
                         }
                         // Ordinary items take the dictionary key as their label when the item text
                         // equals the dictionary value followed by "-A".
@@ -1020,7 +1023,7 @@ namespace OscilloscopeLibrary
                 InitChartContainer(chartData);
                 if (m_PreviouseChartZoomRect != null)
                 {
-                    ChartContainerControl.CurrentZoom = m_PreviouseChartZoomRect[i++];
+                    ChartContainerControl.CurrentZoom = m_PreviouseChartZoomRect[Math.Min(i++, m_PreviouseChartZoomRect.Count - 1)];
                 }
             }
             OrderCharts();
