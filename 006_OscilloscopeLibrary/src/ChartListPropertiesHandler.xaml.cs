@@ -94,10 +94,12 @@ namespace OscilloscopeLibrary
         }
 
         /// <summary>
-        /// Same steps as LoadGraph, followed by deletion of the recording output folder.
+        /// Same steps as LoadGraph, followed by deletion of the recording output folder when the
+        /// load came through LoadChart.
         /// </summary>
         private void BTN_LoadGraph_Click(object sender, RoutedEventArgs e)
         {
+            bool isLoadNotFromButton = m_IsLoadNotFromButton;
             
             m_IsLoadNotFromButton = false;
             try
@@ -151,7 +153,7 @@ namespace OscilloscopeLibrary
             // This runs only after a successful load and after listeners have been notified, and
             // it removes the whole folder tree.
             string RecordingFilesDirectory = GetRecordingFilesDirectory();
-            if (Directory.Exists(RecordingFilesDirectory))
+            if (isLoadNotFromButton && Directory.Exists(RecordingFilesDirectory))
             {
                 Directory.Delete(RecordingFilesDirectory, true);
             }
@@ -312,7 +314,10 @@ namespace OscilloscopeLibrary
             }
             DialogResult res = fileDialog.ShowDialog();
             if (res != DialogResult.OK)
+            {
+                m_FileToUploadParameters = null;
                 return;
+            }
 
             string FolderPath = System.IO.Path.GetDirectoryName(fileDialog.FileName);
             SettingsHandler.Instance.SetSettingsData("ChartListPropertiesHandler_SaveAs_StartDirectory", FolderPath);
@@ -328,6 +333,7 @@ namespace OscilloscopeLibrary
             {
                 //export to excel format
                 GraphFileHandler.WriteDataSourcesToExcelFile(fileName, LoadedGraphsData.Instance[GraphParent].DataSourceList);
+                m_FileToUploadParameters = null;
             }
             else
             {
