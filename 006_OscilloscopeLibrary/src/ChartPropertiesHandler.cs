@@ -106,9 +106,9 @@ namespace OscilloscopeLibrary
 
                     CHART_ChartGridDeffinition.GetDataFromChart(value);
 
-                    // Without an X axis the method stops here, so the plotted list stays empty and
-                    // the chart list entry is not replaced.
-                    if (value.ChartXAxis == null) return;
+                    // Without an X axis no combo box entry is selected, but the plotted list and
+                    // the chart list entry are still loaded.
+                    if (value.ChartXAxis != null)
 
                     //CBOX_XAxisVector
                     for (int i = 0; i < CBOX_XAxisVector.Items.Count; i++)
@@ -372,11 +372,10 @@ namespace OscilloscopeLibrary
                 return;
             }
 
-            if (BackToChartEvent != null)
+            if (BackToChartEvent != null && IsChartTitleValid())
             {
-                // The event fires even when the title was rejected, because UpdateChartData only
-                // returns early and does not throw. Reading PropetiesChartData also pushes the
-                // grid panel's values into the data.
+                // The event does not fire when the title was rejected. Reading PropetiesChartData
+                // also pushes the grid panel's values into the data.
                 BackToChartEvent(this, new ChartData_EventArgs(PropetiesChartData));
             }
         }
