@@ -87,9 +87,7 @@ namespace OscilloscopeLibrary
          //设置并显示数据文件状态
         public void SetRecordingData(RcordingDataContainer data)
         {
-            // Calls this same overload with the same argument, so it recurses on itself without
-            // end; the Dispatcher invoke below is never reached.
-            SetRecordingData(data);
+            // The Dispatcher invoke below runs an empty delegate on the UI thread.
             this.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(delegate
             {
             }));
@@ -408,7 +406,8 @@ namespace OscilloscopeLibrary
         {
             // The "[sec]" suffix is stripped before the check. An empty or non-numeric remainder
             // only shows a message, and osciTimes keeps its last value.
-            if (!isnumeric(RecordingPeriodcomboboxTextBox.Text.Replace("[sec]", "")))
+            double periodValue;
+            if (!isnumeric(RecordingPeriodcomboboxTextBox.Text.Replace("[sec]", "")) || !double.TryParse(RecordingPeriodcomboboxTextBox.Text.Replace("[sec]", ""), out periodValue))
             {
                 System.Windows.MessageBox.Show("请输入正确的采样周期值");
             }
