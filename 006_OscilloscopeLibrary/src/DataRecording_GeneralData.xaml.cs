@@ -217,7 +217,7 @@ namespace OscilloscopeLibrary
         {
             // RecordingGap and RecordingPriod yield -1 on unparsable text, which flows into this
             // calculation.
-            double gap = ((RecordingGap / 1000.0) * FenreRelControllerIdentityContainer.Instance.CurrentLoopSampleRate) + 0.5;
+            double gap = (int)(((RecordingGap / 1000.0) * FenreRelControllerIdentityContainer.Instance.CurrentLoopSampleRate) + 0.5);
             int len = (int)RecordingPriod;
             if (gap != 0)
             {
