@@ -126,11 +126,14 @@ namespace OscilloscopeLibrary
             ParameterData selectedParameter = (ParameterData)this.CBOX_ParametersList.SelectedItem;
             this.DATAREC_ParameterSelection.ParameterData = selectedParameter.ParameterFullData;
             this.DATAREC_ParameterSelection.AxisLetter = selectedParameter.ParameterAxis;
-            // An index of 0 is not copied back, so the selector keeps whatever array index it last
-            // showed.
+            // An index of 0 is shown as no index, which Update records as index 0.
             if (selectedParameter.ParameterIndex > 0)
             {
                 this.DATAREC_ParameterSelection.ArrayIndex = selectedParameter.ParameterIndex;
+            }
+            else
+            {
+                this.DATAREC_ParameterSelection.ArrayIndex = -1;
             }
         }
 
