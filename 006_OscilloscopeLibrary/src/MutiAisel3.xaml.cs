@@ -906,6 +906,11 @@ namespace OscilloscopeLibrary
             {
                 m_ZedGraphControl.GraphPane.XAxis.Scale.MaxAuto = false;
                 m_ZedGraphControl.GraphPane.XAxis.Scale.MinAuto = false;
+                // With no curve or an empty first curve the scale is left as it is.
+                if (m_ZedGraphControl.GraphPane.CurveList.Count == 0 || m_ZedGraphControl.GraphPane.CurveList[0].Points.Count == 0)
+                {
+                    return;
+                }
                 LineItem tempLine = (LineItem)m_ZedGraphControl.GraphPane.CurveList[0];
                 PointPairList tempPoints = (PointPairList)tempLine.Points;
                 m_ZedGraphControl.GraphPane.XAxis.Scale.Min = tempPoints[0].X;
@@ -923,13 +928,17 @@ namespace OscilloscopeLibrary
                 double min = 0;
 
                 // Every curve is cast to LineItem and its points to PointPairList; a curve with no
-                // points makes Min throw.
+                // points is skipped.
                 foreach (LineItem item in m_ZedGraphControl.GraphPane.CurveList)
                 {
                     PointPairList tempPoints = (PointPairList)item.Points;
                    
 
                     List<double> yValueList = tempPoints.Select(pointPair => pointPair.Y).ToList();
+                    if (yValueList.Count == 0)
+                    {
+                        continue;
+                    }
                 
                     if (yValueList.Min() <= min)
                     {
@@ -1244,7 +1253,7 @@ namespace OscilloscopeLibrary
             }
             // Does nothing when the data equals the current marker. MarkersNone removes the
             // marker; any other type builds a new marker at the stored positions, replacing any
-            // existing one without clearing it first.
+            // existing one after clearing it.
             set
             {
                 bool gn = value.IsSameData(m_Marker);
@@ -1266,6 +1275,11 @@ namespace OscilloscopeLibrary
                 }
                 else
                 {
+                    if (m_Marker != null)
+                    {
+                        m_Marker.MarkersDeltaChanged -= new MarkersDeltaChangedEvent(MarkersDeltaChangedHandler);
+                        m_Marker.Clear();
+                    }
                     m_Marker = new Markers(m_ZedGraphControl.GraphPane, value.MarkersType, value.MajorX, value.MajorY,
                         value.MinorX, value.MinorY);
                     m_Marker.MarkersDeltaChanged += new MarkersDeltaChangedEvent(MarkersDeltaChangedHandler);
@@ -1922,6 +1936,7 @@ namespace OscilloscopeLibrary
 
 
 
+            UnhookChartEvents();
             m_ZedGraphControl.MouseMoveEvent += zedGraphControl1_MouseMoveEvent;
             m_ZedGraphControl.MouseDownEvent += zedGraphControl1_MouseDownEvent;
             m_ZedGraphControl.MouseUpEvent += zedGraphControl1_MouseUpEvent;
@@ -2005,6 +2020,7 @@ namespace OscilloscopeLibrary
                   list2, Color.Orange, SymbolType.None);
 
 
+            UnhookChartEvents();
             m_ZedGraphControl.MouseMoveEvent += zedGraphControl1_MouseMoveEvent;
             m_ZedGraphControl.MouseDownEvent += zedGraphControl1_MouseDownEvent;
             m_ZedGraphControl.MouseUpEvent += zedGraphControl1_MouseUpEvent;
@@ -2099,6 +2115,7 @@ namespace OscilloscopeLibrary
 
 
 
+            UnhookChartEvents();
             m_ZedGraphControl.MouseMoveEvent += zedGraphControl1_MouseMoveEvent;
             m_ZedGraphControl.MouseDownEvent += zedGraphControl1_MouseDownEvent;
             m_ZedGraphControl.MouseUpEvent += zedGraphControl1_MouseUpEvent;
@@ -2201,6 +2218,7 @@ namespace OscilloscopeLibrary
             LineItem myCurve3 = myPane.AddCurve("",
                   list4, Color.Black, SymbolType.None);
 
+            UnhookChartEvents();
             m_ZedGraphControl.MouseMoveEvent += zedGraphControl1_MouseMoveEvent;
             m_ZedGraphControl.MouseDownEvent += zedGraphControl1_MouseDownEvent;
             m_ZedGraphControl.MouseUpEvent += zedGraphControl1_MouseUpEvent;
@@ -2403,7 +2421,10 @@ namespace OscilloscopeLibrary
 
             myPane.Y2Axis.Scale.Max = Parameter.yAxisList2MutiY.Max() * 1.1;
 
-            var yAxis2 = new Y2Axis();
+            // The blue curve uses the pane's second Y2 axis, which is added only when missing.
+            while (myPane.Y2AxisList.Count < 2)
+                myPane.Y2AxisList.Add(new Y2Axis());
+            var yAxis2 = myPane.Y2AxisList[1];
             yAxis2.Scale.Max = Parameter.yAxisList3MutiY.Max() * 1.1;
 
             myPane.Chart.Fill = new Fill(Color.White,
@@ -2489,9 +2510,13 @@ namespace OscilloscopeLibrary
 
             myPane.Y2Axis.Scale.Max = Parameter.yAxisList2MutiY.Max() * 1.1;
 
-            var yAxis2 = new Y2Axis();
+            // The blue and black curves use the pane's second and third Y2 axes, which are added
+            // only when missing.
+            while (myPane.Y2AxisList.Count < 3)
+                myPane.Y2AxisList.Add(new Y2Axis());
+            var yAxis2 = myPane.Y2AxisList[1];
             yAxis2.Scale.Max = Parameter.yAxisList3MutiY.Max() * 1.1;
-            var yAxis3= new Y2Axis();
+            var yAxis3= myPane.Y2AxisList[2];
             yAxis3.Scale.Max = Parameter.yAxisList4MutiY.Max() * 1.1;
             // Fill the axis background with a gradient
             myPane.Chart.Fill = new Fill(Color.White,
@@ -2603,6 +2628,16 @@ namespace OscilloscopeLibrary
             Parameter.MutiOsciOrder[1] = false;
         }
 
+        private void UnhookChartEvents()
+        {
+            m_ZedGraphControl.MouseMoveEvent -= zedGraphControl1_MouseMoveEvent;
+            m_ZedGraphControl.MouseDownEvent -= zedGraphControl1_MouseDownEvent;
+            m_ZedGraphControl.MouseUpEvent -= zedGraphControl1_MouseUpEvent;
+            m_ZedGraphControl.ContextMenuBuilder -= MyContextMenuBuilder;
+            m_ZedGraphControl.MouseWheel -= zedGraphControl1_MouseWheel;
+            m_ZedGraphControl.ZoomEvent -= ZoomEventHandler;
+        }
+
         /// <summary>
         /// Rebuilds the chart from the latest recording; the polling thread calls it every second
         /// while a capture command is active.
@@ -2641,6 +2676,7 @@ namespace OscilloscopeLibrary
             LineItem myCurve = myPane.AddCurve("",
                   list, Color.Blue, SymbolType.None);
 
+            UnhookChartEvents();
             m_ZedGraphControl.MouseMoveEvent += zedGraphControl1_MouseMoveEvent;
             m_ZedGraphControl.MouseDownEvent += zedGraphControl1_MouseDownEvent;
             m_ZedGraphControl.MouseUpEvent += zedGraphControl1_MouseUpEvent;
