@@ -797,9 +797,14 @@ namespace OscilloscopeLibrary
         private void SeeAllEventHandler(object sender, FenreRelSimpleEventArgs e)
         {
             // X "see all" takes its range from the first and last points of curve 0 only, which
-            // assumes curve 0 exists, is not empty and is sorted by X.
+            // assumes curve 0 is sorted by X; with no curve 0 or an empty one the scale is left as
+            // it is.
             if (e.Message == "X")
             {
+                if (this.m_ZedGraphControl.GraphPane.CurveList.Count == 0 || this.m_ZedGraphControl.GraphPane.CurveList[0].Points.Count == 0)
+                {
+                    return;
+                }
 
                 this.m_ZedGraphControl.GraphPane.XAxis.Scale.MaxAuto = false;
                 this.m_ZedGraphControl.GraphPane.XAxis.Scale.MinAuto = false;
@@ -829,8 +834,11 @@ namespace OscilloscopeLibrary
                     PointPairList list = (PointPairList)curve.Points;
                     List<double> yAxisTemp = list.Select(pointPair => pointPair.Y).ToList();
 
-                    // Min() and Max() throw on an empty curve, so every curve here needs at least
-                    // one point.
+                    // A curve with no points is skipped, since Min() and Max() throw on it.
+                    if (yAxisTemp.Count == 0)
+                    {
+                        continue;
+                    }
                     if (yAxisTemp.Min() <= min)
                     {
                         min = yAxisTemp.Min();
@@ -1156,8 +1164,12 @@ namespace OscilloscopeLibrary
                 }
                 else
                 {
-                    // A new Markers object is built without clearing the previous m_Marker, so the
-                    // handler of the old object is still attached to it.
+                    // The previous m_Marker is cleared before a new Markers object is built, so no
+                    // stale marker lines stay on the pane.
+                    if (m_Marker != null)
+                    {
+                        m_Marker.Clear();
+                    }
                     m_Marker = new Markers(m_ZedGraphControl.GraphPane, value.MarkersType, value.MajorX, value.MajorY, value.MinorX, value.MinorY);
                     m_Marker.MarkersDeltaChanged += new MarkersDeltaChangedEvent(this.MarkersDeltaChangedHandler);
                     m_Marker.UpdateDeltaChanged();
@@ -1882,6 +1894,7 @@ namespace OscilloscopeLibrary
 
             {
 
+                this.UnhookChartEvents();
                 this.m_ZedGraphControl.MouseMoveEvent += new ZedGraphControl.ZedMouseEventHandler(this.zedGraphControl1_MouseMoveEvent);
                 this.m_ZedGraphControl.MouseDownEvent += new ZedGraphControl.ZedMouseEventHandler(this.zedGraphControl1_MouseDownEvent);
                 this.m_ZedGraphControl.MouseUpEvent += new ZedGraphControl.ZedMouseEventHandler(this.zedGraphControl1_MouseUpEvent);
@@ -1973,6 +1986,7 @@ namespace OscilloscopeLibrary
 
             {
 
+                this.UnhookChartEvents();
                 this.m_ZedGraphControl.MouseMoveEvent += new ZedGraphControl.ZedMouseEventHandler(this.zedGraphControl1_MouseMoveEvent);
                 this.m_ZedGraphControl.MouseDownEvent += new ZedGraphControl.ZedMouseEventHandler(this.zedGraphControl1_MouseDownEvent);
                 this.m_ZedGraphControl.MouseUpEvent += new ZedGraphControl.ZedMouseEventHandler(this.zedGraphControl1_MouseUpEvent);
@@ -2073,6 +2087,7 @@ namespace OscilloscopeLibrary
 
             {
 
+                this.UnhookChartEvents();
                 this.m_ZedGraphControl.MouseMoveEvent += new ZedGraphControl.ZedMouseEventHandler(this.zedGraphControl1_MouseMoveEvent);
                 this.m_ZedGraphControl.MouseDownEvent += new ZedGraphControl.ZedMouseEventHandler(this.zedGraphControl1_MouseDownEvent);
                 this.m_ZedGraphControl.MouseUpEvent += new ZedGraphControl.ZedMouseEventHandler(this.zedGraphControl1_MouseUpEvent);
@@ -2183,6 +2198,7 @@ namespace OscilloscopeLibrary
 
             {
 
+                this.UnhookChartEvents();
                 this.m_ZedGraphControl.MouseMoveEvent += new ZedGraphControl.ZedMouseEventHandler(this.zedGraphControl1_MouseMoveEvent);
                 this.m_ZedGraphControl.MouseDownEvent += new ZedGraphControl.ZedMouseEventHandler(this.zedGraphControl1_MouseDownEvent);
                 this.m_ZedGraphControl.MouseUpEvent += new ZedGraphControl.ZedMouseEventHandler(this.zedGraphControl1_MouseUpEvent);
@@ -2402,9 +2418,10 @@ namespace OscilloscopeLibrary
 
             chartData.Y2Axis.Scale.Max = Parameter.yAxisList2MutiY.Max() * 1.1;
 
-            // This Y2Axis is never added to the pane, so its maximum has no effect on what is
-            // drawn.
-            Y2Axis yAxis3 = new Y2Axis();
+            // The blue curve uses the pane's second Y2 axis, which is added only when missing.
+            while (chartData.Y2AxisList.Count < 2)
+                chartData.Y2AxisList.Add(new Y2Axis());
+            Y2Axis yAxis3 = chartData.Y2AxisList[1];
             yAxis3.Scale.Max = Parameter.yAxisList3MutiY.Max() * 1.1;
 
             chartData.Chart.Fill = new Fill(System.Drawing.Color.White, System.Drawing.Color.LightGoldenrodYellow, 45.0f);
@@ -2494,9 +2511,13 @@ namespace OscilloscopeLibrary
 
             chartData.Y2Axis.Scale.Max = Parameter.yAxisList2MutiY.Max() * 1.1;
 
-            Y2Axis yAxis3 = new Y2Axis();
+            // The blue and black curves use the pane's second and third Y2 axes, which are added
+            // only when missing.
+            while (chartData.Y2AxisList.Count < 3)
+                chartData.Y2AxisList.Add(new Y2Axis());
+            Y2Axis yAxis3 = chartData.Y2AxisList[1];
             yAxis3.Scale.Max = Parameter.yAxisList3MutiY.Max() * 1.1;
-            Y2Axis yAxis5 = new Y2Axis();
+            Y2Axis yAxis5 = chartData.Y2AxisList[2];
             yAxis5.Scale.Max = Parameter.yAxisList4MutiY.Max() * 1.1;
 
             chartData.Chart.Fill = new Fill(System.Drawing.Color.White, System.Drawing.Color.LightGoldenrodYellow, 45.0f);
@@ -2607,6 +2628,16 @@ namespace OscilloscopeLibrary
         }
 
 
+        private void UnhookChartEvents()
+        {
+            this.m_ZedGraphControl.MouseMoveEvent -= new ZedGraphControl.ZedMouseEventHandler(this.zedGraphControl1_MouseMoveEvent);
+            this.m_ZedGraphControl.MouseDownEvent -= new ZedGraphControl.ZedMouseEventHandler(this.zedGraphControl1_MouseDownEvent);
+            this.m_ZedGraphControl.MouseUpEvent -= new ZedGraphControl.ZedMouseEventHandler(this.zedGraphControl1_MouseUpEvent);
+            this.m_ZedGraphControl.ContextMenuBuilder -= new ZedGraphControl.ContextMenuBuilderEventHandler(this.MyContextMenuBuilder);
+            this.m_ZedGraphControl.MouseWheel -= new System.Windows.Forms.MouseEventHandler(this.zedGraphControl1_MouseWheel);
+            this.m_ZedGraphControl.ZoomEvent -= new ZedGraphControl.ZoomEventHandler(this.ZoomEventHandler);
+        }
+
         /// <summary>
         /// 多路1通道示波图预览
         /// </summary>
@@ -2647,9 +2678,10 @@ namespace OscilloscopeLibrary
 
 
             {
-                // These handlers are added again on every call, and ChartCreate runs once a second
-                // from the poller, so each call adds another copy of every mouse, wheel, zoom and
-                // context-menu handler to the control.
+                // ChartCreate runs once a second from the poller, so the handlers are removed
+                // before they are added; repeated calls do not add further copies of the mouse,
+                // wheel, zoom and context-menu handlers to the control.
+                this.UnhookChartEvents();
                 this.m_ZedGraphControl.MouseMoveEvent += new ZedGraphControl.ZedMouseEventHandler(this.zedGraphControl1_MouseMoveEvent);
                 this.m_ZedGraphControl.MouseDownEvent += new ZedGraphControl.ZedMouseEventHandler(this.zedGraphControl1_MouseDownEvent);
                 this.m_ZedGraphControl.MouseUpEvent += new ZedGraphControl.ZedMouseEventHandler(this.zedGraphControl1_MouseUpEvent);
