@@ -160,6 +160,7 @@ namespace OscilloscopeLibrary
             {
                 Services serv = new Services();
                 serv.HandlerErrorFromController(e, null);
+                m_ParametersFileWriter.Close();
 
                 if (ErrorEvent != null)
                 {
