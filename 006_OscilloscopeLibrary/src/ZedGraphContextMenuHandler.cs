@@ -75,9 +75,12 @@ namespace OscilloscopeLibrary
 
             using (Bitmap image = (Bitmap)System.Windows.Forms.Clipboard.GetDataObject().GetData(DataFormats.Bitmap))
             {
-                // Relative path, so the file lands under the process's current working directory,
-                // which must already contain this folder.
-                string file = "CyleZoDriver\\test.jpg";
+                if (image == null)
+                    return;
+                // Resolved to a full path under the process's current working directory; the
+                // folder is created if it does not exist yet.
+                string file = Path.GetFullPath("CyleZoDriver\\test.jpg");
+                Directory.CreateDirectory(Path.GetDirectoryName(file));
                 image.Save(file, ImageFormat.Jpeg);
                 image.Dispose();
                 // 拷贝图片成功消息提示
@@ -119,9 +122,9 @@ namespace OscilloscopeLibrary
             // happen.
             try
             {
-                // The second argument keeps the data on the clipboard after this process exits. It
-                // is true only for a cut, so a plain copy's data is not kept after exit.
-                Clipboard.SetDataObject(dataObject, cut);
+                // The second argument keeps the data on the clipboard after the calling thread or
+                // process exits, for both a copy and a cut.
+                Clipboard.SetDataObject(dataObject, true);
 
             }
             catch (Exception)
@@ -145,6 +148,8 @@ namespace OscilloscopeLibrary
 
             using (Bitmap image = (Bitmap)System.Windows.Forms.Clipboard.GetDataObject().GetData(DataFormats.Bitmap))
             {
+                if (image == null)
+                    return;
                 Microsoft.Win32.SaveFileDialog saveFileDialog = new Microsoft.Win32.SaveFileDialog();
                 saveFileDialog.DefaultExt = ".jpg";
                 saveFileDialog.Filter = "jpg |*.jpg";
