@@ -129,7 +129,7 @@ namespace OscilloscopeLibrary
 		private void UserControl_Loaded(object sender, RoutedEventArgs e)
 		{
             // The Loaded event runs the chart setup. Loaded can fire again when the control is put
-            // back into the visual tree, and each time the handlers are added once more.
+            // back into the visual tree, and each time the handlers are replaced, not doubled.
             test();
 		}
 
@@ -820,7 +820,12 @@ namespace OscilloscopeLibrary
 				m_ZedGraphControl.GraphPane.XAxis.Scale.MinAuto = false;
 
 				// Full X range is taken from the first and last points of the first curve only.
-				// The points are assumed to be sorted by X, and the curve list must not be empty.
+				// The points are assumed to be sorted by X; with no curves or an empty first curve
+				// the scale is left as it is.
+				if (m_ZedGraphControl.GraphPane.CurveList.Count == 0 || m_ZedGraphControl.GraphPane.CurveList[0].Points.Count == 0)
+				{
+					return;
+				}
 				LineItem li = (LineItem)m_ZedGraphControl.GraphPane.CurveList[0];
 				PointPairList pointPairList = (PointPairList)li.Points;
 
@@ -842,9 +847,13 @@ namespace OscilloscopeLibrary
 				foreach (CurveItem curveItem in m_ZedGraphControl.GraphPane.CurveList)
 				{
 					PointPairList pointPairList = (PointPairList)curveItem.Points;
-					// Each curve needs at least one point, because Min and Max on an empty
+					// A curve with no points is skipped, because Min and Max on an empty
 					// sequence throw.
 					List<double> temp = pointPairList.Select(pointPair => pointPair.Y).ToList();
+					if (temp.Count == 0)
+					{
+						continue;
+					}
 					if (temp.Min() <= minValue)
 					{
 						minValue = temp.Min();
@@ -1119,6 +1128,11 @@ namespace OscilloscopeLibrary
 				}
 				else
 				{
+					if (m_Marker != null)
+					{
+						m_Marker.MarkersDeltaChanged -= new MarkersDeltaChangedEvent(this.MarkersDeltaChangedHandler);
+						m_Marker.Clear();
+					}
 					// A marker of any active type is built straight from the given positions, so
 					// the saved positions come back exactly and are not reset.
 					m_Marker = new Markers(m_ZedGraphControl.GraphPane, value.MarkersType, value.MajorX, value.MajorY, value.MinorX, value.MinorY);
@@ -1289,8 +1303,9 @@ namespace OscilloscopeLibrary
                 
 				m_ZedGraphControl.AxisChange();
 				m_ZedGraphControl.Invalidate();
-				// Every setup routine adds the mouse, menu, zoom and wheel handlers again without
-				// removing them first. Each extra call makes every event run one more time.
+				// Every setup routine removes the mouse, menu, zoom and wheel handlers before adding
+				// them again, so each event runs once however often setup is called.
+				DetachChartHandlers();
 				m_ZedGraphControl.MouseMoveEvent += new ZedGraphControl.ZedMouseEventHandler(this.zedGraphControl1_MouseMoveEvent);
 				m_ZedGraphControl.MouseDownEvent += new ZedGraphControl.ZedMouseEventHandler(this.zedGraphControl1_MouseDownEvent);
 				m_ZedGraphControl.MouseUpEvent += new ZedGraphControl.ZedMouseEventHandler(this.zedGraphControl1_MouseUpEvent);
@@ -1427,6 +1442,7 @@ namespace OscilloscopeLibrary
 			myPane.Legend.Position = ZedGraph.LegendPos.BottomFlushLeft;
 			myPane.Legend.IsShowLegendSymbols = false;
 			myPane.Legend.FontSpec.Size = fontSize2;
+			DetachChartHandlers();
 
 			m_ZedGraphControl.MouseMoveEvent += new ZedGraphControl.ZedMouseEventHandler(this.zedGraphControl1_MouseMoveEvent);
 			m_ZedGraphControl.MouseDownEvent += new ZedGraphControl.ZedMouseEventHandler(this.zedGraphControl1_MouseDownEvent);
@@ -1768,6 +1784,7 @@ namespace OscilloscopeLibrary
 			// Generate a red curve
 			LineItem myCurve = myPane.AddCurve("曲线1",
 				  list, Color.Red, SymbolType.None);
+			DetachChartHandlers();
 
 			m_ZedGraphControl.MouseMoveEvent += new ZedGraphControl.ZedMouseEventHandler(this.zedGraphControl1_MouseMoveEvent);
 			m_ZedGraphControl.MouseDownEvent += new ZedGraphControl.ZedMouseEventHandler(this.zedGraphControl1_MouseDownEvent);
@@ -1847,6 +1864,7 @@ namespace OscilloscopeLibrary
 			LineItem myCurve = myPane.AddCurve("",
 				  list, Color.Red, SymbolType.None);
 
+			DetachChartHandlers();
 			m_ZedGraphControl.MouseMoveEvent += new ZedGraphControl.ZedMouseEventHandler(this.zedGraphControl1_MouseMoveEvent);
 			m_ZedGraphControl.MouseDownEvent += new ZedGraphControl.ZedMouseEventHandler(this.zedGraphControl1_MouseDownEvent);
 			m_ZedGraphControl.MouseUpEvent += new ZedGraphControl.ZedMouseEventHandler(this.zedGraphControl1_MouseUpEvent);
@@ -1932,6 +1950,7 @@ namespace OscilloscopeLibrary
 			LineItem myCurve2 = myPane.AddCurve("",
 				  list2, Color.Orange, SymbolType.None);
 
+			DetachChartHandlers();
 			m_ZedGraphControl.MouseMoveEvent += new ZedGraphControl.ZedMouseEventHandler(this.zedGraphControl1_MouseMoveEvent);
 			m_ZedGraphControl.MouseDownEvent += new ZedGraphControl.ZedMouseEventHandler(this.zedGraphControl1_MouseDownEvent);
 			m_ZedGraphControl.MouseUpEvent += new ZedGraphControl.ZedMouseEventHandler(this.zedGraphControl1_MouseUpEvent);
@@ -2025,6 +2044,7 @@ namespace OscilloscopeLibrary
 			LineItem myCurve3 = myPane.AddCurve("",
 				  list3, Color.Blue, SymbolType.None);
 
+			DetachChartHandlers();
 			m_ZedGraphControl.MouseMoveEvent += new ZedGraphControl.ZedMouseEventHandler(this.zedGraphControl1_MouseMoveEvent);
 			m_ZedGraphControl.MouseDownEvent += new ZedGraphControl.ZedMouseEventHandler(this.zedGraphControl1_MouseDownEvent);
 			m_ZedGraphControl.MouseUpEvent += new ZedGraphControl.ZedMouseEventHandler(this.zedGraphControl1_MouseUpEvent);
@@ -2126,6 +2146,7 @@ namespace OscilloscopeLibrary
 				  list3, Color.Blue, SymbolType.None);
 			LineItem myCurve4 = myPane.AddCurve("",
 				  list4, Color.Black, SymbolType.None);
+			DetachChartHandlers();
 
 			m_ZedGraphControl.MouseMoveEvent += new ZedGraphControl.ZedMouseEventHandler(this.zedGraphControl1_MouseMoveEvent);
 			m_ZedGraphControl.MouseDownEvent += new ZedGraphControl.ZedMouseEventHandler(this.zedGraphControl1_MouseDownEvent);
@@ -2313,9 +2334,11 @@ namespace OscilloscopeLibrary
 
 			myPane.Y2Axis.Scale.Max = LanleRia.Parameter.yAxisList2MutiY.Max() * 1.1;
 
-			// This axis is never added to Y2AxisList, so the maximum set on it does not show in
-			// the chart.
-			ZedGraph.Y2Axis extraAxis2 = new ZedGraph.Y2Axis();
+			// The maximum goes on the pane's second Y2 axis, which the blue curve uses; the axis
+			// is added when missing.
+			while (myPane.Y2AxisList.Count < 2)
+				myPane.Y2AxisList.Add(new ZedGraph.Y2Axis());
+			ZedGraph.Y2Axis extraAxis2 = myPane.Y2AxisList[1];
 			extraAxis2.Scale.Max = Parameter.yAxisList3MutiY.Max() * 1.1;
 			myPane.Chart.Fill = new Fill(Color.White,
 			Color.LightGoldenrodYellow,
@@ -2389,9 +2412,13 @@ namespace OscilloscopeLibrary
 
 			myPane.Y2Axis.Scale.Max = LanleRia.Parameter.yAxisList2MutiY.Max() * 1.1;
 
-			ZedGraph.Y2Axis extraAxis2 = new ZedGraph.Y2Axis();
+			// The blue and black curves use the pane's second and third Y2 axes, which are added
+			// when missing.
+			while (myPane.Y2AxisList.Count < 3)
+				myPane.Y2AxisList.Add(new ZedGraph.Y2Axis());
+			ZedGraph.Y2Axis extraAxis2 = myPane.Y2AxisList[1];
 			extraAxis2.Scale.Max = LanleRia.Parameter.yAxisList3MutiY.Max() * 1.1;
-			ZedGraph.Y2Axis extraAxis3 = new ZedGraph.Y2Axis();
+			ZedGraph.Y2Axis extraAxis3 = myPane.Y2AxisList[2];
 			extraAxis3.Scale.Max = LanleRia.Parameter.yAxisList4MutiY.Max() * 1.1;
 
 			m_ZedGraphControl.GraphPane.Chart.Fill = new Fill(Color.White,
@@ -2421,6 +2448,15 @@ namespace OscilloscopeLibrary
 		#endregion 
 
 		#region Private Methods
+		private void DetachChartHandlers()
+		{
+			m_ZedGraphControl.MouseMoveEvent -= new ZedGraphControl.ZedMouseEventHandler(this.zedGraphControl1_MouseMoveEvent);
+			m_ZedGraphControl.MouseDownEvent -= new ZedGraphControl.ZedMouseEventHandler(this.zedGraphControl1_MouseDownEvent);
+			m_ZedGraphControl.MouseUpEvent -= new ZedGraphControl.ZedMouseEventHandler(this.zedGraphControl1_MouseUpEvent);
+			m_ZedGraphControl.ContextMenuBuilder -= new ZedGraphControl.ContextMenuBuilderEventHandler(this.MyContextMenuBuilder);
+			m_ZedGraphControl.MouseWheel -= new System.Windows.Forms.MouseEventHandler(this.zedGraphControl1_MouseWheel);
+			m_ZedGraphControl.ZoomEvent -= new ZedGraphControl.ZoomEventHandler(this.ZoomEventHandler);
+		}
 		/// <summary>
 		/// Resets the shared reload state and the clear gate, and removes graph objects but not
 		/// curves.
