@@ -843,6 +843,11 @@ namespace OscilloscopeLibrary
                 m_ZedGraphControl.GraphPane.XAxis.Scale.MaxAuto = false;
                 m_ZedGraphControl.GraphPane.XAxis.Scale.MinAuto = false;
 
+                // With no curve or an empty first curve the scale is left as it is.
+                if (m_ZedGraphControl.GraphPane.CurveList.Count == 0 || m_ZedGraphControl.GraphPane.CurveList[0].Points.Count == 0)
+                {
+                    return;
+                }
                 LineItem lineItem = m_ZedGraphControl.GraphPane.CurveList[0] as LineItem;
                 PointPairList ppList = (PointPairList)lineItem.Points;
 
@@ -865,7 +870,11 @@ namespace OscilloscopeLibrary
                 {
                     PointPairList ppList = (PointPairList)ci.Points;
                     List<double> selectData = ppList.Select(pointPair => pointPair.Y).ToList();
-
+                    // A curve with no points is skipped, since Min and Max throw on it.
+                    if (selectData.Count == 0)
+                    {
+                        continue;
+                    }
 
                     if (selectData.Min() <= min)
                     {
@@ -1220,6 +1229,11 @@ namespace OscilloscopeLibrary
                 }
                 else
                 {
+                    if (m_Marker != null)
+                    {
+                        m_Marker.MarkersDeltaChanged -= MarkersDeltaChangedHandler;
+                        m_Marker.Clear();
+                    }
                     m_Marker = new ZedGraph.Markers(m_ZedGraphControl.GraphPane, value.MarkersType, value.MajorX, value.MajorY, value.MinorX, value.MinorY);
                     m_Marker.MarkersDeltaChanged += MarkersDeltaChangedHandler;         //注册Markers.MarkersDeltaChanged事件
                     m_Marker.UpdateDeltaChanged();
@@ -1810,6 +1824,16 @@ namespace OscilloscopeLibrary
 
         }
 
+        private void UnhookChartEvents()
+        {
+            m_ZedGraphControl.MouseMoveEvent -= zedGraphControl1_MouseMoveEvent;
+            m_ZedGraphControl.MouseDownEvent -= zedGraphControl1_MouseDownEvent;
+            m_ZedGraphControl.MouseUpEvent -= zedGraphControl1_MouseUpEvent;
+            m_ZedGraphControl.ContextMenuBuilder -= MyContextMenuBuilder;
+            m_ZedGraphControl.MouseWheel -= zedGraphControl1_MouseWheel;
+            m_ZedGraphControl.ZoomEvent -= ZoomEventHandler;
+        }
+
         public void curveOne()
         {
             float fontSize = 10f;
@@ -1821,6 +1845,7 @@ namespace OscilloscopeLibrary
             myPane.CurveList.Clear();
             PointPairList list = new PointPairList();
             int iCount = 0;
+            UnhookChartEvents();
             // The X and Y lists are read by the same index. The Y list must be at least as long as
             // the X list.
             for (; iCount < Parameter.xAxisDataNew2.Count; iCount++)
@@ -1892,6 +1917,7 @@ namespace OscilloscopeLibrary
             // Existing curves are removed first. Each call replaces the display with two recorded
             // channels instead of adding to it.
             myPane.CurveList.Clear();
+            UnhookChartEvents();
             PointPairList list = new PointPairList();
             PointPairList list1 = new PointPairList();
             int iCount = 0;
@@ -2002,6 +2028,7 @@ namespace OscilloscopeLibrary
             LineItem curveSec = myPane.AddCurve("", list1, Color.Orange, SymbolType.None);
             LineItem curveThi = myPane.AddCurve("", list2, Color.Blue, SymbolType.None);
 
+            UnhookChartEvents();
             m_ZedGraphControl.MouseMoveEvent += zedGraphControl1_MouseMoveEvent;
             m_ZedGraphControl.MouseDownEvent += zedGraphControl1_MouseDownEvent;
             m_ZedGraphControl.MouseUpEvent += zedGraphControl1_MouseUpEvent;
@@ -2097,6 +2124,7 @@ namespace OscilloscopeLibrary
             LineItem curveSec = myPane.AddCurve("", list1, Color.Orange, SymbolType.None);
             LineItem curveThi = myPane.AddCurve("", list2, Color.Blue, SymbolType.None);
             LineItem curveFor = myPane.AddCurve("", list3, Color.Black, SymbolType.None);
+            UnhookChartEvents();
 
             m_ZedGraphControl.MouseMoveEvent += zedGraphControl1_MouseMoveEvent;
             m_ZedGraphControl.MouseDownEvent += zedGraphControl1_MouseDownEvent;
@@ -2274,7 +2302,10 @@ namespace OscilloscopeLibrary
             myPane1.YAxis.Scale.Max = Parameter.yAxisList1MutiY.Max() * 1.1;
             myPane1.Y2Axis.Scale.Max = Parameter.yAxisList2MutiY.Max() * 1.1;
 
-            Y2Axis yAxis2 = new Y2Axis();                   //Y二轴
+            // The blue curve uses the pane's second Y2 axis, which is added only when missing.
+            while (myPane1.Y2AxisList.Count < 2)
+                myPane1.Y2AxisList.Add(new Y2Axis());
+            Y2Axis yAxis2 = myPane1.Y2AxisList[1];                   //Y二轴
             yAxis2.Scale.Max = Parameter.yAxisList3MutiY.Max() * 1.1;
 
             myPane1.Chart.Fill = new Fill(Color.White, Color.LightGoldenrodYellow, 45.0f);
@@ -2347,10 +2378,14 @@ namespace OscilloscopeLibrary
 
             
 
-            Y2Axis yAxis2 = new Y2Axis();                   //Y二轴
+            // The blue and black curves use the pane's second and third Y2 axes, which are added
+            // only when missing.
+            while (myPane1.Y2AxisList.Count < 3)
+                myPane1.Y2AxisList.Add(new Y2Axis());
+            Y2Axis yAxis2 = myPane1.Y2AxisList[1];                   //Y二轴
             yAxis2.Scale.Max = Parameter.yAxisList3MutiY.Max() * 1.1;
 
-            Y2Axis yAxis3 = new Y2Axis();                   //Y二轴
+            Y2Axis yAxis3 = myPane1.Y2AxisList[2];                   //Y二轴
             yAxis3.Scale.Max = Parameter.yAxisList4MutiY.Max() * 1.1;
 
             myPane1.Chart.Fill = new Fill(Color.White, Color.LightGoldenrodYellow, 45.0f);
@@ -2532,6 +2567,7 @@ namespace OscilloscopeLibrary
 
 
             LineItem curveFir = myPane.AddCurve("", list, Color.Orange, SymbolType.None);
+            UnhookChartEvents();
 
 
             m_ZedGraphControl.MouseMoveEvent += zedGraphControl1_MouseMoveEvent;
