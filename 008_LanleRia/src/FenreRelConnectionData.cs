@@ -83,8 +83,7 @@ namespace LanleRia
             else if (this.m_CommType == CommTypes.CAN)
             {
                 // The CAN form puts "FenreRel" in field 1 and the mode in field 2.
-                // FromDescriptionString reads field 1 as the mode and field 2 as the link type, so
-                // this text does not parse back into the same link.
+                // FromDescriptionString finds the link type and the CanOpen mode in field 2.
                 string Can = "FenreRel";
                 str = str + Can + ", " + this.m_CAN_CanMode.ToString() + ", " + this.m_CAN_BaudRate + ", " + this.m_CAN_Channel + ", " + this.m_CAN_SendAddress + ", " + this.m_CAN_ReceiveAddress + ", " + this.m_CAN_Delay;
             }
@@ -124,19 +123,24 @@ namespace LanleRia
                 ret.m_CAN_CanMode = Parameter.CommunicationMode.Can;
             }            
 
-            // The link type comes from field 2. If the text there has neither "RS-232" nor "Can",
-            // the result is null.
-            if (strAppParts[2].Contains("RS-232"))
+            // The link type comes from field 1 when it holds "RS-232", otherwise from field 2. If
+            // neither holds "RS-232" and field 2 has no "Can", the result is null.
+            int rsField = strAppParts[1].Contains("RS-232") ? 1 : 2;
+            if (strAppParts[rsField].Contains("RS-232"))
             {
                 ret.m_CommType = CommTypes.RS_232;
-                ret.m_Rs232_PortName = strAppParts[3].Trim(unitTrim);
+                ret.m_Rs232_PortName = strAppParts[rsField + 1].Trim(unitTrim);
                 // TryParse sets the out field to 0 when it fails, so a bad number ends up as 0
                 // baud and not the 115200 default.
-                Int32.TryParse(strAppParts[4], out ret.m_Rs232_BaudRate);
+                Int32.TryParse(strAppParts[rsField + 2], out ret.m_Rs232_BaudRate);
             }
             else if (strAppParts[2].Contains("Can"))
             {
                 ret.m_CommType = CommTypes.CAN;
+                if (strAppParts[2].Contains("CanOpen"))
+                {
+                    ret.m_CAN_CanMode = Parameter.CommunicationMode.CanOpen;
+                }
                 // Int32.TryParse accepts the surrounding spaces left by the ", " separators. Any
                 // field that fails becomes 0.
                 Int32.TryParse(strAppParts[3], out ret.m_CAN_BaudRate);
