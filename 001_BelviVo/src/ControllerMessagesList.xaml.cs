@@ -61,10 +61,10 @@ namespace BelviVo
                     // The lookup uses the upper-cased mnemonic. A mnemonic missing from
                     // MnemonicToData throws KeyNotFoundException.
                     FenreRelControllerData data = m_MessagesDataContainer.MnemonicToData[message.ToUpper()];
-                    // Entries flagged True are always listed. NA entries are listed only when
-                    // this is not a parameters list, and False entries never are.
+                    // Entries flagged True are always listed, and False entries only when this
+                    // is not a parameters list.
                     if (data.IsParameter == FenreRelControllerData.BoolData.True  ||
-                        (data.IsParameter == FenreRelControllerData.BoolData.NA && !m_IsParametersList))
+                        (data.IsParameter == FenreRelControllerData.BoolData.False && !m_IsParametersList))
                     {
                         CBOX_SelectMessages.Items.Add(data.Mnemonic);
                     }
@@ -76,7 +76,7 @@ namespace BelviVo
                 {
                     FenreRelControllerData data = m_MessagesDataContainer.MnemonicToData[message.ToUpper()];
                     if (data.IsParameter == FenreRelControllerData.BoolData.True ||
-                        (data.IsParameter == FenreRelControllerData.BoolData.NA && !m_IsParametersList))
+                        (data.IsParameter == FenreRelControllerData.BoolData.False && !m_IsParametersList))
                     {
                         // This adds the category's own spelling, while the "All" branch adds the
                         // container's Mnemonic.
