@@ -6,7 +6,7 @@ namespace BelviVo
     public partial class ControllerMessagesList : UserControl
     {
         /// <summary>
-        /// When true, commands flagged NA are left out of the command box.
+        /// When true, entries that are no parameters are left out of the command box.
         /// </summary>
         private bool m_IsParametersList;
         private FenreRelControllerDataContainer m_MessagesDataContainer;
