@@ -188,15 +188,15 @@ namespace BelviVo
         }
 
         /// <summary>
-        /// An index of -1 means idle. At the end it raises DownloadingEndedEvent, then clears the
-        /// list and resets the index. If there is no connection, or if an exception occurs, nothing
-        /// is sent and no event is raised.
+        /// An index of -1 or a dropped list means idle. At the end it raises DownloadingEndedEvent,
+        /// then clears the list and resets the index. If there is no connection, nothing is sent and
+        /// no event is raised; an exception is reported through ErrorEvent.
         /// </summary>
         void SendCommandToController()
         {
             try
             {
-                if (this.m_CurrentCommandIndex < 0)
+                if (this.m_CurrentCommandIndex < 0 || this.m_CommandsList == null)
                     return;
 
                 if (this.m_CurrentCommandIndex >= this.m_CommandsList.Count)
@@ -215,9 +215,10 @@ namespace BelviVo
                     return;
                 FenreRelCommunication.Instance.SendMessageToServo(this.m_CommunicatorId, this.m_CommandsList[this.m_CurrentCommandIndex], communicatorHandler, 2000);
             }
-            catch (Exception)
+            catch (Exception e)
             {
-
+                if (this.ErrorEvent != null)
+                    this.ErrorEvent(this, new FenreRelSimpleEventArgs(e.Message));
             }
         }
 
