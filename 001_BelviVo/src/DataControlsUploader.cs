@@ -86,6 +86,7 @@ namespace BelviVo
 
             // The flag must be cleared before sending, since SendCommandToController returns
             // without sending while it is set.
+            m_CommandStringToString = null;
             m_IsDisconnected = false;
             m_Axis = axis;
             SendCommandToController();
@@ -93,7 +94,7 @@ namespace BelviVo
 
         /// <summary>
         /// Runs the same send chain with a command-to-string map, always restarting at the first
-        /// command.
+        /// command. Each answer, trimmed of '>' and '\r', is stored in the map under its command.
         /// </summary>
         public void StartUploadingDataTest(List<string> commandsList, Dictionary<string, string> commandStringToString, string axis)
         {
@@ -105,6 +106,7 @@ namespace BelviVo
             m_IsDisconnected = false;
             m_CommandsList = commandsList;
             m_CommandStringToString = commandStringToString;
+            m_CommandStringToControl = null;
             m_Axis = axis;
             m_CurrentCommandIndex = 0;
             SendCommandToController();
@@ -139,6 +141,13 @@ namespace BelviVo
                 // is the single letter "A".
                 string sendMessage = e.MessageSend.Substring(1);
                 sendMessage = sendMessage.Substring(0,sendMessage.Length -1);
+                if (m_CommandStringToString != null)
+                {
+                    m_CommandStringToString[sendMessage] = e.MessageFromController.Trim(new char[] { '>', '\r' });
+                    m_CurrentCommandIndex++;
+                    SendCommandToController();
+                    return;
+                }
                 if (!m_CommandStringToControl.ContainsKey(sendMessage))
                 {
                     // A command with no control aborts the upload through the catch below.
