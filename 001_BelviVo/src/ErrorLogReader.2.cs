@@ -137,10 +137,6 @@ namespace BelviVo
                 m_ControllerInitTime.ErrorTimeInSec = GetNumericValue(e.Message);
                 CalculateControllerInitTime();
             }
-            else if (m_ErrorIndex == MAX_ERROR_INDEX)
-            {
-                CreateErrorLogDescription();
-            }
             else
             {
                 // Building one error entry may take two reads, some error entries are composed from 2 messages
@@ -176,7 +172,7 @@ namespace BelviVo
                     {
                         m_CurrentErrorEntry.ErrorTimeInSec = GetNumericValue(e.Message);
                         // A code of 0 with a time of 0 marks the end of the log, so reading stops
-                        // before slot 63.
+                        // there.
                         if ((m_CurrentErrorEntry.ErrorCode == 0) && (m_CurrentErrorEntry.ErrorTimeInSec == 0))
                         {
                             CreateErrorLogDescription();
@@ -200,7 +196,11 @@ namespace BelviVo
                     return;
                 }
 
-                ReadNextError();
+                // The reply to the last slot ends the reading.
+                if (m_ErrorIndex > MAX_ERROR_INDEX)
+                    CreateErrorLogDescription();
+                else
+                    ReadNextError();
             }
         }
 
