@@ -43,19 +43,18 @@ namespace BelviVo
         }
 
         /// <summary>
-        /// The setters do not call InvalidateVisual, so a new image or text appears only on the
-        /// next render.
+        /// The setters request a redraw, so a new image or text is shown at once.
         /// </summary>
         public ImageSource MyImageSource
         {
             get { return m_ImageSource; }
-            set { m_ImageSource = value; }
+            set { m_ImageSource = value; InvalidateVisual(); }
         }
 
         public string Text
         {
             get { return m_Text; }
-            set { m_Text = value; }
+            set { m_Text = value; InvalidateVisual(); }
         }
     }
 }
