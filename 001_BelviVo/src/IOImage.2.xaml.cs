@@ -43,15 +43,14 @@ namespace BelviVo
         public ImageSource MyImageSource
         {
             get { return m_ImageSource; }
-            // This setter does not invalidate the visual, so the new image shows on the next
-            // render pass.
-            set { m_ImageSource = value; }
+            // This setter requests a redraw, so the new image is shown at once.
+            set { m_ImageSource = value; InvalidateVisual(); }
 
         }
         public string Text
         {
             get { return m_Text; }
-            set { m_Text = value; }
+            set { m_Text = value; InvalidateVisual(); }
         }
     }
 }
