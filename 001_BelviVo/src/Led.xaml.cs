@@ -39,18 +39,18 @@ namespace BelviVo
         }
 
         /// <summary>
-        /// The setter does not invalidate, so a new color shows only on the next render.
+        /// The setter requests a redraw, so a new color is shown at once.
         /// </summary>
         public Brush LedColor
         {
             get { return m_LedColor; }
-            set { m_LedColor = value; }
+            set { m_LedColor = value; InvalidateVisual(); }
         }
 
         public string Text
         {
             get { return m_Text; }
-            set { m_Text = value; }
+            set { m_Text = value; InvalidateVisual(); }
         }
     }
 }
