@@ -40,14 +40,13 @@ namespace BelviVo
         public Brush LedColor
         {
             get { return m_LedColor; }
-            // This does not invalidate the visual, so the new colour shows on the next render
-            // pass.
-            set { m_LedColor = value; }
+            // This requests a redraw, so the new colour is shown at once.
+            set { m_LedColor = value; InvalidateVisual(); }
         }
         public string Text
         {
             get { return m_Text; }
-            set { m_Text = value; }
+            set { m_Text = value; InvalidateVisual(); }
         }
     }
 }
