@@ -165,7 +165,8 @@ namespace PriveVel
             if (erroNoPosition < 0) return 0;
 
             // Parses the same way as the error interpreter: ">ERR 23\r" gives 23, and "ERROR 5"
-            // gives 0 because only one character after ERR is skipped.
+            // gives 0 because only one character after ERR is skipped. Nothing after ERR gives 0.
+            if (error.Length < erroNoPosition + "ERR".Length + 1) return 0;
             error = error.Substring(erroNoPosition + "ERR".Length + 1);
 
             int errorCode = 0;
