@@ -261,7 +261,8 @@ namespace PriveVel
 
             // Skips ERR plus exactly one separator character. For example, ">ERR 23\r" trims to
             // "ERR 23" and leaves "23", giving 23. "ERROR 5" leaves "OR 5", which fails to parse
-            // and gives 0.
+            // and gives 0. Nothing after ERR gives 0 too.
+            if (error.Length < erroNoPosition + "ERR".Length + 1) return 0;
             error = error.Substring(erroNoPosition + "ERR".Length + 1);
 
             int errorCode = 0;
