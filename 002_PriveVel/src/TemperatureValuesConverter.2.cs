@@ -18,7 +18,7 @@ namespace PriveVel
            double ret;
            double remainder = 1.0 - controllerSample / 4096.0;
            double resistanceRatio = controllerSample / (4096.0 * remainder);
-           double logRatio = Math.Log(resistanceRatio);
+           double logRatio = Math.Log(resistanceRatio * VALUE3 / VALUE1);
            double inverseKelvin = logRatio / VALUE2 + 0.003355704697986577;
            ret = 1.0 / inverseKelvin - 273.0;
 
