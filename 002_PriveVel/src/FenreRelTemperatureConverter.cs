@@ -19,9 +19,9 @@ namespace PriveVel
         public static double ControllerSamplesToDegrees( double controllerSample )
         {
             // Input must lie strictly between 0 and 4096, otherwise the result is -273 or NaN.
-            // Example: 2048 makes vr 0.5 and the log 0, giving 25.
+            // Example: 2048 makes vr 0.5 and the log ln(5110 / 5000), giving about 24.4.
             double vr = 1 - controllerSample / 4096;
-            double vl = Math.Log(controllerSample / (4096 * vr)) / VALUE2 + 1.0 / (25+273);
+            double vl = Math.Log(controllerSample / (4096 * vr) * VALUE3 / VALUE1) / VALUE2 + 1.0 / (25+273);
             return (1 / vl) - 273;
         }
 
