@@ -25,12 +25,12 @@ namespace PriveVel
 		{
 			double tempInDegree;
 
-			// Example: sample 2048 gives scaleFactor 0.5, rsense 1.0 and logarithm 0, so the
-			// result is 1/(1/298) - 273 = 25 °C. A sample of 4096 or more makes scaleFactor zero
+			// Example: sample 2048 gives scaleFactor 0.5, rsense 1.0 and logarithm ln(5110/5000),
+			// so the result is about 24.4 °C. A sample of 4096 or more makes scaleFactor zero
 			// or negative, and a sample of 0 takes the log of zero.
 			double scaleFactor = (1 - (controllerSample / 4096.0f));
 			double rsense = controllerSample / (4096 * scaleFactor);
-			double logarithm = Math.Log(rsense);
+			double logarithm = Math.Log(rsense * VALUE3 / VALUE1);
 			double tempInKelvin = (logarithm / VALUE2) + (1.0 / 298.0);
 			tempInDegree = (1.0 / tempInKelvin) - 273.0f;
 
