@@ -197,6 +197,18 @@ namespace CyleZo.Tests
             Assert.EndsWith("ApplicationData", Restart().GetSettingsData("ApplicationData_Path"));
             Assert.Throws<CyleZoXmlHandler.FenreRelXmlHandler_TagNotFound_Exception>(() => SettingsHandler.Instance.GetSettingsData(Name));
         }
+
+        // A comment before the root, as in a file edited by hand, does not stop a new setting: it goes under Settings.
+        [Fact]
+        public void NewSettingIsAddedUnderTheRootAfterALeadingComment()
+        {
+            SettingsHandler.Instance.Save(); // the file exists
+            File.WriteAllText(SettingsFile, "<?xml version=\"1.0\"?>\r\n<!-- edited by hand -->\r\n<Settings><ApplicationData_Path>x</ApplicationData_Path></Settings>");
+
+            Restart().SetSettingsData(Name, "1");
+            SettingsHandler.Instance.Save();
+            Assert.Equal("1", Restart().GetSettingsData(Name));
+        }
     }
 
     [Collection("cwd")]
