@@ -211,6 +211,18 @@ namespace CyleZo.Tests
         }
     }
 
+    // The status bar's power-stage temperature (PwrTemp, product type 1) turns the drive's raw sample into degrees;
+    // PwrTemp names WPF brushes, the conversion runs here.
+    public class TemperatureTests
+    {
+        // The sample the drive gives for a temperature reads back as that temperature.
+        [Fact]
+        public void SampleReadsBackAsItsTemperature()
+        {
+            Assert.Equal(25.0, TemperatureValuesConverter.ControllerSamplesToDegrees(TemperatureValuesConverter.DegreesToControllerSamples(25.0)), 6);
+        }
+    }
+
     [Collection("cwd")]
     public class ProductsTests
     {
