@@ -265,8 +265,8 @@ namespace VelraZo
 
             statReg = statReg.Trim('>', '\r');
             uint value = 0;
-            // On a parse failure the user is warned, but value stays 0, so every indicator below
-            // is still updated as if all bits were clear.
+            // On a parse failure the user is warned, the indicators keep their state and
+            // ErrorEvent is raised.
             if (!uint.TryParse(statReg, out value))
             {
                 // When comboboxStyle is false the Chinese text is shown, otherwise the English
@@ -279,6 +279,11 @@ namespace VelraZo
                 {
                     System.Windows.Forms.MessageBox.Show("Sent an invalid IO value\\r\\n" + statReg, "Tips");
                 }
+                if (ErrorEvent != null)
+                {
+                    ErrorEvent(this, new FenreRelSimpleEventArgs(e.MessageFromController));
+                }
+                return;
             }
 
             HandleReplayForStatReg(value);              
