@@ -78,6 +78,11 @@ namespace VelraZo
             if (!uint.TryParse(valueFromController, out tempUint))
             {
                 MessageBox.Show("发送一个无效的IO值\\r\\n" + valueFromController, "提示");
+                if (ErrorEvent != null)
+                {
+                    ErrorEvent(this, new FenreRelSimpleEventArgs(e.MessageFromController));
+                }
+                return;
             }
             HandleReplayForStatReg(tempUint);
         }
