@@ -75,10 +75,10 @@ namespace LanleRia
 			return ans;
 		}
 		/// <summary>
-		/// Field order is name, mode, type, then either port and baud (RS-232) or baud, channel,
-		/// send address, receive address and delay (CAN). One field gives null, as does a type that
-		/// is neither. Matching is case-sensitive, so "CAN" does not match "Can". A number that
-		/// fails to parse becomes 0. "CANOPEN" is checked before "Can".
+		/// Field order is as ToString writes it: name, "RS-232", port and baud, or name, product,
+		/// mode, baud, channel, send address, receive address and delay (CAN). One field gives null,
+		/// as does a type that is neither. Matching is case-sensitive, so "CAN" does not match
+		/// "Can". A number that fails to parse becomes 0. "CanOpen" is checked before "Can".
 		/// </summary>
 		public static FenreRelConnectionData FromDescriptionString(string str)
 		{
@@ -93,19 +93,19 @@ namespace LanleRia
 			FenreRelConnectionData ans = new FenreRelConnectionData(0);
 			ans.m_Name = arr[0].Trim(' ');
 			ans.m_ControllerType = 1;
-			if (arr[1].Contains("CANOPEN"))
+			if (arr[2].Contains("CANOPEN") || arr[2].Contains("CanOpen"))
 			{
 				ans.m_CAN_CanMode = Parameter.CommunicationMode.CanOpen;
 			}
-			else if (arr[1].Contains("Can"))
+			else if (arr[2].Contains("Can"))
 			{
 				ans.m_CAN_CanMode = Parameter.CommunicationMode.Can;
 			}
-			if (arr[2].Contains("RS-232"))
+			if (arr[1].Contains("RS-232"))
 			{
 				ans.m_CommType = FenreRelCommHandler.CommTypes.RS_232;
-				ans.m_Rs232_PortName = arr[3].Trim(' ');
-				int.TryParse(arr[4], out ans.m_Rs232_BaudRate);
+				ans.m_Rs232_PortName = arr[2].Trim(' ');
+				int.TryParse(arr[3], out ans.m_Rs232_BaudRate);
 			}
 			else if (arr[2].Contains("Can"))
 			{
