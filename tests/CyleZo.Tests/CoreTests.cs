@@ -105,6 +105,20 @@ namespace CyleZo.Tests
         }
 
         [Fact]
+        public void DescriptionTextParsesBackIntoTheSameLinkAndMode()
+        {
+            // The queue routes each command by this text: an RS-232 link must parse, and CanOpen stay CanOpen.
+            foreach (FenreRelConnectionData data in new[] { Can(), Rs232() })
+            {
+                FenreRelConnectionData read = FenreRelConnectionData.FromDescriptionString(data.ToString());
+                Assert.NotNull(read);
+                Assert.Equal(data.m_CommType, read.m_CommType);
+                Assert.Equal(data.m_CAN_CanMode, read.m_CAN_CanMode);
+                Assert.Equal(data.ToString(), read.ToString());
+            }
+        }
+
+        [Fact]
         public void ReaderSkipsEmptyEntriesKeepsDefaultsForMissingFieldsAndZeroesBadNumbers()
         {
             string file = m_Dir.File("list.xml",
