@@ -40,7 +40,8 @@ namespace CyleZo
         private void ml()
         {
             string hex;
-            hex = (Convert.ToInt32(txt_13.Text)).ToString("X5");
+            int.TryParse(txt_13.Text, out int n13);
+            hex = n13.ToString("X5");
             string s = hex.Substring(0, 1);
 
 
