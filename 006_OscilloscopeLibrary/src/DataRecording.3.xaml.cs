@@ -574,10 +574,9 @@ namespace OscilloscopeLibrary
         }
         public int GetRecordingLength()
         {
-            // Here the rounding offset is added but the gap is not truncated to whole ticks.
-            // Results can therefore differ slightly from the values StartSendingDataToController
-            // sends. For example, 2.1 ms at 4000 Hz gives 8.9 here, but 8 there.
-            double timeGap = RecordingGap / 1000 * FenreRelControllerIdentityContainer.Instance.CurrentLoopSampleRate + 0.5;
+            // The gap is rounded to whole ticks as StartSendingDataToController does, so the
+            // length matches the one sent. For example, 2.1 ms at 4000 Hz gives 8 ticks.
+            double timeGap = (int)(RecordingGap / 1000 * FenreRelControllerIdentityContainer.Instance.CurrentLoopSampleRate + 0.5);
             int length = (int)RecordingPriod;
             if (timeGap != 0)
                 length = (int)(RecordingPriod / (timeGap / FenreRelControllerIdentityContainer.Instance.CurrentLoopSampleRate) + 0.5);
