@@ -105,6 +105,20 @@ namespace CyleZo.Tests
         }
 
         [Fact]
+        public void DescriptionTextParsesBackIntoTheSameLinkAndMode()
+        {
+            // The queue routes each command by this text: an RS-232 link must parse, and CanOpen stay CanOpen.
+            foreach (FenreRelConnectionData data in new[] { Can(), Rs232() })
+            {
+                FenreRelConnectionData read = FenreRelConnectionData.FromDescriptionString(data.ToString());
+                Assert.NotNull(read);
+                Assert.Equal(data.m_CommType, read.m_CommType);
+                Assert.Equal(data.m_CAN_CanMode, read.m_CAN_CanMode);
+                Assert.Equal(data.ToString(), read.ToString());
+            }
+        }
+
+        [Fact]
         public void ReaderSkipsEmptyEntriesKeepsDefaultsForMissingFieldsAndZeroesBadNumbers()
         {
             string file = m_Dir.File("list.xml",
@@ -196,6 +210,30 @@ namespace CyleZo.Tests
 
             Assert.EndsWith("ApplicationData", Restart().GetSettingsData("ApplicationData_Path"));
             Assert.Throws<CyleZoXmlHandler.FenreRelXmlHandler_TagNotFound_Exception>(() => SettingsHandler.Instance.GetSettingsData(Name));
+        }
+
+        // A comment before the root, as in a file edited by hand, does not stop a new setting: it goes under Settings.
+        [Fact]
+        public void NewSettingIsAddedUnderTheRootAfterALeadingComment()
+        {
+            SettingsHandler.Instance.Save(); // the file exists
+            File.WriteAllText(SettingsFile, "<?xml version=\"1.0\"?>\r\n<!-- edited by hand -->\r\n<Settings><ApplicationData_Path>x</ApplicationData_Path></Settings>");
+
+            Restart().SetSettingsData(Name, "1");
+            SettingsHandler.Instance.Save();
+            Assert.Equal("1", Restart().GetSettingsData(Name));
+        }
+    }
+
+    // The status bar's power-stage temperature (PwrTemp, product type 1) turns the drive's raw sample into degrees;
+    // PwrTemp names WPF brushes, the conversion runs here.
+    public class TemperatureTests
+    {
+        // The sample the drive gives for a temperature reads back as that temperature.
+        [Fact]
+        public void SampleReadsBackAsItsTemperature()
+        {
+            Assert.Equal(25.0, TemperatureValuesConverter.ControllerSamplesToDegrees(TemperatureValuesConverter.DegreesToControllerSamples(25.0)), 6);
         }
     }
 
