@@ -6,14 +6,14 @@ using Xunit;
 
 namespace CyleZo.Tests
 {
-    /// <summary>The data files shipped in 004_CyleZo/CyleZoDriver, found from the test's folder upward.</summary>
+    /// <summary>The data files shipped in CyleZo/CyleZoDriver, found from the test's folder upward.</summary>
     internal static class Shipped
     {
         public static string File(string relative)
         {
             for (DirectoryInfo dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); dir != null; dir = dir.Parent)
             {
-                string path = Path.Combine(dir.FullName, "004_CyleZo", "CyleZoDriver", relative);
+                string path = Path.Combine(dir.FullName, "CyleZo", "CyleZoDriver", relative);
                 if (System.IO.File.Exists(path))
                     return path;
             }
