@@ -87,8 +87,8 @@ namespace CyleZo
                     }
 
                 }
-                OscilloscopeLibrary.DataRecording.instance.switchWindowType((char)LanleRia.Parameter.GetData[62][0],
-                    (char)LanleRia.Parameter.GetData[63][0]);
+                OscilloscopeLibrary.DataRecording.instance.switchWindowType(LanleRia.Parameter.GetData[62][0],
+                    LanleRia.Parameter.GetData[63][0]);
                 // This Sleep runs inside the invoked action, so it holds the UI thread for 2 s.
                 System.Threading.Thread.Sleep(2000);
                 this.Dispatcher.Invoke(new Action(() =>
@@ -161,8 +161,8 @@ namespace CyleZo
                         LanleRia.Parameter.GetData[i] = "0";
                     }
                 }
-                OscilloscopeLibrary.DataRecording.instance.switchWindowType((char)LanleRia.Parameter.GetData[62][0],
-                    (char)LanleRia.Parameter.GetData[63][0]);
+                OscilloscopeLibrary.DataRecording.instance.switchWindowType(LanleRia.Parameter.GetData[62][0],
+                    LanleRia.Parameter.GetData[63][0]);
                 System.Threading.Thread.Sleep(2000);
                 this.Dispatcher.Invoke(new Action(() =>
                 {
