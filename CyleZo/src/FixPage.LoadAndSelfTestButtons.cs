@@ -429,8 +429,8 @@ namespace CyleZo
                         string sDevicetype = "";
                         string sCodertype = "";
                         string sBearingtype = "";
-                        GetDeviceType(Convert.ToString(add.Substring(0, 1)), Convert.ToString(add.Substring(2, 1)),
-                            Convert.ToString(add.Substring(3, 1)), Convert.ToString(add.Substring(4, 1)), out sModel, out sDevicetype, out sCodertype, out sBearingtype);
+                        GetDeviceType(add.Substring(0, 1), add.Substring(2, 1),
+                            add.Substring(3, 1), add.Substring(4, 1), out sModel, out sDevicetype, out sCodertype, out sBearingtype);
 
                         if (sModel != "" && sDevicetype != "" && sCodertype != "" && sBearingtype != "")
                         {
