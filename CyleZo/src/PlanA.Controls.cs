@@ -384,7 +384,7 @@ namespace CyleZo
 
             tbox_status = AddTextBox();
             DataRecording = AddElement(new OscilloscopeLibrary.DataRecording());
-            ((FrameworkElement)DataRecording).Loaded += DataRecording_Loaded;
+            DataRecording.Loaded += DataRecording_Loaded;
             cMax = AddLabel();
             cMin = AddLabel();
             cPeak = AddLabel();
