@@ -208,8 +208,7 @@ namespace CyleZo
                 // The element name is the top-level suffix, such as "com", or "other" when none of
                 // the listed suffixes appear.
                 string strSon = GetDomain(str);
-                string strLinks = str;
-                Writer.WriteElementString(strSon, null, strLinks);
+                Writer.WriteElementString(strSon, null, str);
             }
 
 
