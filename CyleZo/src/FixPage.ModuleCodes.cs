@@ -31,7 +31,7 @@ namespace CyleZo
         public static int m_eRobGearation = 0;
         public static int m_Test = 0;
         public static int m_ModelType = 0;
-        public static int m_xxxx = 0;
+        public static int m_SemiClosedLoop = 0;
         public static int DeformMotorRang = 0;
         private static string TargetStat = "";
         public static string[] PValue =new string[] {"","","","","","",""};

@@ -495,7 +495,7 @@ namespace CyleZo
             breaknum = Convert.ToInt32(XmlReader.readNodeValue(xmlpath, "初测界面//刹车测试保持电压降低步长", reValue));
             m_Test = Convert.ToInt32(XmlReader.readNodeValue(xmlpath, "初测界面//单项测试", reValue));
             m_ModelType = Convert.ToInt32(XmlReader.readNodeValue(xmlpath, "初测界面//模组类型", reValue));
-            m_xxxx = Convert.ToInt32(XmlReader.readNodeValue(xmlpath, "初测界面//半闭环", reValue));
+            m_SemiClosedLoop = Convert.ToInt32(XmlReader.readNodeValue(xmlpath, "初测界面//半闭环", reValue));
         }
 
         //电机选型
@@ -510,7 +510,7 @@ namespace CyleZo
             Testing.SelectedIndex = m_Test;
             COB_User.SelectedIndex = m_ModelType;
             // Only the value 1 checks CHK_A, and any other value clears it.
-            if (m_xxxx == 1)
+            if (m_SemiClosedLoop == 1)
             {
                 CHK_A.IsChecked = true;
             }
