@@ -54,14 +54,14 @@ namespace CyleZo
                 m_manual.Show();
             }
 
-            string x1 = "", x2 = "";
+            string defaultValue = "", flashProgramPath = "";
 
             // The flashing program starts whether or not the manual window opened.
-            x2 = XmlReader.readNodeValue(newpath, "PCBA//烧录程序启动路径", x1);
+            flashProgramPath = XmlReader.readNodeValue(newpath, "PCBA//烧录程序启动路径", defaultValue);
             try
             {
                 // Start failures are swallowed, so a bad configured path shows no message.
-                System.Diagnostics.Process.Start(x2);
+                System.Diagnostics.Process.Start(flashProgramPath);
             }
             catch
             {
@@ -72,11 +72,11 @@ namespace CyleZo
         {
             if (LanleRia.Parameter.newflag2 == false)
             {
-                ParametersView m_manual = new ParametersView();
-                m_manual.WindowStartupLocation = WindowStartupLocation.Manual;
-                m_manual.Left = 0;
-                m_manual.Top = 0;
-                m_manual.Show();
+                ParametersView parametersView = new ParametersView();
+                parametersView.WindowStartupLocation = WindowStartupLocation.Manual;
+                parametersView.Left = 0;
+                parametersView.Top = 0;
+                parametersView.Show();
             }
         }
 
