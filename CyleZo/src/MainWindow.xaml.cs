@@ -140,8 +140,8 @@ namespace CyleZo
             try
             {
                 // 创建实例
-                LCYKZE033 _LCYKZE033 = new LCYKZE033();
-                _LCYKZE033.softwareUniqueCheck();
+                LCYKZE033 uniqueCheck = new LCYKZE033();
+                uniqueCheck.softwareUniqueCheck();
                 InitializeComponent();
                 m_FenreRelCanWrapperPro = new FenreRelCanWrapperPro();
 
