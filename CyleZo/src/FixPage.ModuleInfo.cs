@@ -105,8 +105,8 @@ namespace CyleZo
                     XmlReader.ContrastXml_(Fixpath, "Parameter2");
                     // DeviceType takes the key of the last entry whose value equals txt_101. With
                     // no match it keeps its previous value.
-                    foreach (var aa in Parameter.xmlDic2)
-                    { if (aa.Value == txt_101.Text) { DeviceType = aa.Key; } }
+                    foreach (var entry in Parameter.xmlDic2)
+                    { if (entry.Value == txt_101.Text) { DeviceType = entry.Key; } }
 
                     // The XML keys are Chinese generation names, mapped here to the identifiers
                     // the comparison uses. Other keys pass through unchanged.
@@ -119,8 +119,8 @@ namespace CyleZo
             else if ((txt_sNo.Text.Length != 10 && txt_sNo.Text.Length != 11) || txt_sNo.Text.ToUpper().Contains("EROB"))
             {
                 XmlReader.ContrastXml_(Fixpath, "Parameter2");
-                foreach (var aa in Parameter.xmlDic2)
-                { if (aa.Value == txt_101.Text) { DeviceType = aa.Key; } }
+                foreach (var entry in Parameter.xmlDic2)
+                { if (entry.Value == txt_101.Text) { DeviceType = entry.Key; } }
                 if (DeviceType == "二代电机") { DeviceType = "2ndMotor"; }
                 else if (DeviceType == "三代电机") { DeviceType = "3ndMotor"; }
                 else if (DeviceType == "六代电机") { DeviceType = "6ndMotor"; }

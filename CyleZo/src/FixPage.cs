@@ -48,13 +48,13 @@ namespace CyleZo
             // The loops below read whatever ContrastXml_ has just placed in xmlDic2. The loop does
             // not break, so the last matching entry wins.
             XmlReader.ContrastXml_(Fixpath, "Parameter1");
-            foreach (var das in Parameter.xmlDic2)
+            foreach (var entry in Parameter.xmlDic2)
             {
-                if (das.Value == txt_100.Text)
+                if (entry.Value == txt_100.Text)
                 {
                     // User is the second character of the matching key. For example, a key "X7"
                     // gives "7".
-                    User = das.Key.Substring(1, 1);
+                    User = entry.Key.Substring(1, 1);
                 }
             }
             // Serial check: longer than nine characters, containing "EROB" in any case, with a
@@ -66,11 +66,11 @@ namespace CyleZo
                     String value1 = txt_sNo.Text.Substring(8, 1);
 
                     XmlReader.ContrastXml_(Fixpath, "Parameter2");
-                    foreach (var das in Parameter.xmlDic2)
+                    foreach (var entry in Parameter.xmlDic2)
                     {
-                        if (das.Value == txt_101.Text)
+                        if (entry.Value == txt_101.Text)
                         {
-                            DeviceType = das.Key;
+                            DeviceType = entry.Key;
                         }
                     }
                     // Chinese generation names are mapped to the English folder names. Any other
@@ -99,11 +99,11 @@ namespace CyleZo
             else
             {
                 XmlReader.ContrastXml_(Fixpath, "Parameter2");
-                foreach (var das in Parameter.xmlDic2)
+                foreach (var entry in Parameter.xmlDic2)
                 {
-                    if (das.Value == txt_101.Text)
+                    if (entry.Value == txt_101.Text)
                     {
-                        DeviceType = das.Key;
+                        DeviceType = entry.Key;
                     }
                 }
                 if (DeviceType == "二代电机")
@@ -207,11 +207,11 @@ namespace CyleZo
                 XmlReader.EstimateType(Fixpath, "Parameter6", this.txt_105.Text, this.txt_106.Text, this.txt_107.Text, out eRobType);
             }
             XmlReader.ContrastXml_(Fixpath, "Parameter3");
-            foreach (var das in Parameter.xmlDic2)
+            foreach (var entry in Parameter.xmlDic2)
             {
-                if (das.Value == txt_102.Text)
+                if (entry.Value == txt_102.Text)
                 {
-                    Reduction = das.Key;
+                    Reduction = entry.Key;
                 }
             }
             // The first character of the key is dropped. An empty key is left empty, so no test
@@ -823,35 +823,35 @@ namespace CyleZo
             string Load = System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "CyleZoDriver\\eRobInfo.xml");
             Parameter.xmlDic2.Clear();
             XmlReader.ContrastXml_(Load, "Parameter1");
-            foreach (var das in Parameter.xmlDic2)
+            foreach (var entry in Parameter.xmlDic2)
             {
-                if (das.Key == "S" + p1)
+                if (entry.Key == "S" + p1)
                 {
-                    num1 = das.Value;
+                    num1 = entry.Value;
                 }
             }
             XmlReader.ContrastXml_(Load, "Parameter3");
-            foreach (var das in Parameter.xmlDic2)
+            foreach (var entry in Parameter.xmlDic2)
             {
-                if (das.Key == "S" + p2)
+                if (entry.Key == "S" + p2)
                 {
-                    num2 = das.Value;
+                    num2 = entry.Value;
                 }
             }
             XmlReader.ContrastXml_(Load, "Parameter4");
-            foreach (var das in Parameter.xmlDic2)
+            foreach (var entry in Parameter.xmlDic2)
             {
-                if (das.Key == "S" + p3)
+                if (entry.Key == "S" + p3)
                 {
-                    num3 = das.Value;
+                    num3 = entry.Value;
                 }
             }
             XmlReader.ContrastXml_(Load, "Parameter5");
-            foreach (var das in Parameter.xmlDic2)
+            foreach (var entry in Parameter.xmlDic2)
             {
-                if (das.Key == "S" + p4)
+                if (entry.Key == "S" + p4)
                 {
-                    num4 = das.Value;
+                    num4 = entry.Value;
                 }
             }
 
@@ -873,45 +873,45 @@ namespace CyleZo
             string Load = System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "CyleZoDriver\\eRobInfo.xml");
             Parameter.xmlDic2.Clear();
             XmlReader.ContrastXml_(Load, "Parameter1");
-            foreach (var das in Parameter.xmlDic2)
+            foreach (var entry in Parameter.xmlDic2)
             {
-                if (das.Value == p1)
+                if (entry.Value == p1)
                 {
-                    num1 = das.Key.Substring(1, das.Key.Length - 1);
+                    num1 = entry.Key.Substring(1, entry.Key.Length - 1);
                 }
             }
             XmlReader.ContrastXml_(Load, "Parameter2");
-            foreach (var das in Parameter.xmlDic2)
+            foreach (var entry in Parameter.xmlDic2)
             {
                 // Matches TBOX_P3 minus one with "reducer" appended, so "101" looks for
                 // "100reducer". TBOX_P3 must be numeric, or Convert throws.
-                if (das.Value == ((Convert.ToInt32(TBOX_P3.Text)) - 1).ToString() + "reducer")
+                if (entry.Value == ((Convert.ToInt32(TBOX_P3.Text)) - 1).ToString() + "reducer")
                 {
-                    num2 = das.Key.Substring(1, das.Key.Length - 1);
+                    num2 = entry.Key.Substring(1, entry.Key.Length - 1);
                 }
             }
             XmlReader.ContrastXml_(Load, "Parameter3");
-            foreach (var das in Parameter.xmlDic2)
+            foreach (var entry in Parameter.xmlDic2)
             {
-                if (das.Value == p2)
+                if (entry.Value == p2)
                 {
-                    num3 = das.Key.Substring(1, das.Key.Length - 1);
+                    num3 = entry.Key.Substring(1, entry.Key.Length - 1);
                 }
             }
             XmlReader.ContrastXml_(Load, "Parameter4");
-            foreach (var das in Parameter.xmlDic2)
+            foreach (var entry in Parameter.xmlDic2)
             {
-                if (das.Value == p3)
+                if (entry.Value == p3)
                 {
-                    num4 = das.Key.Substring(1, das.Key.Length - 1);
+                    num4 = entry.Key.Substring(1, entry.Key.Length - 1);
                 }
             }
             XmlReader.ContrastXml_(Load, "Parameter5");
-            foreach (var das in Parameter.xmlDic2)
+            foreach (var entry in Parameter.xmlDic2)
             {
-                if (das.Value == p4)
+                if (entry.Value == p4)
                 {
-                    num5 = das.Key.Substring(1, das.Key.Length - 1);
+                    num5 = entry.Key.Substring(1, entry.Key.Length - 1);
                 }
             }
 
