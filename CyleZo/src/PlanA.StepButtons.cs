@@ -694,46 +694,46 @@ namespace CyleZo
             String xmlPath2 = System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, @"CyleZoDriver\eRobInfo.xml");
             Parameter.xmlDic2.Clear();
             XmlReader.ContrastXml_(xmlPath2, "Parameter1");
-            foreach (KeyValuePair<string, string> xd in Parameter.xmlDic2)
+            foreach (KeyValuePair<string, string> entry in Parameter.xmlDic2)
             {
-                if (xd.Value == p1)
+                if (entry.Value == p1)
                 {
                     // If several entries match, the last one enumerated wins.
-                    num1 = xd.Key.Substring(1, xd.Key.Length - 1);
+                    num1 = entry.Key.Substring(1, entry.Key.Length - 1);
                 }
             }
             XmlReader.ContrastXml_(xmlPath2, "Parameter2");
-            foreach (KeyValuePair<string, string> xd in Parameter.xmlDic2)
+            foreach (KeyValuePair<string, string> entry in Parameter.xmlDic2)
             {
                 // The gear ratio is matched against the Select_gearation box directly, not against
                 // a parameter.
-                if (xd.Value == Select_gearation.Text)
+                if (entry.Value == Select_gearation.Text)
                 {
-                    num2 = xd.Key.Substring(1, xd.Key.Length - 1);
+                    num2 = entry.Key.Substring(1, entry.Key.Length - 1);
                 }
             }
             XmlReader.ContrastXml_(xmlPath2, "Parameter3");
-            foreach (KeyValuePair<string, string> xd in Parameter.xmlDic2)
+            foreach (KeyValuePair<string, string> entry in Parameter.xmlDic2)
             {
-                if (xd.Value == p2)
+                if (entry.Value == p2)
                 {
-                    num3 = xd.Key.Substring(1, xd.Key.Length - 1);
+                    num3 = entry.Key.Substring(1, entry.Key.Length - 1);
                 }
             }
             XmlReader.ContrastXml_(xmlPath2, "Parameter4");
-            foreach (KeyValuePair<string, string> xd in Parameter.xmlDic2)
+            foreach (KeyValuePair<string, string> entry in Parameter.xmlDic2)
             {
-                if (xd.Value == p3)
+                if (entry.Value == p3)
                 {
-                    num4 = xd.Key.Substring(1, xd.Key.Length - 1);
+                    num4 = entry.Key.Substring(1, entry.Key.Length - 1);
                 }
             }
             XmlReader.ContrastXml_(xmlPath2, "Parameter5");
-            foreach (KeyValuePair<string, string> xd in Parameter.xmlDic2)
+            foreach (KeyValuePair<string, string> entry in Parameter.xmlDic2)
             {
-                if (xd.Value == p4)
+                if (entry.Value == p4)
                 {
-                    num5 = xd.Key.Substring(1, xd.Key.Length - 1);
+                    num5 = entry.Key.Substring(1, entry.Key.Length - 1);
                 }
             }
         }
@@ -949,11 +949,11 @@ namespace CyleZo
             Parameter.AtestList.Clear();
             XmlReader.GetXMLKV(Parameter.xmlPath, "写入初始化参数");
 
-            foreach (KeyValuePair<string, string> xvwd in Parameter.xmlDic)
+            foreach (KeyValuePair<string, string> entry in Parameter.xmlDic)
             {
-                if (xvwd.Key == "BreakVoltL")
+                if (entry.Key == "BreakVoltL")
                 {
-                    m_curr = Convert.ToInt32(xvwd.Value) * 100 / 65535;
+                    m_curr = Convert.ToInt32(entry.Value) * 100 / 65535;
                 }
             }
             // A non-numeric text makes Convert.ToInt32 throw. Zero is replaced by a step of 35.
@@ -1044,11 +1044,11 @@ namespace CyleZo
             Parameter.testLnumber = 0;
             Parameter.AtestList.Clear();
             XmlReader.GetXMLKV(Parameter.xmlPath, "写入初始化参数");
-            foreach (KeyValuePair<string, string> xvwd in Parameter.xmlDic)
+            foreach (KeyValuePair<string, string> entry in Parameter.xmlDic)
             {
-                if (xvwd.Key == "BreakVoltL")
+                if (entry.Key == "BreakVoltL")
                 {
-                    m_curr = Convert.ToInt32(xvwd.Value) * 100 / 65535;
+                    m_curr = Convert.ToInt32(entry.Value) * 100 / 65535;
                 }
             }
             int m_kcurr = Convert.ToInt32(Tbox_BreakVolless.Text);
