@@ -424,13 +424,13 @@ namespace CyleZo
                     if (Convert.ToInt32(txt_13.Text) > 69904)
                     {
                         int value2 = Convert.ToInt32(txt_13.Text);
-                        string add = value2.ToString("X5");
+                        string hex = value2.ToString("X5");
                         string sModel = "";
                         string sDevicetype = "";
                         string sCodertype = "";
                         string sBearingtype = "";
-                        GetDeviceType(add.Substring(0, 1), add.Substring(2, 1),
-                            add.Substring(3, 1), add.Substring(4, 1), out sModel, out sDevicetype, out sCodertype, out sBearingtype);
+                        GetDeviceType(hex.Substring(0, 1), hex.Substring(2, 1),
+                            hex.Substring(3, 1), hex.Substring(4, 1), out sModel, out sDevicetype, out sCodertype, out sBearingtype);
 
                         if (sModel != "" && sDevicetype != "" && sCodertype != "" && sBearingtype != "")
                         {
@@ -500,7 +500,7 @@ namespace CyleZo
                             // digit leaves the model empty. txt_sNo is not rewritten in this
                             // branch.
                             string sModel2 = "";
-                            switch (add.Substring(0, 1))
+                            switch (hex.Substring(0, 1))
                             {
                                 case "1":
                                     sModel2 = "070";
@@ -572,8 +572,8 @@ namespace CyleZo
                 try
                 {
                     int value = Convert.ToInt32(txt_13.Text);
-                    string add = value.ToString("X5");
-                    switch (add.Substring(0, 1))
+                    string hex = value.ToString("X5");
+                    switch (hex.Substring(0, 1))
                     {
                         case "1":
                             eRobType = "70";
@@ -602,7 +602,7 @@ namespace CyleZo
                         default:
                             break;
                     }
-                    switch (add.Substring(3, 1))
+                    switch (hex.Substring(3, 1))
                     {
                         case "1":
                             break;
