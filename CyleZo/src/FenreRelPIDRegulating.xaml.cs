@@ -1021,8 +1021,8 @@ namespace CyleZo
                 {
                     try
                     {
-                        double a = (double)Convert.ToDouble(this.txt_Vel_FFWfactor.Text);
-                        double b = (double)Convert.ToDouble(this.txt_Vel_FFWfactor_input.Text);
+                        double a = Convert.ToDouble(this.txt_Vel_FFWfactor.Text);
+                        double b = Convert.ToDouble(this.txt_Vel_FFWfactor_input.Text);
                         // The two boxes update each other; skipping when they already agree within
                         // half a raw unit stops the pair from rewriting each other back and forth.
                         if (Math.Abs(a - (b * 163.84)) < 0.5)
@@ -1062,8 +1062,8 @@ namespace CyleZo
                 {
                     try
                     {
-                        double a = (double)Convert.ToDouble(this.txt_Vel_FFWfactor.Text);
-                        double b = (double)Convert.ToDouble(this.txt_Vel_FFWfactor_input.Text);
+                        double a = Convert.ToDouble(this.txt_Vel_FFWfactor.Text);
+                        double b = Convert.ToDouble(this.txt_Vel_FFWfactor_input.Text);
                         if (Math.Abs(a - (b * 163.84)) < 0.5)
                         {
 
