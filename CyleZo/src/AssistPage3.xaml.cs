@@ -780,10 +780,9 @@ namespace CyleZo
 
         public void CloseOsci()
         {
-            Oscilloscope p1 = m_Osci;
-            if (p1 != null)
+            if (m_Osci != null)
             {
-                p1.Close();
+                m_Osci.Close();
             }
         }
 
