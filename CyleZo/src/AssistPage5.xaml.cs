@@ -85,9 +85,9 @@ namespace CyleZo
                 System.Diagnostics.Process.GetProcessesByName("ecoder_UI").ToList().Clear();
                 return;
             }
-            string ipStringDefault = "";
+            string defValue = "";
             // The tool's path comes from the same settings file as the step number.
-            string path = XmlReader.readNodeValue(newpath, "PCBA//编码器上位机路径", ipStringDefault); 
+            string path = XmlReader.readNodeValue(newpath, "PCBA//编码器上位机路径", defValue); 
             try
             {
                 System.Diagnostics.Process.Start(path);
@@ -134,9 +134,9 @@ namespace CyleZo
             Save_Timer.Interval = TimeSpan.FromMilliseconds(40);
             Save_Timer.Tick += new EventHandler(SaveTimer_Start);
             BindButton();
-            string ipStringDefault = "0";
+            string defValue = "0";
             int stepValue = 0;
-            int.TryParse(XmlReader.readNodeValue(newpath, "质检界面//编码器测试步骤", ipStringDefault), out stepValue);
+            int.TryParse(XmlReader.readNodeValue(newpath, "质检界面//编码器测试步骤", defValue), out stepValue);
             // BindButton must run first because Setgreen looks the buttons up in hst.
             Setgreen(stepValue);
         }
