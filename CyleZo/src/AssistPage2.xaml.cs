@@ -746,8 +746,8 @@ namespace CyleZo
         /// </summary>
         private void readConfigFiles()
         {
-            string ReadXmlpathspResult = "0";
-            setpNum = Convert.ToInt32(XmlReader.readNodeValue(xmlpath, @"编码器校准与测量界面//步骤", ReadXmlpathspResult));
+            string defValue = "0";
+            setpNum = Convert.ToInt32(XmlReader.readNodeValue(xmlpath, @"编码器校准与测量界面//步骤", defValue));
         }
 
         #endregion
