@@ -921,7 +921,6 @@ namespace CyleZo
         #endregion
         private void ForceToZero()
         {
-            DispatcherTimer dt = new DispatcherTimer();
             txt_ForcetoZeroTime.Text = (int.Parse(txt_ForcetoZeroTimetentimes.Text) / 10).ToString();
             txt_ForcetoZeroTimetentimes.Foreground = Brushes.Black;
             m_MotionGeneralServices = new MotionGeneralServices();
