@@ -1606,7 +1606,7 @@ namespace CyleZo
             int.TryParse(e.Message, out Velocity_Status);
             if (Velocity_Status == 0)
             {
-                m_JoggingMoveForward.Start(Axis, 0);
+                m_JoggingMoveForward.Start(Axis, MoveTypeEnum.Continuous);
             }
         }
 
@@ -2070,11 +2070,11 @@ namespace CyleZo
 
             if (roundtrip)
             {
-                m_MotionGeneralServices.SetMotionMode(m_Axis, 2);
+                m_MotionGeneralServices.SetMotionMode(m_Axis, MoveTypeEnum.RoundTrip);
             }
             else
             {
-                m_MotionGeneralServices.SetMotionMode(m_Axis, 1);
+                m_MotionGeneralServices.SetMotionMode(m_Axis, MoveTypeEnum.ProfiledRelative);
             }
             m_MotionGeneralServices.MotorOn(m_Axis);
             m_MotionGeneralServices.Begin(m_Axis);
@@ -2096,7 +2096,7 @@ namespace CyleZo
             m_CommandListSender.Send(m_MessagesList, true);
 
             m_MotionGeneralServices.GetMotionStat(m_Axis);
-            m_MotionGeneralServices.SetMotionMode(m_Axis, 0);
+            m_MotionGeneralServices.SetMotionMode(m_Axis, MoveTypeEnum.Continuous);
             m_MotionGeneralServices.MotorOn(m_Axis);
             m_MotionGeneralServices.Begin(m_Axis);
         }
