@@ -1352,11 +1352,11 @@ namespace CyleZo
             m_CommandListSender.Send(m_MessagesList, true);
             if (roundtrip)
             {
-                m_MotionGeneralServices.SetMotionMode(m_Axis, 2);
+                m_MotionGeneralServices.SetMotionMode(m_Axis, MoveTypeEnum.RoundTrip);
             }
             else
             {
-                m_MotionGeneralServices.SetMotionMode(m_Axis, 1);
+                m_MotionGeneralServices.SetMotionMode(m_Axis, MoveTypeEnum.ProfiledRelative);
             }
             m_MotionGeneralServices.MotorOn(m_Axis);
             m_MotionGeneralServices.Begin(m_Axis);
@@ -1601,7 +1601,7 @@ namespace CyleZo
                 m_MessagesList.Add(m_Axis + "Decel=" + speedList[1] + "\r");
                 m_CommandListSender.Send(m_MessagesList, true);
                 // Mode 0 is set before MotorOn, and Begin follows 2 s after MotorOn.
-                m_MotionGeneralServices.SetMotionMode("A", 0);
+                m_MotionGeneralServices.SetMotionMode("A", MoveTypeEnum.Continuous);
                 m_MotionGeneralServices.MotorOn("A");
             }
             catch (System.Exception e)
