@@ -2194,7 +2194,7 @@ namespace CyleZo
             m_MessagesList.Add(m_Axis + "RptWait=" + this.txt_Wait.Text + "\r");
             m_CommandListSender.Send(m_MessagesList, true);
               m_MotionGeneralServices.GetMotionStat(m_Axis); //发送读取运动状态命令
-              m_MotionGeneralServices.SetMotionMode(m_Axis, 0);//设定模组种类及驱动方式
+              m_MotionGeneralServices.SetMotionMode(m_Axis, MoveTypeEnum.Continuous);//设定模组种类及驱动方式
               m_MotionGeneralServices.MotorOn(m_Axis);//允许通信驱动
               m_MotionGeneralServices.Begin(m_Axis);//开始运动指令
            
@@ -2215,11 +2215,11 @@ namespace CyleZo
             // single relative move.
             if (roundtrip == true)
             {
-                m_MotionGeneralServices.SetMotionMode(m_Axis, 2);
+                m_MotionGeneralServices.SetMotionMode(m_Axis, MoveTypeEnum.RoundTrip);
             }
             else
             {
-                m_MotionGeneralServices.SetMotionMode(m_Axis, 1);
+                m_MotionGeneralServices.SetMotionMode(m_Axis, MoveTypeEnum.ProfiledRelative);
             }
             m_MotionGeneralServices.MotorOn(m_Axis);
             m_MotionGeneralServices.Begin(m_Axis);
@@ -3307,7 +3307,7 @@ namespace CyleZo
             m_MessagesList.Add(m_Axis + "Decel=" + this.txt_Dec.Text + "\r");
             m_MessagesList.Add(m_Axis + "RptWait=" + this.txt_Wait.Text + "\r");
             m_MotionGeneralServices.GetMotionStat(m_Axis); //发送读取运动状态命令
-            m_MotionGeneralServices.SetMotionMode(m_Axis, 0);//设定模组种类及驱动方式
+            m_MotionGeneralServices.SetMotionMode(m_Axis, MoveTypeEnum.Continuous);//设定模组种类及驱动方式
             m_MotionGeneralServices.MotorOn(m_Axis);//允许通信驱动
             m_MotionGeneralServices.Begin(m_Axis);//开始运动指令
 
