@@ -124,14 +124,14 @@ namespace CyleZo
                 lbVNo.Visibility = Visibility.Collapsed;
                 txt_VersionNum.Visibility = Visibility.Collapsed;
                 //将之下的信息，和整个窗口上移
-                lbHWVer.SetValue(Canvas.TopProperty, Convert.ToDouble(Canvas.GetTop(lbHWVer) - 35));
+                lbHWVer.SetValue(Canvas.TopProperty, Canvas.GetTop(lbHWVer) - 35);
                 // Each row below the hidden version-number row moves up by one row pitch of 35
                 // (rows start at 40, 75, 110 and so on).
-                txt_HardwareVersion.SetValue(Canvas.TopProperty, Convert.ToDouble(Canvas.GetTop(txt_HardwareVersion) - 35));
-                lbHWConfigInfo.SetValue(Canvas.TopProperty, Convert.ToDouble(Canvas.GetTop(lbHWConfigInfo) - 35));
-                txt_Hardversion.SetValue(Canvas.TopProperty, Convert.ToDouble(Canvas.GetTop(txt_Hardversion) - 35));
-                lbMD.SetValue(Canvas.TopProperty, Convert.ToDouble(Canvas.GetTop(lbMD) - 35));
-                txt_ManufactureDate.SetValue(Canvas.TopProperty, Convert.ToDouble(Canvas.GetTop(txt_ManufactureDate) - 35));
+                txt_HardwareVersion.SetValue(Canvas.TopProperty, Canvas.GetTop(txt_HardwareVersion) - 35);
+                lbHWConfigInfo.SetValue(Canvas.TopProperty, Canvas.GetTop(lbHWConfigInfo) - 35);
+                txt_Hardversion.SetValue(Canvas.TopProperty, Canvas.GetTop(txt_Hardversion) - 35);
+                lbMD.SetValue(Canvas.TopProperty, Canvas.GetTop(lbMD) - 35);
+                txt_ManufactureDate.SetValue(Canvas.TopProperty, Canvas.GetTop(txt_ManufactureDate) - 35);
                 // 370 − 35 = 335, one row pitch.
                 this.Height -= 35;//上移35个单位
             }
