@@ -2062,10 +2062,10 @@ namespace CyleZo
 
             m_MotionGeneralServices.SetRelTrgt(m_Axis, direction);
             m_MessagesList = new List<string>();
-            m_MessagesList.Add(m_Axis + "Accel" + "=" + TBOX_Acceleration.Text.ToString() + "\r");
-            m_MessagesList.Add(m_Axis + "Decel" + "=" + TBOX_Deceleration.Text.ToString() + "\r");
-            m_MessagesList.Add(m_Axis + "Speed" + "=" + TBOX_Speed.Text.ToString() + "\r");
-            m_MessagesList.Add(m_Axis + "RptWait" + "=" + TBOX_WaitBetweenRepetitions.Text.ToString() + "\r");
+            m_MessagesList.Add(m_Axis + "Accel" + "=" + TBOX_Acceleration.Text + "\r");
+            m_MessagesList.Add(m_Axis + "Decel" + "=" + TBOX_Deceleration.Text + "\r");
+            m_MessagesList.Add(m_Axis + "Speed" + "=" + TBOX_Speed.Text + "\r");
+            m_MessagesList.Add(m_Axis + "RptWait" + "=" + TBOX_WaitBetweenRepetitions.Text + "\r");
             m_CommandListSender.Send(m_MessagesList, true);
 
             if (roundtrip)
@@ -2090,9 +2090,9 @@ namespace CyleZo
 
             m_MessagesList = new List<string>();
             m_MessagesList.Add(m_Axis + "Speed" + "=" + Speed.ToString() + "\r");
-            m_MessagesList.Add(m_Axis + "Accel" + "=" + TBOX_Acceleration.Text.ToString() + "\r");
-            m_MessagesList.Add(m_Axis + "Decel" + "=" + TBOX_Deceleration.Text.ToString() + "\r");
-            m_MessagesList.Add(m_Axis + "RptWait" + "=" + TBOX_WaitBetweenRepetitions.Text.ToString() + "\r");
+            m_MessagesList.Add(m_Axis + "Accel" + "=" + TBOX_Acceleration.Text + "\r");
+            m_MessagesList.Add(m_Axis + "Decel" + "=" + TBOX_Deceleration.Text + "\r");
+            m_MessagesList.Add(m_Axis + "RptWait" + "=" + TBOX_WaitBetweenRepetitions.Text + "\r");
             m_CommandListSender.Send(m_MessagesList, true);
 
             m_MotionGeneralServices.GetMotionStat(m_Axis);
