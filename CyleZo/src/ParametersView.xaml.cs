@@ -1607,15 +1607,7 @@ LanleRia.Parameter.xmlPath;
             {
                 ty = "负载测试采集数据";
             }
-            DateTime dt = DateTime.Now.Date;
-            dt.ToShortDateString();
             string result2 = LanleRia.Parameter.eRobSNo;
-            string result9 = LanleRia.Parameter.m_Mode;
-            string result8 = LanleRia.Parameter.m_Geration;
-            string result6 = LanleRia.Parameter.m_Encoder;
-            string result12 =LanleRia.Parameter.yq;
-            string result15 = LanleRia.Parameter.MotorType;
-            string cc = result2 + "_" + result15 + "_" + result9 + "_" + result8 + "_" + result6 + "_" + result12;
             string imagePath;
             if (LanleRia.Parameter.Versions == "Q" || LanleRia.Parameter.Versions == "I" 
                 || LanleRia.Parameter.Versions == "L" || LanleRia.Parameter.Versions == "C")
