@@ -3077,7 +3077,6 @@ namespace CyleZo
                 {
                     TBOX_Test.Dispatcher.Invoke((Action)(() =>
                     {
-                        string EPos = TBOX_Pos.Text.Replace(",", "");
                         AuxPos2 = int.Parse (TBOX_AuxPos.Text.Replace(",", ""));
                         EPosErr2 = Math.Abs(AuxPos2 - AuxPos1); //EPosErr1
 
