@@ -1597,17 +1597,17 @@ LanleRia.Parameter.xmlPath;
 
         private void CaptureScreen(double x, double y, double width, double height)
         {
-            string sFirst = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
-            string ty = "";
+            string desktop = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
+            string dataFolder = "";
             if (LanleRia.Parameter.Versions == "Q")
             {
-                ty = "初测数据";
+                dataFolder = "初测数据";
             }
             else if (LanleRia.Parameter.Versions == "L")
             {
-                ty = "负载测试采集数据";
+                dataFolder = "负载测试采集数据";
             }
-            string result2 = LanleRia.Parameter.eRobSNo;
+            string sNo = LanleRia.Parameter.eRobSNo;
             string imagePath;
             if (LanleRia.Parameter.Versions == "Q" || LanleRia.Parameter.Versions == "I" 
                 || LanleRia.Parameter.Versions == "L" || LanleRia.Parameter.Versions == "C")
@@ -1615,8 +1615,8 @@ LanleRia.Parameter.xmlPath;
                 // Path.Combine returns the second part unchanged when it is rooted. The desktop
                 // path therefore wins and BaseDirectory is ignored on this branch. The folder is
                 // Desktop\type\yyyy\MM\dd\serial.
-                imagePath = System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, sFirst + "\\" + ty + "\\" + 
-                    System.DateTime.Now.ToString("yyyy") + "\\" + System.DateTime.Now.ToString("MM") + "\\" + System.DateTime.Now.ToString("dd") + "\\" + result2);
+                imagePath = System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, desktop + "\\" + dataFolder + "\\" + 
+                    System.DateTime.Now.ToString("yyyy") + "\\" + System.DateTime.Now.ToString("MM") + "\\" + System.DateTime.Now.ToString("dd") + "\\" + sNo);
             }
             else
             {
