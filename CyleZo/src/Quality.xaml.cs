@@ -286,11 +286,11 @@ namespace CyleZo
         {
             s_Name.Clear();
             XDocument xmlDoc = XDocument.Load(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "CyleZoDriver\\configFile\\eRobs\\QualityConfigFile\\质检界面管理\\操作人员名单.xml"));
-            Dictionary<string, string> testServer = new Dictionary<string, string>();
-            MotionGeneralServices.GetElements(xmlDoc.Root.Elements("操作员"), testServer, "Left");
-            foreach (KeyValuePair<string, string> stuff in testServer)
+            Dictionary<string, string> dict = new Dictionary<string, string>();
+            MotionGeneralServices.GetElements(xmlDoc.Root.Elements("操作员"), dict, "Left");
+            foreach (KeyValuePair<string, string> kvp in dict)
             {
-                s_Name.Add(stuff.Value);
+                s_Name.Add(kvp.Value);
             }
         }
 
@@ -1024,49 +1024,49 @@ namespace CyleZo
             s_Multi.Clear();
             s_Mount.Clear();
             XDocument xmlDoc = XDocument.Load(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "CyleZoDriver\\configFile\\eRobs\\QualityConfigFile\\初测界面管理\\下拉框配置文件.xml"));
-            Dictionary<string, string> testServer = new Dictionary<string, string>();
-            MotionGeneralServices.GetElements(xmlDoc.Root.Elements("Client"), testServer, "Left");
-            foreach (KeyValuePair<string, string> stuff in testServer)
+            Dictionary<string, string> dict = new Dictionary<string, string>();
+            MotionGeneralServices.GetElements(xmlDoc.Root.Elements("Client"), dict, "Left");
+            foreach (KeyValuePair<string, string> kvp in dict)
             {
-                s_Client.Add(stuff.Value);
+                s_Client.Add(kvp.Value);
             }
-            testServer.Clear();
-            MotionGeneralServices.GetElements(xmlDoc.Root.Elements("Motor"), testServer, "Left");
-            foreach (KeyValuePair<string, string> stuff in testServer)
+            dict.Clear();
+            MotionGeneralServices.GetElements(xmlDoc.Root.Elements("Motor"), dict, "Left");
+            foreach (KeyValuePair<string, string> kvp in dict)
             {
-                s_Motor.Add(stuff.Value);
+                s_Motor.Add(kvp.Value);
             }
-            testServer.Clear();
-            MotionGeneralServices.GetElements(xmlDoc.Root.Elements("Model"), testServer, "Left");
-            foreach (KeyValuePair<string, string> stuff in testServer)
+            dict.Clear();
+            MotionGeneralServices.GetElements(xmlDoc.Root.Elements("Model"), dict, "Left");
+            foreach (KeyValuePair<string, string> kvp in dict)
             {
-                s_Model.Add(stuff.Value);
+                s_Model.Add(kvp.Value);
             }
-            testServer.Clear();
-            MotionGeneralServices.GetElements(xmlDoc.Root.Elements("Ratio"), testServer, "Left");
-            foreach (KeyValuePair<string, string> stuff in testServer)
+            dict.Clear();
+            MotionGeneralServices.GetElements(xmlDoc.Root.Elements("Ratio"), dict, "Left");
+            foreach (KeyValuePair<string, string> kvp in dict)
             {
-                s_Ratio.Add(stuff.Value);
+                s_Ratio.Add(kvp.Value);
             }
-            testServer.Clear();
-            MotionGeneralServices.GetElements(xmlDoc.Root.Elements("Multi"), testServer, "Left");
-            foreach (KeyValuePair<string, string> stuff in testServer)
+            dict.Clear();
+            MotionGeneralServices.GetElements(xmlDoc.Root.Elements("Multi"), dict, "Left");
+            foreach (KeyValuePair<string, string> kvp in dict)
             {
-                s_Multi.Add(stuff.Value);
+                s_Multi.Add(kvp.Value);
             }
-            testServer.Clear();
-            MotionGeneralServices.GetElements(xmlDoc.Root.Elements("Mount"), testServer, "Left");
-            foreach (KeyValuePair<string, string> stuff in testServer)
+            dict.Clear();
+            MotionGeneralServices.GetElements(xmlDoc.Root.Elements("Mount"), dict, "Left");
+            foreach (KeyValuePair<string, string> kvp in dict)
             {
-                s_Mount.Add(stuff.Value);
+                s_Mount.Add(kvp.Value);
             }
-            testServer.Clear();
-            MotionGeneralServices.GetElements(xmlDoc.Root.Elements("ModelToCheckWarnInfo"), testServer, "Left");
-            foreach (KeyValuePair<string, string> stuff in testServer)
+            dict.Clear();
+            MotionGeneralServices.GetElements(xmlDoc.Root.Elements("ModelToCheckWarnInfo"), dict, "Left");
+            foreach (KeyValuePair<string, string> kvp in dict)
             {
-                model2CheckWarnInfo.Add(stuff.Value);
+                model2CheckWarnInfo.Add(kvp.Value);
             }
-            testServer.Clear();
+            dict.Clear();
         }
 
 
@@ -1549,14 +1549,14 @@ namespace CyleZo
             try
             {
                 XDocument xmlDoc = XDocument.Load(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "CyleZoDriver\\configFile\\eRobs\\QualityConfigFile\\质检界面管理\\质检测试.xml"));
-                Dictionary<string, string> testServer = new Dictionary<string, string>();
+                Dictionary<string, string> dict = new Dictionary<string, string>();
                 // Elements named "模式" + eRobType + "型号" + Reduction hold accel, decel and speed in
                 // that order, as read by autoTest and MoveAbsolute.
-                MotionGeneralServices.GetElements(xmlDoc.Root.Elements("模式" + eRobType + "型号" + Reduction), testServer, "Left");
+                MotionGeneralServices.GetElements(xmlDoc.Root.Elements("模式" + eRobType + "型号" + Reduction), dict, "Left");
                 speedList.Clear();
-                foreach (KeyValuePair<string, string> stuff in testServer)
+                foreach (KeyValuePair<string, string> kvp in dict)
                 {
-                    speedList.Add(stuff.Value);
+                    speedList.Add(kvp.Value);
                 }
                 // Blocks the UI thread for 3 s before the test thread starts.
                 Thread.Sleep(3000);
@@ -1812,13 +1812,13 @@ namespace CyleZo
         {
             txt_Guide.Text = "";
             XDocument xmlDoc = XDocument.Load(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "CyleZoDriver\\configFile\\eRobs\\QualityConfigFile\\质检界面管理\\文本框配置文件.xml"));
-            Dictionary<string, string> testServer = new Dictionary<string, string>();
-            MotionGeneralServices.GetElements(xmlDoc.Root.Elements(setp), testServer, "Left");
-            foreach (KeyValuePair<string, string> stuff in testServer)
+            Dictionary<string, string> dict = new Dictionary<string, string>();
+            MotionGeneralServices.GetElements(xmlDoc.Root.Elements(setp), dict, "Left");
+            foreach (KeyValuePair<string, string> kvp in dict)
             {
-                txt_Guide.AppendText(stuff.Value + "\r\n");
+                txt_Guide.AppendText(kvp.Value + "\r\n");
             }
-            testServer.Clear();
+            dict.Clear();
         }
 
         private void btn_battery_Click(object sender, RoutedEventArgs e)
