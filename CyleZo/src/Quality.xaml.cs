@@ -930,12 +930,12 @@ namespace CyleZo
             txt_Guide.AppendText("固件匹配参数为 " + Parameter.fwide + "\r\n");
             // fwide needs at least three characters and versionArray[1] at least one; shorter
             // values throw ArgumentOutOfRangeException.
-            string t1 = Parameter.fwide;
-            if (t1 != "" && t1 != null)
+            string fwide = Parameter.fwide;
+            if (fwide != "" && fwide != null)
             {
                 // Digit 1 is checked against the last firmware character: "2" needs "1", "1" needs
                 // "0".
-                if ((t1.Substring(1, 1) == "2" && Parameter.versionArray[1].Substring(Parameter.versionArray[1].Length - 1) == "1") || (t1.Substring(1, 1) == "1" && Parameter.versionArray[1].Substring(Parameter.versionArray[1].Length - 1) == "0"))
+                if ((fwide.Substring(1, 1) == "2" && Parameter.versionArray[1].Substring(Parameter.versionArray[1].Length - 1) == "1") || (fwide.Substring(1, 1) == "1" && Parameter.versionArray[1].Substring(Parameter.versionArray[1].Length - 1) == "0"))
                 {
                     Parameter.ok1 = true;
                 }
@@ -948,7 +948,7 @@ namespace CyleZo
                 // Digit 0 is checked against HardVision: "1" needs "1001", "2" needs "1002".
                 // Example: fwide "121" with firmware "1…1" and HardVision "1001" sets all three
                 // flags.
-                if (t1.Substring(0, 1) == "1" && Parameter.HardVision == "1001" || t1.Substring(0, 1) == "2" && Parameter.HardVision == "1002")
+                if (fwide.Substring(0, 1) == "1" && Parameter.HardVision == "1001" || fwide.Substring(0, 1) == "2" && Parameter.HardVision == "1002")
                 {
                     Parameter.ok3 = true;
                 }
