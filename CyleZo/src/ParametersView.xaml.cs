@@ -1485,8 +1485,8 @@ LanleRia.Parameter.xmlPath;
                         // data is required. For example 32 becomes "0000020", whose index 5 is
                         // "2". An empty or non-numeric box throws here, and the catch below
                         // reports it.
-                        string cc = Convert.ToInt32(txt_CustomArray5.Text).ToString("X7").Substring(5, 1);
-                        if (LanleRia.Parameter.Versions == "C" && cc == "2")
+                        string torqueDigit = Convert.ToInt32(txt_CustomArray5.Text).ToString("X7").Substring(5, 1);
+                        if (LanleRia.Parameter.Versions == "C" && torqueDigit == "2")
                         {
                             // When required, each of the three torque values must be non-empty and
                             // not "0".
