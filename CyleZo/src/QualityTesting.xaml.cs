@@ -1440,21 +1440,21 @@ namespace CyleZo
         //step5-3 复位初始菜单
         private void Clean_M_Click(object sender, RoutedEventArgs e)
         {
-            int st3 = 0;
+            int stepCount = 0;
             string xpath = "";
 
             if (this.Select_Encoder.Text == "单读头")
             {
-                st3 = Convert.ToInt32(XmlReader.readNodeValue(xmlpath2, "初测界面//单读头步骤", xpath));
+                stepCount = Convert.ToInt32(XmlReader.readNodeValue(xmlpath2, "初测界面//单读头步骤", xpath));
             }
             else if (this.Select_Encoder.Text == "双读头")
             {
-                st3 = Convert.ToInt32(XmlReader.readNodeValue(xmlpath2, "初测界面//双读头步骤", xpath));
+                stepCount = Convert.ToInt32(XmlReader.readNodeValue(xmlpath2, "初测界面//双读头步骤", xpath));
             }
             m_operationSetp = Convert.ToInt32(XmlReader.readNodeValue(xmlpath2, "初测界面//步骤", xpath));
             // The total step count for the chosen read-head type comes from xmlpath2, where
             // buttonProperty writes it. A stored step at or beyond that count is reset to 0.
-            if (m_operationSetp >= st3)
+            if (m_operationSetp >= stepCount)
             {
                 m_operationSetp = 0;
                 XmlWriter.writeNodeValue(xmlpath2, "初测界面//步骤", "0");
@@ -1567,21 +1567,21 @@ namespace CyleZo
         #region 按钮是否查开非开
         private void buttonLock(int setpNum)
         {
-            int st3 = 0;
+            int stepCount = 0;
             string xpath = "";
             // The total step count depends on the read-head type. With no type selected it stays
             // 0.
             if (this.Select_Encoder.Text == "单读头")
             {
-                st3 = Convert.ToInt32(XmlReader.readNodeValue(xmlpath2, "初测界面//单读头步骤", xpath));
+                stepCount = Convert.ToInt32(XmlReader.readNodeValue(xmlpath2, "初测界面//单读头步骤", xpath));
             }
             else if (this.Select_Encoder.Text == "双读头")
             {
-                st3 = Convert.ToInt32(XmlReader.readNodeValue(xmlpath2, "初测界面//双读头步骤", xpath));
+                stepCount = Convert.ToInt32(XmlReader.readNodeValue(xmlpath2, "初测界面//双读头步骤", xpath));
             }
             // Reaching the last step wraps to 0, which greys out every button and re-enables only
             // step 1.
-            if (setpNum == st3)
+            if (setpNum == stepCount)
             {
                 setpNum = 0;
             }
@@ -3691,19 +3691,19 @@ namespace CyleZo
         }
         private void Comply_Test(string testitem)
         {
-            int st3 = 0;
+            int stepCount = 0;
             string xpath = "";
             if (this.Select_Encoder.Text == "单读头")
             {
-                st3 = Convert.ToInt32(XmlReader.readNodeValue(xmlpath2, "初测界面//单读头步骤", xpath));
+                stepCount = Convert.ToInt32(XmlReader.readNodeValue(xmlpath2, "初测界面//单读头步骤", xpath));
             }
             else if (this.Select_Encoder.Text == "双读头")
             {
-                st3 = Convert.ToInt32(XmlReader.readNodeValue(xmlpath2, "初测界面//双读头步骤", xpath));
+                stepCount = Convert.ToInt32(XmlReader.readNodeValue(xmlpath2, "初测界面//双读头步骤", xpath));
             }
             // A step at or beyond the total step count wraps to 0 and is persisted, and step 0
             // shows no picture.
-            if (step >= st3)
+            if (step >= stepCount)
             {
                 step = 0;
                 XmlWriter.writeNodeValue(xmlpath2, "初测界面//步骤", "0");
