@@ -1485,8 +1485,8 @@ LanleRia.Parameter.xmlPath;
                         // data is required. For example 32 becomes "0000020", whose index 5 is
                         // "2". An empty or non-numeric box throws here, and the catch below
                         // reports it.
-                        string cc = Convert.ToInt32(txt_CustomArray5.Text).ToString("X7").Substring(5, 1);
-                        if (LanleRia.Parameter.Versions == "C" && cc == "2")
+                        string torqueDigit = Convert.ToInt32(txt_CustomArray5.Text).ToString("X7").Substring(5, 1);
+                        if (LanleRia.Parameter.Versions == "C" && torqueDigit == "2")
                         {
                             // When required, each of the three torque values must be non-empty and
                             // not "0".
@@ -1597,25 +1597,17 @@ LanleRia.Parameter.xmlPath;
 
         private void CaptureScreen(double x, double y, double width, double height)
         {
-            string sFirst = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
-            string ty = "";
+            string desktop = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
+            string dataFolder = "";
             if (LanleRia.Parameter.Versions == "Q")
             {
-                ty = "初测数据";
+                dataFolder = "初测数据";
             }
             else if (LanleRia.Parameter.Versions == "L")
             {
-                ty = "负载测试采集数据";
+                dataFolder = "负载测试采集数据";
             }
-            DateTime dt = DateTime.Now.Date;
-            dt.ToShortDateString();
-            string result2 = LanleRia.Parameter.eRobSNo;
-            string result9 = LanleRia.Parameter.m_Mode;
-            string result8 = LanleRia.Parameter.m_Geration;
-            string result6 = LanleRia.Parameter.m_Encoder;
-            string result12 =LanleRia.Parameter.yq;
-            string result15 = LanleRia.Parameter.MotorType;
-            string cc = result2 + "_" + result15 + "_" + result9 + "_" + result8 + "_" + result6 + "_" + result12;
+            string sNo = LanleRia.Parameter.eRobSNo;
             string imagePath;
             if (LanleRia.Parameter.Versions == "Q" || LanleRia.Parameter.Versions == "I" 
                 || LanleRia.Parameter.Versions == "L" || LanleRia.Parameter.Versions == "C")
@@ -1623,8 +1615,8 @@ LanleRia.Parameter.xmlPath;
                 // Path.Combine returns the second part unchanged when it is rooted. The desktop
                 // path therefore wins and BaseDirectory is ignored on this branch. The folder is
                 // Desktop\type\yyyy\MM\dd\serial.
-                imagePath = System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, sFirst + "\\" + ty + "\\" + 
-                    System.DateTime.Now.ToString("yyyy") + "\\" + System.DateTime.Now.ToString("MM") + "\\" + System.DateTime.Now.ToString("dd") + "\\" + result2);
+                imagePath = System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, desktop + "\\" + dataFolder + "\\" + 
+                    System.DateTime.Now.ToString("yyyy") + "\\" + System.DateTime.Now.ToString("MM") + "\\" + System.DateTime.Now.ToString("dd") + "\\" + sNo);
             }
             else
             {

@@ -1606,7 +1606,7 @@ namespace CyleZo
             int.TryParse(e.Message, out Velocity_Status);
             if (Velocity_Status == 0)
             {
-                m_JoggingMoveForward.Start(Axis, 0);
+                m_JoggingMoveForward.Start(Axis, MoveTypeEnum.Continuous);
             }
         }
 
@@ -2062,19 +2062,19 @@ namespace CyleZo
 
             m_MotionGeneralServices.SetRelTrgt(m_Axis, direction);
             m_MessagesList = new List<string>();
-            m_MessagesList.Add(m_Axis + "Accel" + "=" + TBOX_Acceleration.Text.ToString() + "\r");
-            m_MessagesList.Add(m_Axis + "Decel" + "=" + TBOX_Deceleration.Text.ToString() + "\r");
-            m_MessagesList.Add(m_Axis + "Speed" + "=" + TBOX_Speed.Text.ToString() + "\r");
-            m_MessagesList.Add(m_Axis + "RptWait" + "=" + TBOX_WaitBetweenRepetitions.Text.ToString() + "\r");
+            m_MessagesList.Add(m_Axis + "Accel" + "=" + TBOX_Acceleration.Text + "\r");
+            m_MessagesList.Add(m_Axis + "Decel" + "=" + TBOX_Deceleration.Text + "\r");
+            m_MessagesList.Add(m_Axis + "Speed" + "=" + TBOX_Speed.Text + "\r");
+            m_MessagesList.Add(m_Axis + "RptWait" + "=" + TBOX_WaitBetweenRepetitions.Text + "\r");
             m_CommandListSender.Send(m_MessagesList, true);
 
             if (roundtrip)
             {
-                m_MotionGeneralServices.SetMotionMode(m_Axis, 2);
+                m_MotionGeneralServices.SetMotionMode(m_Axis, MoveTypeEnum.RoundTrip);
             }
             else
             {
-                m_MotionGeneralServices.SetMotionMode(m_Axis, 1);
+                m_MotionGeneralServices.SetMotionMode(m_Axis, MoveTypeEnum.ProfiledRelative);
             }
             m_MotionGeneralServices.MotorOn(m_Axis);
             m_MotionGeneralServices.Begin(m_Axis);
@@ -2090,13 +2090,13 @@ namespace CyleZo
 
             m_MessagesList = new List<string>();
             m_MessagesList.Add(m_Axis + "Speed" + "=" + Speed.ToString() + "\r");
-            m_MessagesList.Add(m_Axis + "Accel" + "=" + TBOX_Acceleration.Text.ToString() + "\r");
-            m_MessagesList.Add(m_Axis + "Decel" + "=" + TBOX_Deceleration.Text.ToString() + "\r");
-            m_MessagesList.Add(m_Axis + "RptWait" + "=" + TBOX_WaitBetweenRepetitions.Text.ToString() + "\r");
+            m_MessagesList.Add(m_Axis + "Accel" + "=" + TBOX_Acceleration.Text + "\r");
+            m_MessagesList.Add(m_Axis + "Decel" + "=" + TBOX_Deceleration.Text + "\r");
+            m_MessagesList.Add(m_Axis + "RptWait" + "=" + TBOX_WaitBetweenRepetitions.Text + "\r");
             m_CommandListSender.Send(m_MessagesList, true);
 
             m_MotionGeneralServices.GetMotionStat(m_Axis);
-            m_MotionGeneralServices.SetMotionMode(m_Axis, 0);
+            m_MotionGeneralServices.SetMotionMode(m_Axis, MoveTypeEnum.Continuous);
             m_MotionGeneralServices.MotorOn(m_Axis);
             m_MotionGeneralServices.Begin(m_Axis);
         }
@@ -3077,7 +3077,6 @@ namespace CyleZo
                 {
                     TBOX_Test.Dispatcher.Invoke((Action)(() =>
                     {
-                        string EPos = TBOX_Pos.Text.Replace(",", "");
                         AuxPos2 = int.Parse (TBOX_AuxPos.Text.Replace(",", ""));
                         EPosErr2 = Math.Abs(AuxPos2 - AuxPos1); //EPosErr1
 

@@ -286,11 +286,11 @@ namespace CyleZo
         {
             s_Name.Clear();
             XDocument xmlDoc = XDocument.Load(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "CyleZoDriver\\configFile\\eRobs\\QualityConfigFile\\质检界面管理\\操作人员名单.xml"));
-            Dictionary<string, string> testServer = new Dictionary<string, string>();
-            MotionGeneralServices.GetElements(xmlDoc.Root.Elements("操作员"), testServer, "Left");
-            foreach (KeyValuePair<string, string> stuff in testServer)
+            Dictionary<string, string> dict = new Dictionary<string, string>();
+            MotionGeneralServices.GetElements(xmlDoc.Root.Elements("操作员"), dict, "Left");
+            foreach (KeyValuePair<string, string> kvp in dict)
             {
-                s_Name.Add(stuff.Value);
+                s_Name.Add(kvp.Value);
             }
         }
 
@@ -930,12 +930,12 @@ namespace CyleZo
             txt_Guide.AppendText("固件匹配参数为 " + Parameter.fwide + "\r\n");
             // fwide needs at least three characters and versionArray[1] at least one; shorter
             // values throw ArgumentOutOfRangeException.
-            string t1 = Parameter.fwide;
-            if (t1 != "" && t1 != null)
+            string fwide = Parameter.fwide;
+            if (fwide != "" && fwide != null)
             {
                 // Digit 1 is checked against the last firmware character: "2" needs "1", "1" needs
                 // "0".
-                if ((t1.Substring(1, 1) == "2" && Parameter.versionArray[1].Substring(Parameter.versionArray[1].Length - 1) == "1") || (t1.Substring(1, 1) == "1" && Parameter.versionArray[1].Substring(Parameter.versionArray[1].Length - 1) == "0"))
+                if ((fwide.Substring(1, 1) == "2" && Parameter.versionArray[1].Substring(Parameter.versionArray[1].Length - 1) == "1") || (fwide.Substring(1, 1) == "1" && Parameter.versionArray[1].Substring(Parameter.versionArray[1].Length - 1) == "0"))
                 {
                     Parameter.ok1 = true;
                 }
@@ -948,7 +948,7 @@ namespace CyleZo
                 // Digit 0 is checked against HardVision: "1" needs "1001", "2" needs "1002".
                 // Example: fwide "121" with firmware "1…1" and HardVision "1001" sets all three
                 // flags.
-                if (t1.Substring(0, 1) == "1" && Parameter.HardVision == "1001" || t1.Substring(0, 1) == "2" && Parameter.HardVision == "1002")
+                if (fwide.Substring(0, 1) == "1" && Parameter.HardVision == "1001" || fwide.Substring(0, 1) == "2" && Parameter.HardVision == "1002")
                 {
                     Parameter.ok3 = true;
                 }
@@ -1024,49 +1024,49 @@ namespace CyleZo
             s_Multi.Clear();
             s_Mount.Clear();
             XDocument xmlDoc = XDocument.Load(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "CyleZoDriver\\configFile\\eRobs\\QualityConfigFile\\初测界面管理\\下拉框配置文件.xml"));
-            Dictionary<string, string> testServer = new Dictionary<string, string>();
-            MotionGeneralServices.GetElements(xmlDoc.Root.Elements("Client"), testServer, "Left");
-            foreach (KeyValuePair<string, string> stuff in testServer)
+            Dictionary<string, string> dict = new Dictionary<string, string>();
+            MotionGeneralServices.GetElements(xmlDoc.Root.Elements("Client"), dict, "Left");
+            foreach (KeyValuePair<string, string> kvp in dict)
             {
-                s_Client.Add(stuff.Value);
+                s_Client.Add(kvp.Value);
             }
-            testServer.Clear();
-            MotionGeneralServices.GetElements(xmlDoc.Root.Elements("Motor"), testServer, "Left");
-            foreach (KeyValuePair<string, string> stuff in testServer)
+            dict.Clear();
+            MotionGeneralServices.GetElements(xmlDoc.Root.Elements("Motor"), dict, "Left");
+            foreach (KeyValuePair<string, string> kvp in dict)
             {
-                s_Motor.Add(stuff.Value);
+                s_Motor.Add(kvp.Value);
             }
-            testServer.Clear();
-            MotionGeneralServices.GetElements(xmlDoc.Root.Elements("Model"), testServer, "Left");
-            foreach (KeyValuePair<string, string> stuff in testServer)
+            dict.Clear();
+            MotionGeneralServices.GetElements(xmlDoc.Root.Elements("Model"), dict, "Left");
+            foreach (KeyValuePair<string, string> kvp in dict)
             {
-                s_Model.Add(stuff.Value);
+                s_Model.Add(kvp.Value);
             }
-            testServer.Clear();
-            MotionGeneralServices.GetElements(xmlDoc.Root.Elements("Ratio"), testServer, "Left");
-            foreach (KeyValuePair<string, string> stuff in testServer)
+            dict.Clear();
+            MotionGeneralServices.GetElements(xmlDoc.Root.Elements("Ratio"), dict, "Left");
+            foreach (KeyValuePair<string, string> kvp in dict)
             {
-                s_Ratio.Add(stuff.Value);
+                s_Ratio.Add(kvp.Value);
             }
-            testServer.Clear();
-            MotionGeneralServices.GetElements(xmlDoc.Root.Elements("Multi"), testServer, "Left");
-            foreach (KeyValuePair<string, string> stuff in testServer)
+            dict.Clear();
+            MotionGeneralServices.GetElements(xmlDoc.Root.Elements("Multi"), dict, "Left");
+            foreach (KeyValuePair<string, string> kvp in dict)
             {
-                s_Multi.Add(stuff.Value);
+                s_Multi.Add(kvp.Value);
             }
-            testServer.Clear();
-            MotionGeneralServices.GetElements(xmlDoc.Root.Elements("Mount"), testServer, "Left");
-            foreach (KeyValuePair<string, string> stuff in testServer)
+            dict.Clear();
+            MotionGeneralServices.GetElements(xmlDoc.Root.Elements("Mount"), dict, "Left");
+            foreach (KeyValuePair<string, string> kvp in dict)
             {
-                s_Mount.Add(stuff.Value);
+                s_Mount.Add(kvp.Value);
             }
-            testServer.Clear();
-            MotionGeneralServices.GetElements(xmlDoc.Root.Elements("ModelToCheckWarnInfo"), testServer, "Left");
-            foreach (KeyValuePair<string, string> stuff in testServer)
+            dict.Clear();
+            MotionGeneralServices.GetElements(xmlDoc.Root.Elements("ModelToCheckWarnInfo"), dict, "Left");
+            foreach (KeyValuePair<string, string> kvp in dict)
             {
-                model2CheckWarnInfo.Add(stuff.Value);
+                model2CheckWarnInfo.Add(kvp.Value);
             }
-            testServer.Clear();
+            dict.Clear();
         }
 
 
@@ -1352,11 +1352,11 @@ namespace CyleZo
             m_CommandListSender.Send(m_MessagesList, true);
             if (roundtrip)
             {
-                m_MotionGeneralServices.SetMotionMode(m_Axis, 2);
+                m_MotionGeneralServices.SetMotionMode(m_Axis, MoveTypeEnum.RoundTrip);
             }
             else
             {
-                m_MotionGeneralServices.SetMotionMode(m_Axis, 1);
+                m_MotionGeneralServices.SetMotionMode(m_Axis, MoveTypeEnum.ProfiledRelative);
             }
             m_MotionGeneralServices.MotorOn(m_Axis);
             m_MotionGeneralServices.Begin(m_Axis);
@@ -1549,14 +1549,14 @@ namespace CyleZo
             try
             {
                 XDocument xmlDoc = XDocument.Load(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "CyleZoDriver\\configFile\\eRobs\\QualityConfigFile\\质检界面管理\\质检测试.xml"));
-                Dictionary<string, string> testServer = new Dictionary<string, string>();
+                Dictionary<string, string> dict = new Dictionary<string, string>();
                 // Elements named "模式" + eRobType + "型号" + Reduction hold accel, decel and speed in
                 // that order, as read by autoTest and MoveAbsolute.
-                MotionGeneralServices.GetElements(xmlDoc.Root.Elements("模式" + eRobType + "型号" + Reduction), testServer, "Left");
+                MotionGeneralServices.GetElements(xmlDoc.Root.Elements("模式" + eRobType + "型号" + Reduction), dict, "Left");
                 speedList.Clear();
-                foreach (KeyValuePair<string, string> stuff in testServer)
+                foreach (KeyValuePair<string, string> kvp in dict)
                 {
-                    speedList.Add(stuff.Value);
+                    speedList.Add(kvp.Value);
                 }
                 // Blocks the UI thread for 3 s before the test thread starts.
                 Thread.Sleep(3000);
@@ -1601,7 +1601,7 @@ namespace CyleZo
                 m_MessagesList.Add(m_Axis + "Decel=" + speedList[1] + "\r");
                 m_CommandListSender.Send(m_MessagesList, true);
                 // Mode 0 is set before MotorOn, and Begin follows 2 s after MotorOn.
-                m_MotionGeneralServices.SetMotionMode("A", 0);
+                m_MotionGeneralServices.SetMotionMode("A", MoveTypeEnum.Continuous);
                 m_MotionGeneralServices.MotorOn("A");
             }
             catch (System.Exception e)
@@ -1812,13 +1812,13 @@ namespace CyleZo
         {
             txt_Guide.Text = "";
             XDocument xmlDoc = XDocument.Load(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "CyleZoDriver\\configFile\\eRobs\\QualityConfigFile\\质检界面管理\\文本框配置文件.xml"));
-            Dictionary<string, string> testServer = new Dictionary<string, string>();
-            MotionGeneralServices.GetElements(xmlDoc.Root.Elements(setp), testServer, "Left");
-            foreach (KeyValuePair<string, string> stuff in testServer)
+            Dictionary<string, string> dict = new Dictionary<string, string>();
+            MotionGeneralServices.GetElements(xmlDoc.Root.Elements(setp), dict, "Left");
+            foreach (KeyValuePair<string, string> kvp in dict)
             {
-                txt_Guide.AppendText(stuff.Value + "\r\n");
+                txt_Guide.AppendText(kvp.Value + "\r\n");
             }
-            testServer.Clear();
+            dict.Clear();
         }
 
         private void btn_battery_Click(object sender, RoutedEventArgs e)
