@@ -377,15 +377,15 @@ namespace CyleZo
 
             if ((sender is Move_Ptp_Absolute) || (sender is Move_Ptp_Relative))
             {
-                // Example: "AMaxVel=5" gives str_num 7, and Substring(1, 6) gives "MaxVel". With
-                // no "=", the method returns early and skips re-enabling the window and raising
-                // ErrorEvent.
-                int str_num = e.Message.IndexOf("=");
-                if (str_num < 0)
+                // Example: "AMaxVel=5" gives indexOfEqual 7, and Substring(1, 6) gives "MaxVel".
+                // With no "=", the method returns early and skips re-enabling the window and
+                // raising ErrorEvent.
+                int indexOfEqual = e.Message.IndexOf("=");
+                if (indexOfEqual < 0)
                 {
                     return;
                 }
-                string str = e.Message.Substring(1, str_num - 1);
+                string commandName = e.Message.Substring(1, indexOfEqual - 1);
                 this.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(delegate
                 {
                 }));

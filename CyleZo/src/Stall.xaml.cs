@@ -282,9 +282,9 @@ namespace CyleZo
             // The matching box is marked red.
             if ((sender is Move_Ptp_Absolute) || (sender is Move_Ptp_Relative))
             {
-                int lengthStingMessage = e.Message.IndexOf("=");
+                int indexOfEqual = e.Message.IndexOf("=");
                 // With no "=" in the message, no box is marked red.
-                string comparisonString = lengthStingMessage < 0 ? "" : e.Message.Substring(1, lengthStingMessage - 1);
+                string comparisonString = indexOfEqual < 0 ? "" : e.Message.Substring(1, indexOfEqual - 1);
 
                 this.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal,
                      new Action(() =>

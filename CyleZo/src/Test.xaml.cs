@@ -157,15 +157,15 @@ namespace CyleZo
             // handler returns early: the form is not re-enabled and ErrorEvent is not raised.
             if (sender is Move_Ptp_Absolute || sender is Move_Ptp_Relative)
             {
-                int n1 = e.Message.IndexOf("=");
-                if (n1 < 0)
+                int indexOfEqual = e.Message.IndexOf("=");
+                if (indexOfEqual < 0)
                     return;
                 else
                 {
                     // Takes the text between the first character and the '='. For example,
-                    // "APA=100" gives n1 = 3 and s = "PA". '=' must not be the first character,
-                    // because the length would then be -1.
-                    string s = e.Message.Substring(1, n1 - 1);
+                    // "APA=100" gives indexOfEqual = 3 and commandName = "PA". '=' must not be the
+                    // first character, because the length would then be -1.
+                    string commandName = e.Message.Substring(1, indexOfEqual - 1);
                     Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
                     {
                     }));
