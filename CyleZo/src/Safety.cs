@@ -508,16 +508,16 @@ namespace CyleZo
         private void TBOX_TextChanged(object sender, TextChangedEventArgs e)
         {
             TextBox tbox = sender as TextBox;
-            TextChange[] Liatxtchange = new TextChange[e.Changes.Count];
-            e.Changes.CopyTo(Liatxtchange, 0);
-            int offset = Liatxtchange[0].Offset;
+            TextChange[] changes = new TextChange[e.Changes.Count];
+            e.Changes.CopyTo(changes, 0);
+            int offset = changes[0].Offset;
 
-            if (Liatxtchange[0].AddedLength > 0)
+            if (changes[0].AddedLength > 0)
             {
                 double num = 0;
                 if (!double.TryParse(tbox.Text, out num))
                 {
-                    tbox.Text = tbox.Text.Remove(offset, Liatxtchange[0].AddedLength);
+                    tbox.Text = tbox.Text.Remove(offset, changes[0].AddedLength);
                     tbox.Select(offset, 0); ;
                 }
             }
