@@ -49,7 +49,7 @@ namespace CyleZo
         /// </summary>
         List<string> WarnInfoList = new List<string>(new string[] { "电机端单圈编码器位置计算错误 \r\n", "电机端单圈编码器IO报错警告 \r\n", "电机端单圈编码器位置计算错误警告 \r\n", "负载端主单圈编码器IO报错警告 \r\n", "负载端多圈编码器IO报错警告 \r\n", "负载端辅单圈编码器IO报错警告 \r\n" });
 
-        int dtime;
+        int topShift;
         int diffWarnInfoNums;
         DispatcherTimer LED_Timer = new DispatcherTimer();
         WatchSetting m_WatchSetting = new WatchSetting();
@@ -308,57 +308,57 @@ namespace CyleZo
         //调整控件的位置isVersionP：判断是否是普通版本，因为普通版本UI布局有点不一样。
         public void AdjustControlsPosition(bool isVersionP)
         {
-            int dtime = 0;
+            int topShift = 0;
             if (isVersionP == true)
-                dtime = -23;
+                topShift = -23;
             else
             {
-                // Each warning line is 15 px. Example: going from one line to three gives dtime =
-                // 30, so the box grows by 30 and every row below moves down 30. Shifts are added
-                // to the current Top, so they accumulate across calls.
-                dtime = diffWarnInfoNums * 15;
+                // Each warning line is 15 px. Example: going from one line to three gives
+                // topShift = 30, so the box grows by 30 and every row below moves down 30. Shifts
+                // are added to the current Top, so they accumulate across calls.
+                topShift = diffWarnInfoNums * 15;
 
-                TBOX_Warning.Height += dtime; //每次的动态获取的值将报警信息的高添加到原来的Height中
+                TBOX_Warning.Height += topShift; //每次的动态获取的值将报警信息的高添加到原来的Height中
             }
 
-            this.lbp1.SetValue(Canvas.TopProperty, Canvas.GetTop(this.lbp1) + dtime);
-            this.TBOX_Position.SetValue(Canvas.TopProperty, Canvas.GetTop(this.TBOX_Position) + dtime);
-            this.LABLE_Position_Unit.SetValue(Canvas.TopProperty, Canvas.GetTop(this.LABLE_Position_Unit) + dtime);
-            this.lbs2.SetValue(Canvas.TopProperty, Canvas.GetTop(this.lbs2) + dtime);
-            this.TBOX_Speed.SetValue(Canvas.TopProperty, Canvas.GetTop(this.TBOX_Speed) + dtime);
-            this.LABLE_Position_Unit_Copy.SetValue(Canvas.TopProperty, Canvas.GetTop(this.LABLE_Position_Unit_Copy) + dtime);
-            this.lbp3.SetValue(Canvas.TopProperty, Canvas.GetTop(this.lbp3) + dtime);
-            this.TBOX_Pulse.SetValue(Canvas.TopProperty, Canvas.GetTop(this.TBOX_Pulse) + dtime);
-            this.LABLE_Position_Unit_Copy1.SetValue(Canvas.TopProperty, Canvas.GetTop(this.LABLE_Position_Unit_Copy1) + dtime);
-            this.lbc2.SetValue(Canvas.TopProperty, Canvas.GetTop(this.lbc2) + dtime);
-            this.TBOX_Current.SetValue(Canvas.TopProperty, Canvas.GetTop(this.TBOX_Current) + dtime);
-            this.LABLE_Position_Unit_Copy2.SetValue(Canvas.TopProperty, Canvas.GetTop(this.LABLE_Position_Unit_Copy2) + dtime);
-            this.lbtem.SetValue(Canvas.TopProperty, Canvas.GetTop(this.lbtem) + dtime);
-            this.TBOX_PwrTemp.SetValue(Canvas.TopProperty, Canvas.GetTop(this.TBOX_PwrTemp) + dtime);
-            this.LABLE_Position_Unit_Copy4.SetValue(Canvas.TopProperty, Canvas.GetTop(this.LABLE_Position_Unit_Copy4) + dtime);
-            this.lbbv.SetValue(Canvas.TopProperty, Canvas.GetTop(this.lbbv) + dtime);
-            this.TBOX_BusVoltage.SetValue(Canvas.TopProperty, Canvas.GetTop(this.TBOX_BusVoltage) + dtime);
-            this.LABLE_Position_Unit_Copy3.SetValue(Canvas.TopProperty, Canvas.GetTop(this.LABLE_Position_Unit_Copy3) + dtime);
-            this.lbfep.SetValue(Canvas.TopProperty, Canvas.GetTop(this.lbfep) + dtime);
-            this.TBOX_AuxPos.SetValue(Canvas.TopProperty, Canvas.GetTop(this.TBOX_AuxPos) + dtime);
-            this.lbES.SetValue(Canvas.TopProperty, Canvas.GetTop(this.lbES) + dtime);
-            this.TBOX_MotorOnStatus.SetValue(Canvas.TopProperty, Canvas.GetTop(this.TBOX_MotorOnStatus) + dtime);
-            this.lbtp.SetValue(Canvas.TopProperty, Canvas.GetTop(this.lbtp) + dtime);
-            this.TBOX_TargetPos.SetValue(Canvas.TopProperty, Canvas.GetTop(this.TBOX_TargetPos) + dtime);
-            this.lbAQI.SetValue(Canvas.TopProperty, Canvas.GetTop(this.lbAQI) + dtime);
-            this.TBOX_AInport1.SetValue(Canvas.TopProperty, Canvas.GetTop(this.TBOX_AInport1) + dtime);
-            this.lbDeform_Copy1.SetValue(Canvas.TopProperty, Canvas.GetTop(this.lbDeform_Copy1) + dtime);
-            this.TBOX_Mode.SetValue(Canvas.TopProperty, Canvas.GetTop(this.TBOX_Mode) + dtime);
-            this.EtherCATStat.SetValue(Canvas.TopProperty, Canvas.GetTop(this.EtherCATStat) + dtime);
-            this.TBOX_stat.SetValue(Canvas.TopProperty, Canvas.GetTop(this.TBOX_stat) + dtime);
-            this.lb_EtherCAT2.SetValue(Canvas.TopProperty, Canvas.GetTop(this.lb_EtherCAT2) + dtime);
-            this.TBOX_EtherCAT2.SetValue(Canvas.TopProperty, Canvas.GetTop(this.TBOX_EtherCAT2) + dtime);
-            this.lb_EtherCAT1.SetValue(Canvas.TopProperty, Canvas.GetTop(this.lb_EtherCAT1) + dtime);
-            this.TBOX_EtherCAT1.SetValue(Canvas.TopProperty, Canvas.GetTop(this.TBOX_EtherCAT1) + dtime);
-            this.lb_cyc.SetValue(Canvas.TopProperty, Canvas.GetTop(this.lb_cyc) + dtime);
-            lbDeform.SetValue(Canvas.TopProperty, Canvas.GetTop(this.lbDeform) + dtime);
-            TBOX_deflection.SetValue(Canvas.TopProperty, Canvas.GetTop(this.TBOX_deflection) + dtime);
-            btn_Stop.SetValue(Canvas.TopProperty, Canvas.GetTop(this.btn_Stop) + dtime);
+            this.lbp1.SetValue(Canvas.TopProperty, Canvas.GetTop(this.lbp1) + topShift);
+            this.TBOX_Position.SetValue(Canvas.TopProperty, Canvas.GetTop(this.TBOX_Position) + topShift);
+            this.LABLE_Position_Unit.SetValue(Canvas.TopProperty, Canvas.GetTop(this.LABLE_Position_Unit) + topShift);
+            this.lbs2.SetValue(Canvas.TopProperty, Canvas.GetTop(this.lbs2) + topShift);
+            this.TBOX_Speed.SetValue(Canvas.TopProperty, Canvas.GetTop(this.TBOX_Speed) + topShift);
+            this.LABLE_Position_Unit_Copy.SetValue(Canvas.TopProperty, Canvas.GetTop(this.LABLE_Position_Unit_Copy) + topShift);
+            this.lbp3.SetValue(Canvas.TopProperty, Canvas.GetTop(this.lbp3) + topShift);
+            this.TBOX_Pulse.SetValue(Canvas.TopProperty, Canvas.GetTop(this.TBOX_Pulse) + topShift);
+            this.LABLE_Position_Unit_Copy1.SetValue(Canvas.TopProperty, Canvas.GetTop(this.LABLE_Position_Unit_Copy1) + topShift);
+            this.lbc2.SetValue(Canvas.TopProperty, Canvas.GetTop(this.lbc2) + topShift);
+            this.TBOX_Current.SetValue(Canvas.TopProperty, Canvas.GetTop(this.TBOX_Current) + topShift);
+            this.LABLE_Position_Unit_Copy2.SetValue(Canvas.TopProperty, Canvas.GetTop(this.LABLE_Position_Unit_Copy2) + topShift);
+            this.lbtem.SetValue(Canvas.TopProperty, Canvas.GetTop(this.lbtem) + topShift);
+            this.TBOX_PwrTemp.SetValue(Canvas.TopProperty, Canvas.GetTop(this.TBOX_PwrTemp) + topShift);
+            this.LABLE_Position_Unit_Copy4.SetValue(Canvas.TopProperty, Canvas.GetTop(this.LABLE_Position_Unit_Copy4) + topShift);
+            this.lbbv.SetValue(Canvas.TopProperty, Canvas.GetTop(this.lbbv) + topShift);
+            this.TBOX_BusVoltage.SetValue(Canvas.TopProperty, Canvas.GetTop(this.TBOX_BusVoltage) + topShift);
+            this.LABLE_Position_Unit_Copy3.SetValue(Canvas.TopProperty, Canvas.GetTop(this.LABLE_Position_Unit_Copy3) + topShift);
+            this.lbfep.SetValue(Canvas.TopProperty, Canvas.GetTop(this.lbfep) + topShift);
+            this.TBOX_AuxPos.SetValue(Canvas.TopProperty, Canvas.GetTop(this.TBOX_AuxPos) + topShift);
+            this.lbES.SetValue(Canvas.TopProperty, Canvas.GetTop(this.lbES) + topShift);
+            this.TBOX_MotorOnStatus.SetValue(Canvas.TopProperty, Canvas.GetTop(this.TBOX_MotorOnStatus) + topShift);
+            this.lbtp.SetValue(Canvas.TopProperty, Canvas.GetTop(this.lbtp) + topShift);
+            this.TBOX_TargetPos.SetValue(Canvas.TopProperty, Canvas.GetTop(this.TBOX_TargetPos) + topShift);
+            this.lbAQI.SetValue(Canvas.TopProperty, Canvas.GetTop(this.lbAQI) + topShift);
+            this.TBOX_AInport1.SetValue(Canvas.TopProperty, Canvas.GetTop(this.TBOX_AInport1) + topShift);
+            this.lbDeform_Copy1.SetValue(Canvas.TopProperty, Canvas.GetTop(this.lbDeform_Copy1) + topShift);
+            this.TBOX_Mode.SetValue(Canvas.TopProperty, Canvas.GetTop(this.TBOX_Mode) + topShift);
+            this.EtherCATStat.SetValue(Canvas.TopProperty, Canvas.GetTop(this.EtherCATStat) + topShift);
+            this.TBOX_stat.SetValue(Canvas.TopProperty, Canvas.GetTop(this.TBOX_stat) + topShift);
+            this.lb_EtherCAT2.SetValue(Canvas.TopProperty, Canvas.GetTop(this.lb_EtherCAT2) + topShift);
+            this.TBOX_EtherCAT2.SetValue(Canvas.TopProperty, Canvas.GetTop(this.TBOX_EtherCAT2) + topShift);
+            this.lb_EtherCAT1.SetValue(Canvas.TopProperty, Canvas.GetTop(this.lb_EtherCAT1) + topShift);
+            this.TBOX_EtherCAT1.SetValue(Canvas.TopProperty, Canvas.GetTop(this.TBOX_EtherCAT1) + topShift);
+            this.lb_cyc.SetValue(Canvas.TopProperty, Canvas.GetTop(this.lb_cyc) + topShift);
+            lbDeform.SetValue(Canvas.TopProperty, Canvas.GetTop(this.lbDeform) + topShift);
+            TBOX_deflection.SetValue(Canvas.TopProperty, Canvas.GetTop(this.TBOX_deflection) + topShift);
+            btn_Stop.SetValue(Canvas.TopProperty, Canvas.GetTop(this.btn_Stop) + topShift);
         }
 
         private void InitCommandList()
