@@ -492,8 +492,7 @@ namespace CyleZo
                             {
                                 // Inverse of getInfo_ManufactureDate. Example: 20230915 gives "3"
                                 // + "9" + "0F" = 0x390F = 14607.
-                                String txt_3_Str = Convert.ToInt32(temp_Year + Temp_Month_Hex + Temp_Day_Hex, 16).ToString("#00000");
-                                return txt_3_Str;
+                                return Convert.ToInt32(temp_Year + Temp_Month_Hex + Temp_Day_Hex, 16).ToString("#00000");
                             }
                         }
 
@@ -502,16 +501,14 @@ namespace CyleZo
                         {
                             if (temp_Day <= 30)
                             {
-                                String txt_3_Str = Convert.ToInt32(temp_Year + Temp_Month_Hex + Temp_Day_Hex, 16).ToString("#00000");
-                                return txt_3_Str;
+                                return Convert.ToInt32(temp_Year + Temp_Month_Hex + Temp_Day_Hex, 16).ToString("#00000");
                             }
                         }
                         // Day 29 is accepted only for year digits 0, 4 and 8, which are 2020, 2024
                         // and 2028.
                         if (temp_Month == 2 && (temp_Day <= 28 || (temp_Day <= 29 && (temp_Year == "0" || temp_Year == "4" || temp_Year == "8"))))
                         {
-                            String txt_3_Str = Convert.ToInt32(temp_Year + Temp_Month_Hex + Temp_Day_Hex, 16).ToString("#00000");
-                            return txt_3_Str;
+                            return Convert.ToInt32(temp_Year + Temp_Month_Hex + Temp_Day_Hex, 16).ToString("#00000");
                         }
                         MessageBox.Show("请输入正确格式的月份和日期!", "警告!"); err = true;
                         // On any invalid date the value read from the drive goes back unchanged
@@ -565,10 +562,9 @@ namespace CyleZo
                 }
                 // Eight decimal digits are at most 99999999, which fits in an int.
                 int tempInt = Convert.ToInt32(result, 10);
-                String txt_1_Str = tempInt.ToString();
 
 
-                return txt_1_Str;
+                return tempInt.ToString();
             }
 
             MessageBox.Show("请输入正确格式的序列号!!!", "警告!"); err = true;
