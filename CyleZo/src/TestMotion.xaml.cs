@@ -1303,7 +1303,7 @@ namespace CyleZo
         }
         private void ButtonShield()
         {
-            bool str1 = Parameter.Shield;
+            bool shield = Parameter.Shield;
         }
 
         private void TBOX_AuxPosChanged(object sender, TextChangedEventArgs e)
