@@ -829,18 +829,18 @@ namespace CyleZo
             // both use the upper-case form.
             code = code.ToUpper();
             int index = 0;
-            string sub1 = null;
+            string mnemonic = null;
             if (code.Contains("["))
             {
                 // IndexOf finds the first '[', so in "AB[1][2]" only "AB" is tested.
                 index = code.IndexOf("[");
-                sub1 = code.Substring(0, index);
+                mnemonic = code.Substring(0, index);
             }
             else
             {
-                sub1 = code;
+                mnemonic = code;
             }
-            if(FenreRelControllerDataContainer.Instance.AllMessagesMnemonic.Contains(sub1)) commandsList.Add(code);
+            if(FenreRelControllerDataContainer.Instance.AllMessagesMnemonic.Contains(mnemonic)) commandsList.Add(code);
         }
 
         /// <summary>
@@ -856,17 +856,17 @@ namespace CyleZo
             if (Parameter.specialParameter.Contains(code)) return;
             code = code.ToUpper();
             int index = 0;
-            string sub1 = null;
+            string mnemonic = null;
             if(code.Contains("["))
             {
                 index = code.IndexOf("[");
-                sub1 = code.Substring(0,index);
+                mnemonic = code.Substring(0,index);
             }
             else
             {
-                sub1 = code;
+                mnemonic = code;
             }
-            if(FenreRelControllerDataContainer.Instance.AllMessagesMnemonic.Contains(sub1)) commandStringToControl.Add(code, control);
+            if(FenreRelControllerDataContainer.Instance.AllMessagesMnemonic.Contains(mnemonic)) commandStringToControl.Add(code, control);
         }
 
         /// <summary>
@@ -878,17 +878,17 @@ namespace CyleZo
             if (FenreRelControllerDataContainer.Instance.AllMessagesMnemonic == null) return;
             code = code.ToUpper();
             int index = 0;
-            string sub1 = null;
+            string mnemonic = null;
             if (code.Contains("["))
             {
                 index = code.IndexOf("[");
-                sub1 = code.Substring(0, index);
+                mnemonic = code.Substring(0, index);
             }
             else
             {
-                sub1 = code;
+                mnemonic = code;
             }
-            if(FenreRelControllerDataContainer.Instance.AllMessagesMnemonic.Contains(sub1)) commandsList.Add(code);
+            if(FenreRelControllerDataContainer.Instance.AllMessagesMnemonic.Contains(mnemonic)) commandsList.Add(code);
         }
 
         /// <summary>
@@ -901,19 +901,19 @@ namespace CyleZo
             if (FenreRelControllerDataContainer.Instance.AllMessagesMnemonic == null) return;
             code = code.ToUpper();
             int index = 0;
-            string sub1 = null;
+            string mnemonic = null;
             if(code.Contains("["))
             {
                 index = code.IndexOf("[");
-                sub1 = code.Substring(0,index);
+                mnemonic = code.Substring(0,index);
             }
             else
             {
-                sub1 = code;
+                mnemonic = code;
             }
             // The key is the upper-cased code with any bracket part kept. value is stored as
             // given.
-            if(FenreRelControllerDataContainer.Instance.AllMessagesMnemonic.Contains(sub1)) commandStringToString.Add(code,value);
+            if(FenreRelControllerDataContainer.Instance.AllMessagesMnemonic.Contains(mnemonic)) commandStringToString.Add(code,value);
         }
         #region ProductInformation
         private static ProductInformation m_ProductInformation;
