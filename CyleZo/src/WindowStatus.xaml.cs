@@ -45,8 +45,7 @@ namespace CyleZo
         /// </summary>
         public void updateInfo(string info)
         {
-            System.Windows.Threading.Dispatcher dis = this.Dispatcher;
-            dis.Invoke(new Action(() => { Label_MotorStatues.Content = info; }), null);
+            this.Dispatcher.Invoke(new Action(() => { Label_MotorStatues.Content = info; }), null);
         }
 
     }
