@@ -242,8 +242,7 @@ namespace CyleZo
                 tbox1.Visibility = Visibility.Visible;
                 tbox_value.Visibility = Visibility.Collapsed;
                 btn_Reast.Visibility = Visibility.Collapsed;
-                Thickness Notice = new Thickness(129, 16, 135, 0);
-                btn_reset.Margin = Notice;
+                btn_reset.Margin = new Thickness(129, 16, 135, 0);
                 
             }
             else

@@ -202,8 +202,7 @@ namespace CyleZo
                     // The model number here is the zero-padded three-digit form used as the serial
                     // prefix. The model string below uses it without the padding.
                     temp_ModelNumber = temp_;
-                    int tempDouble = Convert.ToInt32(temp_);
-                    String temp_Double = tempDouble.ToString();
+                    String temp_Double = Convert.ToInt32(temp_).ToString();
 
                     //2
 

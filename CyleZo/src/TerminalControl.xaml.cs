@@ -1145,9 +1145,7 @@ namespace CyleZo
         public void SaveToFile(string filePath)
         {
             StreamWriter streamWriter = new StreamWriter(filePath);
-            string tempStr = TerminalDataHandler.Instance.GetTerminalText(100);
-
-            streamWriter.Write(tempStr);
+            streamWriter.Write(TerminalDataHandler.Instance.GetTerminalText(100));
 
             streamWriter.Close();
 
