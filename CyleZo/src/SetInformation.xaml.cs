@@ -202,7 +202,7 @@ namespace CyleZo
                     // The model number here is the zero-padded three-digit form used as the serial
                     // prefix. The model string below uses it without the padding.
                     temp_ModelNumber = temp_;
-                    String temp_Double = Convert.ToInt32(temp_).ToString();
+                    String temp_Model = Convert.ToInt32(temp_).ToString();
 
                     //2
 
@@ -295,7 +295,7 @@ namespace CyleZo
                     //组合为型号
 
 
-                    txt_Model.Text = "eRob" + temp_Double + temp_F_H + temp_Ratio + temp_I_T + "-" + temp_Break + Temp_EncoderType + "-18" + temp_CommunicationType + temp_TorqueSensorType;
+                    txt_Model.Text = "eRob" + temp_Model + temp_F_H + temp_Ratio + temp_I_T + "-" + temp_Break + Temp_EncoderType + "-18" + temp_CommunicationType + temp_TorqueSensorType;
 
 
                 }
