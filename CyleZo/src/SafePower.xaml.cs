@@ -400,7 +400,7 @@ namespace CyleZo
             m_MotionGeneralServices.ErrorEvent += new SimpleEvent(ErrorEventHandler);
             m_MotionGeneralServices.ServiceEndedEvent += new CommunicatorEvent(ServiceEndedEvent);
             int contCL;
-            if (!Int32.TryParse(txt_Continuo_us_Current.Text.ToString(), out contCL))
+            if (!Int32.TryParse(txt_Continuo_us_Current.Text, out contCL))
             {
                 txt_Continuo_us_Current.Foreground = System.Windows.Media.Brushes.Red;
                 return;

@@ -1145,10 +1145,10 @@ namespace CyleZo
             // then "\r". With axis "A" and 1000 in the box this gives "AAccel=1000\r". The text is
             // not parsed first. m_Axis is used as is, with none of the "A" fallback the upload and
             // download paths apply.
-            m_MessagesList.Add(m_Axis + "Accel=" + TBOX_Acceleration.Text.ToString() + "\r");
-            m_MessagesList.Add(m_Axis + "Decel=" + TBOX_Deceleration.Text.ToString() + "\r");
-            m_MessagesList.Add(m_Axis + "Speed=" + TBOX_Speed.Text.ToString() + "\r");
-            m_MessagesList.Add(m_Axis + "RptWait=" + TBOX_WaitBetweenRepetitions.Text.ToString() + "\r");
+            m_MessagesList.Add(m_Axis + "Accel=" + TBOX_Acceleration.Text + "\r");
+            m_MessagesList.Add(m_Axis + "Decel=" + TBOX_Deceleration.Text + "\r");
+            m_MessagesList.Add(m_Axis + "Speed=" + TBOX_Speed.Text + "\r");
+            m_MessagesList.Add(m_Axis + "RptWait=" + TBOX_WaitBetweenRepetitions.Text + "\r");
             m_CommandListSender.Send(m_MessagesList, true);
             if (roundtrip)
             {
@@ -1183,9 +1183,9 @@ namespace CyleZo
             // positive for forward and negative for backward.
             m_MessagesList.Add(m_Axis + "Speed=" + Speed.ToString() + "\r");
 
-            m_MessagesList.Add(m_Axis + "Accel=" + TBOX_Acceleration.Text.ToString() + "\r");
-            m_MessagesList.Add(m_Axis + "Decel=" + TBOX_Deceleration.Text.ToString() + "\r");
-            m_MessagesList.Add(m_Axis + "RptWait=" + TBOX_WaitBetweenRepetitions.Text.ToString() + "\r");
+            m_MessagesList.Add(m_Axis + "Accel=" + TBOX_Acceleration.Text + "\r");
+            m_MessagesList.Add(m_Axis + "Decel=" + TBOX_Deceleration.Text + "\r");
+            m_MessagesList.Add(m_Axis + "RptWait=" + TBOX_WaitBetweenRepetitions.Text + "\r");
             m_CommandListSender.Send(m_MessagesList, true);
             m_MotionGeneralServices.GetMotionStat(m_Axis);
             m_MotionGeneralServices.SetMotionMode(m_Axis, 0);//持续运动模式为0
