@@ -232,12 +232,12 @@ namespace CyleZo
         #region 客户类型
         private void Select_user_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            string m_i = Select_User.SelectedItem.ToString();
-            string m_j = Select_User.SelectedIndex.ToString();
+            string item = Select_User.SelectedItem.ToString();
+            string index = Select_User.SelectedIndex.ToString();
             // The index is saved rather than the text, here and in the other selection handlers.
             // Reordering entries in the dropdown config file therefore makes a saved index point
             // at a different item.
-            XmlWriter.writeNodeValue(xmlpath, "初测界面//用户类别", m_j);
+            XmlWriter.writeNodeValue(xmlpath, "初测界面//用户类别", index);
         }
 
         /// <summary>
@@ -311,43 +311,43 @@ namespace CyleZo
         #region 1电机类型
         private void Select_motor_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            string m_j = Select_motor.SelectedItem.ToString();
-            string m_i = Select_motor.SelectedIndex.ToString();
-            XmlWriter.writeNodeValue(xmlpath, "初测界面//电机类型", m_i);
+            string item = Select_motor.SelectedItem.ToString();
+            string index = Select_motor.SelectedIndex.ToString();
+            XmlWriter.writeNodeValue(xmlpath, "初测界面//电机类型", index);
         }
         #endregion
 
         #region 2型号
         private void Select_model_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            string m_j = Select_model.SelectedItem.ToString();
-            string m_i = Select_model.SelectedIndex.ToString();
-            XmlWriter.writeNodeValue(xmlpath, "初测界面//关节型号", m_i);
+            string item = Select_model.SelectedItem.ToString();
+            string index = Select_model.SelectedIndex.ToString();
+            XmlWriter.writeNodeValue(xmlpath, "初测界面//关节型号", index);
         }
         #endregion
 
         #region 3减速比
         private void Select_gearation_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            string m_j = Select_gearation.SelectedItem.ToString();
-            string m_i = Select_gearation.SelectedIndex.ToString();
-            XmlWriter.writeNodeValue(xmlpath, "初测界面//减速比", m_i);
+            string item = Select_gearation.SelectedItem.ToString();
+            string index = Select_gearation.SelectedIndex.ToString();
+            XmlWriter.writeNodeValue(xmlpath, "初测界面//减速比", index);
         }
         #endregion
 
         #region 编码器类型
         private void Select_Mount_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            string m_j = Select_Mount.SelectedItem.ToString();
-            string m_i = Select_Mount.SelectedIndex.ToString();
-            XmlWriter.writeNodeValue(xmlpath, "初测界面//正反装", m_i);
+            string item = Select_Mount.SelectedItem.ToString();
+            string index = Select_Mount.SelectedIndex.ToString();
+            XmlWriter.writeNodeValue(xmlpath, "初测界面//正反装", index);
         }
 
         private void Select_encoderType_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            string m_j = Select_encoderType.SelectedItem.ToString();
-            string m_i = Select_encoderType.SelectedIndex.ToString();
-            XmlWriter.writeNodeValue(xmlpath, "初测界面//单多圈", m_i);
+            string item = Select_encoderType.SelectedItem.ToString();
+            string index = Select_encoderType.SelectedIndex.ToString();
+            XmlWriter.writeNodeValue(xmlpath, "初测界面//单多圈", index);
         }
         #endregion
 
