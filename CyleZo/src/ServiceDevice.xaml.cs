@@ -89,18 +89,18 @@ namespace CyleZo
         /// </summary>
         private void Getinfomation()
         {
-            string ss = "";
-            PosGain = XmlReader.readNodeValue(xmlpath, "维修//位置环增益", ss);
-            VelGain = XmlReader.readNodeValue(xmlpath, "维修//速度环增益", ss);
-            VelKi = XmlReader.readNodeValue(xmlpath, "维修//速度环积分", ss);
-            MaxVel = XmlReader.readNodeValue(xmlpath, "维修//最大允许速度", ss);
-            MaxVelErr = XmlReader.readNodeValue(xmlpath, "维修//最大允许速度误差", ss);
-            EmrgDec = XmlReader.readNodeValue(xmlpath, "维修//急停速度", ss);
-            Select_User.SelectedIndex = Convert.ToInt32(XmlReader.readNodeValue(xmlpath, "维修//客户类型", ss));
-            Select_motor.SelectedIndex = Convert.ToInt32(XmlReader.readNodeValue(xmlpath, "维修//电机类型", ss));
+            string defaultValue = "";
+            PosGain = XmlReader.readNodeValue(xmlpath, "维修//位置环增益", defaultValue);
+            VelGain = XmlReader.readNodeValue(xmlpath, "维修//速度环增益", defaultValue);
+            VelKi = XmlReader.readNodeValue(xmlpath, "维修//速度环积分", defaultValue);
+            MaxVel = XmlReader.readNodeValue(xmlpath, "维修//最大允许速度", defaultValue);
+            MaxVelErr = XmlReader.readNodeValue(xmlpath, "维修//最大允许速度误差", defaultValue);
+            EmrgDec = XmlReader.readNodeValue(xmlpath, "维修//急停速度", defaultValue);
+            Select_User.SelectedIndex = Convert.ToInt32(XmlReader.readNodeValue(xmlpath, "维修//客户类型", defaultValue));
+            Select_motor.SelectedIndex = Convert.ToInt32(XmlReader.readNodeValue(xmlpath, "维修//电机类型", defaultValue));
             //读选项;
-            Select_model.SelectedIndex = Convert.ToInt32(XmlReader.readNodeValue(xmlpath, "维修//关节型号", ss));
-            Select_gearation.SelectedIndex = Convert.ToInt32(XmlReader.readNodeValue(xmlpath, "维修//减速比", ss));
+            Select_model.SelectedIndex = Convert.ToInt32(XmlReader.readNodeValue(xmlpath, "维修//关节型号", defaultValue));
+            Select_gearation.SelectedIndex = Convert.ToInt32(XmlReader.readNodeValue(xmlpath, "维修//减速比", defaultValue));
         }
         /// <summary>
         /// Lists are cleared and refilled from the dropdown file. The indexes saved under 维修 refer

@@ -767,16 +767,16 @@ namespace CyleZo
         {
             if (this.TBOX_MotorOnStatus.Text == "0")
             {
-                string language = "";
+                string defaultValue = "";
                 // A language value of 0 selects Chinese and 1 selects English; other values leave
                 // Parameter.language unchanged. The file is read a second time when the first
                 // value is not 0.
-                if (Convert.ToInt32(XmlReader.readNodeValue(xmlpath, "主界面//语言", language)) == 0)
+                if (Convert.ToInt32(XmlReader.readNodeValue(xmlpath, "主界面//语言", defaultValue)) == 0)
                 {
                     Parameter.language = "zh";
                     Parameter.comboboxStyle = false;
                 }
-                else if (Convert.ToInt32(XmlReader.readNodeValue(xmlpath, "主界面//语言", language)) == 1)
+                else if (Convert.ToInt32(XmlReader.readNodeValue(xmlpath, "主界面//语言", defaultValue)) == 1)
                 {
                     Parameter.language = "en";
                     Parameter.comboboxStyle = true;
@@ -799,14 +799,14 @@ namespace CyleZo
             }
             if (this.TBOX_MotorOnStatus.Text == "1")
             {
-                string language = "";
+                string defaultValue = "";
                 // Only Parameter.language is set here. comboboxStyle keeps its current value, and
                 // motorStatus below follows it.
-                if (Convert.ToInt32(XmlReader.readNodeValue(xmlpath, "主界面//语言", language)) == 0)
+                if (Convert.ToInt32(XmlReader.readNodeValue(xmlpath, "主界面//语言", defaultValue)) == 0)
                 {
                     Parameter.language = "zh";
                 }
-                else if (Convert.ToInt32(XmlReader.readNodeValue(xmlpath, "主界面//语言", language)) == 1)
+                else if (Convert.ToInt32(XmlReader.readNodeValue(xmlpath, "主界面//语言", defaultValue)) == 1)
                 {
                     Parameter.language = "en";
                 }

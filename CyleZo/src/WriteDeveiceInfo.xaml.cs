@@ -223,19 +223,19 @@ namespace CyleZo
         //读取下拉菜单历史数据
         private void Readxml()
         {
-            string nope = "";
+            string defaultValue = "";
             // Setting SelectedIndex fires each box's SelectionChanged. The handler rebuilds Info
             // and, for boxes 1 to 7, writes the same index back to xmlpath.
-            COMBOX_1.SelectedIndex = Convert.ToInt32(XmlReader.readNodeValue(xmlpath, "出厂信息//安装类型", nope));
-            COMBOX_2.SelectedIndex = Convert.ToInt32(XmlReader.readNodeValue(xmlpath, "出厂信息//长度承载", nope));
-            COMBOX_3.SelectedIndex = Convert.ToInt32(XmlReader.readNodeValue(xmlpath, "出厂信息//制动器类型", nope));
-            COMBOX_4.SelectedIndex = Convert.ToInt32(XmlReader.readNodeValue(xmlpath, "出厂信息//通孔直径", nope));
-            COMBOX_5.SelectedIndex = Convert.ToInt32(XmlReader.readNodeValue(xmlpath, "出厂信息//通信类型", nope));
-            COMBOX_6.SelectedIndex = Convert.ToInt32(XmlReader.readNodeValue(xmlpath, "出厂信息//扭矩传感器", nope));
-            COMBOX_7.SelectedIndex = Convert.ToInt32(XmlReader.readNodeValue(xmlpath, "出厂信息//输出端编码器", nope));
+            COMBOX_1.SelectedIndex = Convert.ToInt32(XmlReader.readNodeValue(xmlpath, "出厂信息//安装类型", defaultValue));
+            COMBOX_2.SelectedIndex = Convert.ToInt32(XmlReader.readNodeValue(xmlpath, "出厂信息//长度承载", defaultValue));
+            COMBOX_3.SelectedIndex = Convert.ToInt32(XmlReader.readNodeValue(xmlpath, "出厂信息//制动器类型", defaultValue));
+            COMBOX_4.SelectedIndex = Convert.ToInt32(XmlReader.readNodeValue(xmlpath, "出厂信息//通孔直径", defaultValue));
+            COMBOX_5.SelectedIndex = Convert.ToInt32(XmlReader.readNodeValue(xmlpath, "出厂信息//通信类型", defaultValue));
+            COMBOX_6.SelectedIndex = Convert.ToInt32(XmlReader.readNodeValue(xmlpath, "出厂信息//扭矩传感器", defaultValue));
+            COMBOX_7.SelectedIndex = Convert.ToInt32(XmlReader.readNodeValue(xmlpath, "出厂信息//输出端编码器", defaultValue));
 
-            COMBOX_8.SelectedIndex = Convert.ToInt32(XmlReader.readNodeValue(xmlpath2, "初测界面//关节型号", nope));
-            COMBOX_9.SelectedIndex = Convert.ToInt32(XmlReader.readNodeValue(xmlpath2, "初测界面//减速比", nope));
+            COMBOX_8.SelectedIndex = Convert.ToInt32(XmlReader.readNodeValue(xmlpath2, "初测界面//关节型号", defaultValue));
+            COMBOX_9.SelectedIndex = Convert.ToInt32(XmlReader.readNodeValue(xmlpath2, "初测界面//减速比", defaultValue));
 
             // Each stored index must fall inside its list; -1 or a value past the end makes the
             // Items indexer throw. The code part is the text before the first space.
