@@ -202,8 +202,7 @@ namespace CyleZo
                     // The model number here is the zero-padded three-digit form used as the serial
                     // prefix. The model string below uses it without the padding.
                     temp_ModelNumber = temp_;
-                    int tempDouble = Convert.ToInt32(temp_);
-                    String temp_Double = tempDouble.ToString();
+                    String temp_Model = Convert.ToInt32(temp_).ToString();
 
                     //2
 
@@ -296,7 +295,7 @@ namespace CyleZo
                     //组合为型号
 
 
-                    txt_Model.Text = "eRob" + temp_Double + temp_F_H + temp_Ratio + temp_I_T + "-" + temp_Break + Temp_EncoderType + "-18" + temp_CommunicationType + temp_TorqueSensorType;
+                    txt_Model.Text = "eRob" + temp_Model + temp_F_H + temp_Ratio + temp_I_T + "-" + temp_Break + Temp_EncoderType + "-18" + temp_CommunicationType + temp_TorqueSensorType;
 
 
                 }
@@ -492,8 +491,7 @@ namespace CyleZo
                             {
                                 // Inverse of getInfo_ManufactureDate. Example: 20230915 gives "3"
                                 // + "9" + "0F" = 0x390F = 14607.
-                                String txt_3_Str = Convert.ToInt32(temp_Year + Temp_Month_Hex + Temp_Day_Hex, 16).ToString("#00000");
-                                return txt_3_Str;
+                                return Convert.ToInt32(temp_Year + Temp_Month_Hex + Temp_Day_Hex, 16).ToString("#00000");
                             }
                         }
 
@@ -502,16 +500,14 @@ namespace CyleZo
                         {
                             if (temp_Day <= 30)
                             {
-                                String txt_3_Str = Convert.ToInt32(temp_Year + Temp_Month_Hex + Temp_Day_Hex, 16).ToString("#00000");
-                                return txt_3_Str;
+                                return Convert.ToInt32(temp_Year + Temp_Month_Hex + Temp_Day_Hex, 16).ToString("#00000");
                             }
                         }
                         // Day 29 is accepted only for year digits 0, 4 and 8, which are 2020, 2024
                         // and 2028.
                         if (temp_Month == 2 && (temp_Day <= 28 || (temp_Day <= 29 && (temp_Year == "0" || temp_Year == "4" || temp_Year == "8"))))
                         {
-                            String txt_3_Str = Convert.ToInt32(temp_Year + Temp_Month_Hex + Temp_Day_Hex, 16).ToString("#00000");
-                            return txt_3_Str;
+                            return Convert.ToInt32(temp_Year + Temp_Month_Hex + Temp_Day_Hex, 16).ToString("#00000");
                         }
                         MessageBox.Show("请输入正确格式的月份和日期!", "警告!"); err = true;
                         // On any invalid date the value read from the drive goes back unchanged
@@ -565,10 +561,9 @@ namespace CyleZo
                 }
                 // Eight decimal digits are at most 99999999, which fits in an int.
                 int tempInt = Convert.ToInt32(result, 10);
-                String txt_1_Str = tempInt.ToString();
 
 
-                return txt_1_Str;
+                return tempInt.ToString();
             }
 
             MessageBox.Show("请输入正确格式的序列号!!!", "警告!"); err = true;
