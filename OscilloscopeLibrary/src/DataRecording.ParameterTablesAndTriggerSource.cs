@@ -545,7 +545,7 @@ namespace OscilloscopeLibrary
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void ChartPropertiesLoaded2(object sender, FenreRelSimpleEventArgs e)
+        private void ChartPropertiesLoaded(object sender, FenreRelSimpleEventArgs e)
         {
             try
             {

@@ -161,7 +161,7 @@ namespace OscilloscopeLibrary
         {
             InitializeComponent();
             m_ParametersDataListRecording = new List<ParameterData>();
-            ChartListPropertiesHandler.ChartDataLoaded += new PriveVel.SimpleEvent(ChartPropertiesLoaded2);
+            ChartListPropertiesHandler.ChartDataLoaded += new PriveVel.SimpleEvent(ChartPropertiesLoaded);
             ChartListPropertiesHandler.GetGraphData += new PriveVel.SimpleEvent(GetGraphData);
             m_ExternalChartDataList = null;
             m_AutoRecordingFile = null;
