@@ -1193,10 +1193,10 @@ namespace OscilloscopeLibrary
 				// their link is set when the zoom arrives.
 				SetConnectedXEvent(m_ZedGraphControl.GraphPane.Title.Text, m_ZedGraphControl.GraphPane.XAxis.Title.Text, new FenreRelSimpleEventArgs(m_ZedGraphControl.IsConnectedX.ToString()));//通知其它曲线也绘图
 				// Same layout as GetZoom: (XMin, YMin, XSpan, YSpan).
-				RectangleF m_CurrentScale = new RectangleF((float)m_ZedGraphControl.GraphPane.XAxis.Scale.Min, (float)m_ZedGraphControl.GraphPane.YAxis.Scale.Min, (float)(m_ZedGraphControl.GraphPane.XAxis.Scale.Max - m_ZedGraphControl.GraphPane.XAxis.Scale.Min), (float)(m_ZedGraphControl.GraphPane.YAxis.Scale.Max - m_ZedGraphControl.GraphPane.YAxis.Scale.Min));
+				RectangleF currentScale = new RectangleF((float)m_ZedGraphControl.GraphPane.XAxis.Scale.Min, (float)m_ZedGraphControl.GraphPane.YAxis.Scale.Min, (float)(m_ZedGraphControl.GraphPane.XAxis.Scale.Max - m_ZedGraphControl.GraphPane.XAxis.Scale.Min), (float)(m_ZedGraphControl.GraphPane.YAxis.Scale.Max - m_ZedGraphControl.GraphPane.YAxis.Scale.Min));
 				if (ZoomEventForConnectedX != null)
 				{
-					ZoomEventForConnectedX(m_ZedGraphControl.GraphPane.Title.Text, m_ZedGraphControl.GraphPane.XAxis.Title.Text, m_CurrentScale);
+					ZoomEventForConnectedX(m_ZedGraphControl.GraphPane.Title.Text, m_ZedGraphControl.GraphPane.XAxis.Title.Text, currentScale);
 				}
 			}
 			// "(C)" in the status bar marks a chart that is linked on X.
@@ -1236,20 +1236,20 @@ namespace OscilloscopeLibrary
 			}
 
 			// Notify other charts if connected-x
-			RectangleF m_Rect = new RectangleF((float)(m_ZedGraphControl.GraphPane.XAxis.Scale.Min), (float)(m_ZedGraphControl.GraphPane.YAxis.Scale.Min), (float)(m_ZedGraphControl.GraphPane.XAxis.Scale.Max - m_ZedGraphControl.GraphPane.XAxis.Scale.Min), (float)(m_ZedGraphControl.GraphPane.YAxis.Scale.Max - m_ZedGraphControl.GraphPane.YAxis.Scale.Min));
+			RectangleF currentScale = new RectangleF((float)(m_ZedGraphControl.GraphPane.XAxis.Scale.Min), (float)(m_ZedGraphControl.GraphPane.YAxis.Scale.Min), (float)(m_ZedGraphControl.GraphPane.XAxis.Scale.Max - m_ZedGraphControl.GraphPane.XAxis.Scale.Min), (float)(m_ZedGraphControl.GraphPane.YAxis.Scale.Max - m_ZedGraphControl.GraphPane.YAxis.Scale.Min));
 
 			// ZoomEvent is always raised; ZoomEventForConnectedX only while linked, so that
 			// unlinked charts never pass their zoom on.
 			if (ZoomEvent != null)
 			{
-				ZoomEvent(m_ZedGraphControl.GraphPane.Title.Text, m_ZedGraphControl.GraphPane.XAxis.Title.Text, m_Rect);
+				ZoomEvent(m_ZedGraphControl.GraphPane.Title.Text, m_ZedGraphControl.GraphPane.XAxis.Title.Text, currentScale);
 			}
 
 			if (m_ZedGraphControl.IsConnectedX)
 			{
 				if (ZoomEventForConnectedX != null)
 				{
-					ZoomEventForConnectedX(m_ZedGraphControl.GraphPane.Title.Text, m_ZedGraphControl.GraphPane.XAxis.Title.Text, m_Rect);
+					ZoomEventForConnectedX(m_ZedGraphControl.GraphPane.Title.Text, m_ZedGraphControl.GraphPane.XAxis.Title.Text, currentScale);
 				}
 			}
 		}
