@@ -964,7 +964,7 @@ namespace OscilloscopeLibrary
                int index = 1;
                foreach (double data in dataSource.Data)
                {
-                  double singleData = (double)data;
+                  double singleData = data;
                   textWriter.WriteWhitespace("\r\n\t\t\t");
 						 
                   // Open Data
@@ -1403,7 +1403,7 @@ namespace OscilloscopeLibrary
             textWriter.WriteStartElement("RidersPosition");
             foreach (var riderPosition in ridersData.RidersXPosition)
             {
-               double singleRidersPosition = (double)riderPosition;
+               double singleRidersPosition = riderPosition;
                textWriter.WriteWhitespace("\r\n\t\t\t\t");
                // Open Position
                textWriter.WriteStartElement("Position");

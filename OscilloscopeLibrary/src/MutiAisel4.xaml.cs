@@ -1062,7 +1062,7 @@ namespace OscilloscopeLibrary
                 {
                     // One formatted value per curve where the major marker crosses it. These
                     // values feed the legend; null clears the legend values.
-                    xPositionForMarkers.Add(((double)pointMarker).ToString("E05"));
+                    xPositionForMarkers.Add(pointMarker.ToString("E05"));
                 }
             }
             this.m_ZedGraphControl.CurvsPositionForMarkers = xPositionForMarkers;

@@ -292,7 +292,7 @@ namespace OscilloscopeLibrary
                 }
                 foreach (double dataVal in cl.Data)
                 {
-                    val = (double)dataVal;
+                    val = dataVal;
                     if (val > maxY)
                     {
                         maxY = val;

@@ -1513,9 +1513,9 @@ namespace OscilloscopeLibrary
 			{
 				double x = (double)i;
 				double y = 2.0;
-				double y2 = y * (double)x;
-				double y3 = y * (double)x / 2;
-				double y4 = (double)100.0 * y2 * y2 / 2;
+				double y2 = y * x;
+				double y3 = y * x / 2;
+				double y4 = 100.0 * y2 * y2 / 2;
 				list2.Add(x, y);
 				list.Add(x, y2);
 				list4.Add(x, y4);

@@ -1117,7 +1117,7 @@ namespace OscilloscopeLibrary
                 list = new List<string>();
                 foreach (double value in e.MajorMarkerCurvsCrossPoints)
                 {
-                    double valueFir = (double)value;
+                    double valueFir = value;
                     list.Add(valueFir.ToString("E05"));
                 }
             }

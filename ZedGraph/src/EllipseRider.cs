@@ -115,7 +115,7 @@ namespace ZedGraph
 
 				if (mousePointX >= minX && mousePointX <= maxX)
 				{
-					double x = (double)mousePointX;
+					double x = mousePointX;
 					double y = ((PointPairList)m_CurveToRide.Points).InterpolateX(x);
 					SetRiderPosition(x, y);
 				}
