@@ -1390,9 +1390,7 @@ namespace OscilloscopeLibrary
         /// </summary>
         private static string yAxis_ScaleFormatEvent(GraphPane pane, Axis axis, double val, int index)
         {
-            string rtStr;
-            rtStr = (string.Format("{0:F0}", val));
-            return rtStr;
+            return string.Format("{0:F0}", val);
         }
 
         /// <summary>

@@ -1313,8 +1313,7 @@ namespace OscilloscopeLibrary
         static string yAxis_ScaleFormatEvent(GraphPane pane, Axis axis, double val, int index)
         {
             // "F0" rounds tick labels to whole numbers; for example 2.6 is shown as 3.
-            string result = val.ToString("F0");
-            return result;
+            return val.ToString("F0");
         }
 
         //  for muti chart  

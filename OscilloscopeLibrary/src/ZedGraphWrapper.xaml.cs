@@ -344,8 +344,7 @@ namespace OscilloscopeLibrary
 			// The rectangle is filled as (XMin, YMin, XSpan, YSpan), so Bottom is YMax. For
 			// example, X 0 to 10 and Y -5 to 5 give (0, -5, 10, 10). Values are cut down to float
 			// precision.
-			RectangleF rect = new RectangleF((float)m_ZedGraphControl.GraphPane.XAxis.Scale.Min, (float)m_ZedGraphControl.GraphPane.YAxis.Scale.Min, (float)(m_ZedGraphControl.GraphPane.XAxis.Scale.Max - m_ZedGraphControl.GraphPane.XAxis.Scale.Min), (float)(m_ZedGraphControl.GraphPane.YAxis.Scale.Max - m_ZedGraphControl.GraphPane.YAxis.Scale.Min));
-			return rect;
+			return new RectangleF((float)m_ZedGraphControl.GraphPane.XAxis.Scale.Min, (float)m_ZedGraphControl.GraphPane.YAxis.Scale.Min, (float)(m_ZedGraphControl.GraphPane.XAxis.Scale.Max - m_ZedGraphControl.GraphPane.XAxis.Scale.Min), (float)(m_ZedGraphControl.GraphPane.YAxis.Scale.Max - m_ZedGraphControl.GraphPane.YAxis.Scale.Min));
 		}
 
 		public void SetConncetedX(bool isConnectedX)
@@ -1277,8 +1276,7 @@ namespace OscilloscopeLibrary
 		/// </summary>
 		private static string yAxis_ScaleFormatEvent(ZedGraph.GraphPane pane, ZedGraph.Axis axis, double val, int index)
 		{
-			string str = val.ToString("F0");
-			return str;
+			return val.ToString("F0");
 		}
 		public void iniChartAgain()
 		{

@@ -1117,8 +1117,7 @@ namespace OscilloscopeLibrary
                 list = new List<string>();
                 foreach (double value in e.MajorMarkerCurvsCrossPoints)
                 {
-                    double valueFir = value;
-                    list.Add(valueFir.ToString("E05"));
+                    list.Add(value.ToString("E05"));
                 }
             }
             m_ZedGraphControl.CurvsPositionForMarkers = list;
@@ -1357,8 +1356,7 @@ namespace OscilloscopeLibrary
         {
             // This is a simple formatter that just rounds the value to the nearest integer.
             // Any function with this signature can be used here, including a lambda expression
-            string strRet = val.ToString("F0");
-            return strRet;
+            return val.ToString("F0");
         }
 
 
