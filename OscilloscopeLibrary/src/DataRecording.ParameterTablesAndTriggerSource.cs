@@ -812,9 +812,7 @@ namespace OscilloscopeLibrary
                     return null;
                 }
 
-                FenreRelControllerData param = FenreRelControllerDataContainer.Instance.MnemonicToData[SelectedMessage.ToUpper()];
-
-                return param;
+                return FenreRelControllerDataContainer.Instance.MnemonicToData[SelectedMessage.ToUpper()];
             }
             set
             {

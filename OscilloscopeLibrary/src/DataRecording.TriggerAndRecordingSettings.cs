@@ -584,8 +584,7 @@ namespace OscilloscopeLibrary
         }
         public int GetRecordingGap()
         {
-           int gap= (int)(RecordingGap / 1000 * FenreRelControllerIdentityContainer.Instance.CurrentLoopSampleRate + 0.5);
-           return gap;
+           return (int)(RecordingGap / 1000 * FenreRelControllerIdentityContainer.Instance.CurrentLoopSampleRate + 0.5);
         }
 
         private void DownloadingEnded(List<ParameterData> parametersDataList)
@@ -778,7 +777,6 @@ namespace OscilloscopeLibrary
         {
             get
             {
-                int controllerValue;
                 double number = 0;
                 bool ret = false;
                 TBOX_RecordingGap.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(delegate()
@@ -789,8 +787,7 @@ namespace OscilloscopeLibrary
                     return -1;
                 // This is the same millisecond-to-tick rounding as StartSendingDataToController,
                 // but -1 is returned for text that cannot be parsed.
-                controllerValue = (int)(number / 1000 * FenreRelControllerIdentityContainer.Instance.CurrentLoopSampleRate + 0.5);
-                return controllerValue;
+                return (int)(number / 1000 * FenreRelControllerIdentityContainer.Instance.CurrentLoopSampleRate + 0.5);
             }
         }
         public List<ParameterData> ParametersDataListRecording1

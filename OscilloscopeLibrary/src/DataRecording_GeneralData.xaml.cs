@@ -227,8 +227,7 @@ namespace OscilloscopeLibrary
         }
         public int GetRecordingGap()
         {
-            int gap = (int)(((RecordingGap / 1000.0) * FenreRelControllerIdentityContainer.Instance.CurrentLoopSampleRate) + 0.5);
-            return gap;
+            return (int)(((RecordingGap / 1000.0) * FenreRelControllerIdentityContainer.Instance.CurrentLoopSampleRate) + 0.5);
         } 
 
         private void DownloadingEnded()
@@ -452,8 +451,7 @@ namespace OscilloscopeLibrary
                     return -1;
                 }
 
-                int gap = (int)((((number / 1000.0) * FenreRelControllerIdentityContainer.Instance.CurrentLoopSampleRate) + 0.5));
-                return gap;
+                return (int)((((number / 1000.0) * FenreRelControllerIdentityContainer.Instance.CurrentLoopSampleRate) + 0.5));
             }
            }
 

@@ -1672,8 +1672,7 @@ namespace OscilloscopeLibrary
          // filePath must contain a dot. Otherwise LastIndexOf returns -1 and Substring throws.
          // Example: "C:\\rec\\a.b.xml" becomes "C:\\rec\\a.b".
          int index = filePath.LastIndexOf(".");
-         string res = filePath.Substring(0, index);
-         return res;
+         return filePath.Substring(0, index);
       }
 
       public static void WriteDataSourcesToExcelFile(string filePath, List<ChartDataSource> dataSourceList)

@@ -47,9 +47,7 @@ namespace OscilloscopeLibrary
                 return 0;
             }
 
-            int canDescription = FenreRelCanDescriptionBuilder.GetCanDescription(parameterData.ParameterAxis, parameterData.ParameterFullData.CANCode, parameterData.ParameterFullData.IsArray, parameterData.ParameterIndex);
-
-            return canDescription;
+            return FenreRelCanDescriptionBuilder.GetCanDescription(parameterData.ParameterAxis, parameterData.ParameterFullData.CANCode, parameterData.ParameterFullData.IsArray, parameterData.ParameterIndex);
         }
 
     }
