@@ -964,7 +964,7 @@ namespace OscilloscopeLibrary
                int index = 1;
                foreach (double data in dataSource.Data)
                {
-                  double singleData = (double)data;
+                  double singleData = data;
                   textWriter.WriteWhitespace("\r\n\t\t\t");
 						 
                   // Open Data
@@ -1403,7 +1403,7 @@ namespace OscilloscopeLibrary
             textWriter.WriteStartElement("RidersPosition");
             foreach (var riderPosition in ridersData.RidersXPosition)
             {
-               double singleRidersPosition = (double)riderPosition;
+               double singleRidersPosition = riderPosition;
                textWriter.WriteWhitespace("\r\n\t\t\t\t");
                // Open Position
                textWriter.WriteStartElement("Position");
@@ -1672,8 +1672,7 @@ namespace OscilloscopeLibrary
          // filePath must contain a dot. Otherwise LastIndexOf returns -1 and Substring throws.
          // Example: "C:\\rec\\a.b.xml" becomes "C:\\rec\\a.b".
          int index = filePath.LastIndexOf(".");
-         string res = filePath.Substring(0, index);
-         return res;
+         return filePath.Substring(0, index);
       }
 
       public static void WriteDataSourcesToExcelFile(string filePath, List<ChartDataSource> dataSourceList)

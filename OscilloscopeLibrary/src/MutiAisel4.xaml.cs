@@ -1062,7 +1062,7 @@ namespace OscilloscopeLibrary
                 {
                     // One formatted value per curve where the major marker crosses it. These
                     // values feed the legend; null clears the legend values.
-                    xPositionForMarkers.Add(((double)pointMarker).ToString("E05"));
+                    xPositionForMarkers.Add(pointMarker.ToString("E05"));
                 }
             }
             this.m_ZedGraphControl.CurvsPositionForMarkers = xPositionForMarkers;
@@ -1313,8 +1313,7 @@ namespace OscilloscopeLibrary
         static string yAxis_ScaleFormatEvent(GraphPane pane, Axis axis, double val, int index)
         {
             // "F0" rounds tick labels to whole numbers; for example 2.6 is shown as 3.
-            string result = val.ToString("F0");
-            return result;
+            return val.ToString("F0");
         }
 
         //  for muti chart  

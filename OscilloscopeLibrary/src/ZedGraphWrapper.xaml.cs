@@ -344,8 +344,7 @@ namespace OscilloscopeLibrary
 			// The rectangle is filled as (XMin, YMin, XSpan, YSpan), so Bottom is YMax. For
 			// example, X 0 to 10 and Y -5 to 5 give (0, -5, 10, 10). Values are cut down to float
 			// precision.
-			RectangleF rect = new RectangleF((float)m_ZedGraphControl.GraphPane.XAxis.Scale.Min, (float)m_ZedGraphControl.GraphPane.YAxis.Scale.Min, (float)(m_ZedGraphControl.GraphPane.XAxis.Scale.Max - m_ZedGraphControl.GraphPane.XAxis.Scale.Min), (float)(m_ZedGraphControl.GraphPane.YAxis.Scale.Max - m_ZedGraphControl.GraphPane.YAxis.Scale.Min));
-			return rect;
+			return new RectangleF((float)m_ZedGraphControl.GraphPane.XAxis.Scale.Min, (float)m_ZedGraphControl.GraphPane.YAxis.Scale.Min, (float)(m_ZedGraphControl.GraphPane.XAxis.Scale.Max - m_ZedGraphControl.GraphPane.XAxis.Scale.Min), (float)(m_ZedGraphControl.GraphPane.YAxis.Scale.Max - m_ZedGraphControl.GraphPane.YAxis.Scale.Min));
 		}
 
 		public void SetConncetedX(bool isConnectedX)
@@ -1193,10 +1192,10 @@ namespace OscilloscopeLibrary
 				// their link is set when the zoom arrives.
 				SetConnectedXEvent(m_ZedGraphControl.GraphPane.Title.Text, m_ZedGraphControl.GraphPane.XAxis.Title.Text, new FenreRelSimpleEventArgs(m_ZedGraphControl.IsConnectedX.ToString()));//通知其它曲线也绘图
 				// Same layout as GetZoom: (XMin, YMin, XSpan, YSpan).
-				RectangleF m_CurrentScale = new RectangleF((float)m_ZedGraphControl.GraphPane.XAxis.Scale.Min, (float)m_ZedGraphControl.GraphPane.YAxis.Scale.Min, (float)(m_ZedGraphControl.GraphPane.XAxis.Scale.Max - m_ZedGraphControl.GraphPane.XAxis.Scale.Min), (float)(m_ZedGraphControl.GraphPane.YAxis.Scale.Max - m_ZedGraphControl.GraphPane.YAxis.Scale.Min));
+				RectangleF currentScale = new RectangleF((float)m_ZedGraphControl.GraphPane.XAxis.Scale.Min, (float)m_ZedGraphControl.GraphPane.YAxis.Scale.Min, (float)(m_ZedGraphControl.GraphPane.XAxis.Scale.Max - m_ZedGraphControl.GraphPane.XAxis.Scale.Min), (float)(m_ZedGraphControl.GraphPane.YAxis.Scale.Max - m_ZedGraphControl.GraphPane.YAxis.Scale.Min));
 				if (ZoomEventForConnectedX != null)
 				{
-					ZoomEventForConnectedX(m_ZedGraphControl.GraphPane.Title.Text, m_ZedGraphControl.GraphPane.XAxis.Title.Text, m_CurrentScale);
+					ZoomEventForConnectedX(m_ZedGraphControl.GraphPane.Title.Text, m_ZedGraphControl.GraphPane.XAxis.Title.Text, currentScale);
 				}
 			}
 			// "(C)" in the status bar marks a chart that is linked on X.
@@ -1236,20 +1235,20 @@ namespace OscilloscopeLibrary
 			}
 
 			// Notify other charts if connected-x
-			RectangleF m_Rect = new RectangleF((float)(m_ZedGraphControl.GraphPane.XAxis.Scale.Min), (float)(m_ZedGraphControl.GraphPane.YAxis.Scale.Min), (float)(m_ZedGraphControl.GraphPane.XAxis.Scale.Max - m_ZedGraphControl.GraphPane.XAxis.Scale.Min), (float)(m_ZedGraphControl.GraphPane.YAxis.Scale.Max - m_ZedGraphControl.GraphPane.YAxis.Scale.Min));
+			RectangleF currentScale = new RectangleF((float)(m_ZedGraphControl.GraphPane.XAxis.Scale.Min), (float)(m_ZedGraphControl.GraphPane.YAxis.Scale.Min), (float)(m_ZedGraphControl.GraphPane.XAxis.Scale.Max - m_ZedGraphControl.GraphPane.XAxis.Scale.Min), (float)(m_ZedGraphControl.GraphPane.YAxis.Scale.Max - m_ZedGraphControl.GraphPane.YAxis.Scale.Min));
 
 			// ZoomEvent is always raised; ZoomEventForConnectedX only while linked, so that
 			// unlinked charts never pass their zoom on.
 			if (ZoomEvent != null)
 			{
-				ZoomEvent(m_ZedGraphControl.GraphPane.Title.Text, m_ZedGraphControl.GraphPane.XAxis.Title.Text, m_Rect);
+				ZoomEvent(m_ZedGraphControl.GraphPane.Title.Text, m_ZedGraphControl.GraphPane.XAxis.Title.Text, currentScale);
 			}
 
 			if (m_ZedGraphControl.IsConnectedX)
 			{
 				if (ZoomEventForConnectedX != null)
 				{
-					ZoomEventForConnectedX(m_ZedGraphControl.GraphPane.Title.Text, m_ZedGraphControl.GraphPane.XAxis.Title.Text, m_Rect);
+					ZoomEventForConnectedX(m_ZedGraphControl.GraphPane.Title.Text, m_ZedGraphControl.GraphPane.XAxis.Title.Text, currentScale);
 				}
 			}
 		}
@@ -1277,8 +1276,7 @@ namespace OscilloscopeLibrary
 		/// </summary>
 		private static string yAxis_ScaleFormatEvent(ZedGraph.GraphPane pane, ZedGraph.Axis axis, double val, int index)
 		{
-			string str = val.ToString("F0");
-			return str;
+			return val.ToString("F0");
 		}
 		public void iniChartAgain()
 		{
@@ -1513,9 +1511,9 @@ namespace OscilloscopeLibrary
 			{
 				double x = (double)i;
 				double y = 2.0;
-				double y2 = y * (double)x;
-				double y3 = y * (double)x / 2;
-				double y4 = (double)100.0 * y2 * y2 / 2;
+				double y2 = y * x;
+				double y3 = y * x / 2;
+				double y4 = 100.0 * y2 * y2 / 2;
 				list2.Add(x, y);
 				list.Add(x, y2);
 				list4.Add(x, y4);

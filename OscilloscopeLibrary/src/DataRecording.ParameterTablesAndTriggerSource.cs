@@ -545,7 +545,7 @@ namespace OscilloscopeLibrary
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void ChartPropertiesLoaded2(object sender, FenreRelSimpleEventArgs e)
+        private void ChartPropertiesLoaded(object sender, FenreRelSimpleEventArgs e)
         {
             try
             {
@@ -812,9 +812,7 @@ namespace OscilloscopeLibrary
                     return null;
                 }
 
-                FenreRelControllerData param = FenreRelControllerDataContainer.Instance.MnemonicToData[SelectedMessage.ToUpper()];
-
-                return param;
+                return FenreRelControllerDataContainer.Instance.MnemonicToData[SelectedMessage.ToUpper()];
             }
             set
             {
