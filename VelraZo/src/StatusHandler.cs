@@ -345,67 +345,67 @@ namespace VelraZo
             // A reply that does not parse stores 0 in the matching parameter.
             Double.TryParse(receivedMessage, out executingCommandResult);
 
-            if (handledCommand == (string)"PeakCL".ToUpper())
+            if (handledCommand == "PeakCL".ToUpper())
             {
                 this.PeakCL = executingCommandResult;
                 isServiceDataFound = true;
                 return;
             }
-            if (handledCommand == (string)"MinVBus".ToUpper())
+            if (handledCommand == "MinVBus".ToUpper())
             {
                 this.MinVBus = executingCommandResult;
                 isServiceDataFound = true;
                 return;
             }
-            if (handledCommand == (string)"EncRes".ToUpper())
+            if (handledCommand == "EncRes".ToUpper())
             {
                 this.EncRes = executingCommandResult;
                 isServiceDataFound = true;
                 return;
             }
-            if (handledCommand == (string)"PolePrs".ToUpper())
+            if (handledCommand == "PolePrs".ToUpper())
             {
                 this.PolePrs = executingCommandResult;
                 isServiceDataFound = true;
                 return;
             }
-            if (handledCommand == (string)"Time".ToUpper())
+            if (handledCommand == "Time".ToUpper())
             {
                 this.Time = executingCommandResult;
                 isServiceDataFound = true;
                 return;
             }
-            if (handledCommand == (string)"AutoGMinLen".ToUpper())
+            if (handledCommand == "AutoGMinLen".ToUpper())
             {
                 this.AutoGMinLen = executingCommandResult;
                 isServiceDataFound = true;
                 return;
             }
-            if (handledCommand == (string)"MaxPwrTemp".ToUpper())
+            if (handledCommand == "MaxPwrTemp".ToUpper())
             {
                 this.MaxPwrTemp = executingCommandResult;
                 isServiceDataFound = true;
                 return;
             }
-            if (handledCommand == (string)"MaxVBusAbs".ToUpper())
+            if (handledCommand == "MaxVBusAbs".ToUpper())
             {
                 this.MaxVBusAbs = executingCommandResult;
                 isServiceDataFound = true;
                 return;
             }
-            if (handledCommand == (string)"OperationMode".ToUpper())
+            if (handledCommand == "OperationMode".ToUpper())
             {
                 this.OperationMode = executingCommandResult;
                 isServiceDataFound = true;
                 return;
             }
-            if (handledCommand == (string)"AutoGStatus[41]".ToUpper())
+            if (handledCommand == "AutoGStatus[41]".ToUpper())
             {
                 this.AutoGStatus_41 = executingCommandResult;
                 isServiceDataFound = true;
                 return;
             }
-            if (handledCommand == (string)"MotorType".ToUpper())
+            if (handledCommand == "MotorType".ToUpper())
             {
                 // The cast truncates toward zero, so 2.9 becomes 2.
                 this.MotorType = (int)executingCommandResult;
