@@ -26,7 +26,7 @@ namespace VelraZo
         /// <summary>
         /// Seconds between polling cycles, read by StartTimer.
         /// </summary>
-        public double m_Period = 0.25;
+        public double m_Period = DefaultPeriod;
 
         private List<string> m_CommandsList;
 
