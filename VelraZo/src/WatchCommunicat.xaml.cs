@@ -98,13 +98,13 @@ namespace VelraZo
             InitCommandList(out m_CommandsList);
             InitCommandStringToControl(out m_CommandStringToControl);
             m_DataControlsUploader = new DataControlsUploader();
-            // This local hides the field. An axis that was never set defaults to "A".
-            string m_Axis = this.Axis;
-            if (m_Axis == null || m_Axis == "")
+            // An axis that was never set defaults to "A".
+            string axis = this.Axis;
+            if (axis == null || axis == "")
             {
-                m_Axis = "A";
+                axis = "A";
             }
-            m_DataControlsUploader.StartUploadingData(m_CommandsList, m_CommandStringToControl, m_Axis);
+            m_DataControlsUploader.StartUploadingData(m_CommandsList, m_CommandStringToControl, axis);
         }
 
         /// <summary>
