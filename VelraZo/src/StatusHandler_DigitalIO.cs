@@ -43,18 +43,18 @@ namespace VelraZo
             // With no current connection nothing is sent, so no reply will arrive.
             if (theConnection == null)
                 return;
-            string m_Axis = "A";
+            string axis = "A";
             if (this.Axis == null || this.Axis == "")
             {
-                m_Axis = "A";
+                axis = "A";
             }
             else
-                m_Axis = this.Axis; 
+                axis = this.Axis; 
 
 
             // A null or empty Axis falls back to "A", so the request reads "ADInPort" followed by
             // a carriage return.
-            string messageToSend = m_Axis + "DInPort\r";
+            string messageToSend = axis + "DInPort\r";
             FenreRelCommunication.Instance.SendMessageToServo(m_CommunicatorId, messageToSend, theConnection, 2000);
 
         }
