@@ -31,7 +31,7 @@ namespace BelviVo
         private ParametersHandlingServices m_ParametersHandlingServices;
         private bool m_IsExecuting;
         private int m_ProgressBarUpdatingCounter;
-        int tagNum;
+        int zeroPercentCount;
 
         private Thread parameterThread;
         List<string> commondParametersList = new List<string>();
@@ -265,7 +265,7 @@ namespace BelviVo
 
                 // Resets the watchdog's count of "0%" samples, and the label to "0%", before its
                 // thread starts for this run.
-                tagNum = 0;
+                zeroPercentCount = 0;
                 T1.Content = "0%";
                 if (!IsFileValid(TBOX_ParametersSaveFile.Text))
                 {
@@ -735,11 +735,11 @@ namespace BelviVo
                     // as "0%".
                     if (T1.Content.ToString().Equals("0%"))
                     {
-                        tagNum++;
+                        zeroPercentCount++;
                     }
-                    // tagNum is only reset when an upload starts. The three "0%" samples that
-                    // trigger the warning need not be consecutive.
-                    if (tagNum == 3)
+                    // zeroPercentCount is only reset when an upload starts. The three "0%" samples
+                    // that trigger the warning need not be consecutive.
+                    if (zeroPercentCount == 3)
                     {
                         parameterThread.Abort();
                         if (!Parameter.comboboxStyle)
