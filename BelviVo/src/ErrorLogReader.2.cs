@@ -218,8 +218,7 @@ namespace BelviVo
         {
             // Item 2 is compared to item 1, so the sort runs in descending order and the newest
             // entry comes first.
-            int res = item_2.ErrorTimeInSec.CompareTo(item_1.ErrorTimeInSec);
-            return res;
+            return item_2.ErrorTimeInSec.CompareTo(item_1.ErrorTimeInSec);
         }
 
         private void CreateErrorLogDescription()
