@@ -700,12 +700,12 @@ namespace VelraZo
                 return;
             }
 
-            ErrorLogReader errorLoreader = new ErrorLogReader();
-            errorLoreader.ErrorLogReadyEvent += ErrorLogReady;
-            errorLoreader.ErrorEvent += ErrorLogErrorEvent;
+            ErrorLogReader errorLogReader = new ErrorLogReader();
+            errorLogReader.ErrorLogReadyEvent += ErrorLogReady;
+            errorLogReader.ErrorEvent += ErrorLogErrorEvent;
             try
             {
-                errorLoreader.Start(connectionInstance, 6000); // 2 seconds timeout is not enough
+                errorLogReader.Start(connectionInstance, 6000); // 2 seconds timeout is not enough
             }
             catch (Exception ex)
             {
