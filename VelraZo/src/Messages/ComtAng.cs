@@ -14,14 +14,14 @@ namespace VelraZo.Messages {
 		{
 			double n;
 			double.TryParse(message, out n);
-			double M = 0;
+			double angle = 0;
             // If either divisor is zero, the angle stays 0 and shows as "0.000".
             if (messageHandlerFunInputs.EncRes != 0 && messageHandlerFunInputs.PolePrs!= 0)
             {
                 // E.g. EncRes 10000, PolePrs 4 and reply 625 give 625 / 2500 * 360 = 90.000.
-                M = n / (messageHandlerFunInputs.EncRes/messageHandlerFunInputs.PolePrs) * 360;
+                angle = n / (messageHandlerFunInputs.EncRes/messageHandlerFunInputs.PolePrs) * 360;
             }
-			textBoxData = M.ToString("F03");
+			textBoxData = angle.ToString("F03");
 		}
 	}
 }
