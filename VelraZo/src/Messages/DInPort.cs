@@ -18,9 +18,9 @@ namespace VelraZo.Messages
 			int.TryParse(message, out n); // this message returns binary value 0000 XXXX YYYY YYYY
 
 			// E.g. 74565 (0x12345) becomes 9029 (0x2345). Negative values also land in 0 to 65535.
-			UInt32 timpValue = (UInt32)(n & 0xFFFF);//keep the lower 16 bits
+			UInt32 lower16Bits = (UInt32)(n & 0xFFFF);//keep the lower 16 bits
 			CultureInfo cultureInfo = new CultureInfo("en-US");
-			textBoxData = timpValue.ToString(cultureInfo);
+			textBoxData = lower16Bits.ToString(cultureInfo);
 		}
 	}
 }
