@@ -175,9 +175,9 @@ namespace LanleRia
             Canlib.canStatus status = Canlib.canWrite(m_CanHandle, m_SendPortId, byteMessage, messageLength, 0);
             if (status != Canlib.canStatus.canOK)
             {
-                // Status -13 is handled as a lost link. The wrapper closes and throws the
+                // canERR_TXBUFOFL is handled as a lost link. The wrapper closes and throws the
                 // disconnected exception instead of the send-failed exception.
-                if ((int)status == -13)
+                if (status == Canlib.canStatus.canERR_TXBUFOFL)
                 {
                     HandleDisconnected();
                 }
@@ -215,7 +215,7 @@ namespace LanleRia
 
                 if (status != Canlib.canStatus.canOK)
                 {
-                    if ((int)status == -13)
+                    if (status == Canlib.canStatus.canERR_TXBUFOFL)
                     {
                         HandleDisconnected();
                     }
