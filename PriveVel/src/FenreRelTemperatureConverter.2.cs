@@ -10,9 +10,9 @@ namespace PriveVel
 	public class FenreRelTemperatureConverter
 	{
 		//	These values depend on the system as a whole, not on the controller.
-		private const double VALUE1	 = 5000.0f;	// Resistor number 1 in Ohms (provides the bias current for the NTC)
-		private const double VALUE2	 = 3435.0f;	// NTC's Beta coefficient
-		private const double VALUE3	 = 5110.0f;	// Resistor number 2 in Ohms (provides the bias voltage for the ADC)
+		private const double R1_OHMS	 = 5000.0f;	// Resistor number 1 in Ohms (provides the bias current for the NTC)
+		private const double NTC_BETA	 = 3435.0f;	// NTC's Beta coefficient
+		private const double R2_OHMS	 = 5110.0f;	// Resistor number 2 in Ohms (provides the bias voltage for the ADC)
 
 		// Conversion from controller sensor samples to Degrees.
 		/// <summary>
@@ -30,8 +30,8 @@ namespace PriveVel
 			// or negative, and a sample of 0 takes the log of zero.
 			double scaleFactor = (1 - (controllerSample / 4096.0f));
 			double rsense = controllerSample / (4096 * scaleFactor);
-			double logarithm = Math.Log(rsense * VALUE3 / VALUE1);
-			double tempInKelvin = (logarithm / VALUE2) + (1.0 / 298.0);
+			double logarithm = Math.Log(rsense * R2_OHMS / R1_OHMS);
+			double tempInKelvin = (logarithm / NTC_BETA) + (1.0 / 298.0);
 			tempInDegree = (1.0 / tempInKelvin) - 273.0f;
 
 			return tempInDegree;
@@ -50,10 +50,10 @@ namespace PriveVel
 			double controllerSample;
 
 			//	Calculate conditioned NTC voltage.
-			double output1 = VALUE1 * Math.Exp(VALUE2 * ((1 / (double)(tempInDegree + 273.0f)) - (1 / (double)(298.0f))));
+			double output1 = R1_OHMS * Math.Exp(NTC_BETA * ((1 / (double)(tempInDegree + 273.0f)) - (1 / (double)(298.0f))));
 
 			//	Calculate ADC input voltage.
-			double output2 = 3.3 * output1 / (output1 + VALUE3);
+			double output2 = 3.3 * output1 / (output1 + R2_OHMS);
 
 			//	Calculate controller samples out of this input voltage.
 			double output3 = (output2 / 3.3) * (double)4096.0f;

@@ -4,9 +4,9 @@ namespace PriveVel
 {
    public class TemperatureValuesConverter
     {
-       private const double VALUE1 = 5000.0;
-       private const double VALUE2 = 3435.0;
-       private const double VALUE3 = 5110.0;
+       private const double R1_OHMS = 5000.0;
+       private const double NTC_BETA = 3435.0;
+       private const double R2_OHMS = 5110.0;
 
        /// <summary>
        /// Inputs must lie strictly between 0 and 4096. At 4096 the remainder is zero and the ratio
@@ -18,8 +18,8 @@ namespace PriveVel
            double ret;
            double remainder = 1.0 - controllerSample / 4096.0;
            double resistanceRatio = controllerSample / (4096.0 * remainder);
-           double logRatio = Math.Log(resistanceRatio * VALUE3 / VALUE1);
-           double inverseKelvin = logRatio / VALUE2 + 0.003355704697986577;
+           double logRatio = Math.Log(resistanceRatio * R2_OHMS / R1_OHMS);
+           double inverseKelvin = logRatio / NTC_BETA + 0.003355704697986577;
            ret = 1.0 / inverseKelvin - 273.0;
 
            return ret;
@@ -31,8 +31,8 @@ namespace PriveVel
            double ret;
 
            // Temperatures at or near -273 make the reciprocal blow up. Keep inputs well above it.
-           double resistance = VALUE1 * Math.Exp(VALUE2 * (1.0 / (tempInDegree + 273.0) - 0.003355704697986577));
-           double voltage = 3.3 * resistance / (resistance + VALUE3);
+           double resistance = R1_OHMS * Math.Exp(NTC_BETA * (1.0 / (tempInDegree + 273.0) - 0.003355704697986577));
+           double voltage = 3.3 * resistance / (resistance + R2_OHMS);
            // The 3.3 cancels out, so samples depend only on the divider ratio.
            double samples = voltage / 3.3 * 4096.0;
            ret = samples;
