@@ -174,10 +174,10 @@ namespace PriveVel
 
             // Only the part up to the first '/' is dropped. "Root/Item" gives "Item", but "A/B/C"
             // leaves "B/C", which CreateElement rejects.
-            var _indexOfBackSlash = nodeName.IndexOf ("/");
+            var _indexOfSlash = nodeName.IndexOf ("/");
 
-            if (_indexOfBackSlash >= 0)
-                nodeName = nodeName.Substring (_indexOfBackSlash + 1);
+            if (_indexOfSlash >= 0)
+                nodeName = nodeName.Substring (_indexOfSlash + 1);
 
             //Setup elements to add to file.
             var _node = m_XmlDocument.CreateElement (nodeName);
@@ -267,13 +267,13 @@ namespace PriveVel
         /// </summary>
         public void SaveXml ()
         {
-            var _saved = true;
+            var _unsaved = true;
             var _attempts = 0;
 
             // An IOException from Save, for example while another task holds the file, is retried
             // after a short pause, a bounded number of times, then passed on to the caller; a
             // missing directory and other exceptions propagate at once.
-            while (_saved)
+            while (_unsaved)
             {
                 try
                 {
@@ -290,7 +290,7 @@ namespace PriveVel
                     System.Threading.Thread.Sleep (100);
                     continue;
                 }
-                _saved = false;
+                _unsaved = false;
             }
         }
 
