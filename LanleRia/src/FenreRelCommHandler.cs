@@ -72,8 +72,7 @@ namespace LanleRia
 
         protected string GetOpenMessage()
         {
-            string ret = m_ConnectionData.ToString() + ";Open;>\r";
-            return ret;
+            return m_ConnectionData.ToString() + ";Open;>\r";
 
         }
 

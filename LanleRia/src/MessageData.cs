@@ -13,8 +13,7 @@ namespace LanleRia
         /// </summary>
         public override string ToString()
         {
-            string messageReceived = m_ConnectionDataDescription + " - " + m_MessageTypes.ToString() + " - " + m_MessageData;
-            return messageReceived;
+            return m_ConnectionDataDescription + " - " + m_MessageTypes.ToString() + " - " + m_MessageData;
         }
     }
 }

@@ -23,9 +23,7 @@ namespace PriveVel
                 reverseDatabytes[i] = dataBytes[dataBytes.Length-(i+1)];
             }
             
-            value = BitConverter.ToInt64(reverseDatabytes,0);
-
-            return value;
+            return BitConverter.ToInt64(reverseDatabytes,0);
         }
         /// <summary>
         /// Example: 0x01020304 becomes 0x04030201. A low byte of 0x80 or more ends up on top and
@@ -43,9 +41,7 @@ namespace PriveVel
                 reverseDatabytes[i] = dataBytes[dataBytes.Length - (i + 1)];
             }
 
-            value = BitConverter.ToInt32(reverseDatabytes, 0);
-
-            return value;
+            return BitConverter.ToInt32(reverseDatabytes, 0);
         }
         /// <summary>
         /// Example: 0x1234 becomes 0x3412, and 0x0080 becomes 0x8000, which is -32768.
@@ -62,9 +58,7 @@ namespace PriveVel
                 reverseDatabytes[i] = dataBytes[dataBytes.Length - (i + 1)];
             }
 
-            value = BitConverter.ToInt16(reverseDatabytes, 0);
-
-            return value;
+            return BitConverter.ToInt16(reverseDatabytes, 0);
         }
     }
 }
