@@ -395,7 +395,7 @@ namespace LanleRia
             
             // Reads the first four bytes as a big-endian int, so the frame needs at least 4 bytes.
             // For example, 00 01 02 03 gives 66051.
-            return Convert.ToInt32(message[0] << 24) + Convert.ToInt32(message[1] << 16) + Convert.ToInt32(message[2] << 8) + Convert.ToInt32(message[3]);
+            return (message[0] << 24) + (message[1] << 16) + (message[2] << 8) + message[3];
             
         } 
 

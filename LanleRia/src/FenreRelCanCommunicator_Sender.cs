@@ -331,7 +331,7 @@ namespace LanleRia
                     }
 
                     // The text between the brackets must parse as an int from 0 to 32767.
-                    if (!int.TryParse(csInputString.Substring(leftSQPhthPos, num - leftSQPhthPos).ToString(), out arrayIndex))
+                    if (!int.TryParse(csInputString.Substring(leftSQPhthPos, num - leftSQPhthPos), out arrayIndex))
                     {
                         result = ILLARRAYINDEX;
                         return result;

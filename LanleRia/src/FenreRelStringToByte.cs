@@ -230,7 +230,7 @@ namespace LanleRia
                     return result;
                 }
                 //检查数组下标是否合法
-                if (!int.TryParse(csInputString.Substring(csArrayStart, assIndex - csArrayStart).ToString(), out arrayElement))
+                if (!int.TryParse(csInputString.Substring(csArrayStart, assIndex - csArrayStart), out arrayElement))
                 {
                     result = INDEX_INVALID;
                     return result;
@@ -331,7 +331,7 @@ namespace LanleRia
                     equalsSign += 1;    //移动到下一位，到数字的位置了，赋值符号跳过了去
                     // The value text stops before the terminator, so "MO=150\r" gives "150". '='
                     // is tested before ',', so '=' is used when both appear.
-                    if (!Int32.TryParse(message.Substring(equalsSign, endOfStr - equalsSign).ToString(), out assignmentValue))
+                    if (!Int32.TryParse(message.Substring(equalsSign, endOfStr - equalsSign), out assignmentValue))
                     {
                         throw new CanMessageHandler_InvalidAssignmentValue_Exception("提示: ERR 8");
                     }
@@ -340,7 +340,7 @@ namespace LanleRia
                 {
                     isAssignment = true;
                     comma += 1;
-                    if (!Int32.TryParse(message.Substring(comma, endOfStr - comma).ToString(), out assignmentValue))
+                    if (!Int32.TryParse(message.Substring(comma, endOfStr - comma), out assignmentValue))
                     {
                         throw new CanMessageHandler_InvalidAssignmentValue_Exception("提示: ERR 8");
                     }
