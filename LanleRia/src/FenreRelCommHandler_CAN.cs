@@ -29,7 +29,7 @@ namespace LanleRia
             // This builds the same frame that SendString sends, but returns it instead of sending
             // it and does not check IsOpen.
             string ret;
-            string preflush = "";
+            string continuousPrefix = "";
 
             //  Message prepending:
             //  The @#Continuous can be set 
@@ -45,7 +45,7 @@ namespace LanleRia
                 // "Cmd\r".
                 string[] subs = message.Split(seps, 2);
 
-                preflush = subs[0] + ":";
+                continuousPrefix = subs[0] + ":";
                 message = subs[1];
             }
 
@@ -85,7 +85,7 @@ namespace LanleRia
             }
 
             message = message + "," + dataLength.ToString();
-            message = preflush + message;
+            message = continuousPrefix + message;
 
             ret = m_ConnectionData.ToString() + ";Message;" + message + ">\r";
 
@@ -99,7 +99,7 @@ namespace LanleRia
         /// <param name="message"></param>
         public override void SendString(string message)
         {
-            string preflushMsg = "";
+            string continuousPrefix = "";
             //  Message prepending:
             //  The @#Continuous can be set 
             //  to different value de/prefix via Dict conf
@@ -111,7 +111,7 @@ namespace LanleRia
                 char[] seps = { ':' };
                 string[] subs = message.Split(seps, 2);
 
-                preflushMsg = subs[0] + ":";
+                continuousPrefix = subs[0] + ":";
                 message = subs[1];
             }
 
@@ -148,7 +148,7 @@ namespace LanleRia
             }
 
             message = message + "," + dataLength.ToString();
-            message = preflushMsg + message;
+            message = continuousPrefix + message;
             Send(message);
         }
 		#endregion

@@ -554,7 +554,7 @@ namespace LanleRia
         // Returns the message to send for the user request message
         public string GetMessageToSend(string message)
         {
-            string sortOfHack = "";
+            string continuousPrefix = "";
 
             // Continuous hack
             if (message.Contains("@#Continuous:"))
@@ -562,7 +562,7 @@ namespace LanleRia
                 char[] charSep = new char[] { ':' };
                 string[] continuousRequestSplit = message.Split(charSep, 2);
 
-                sortOfHack = continuousRequestSplit[0] + ":";
+                continuousPrefix = continuousRequestSplit[0] + ":";
                 message = continuousRequestSplit[1];
             }
 
@@ -595,7 +595,7 @@ namespace LanleRia
             }
             message += "," + length;
 
-            message = sortOfHack + message;
+            message = continuousPrefix + message;
 
             return m_ConnectionData.ToString() + ";Message;" + message + ">\r";
          }
@@ -603,7 +603,7 @@ namespace LanleRia
         // Need to override the serial port's one due to the message being sent in a different format
         public override void SendString(string message)
         {
-            string sortOfHack = "";
+            string continuousPrefix = "";
 
             // Continuous hack
             if (message.Contains("@#Continuous:"))
@@ -611,7 +611,7 @@ namespace LanleRia
                 char[] charSep = new char[] { ':' };
                 string[] continuousRequestSplit = message.Split(charSep, 2);
 
-                sortOfHack = continuousRequestSplit[0] + ":";
+                continuousPrefix = continuousRequestSplit[0] + ":";
                 message = continuousRequestSplit[1];
             }
 
@@ -646,7 +646,7 @@ namespace LanleRia
             }
             message += "," + length;
 
-            message = sortOfHack + message;
+            message = continuousPrefix + message;
 
             Send(message);
         }
