@@ -47,19 +47,14 @@ namespace PriveVel
 		/// <returns>returns the assoeciated controller samples</returns>
 		public static double DegreesToControllerSamples(double tempInDegree)
 		{
-			double controllerSample;
-
 			//	Calculate conditioned NTC voltage.
-			double output1 = R1_OHMS * Math.Exp(NTC_BETA * ((1 / (double)(tempInDegree + 273.0f)) - (1 / (double)(298.0f))));
+			double output1 = R1_OHMS * Math.Exp(NTC_BETA * ((1 / (tempInDegree + 273.0f)) - (1 / (double)(298.0f))));
 
 			//	Calculate ADC input voltage.
 			double output2 = 3.3 * output1 / (output1 + R2_OHMS);
 
 			//	Calculate controller samples out of this input voltage.
-			double output3 = (output2 / 3.3) * (double)4096.0f;
-			controllerSample = output3;
-
-			return controllerSample;
+			return (output2 / 3.3) * 4096.0f;
 		}
 	
 	}

@@ -15,29 +15,22 @@ namespace PriveVel
        /// </summary>
        public static double ControllerSamplesToDegrees(double controllerSample)
        {
-           double ret;
            double remainder = 1.0 - controllerSample / 4096.0;
            double resistanceRatio = controllerSample / (4096.0 * remainder);
            double logRatio = Math.Log(resistanceRatio * R2_OHMS / R1_OHMS);
            double inverseKelvin = logRatio / NTC_BETA + 0.003355704697986577;
-           ret = 1.0 / inverseKelvin - 273.0;
-
-           return ret;
+           return 1.0 / inverseKelvin - 273.0;
        }
 
 
        public static double DegreesToControllerSamples(double tempInDegree)
        {
-           double ret;
-
            // Temperatures at or near -273 make the reciprocal blow up. Keep inputs well above it.
            double resistance = R1_OHMS * Math.Exp(NTC_BETA * (1.0 / (tempInDegree + 273.0) - 0.003355704697986577));
            double voltage = 3.3 * resistance / (resistance + R2_OHMS);
            // The 3.3 cancels out, so samples depend only on the divider ratio.
            double samples = voltage / 3.3 * 4096.0;
-           ret = samples;
-          
-           return ret;
+           return samples;
        }
 
 
