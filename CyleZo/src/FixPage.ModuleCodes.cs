@@ -283,7 +283,7 @@ namespace CyleZo
 
     }
 
-    class LCYKZE033
+    class SingleInstanceCheck
     {
         public void softwareUniqueCheck()
         {

@@ -140,7 +140,7 @@ namespace CyleZo
             try
             {
                 // 创建实例
-                LCYKZE033 uniqueCheck = new LCYKZE033();
+                SingleInstanceCheck uniqueCheck = new SingleInstanceCheck();
                 uniqueCheck.softwareUniqueCheck();
                 InitializeComponent();
                 m_FenreRelCanWrapperPro = new FenreRelCanWrapperPro();
