@@ -467,7 +467,7 @@ namespace BelviVo
                 }
                 if (Parameter.Versions == "I")
                 {
-                    Parameter.Suibianjiade = true;
+                    Parameter.ParametersDownloadEnded = true;
                 }
             }
             else

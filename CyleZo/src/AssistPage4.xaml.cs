@@ -1318,9 +1318,9 @@ namespace CyleZo
                 // Polls once a second for the write to be acknowledged. After 20 misses (about 20
                 // s) it gives up without a message. On success it saves and starts the progress
                 // timer that ends in the "saved" dialog.
-                if (Parameter.Suibianjiade)
+                if (Parameter.ParametersDownloadEnded)
                 {
-                    Parameter.Suibianjiade = false;
+                    Parameter.ParametersDownloadEnded = false;
                     times = 0;
                     m_MotionGeneralServices.Save("A");
                     Prog.Visibility = Visibility.Visible;

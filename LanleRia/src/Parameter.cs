@@ -195,7 +195,7 @@ namespace LanleRia
         public static List<int> OsciName = new List<int>();
         public static int Anum = 0;
         public static bool IsResUpload = false;
-        public static bool Suibianjiade = false;
+        public static bool ParametersDownloadEnded = false;
         public static bool[] Expand = new bool[3];
         public static int ApiPageIsOpen = 0;
         public static bool Spc = false;
