@@ -133,7 +133,7 @@ namespace CyleZo
                 OscilloscopeLibrary.DataRecording.instance.switchWindows(5);
                 // CompareTable.xls is looked up next to the executing assembly. The returned sheet
                 // must be an HSSFSheet, otherwise the cast throws InvalidCastException.
-                OscilloscopeLibrary.DataRecording.instance.ContrastFiles((HSSFSheet)OscilloscopeLibrary.DataRecording.instance.ReadExcelSpecifiedSheet_404(System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + "\\CompareTable.xls", 0), 5);
+                OscilloscopeLibrary.DataRecording.instance.ContrastFiles((HSSFSheet)OscilloscopeLibrary.DataRecording.instance.ReadExcelSpecifiedSheet(System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + "\\CompareTable.xls", 0), 5);
             }));
             Thread.Sleep(2000);
             this.Dispatcher.Invoke(new Action(() =>
@@ -187,7 +187,7 @@ namespace CyleZo
                 OscilloscopeLibrary.DataRecording.instance.StopSaveTestFile(4, 0, 0);
                 //界面切换
                 OscilloscopeLibrary.DataRecording.instance.switchWindows(3);
-                OscilloscopeLibrary.DataRecording.instance.ContrastFiles((HSSFSheet)OscilloscopeLibrary.DataRecording.instance.ReadExcelSpecifiedSheet_404(System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + "\\CompareTable.xls", 0), 4);
+                OscilloscopeLibrary.DataRecording.instance.ContrastFiles((HSSFSheet)OscilloscopeLibrary.DataRecording.instance.ReadExcelSpecifiedSheet(System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + "\\CompareTable.xls", 0), 4);
 
                 //关闭位置监视
                 LanleRia.Parameter.PDOTran = 0;

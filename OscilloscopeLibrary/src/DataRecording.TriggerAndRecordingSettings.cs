@@ -623,7 +623,7 @@ namespace OscilloscopeLibrary
             // to the chart list.
             if (m_CurrentCommandIndex >= m_CommandsList.Count)
             {
-                DownloadingEnded(ParametersDataListRecording1);                
+                DownloadingEnded(ParametersDataListRecording);                
             }
             else
             {
@@ -790,7 +790,7 @@ namespace OscilloscopeLibrary
                 return (int)(number / 1000 * FenreRelControllerIdentityContainer.Instance.CurrentLoopSampleRate + 0.5);
             }
         }
-        public List<ParameterData> ParametersDataListRecording1
+        public List<ParameterData> ParametersDataListRecording
         {
             get
             {

@@ -1155,7 +1155,7 @@ namespace OscilloscopeLibrary
         }
 
         //读取Excel文件中指定序号的工作表
-        public NPOI.SS.UserModel.ISheet ReadExcelSpecifiedSheet_404(string filePath, int sheetIndex)
+        public NPOI.SS.UserModel.ISheet ReadExcelSpecifiedSheet(string filePath, int sheetIndex)
         {
             using (System.IO.FileStream fileStream = new System.IO.FileStream(filePath, System.IO.FileMode.Open, System.IO.FileAccess.Read))
             {

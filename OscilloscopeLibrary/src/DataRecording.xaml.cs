@@ -293,7 +293,7 @@ namespace OscilloscopeLibrary
                 throw new DataRecordingControl_Exception("模板文件出错" + "\r\n" + ex.Message);
             }
 
-            List<ParameterData> newParametersDataList = ParametersDataListRecording1;
+            List<ParameterData> newParametersDataList = ParametersDataListRecording;
             List<ChartData> effectiveChartDataList = newChartDataList;
             try
             {

@@ -75,7 +75,7 @@ namespace OscilloscopeLibrary
                 return;
             }
 
-            List<ParameterData> parameters = DataRecording.instance.ParametersDataListRecording1;
+            List<ParameterData> parameters = DataRecording.instance.ParametersDataListRecording;
             List<int> values = new List<int>(Parameter.OsciName);
             int length = parameters.Count == 0 ? 0 : values.Count / parameters.Count;
 
