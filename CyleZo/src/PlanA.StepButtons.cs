@@ -828,7 +828,7 @@ namespace CyleZo
 
             Parameter.osciChannel = 2;
             Parameter.isTHC = true;
-            ChartListContainer.instance.thc_trans();
+            ChartListContainer.instance.LayOutChartsForChannels();
 
             Parameter.operationSetp = 7;
             Parameter.cNum = 4;
@@ -876,7 +876,7 @@ namespace CyleZo
         {
             Parameter.osciChannel = 1;
             Parameter.isTHC = false;
-            ChartListContainer.instance.thc_trans();
+            ChartListContainer.instance.LayOutChartsForChannels();
             DataRecording.instance.SizeChange(98, 10, 700, 400, 140, 580, 700, 400);
             Parameter.operationSetp = 8;//主界面第八步
             if (m_AssistPage2.m_ONOFF == "Close")

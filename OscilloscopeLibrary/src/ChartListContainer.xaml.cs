@@ -1524,7 +1524,7 @@ namespace OscilloscopeLibrary
         /// Lays out one to four stacked charts for Parameter.osciChannel with fixed pixel sizes
         /// that do not follow the control's size; any other value leaves the layout unchanged.
         /// </summary>
-        public void thc_trans()
+        public void LayOutChartsForChannels()
         {
             this.Dispatcher.Invoke((Action)delegate
             {

@@ -1187,11 +1187,11 @@ namespace OscilloscopeLibrary
             StopRec();
         }
 
-        //界面切换: 以channelsCount个图表显示(见ChartListContainer.thc_trans)
+        //界面切换: 以channelsCount个图表显示(见ChartListContainer.LayOutChartsForChannels)
         public void switchWindows(int channelsCount)
         {
             Parameter.osciChannel = channelsCount;
-            ChartListContainer.thc_trans();
+            ChartListContainer.LayOutChartsForChannels();
         }
 
         //对比表: 第column列的第i行写入Parameter.GetData[i], 供下一次switchWindowType使用
