@@ -164,11 +164,11 @@ namespace PriveVel
             {
             if( messagesListMessageContents.m_NodeText == "0" )
               {
-              currentMessage.OKMotorOn = FenreRelControllerData.BoolData.True;
+              currentMessage.OKMotorOn = FenreRelControllerData.BoolData.False;
               }
             else if( messagesListMessageContents.m_NodeText == "1" )
               {
-              currentMessage.OKMotorOn = FenreRelControllerData.BoolData.False;
+              currentMessage.OKMotorOn = FenreRelControllerData.BoolData.True;
               }
             else
               {

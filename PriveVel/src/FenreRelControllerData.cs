@@ -179,11 +179,11 @@ namespace PriveVel
                     {
                         if (textNodeData.m_NodeText == "0")
                         {
-                            fenreRelControllerData.OKMotorOn = BoolData.True;
+                            fenreRelControllerData.OKMotorOn = BoolData.False;
                         }
                         else if (textNodeData.m_NodeText == "1")
                         {
-                            fenreRelControllerData.OKMotorOn = BoolData.False;
+                            fenreRelControllerData.OKMotorOn = BoolData.True;
                         }
                         else
                         {

@@ -90,5 +90,23 @@ namespace CyleZo.Tests
             Assert.Equal(FenreRelControllerData.BoolData.True, container.MnemonicToData["COMTMODE"].IsArray);
             Assert.Equal(new[] { "All" }, container.CategoriesList[0].MessagesList);
         }
+
+        // OKMotorOn reads 1 as allowed with the motor on, as the other flags read 1.
+        [Fact]
+        public void MotorOnFlagReadsLikeTheOtherFlags()
+        {
+            using (var dir = new TempDir())
+            {
+                string path = dir.File("Commands.xml", "<ControllerCommand><MessagesList>"
+                    + "<Message><CANCode>1</CANCode><Mnemonic>On</Mnemonic><OKMotorOn>1</OKMotorOn></Message>"
+                    + "<Message><CANCode>2</CANCode><Mnemonic>Off</Mnemonic><OKMotorOn>0</OKMotorOn></Message>"
+                    + "</MessagesList></ControllerCommand>");
+                var container = new FenreRelControllerDataContainer();
+                new FenreRelControllerDataHandler().InitCommandsList(path, container);
+
+                Assert.Equal(FenreRelControllerData.BoolData.True, container.MnemonicToData["ON"].OKMotorOn);
+                Assert.Equal(FenreRelControllerData.BoolData.False, container.MnemonicToData["OFF"].OKMotorOn);
+            }
+        }
     }
 }
