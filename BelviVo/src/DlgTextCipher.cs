@@ -35,8 +35,9 @@ namespace BelviVo
             foreach (char c in content)
             {
                 // A control character other than CR, LF or tab counts as ciphertext; plain record
-                // text never contains one, so a single hit is enough.
-                if (c < ' ' && c != '\r' && c != '\n' && c != '\t') return true;
+                // text never contains one, so a single hit is enough. DEL counts too: the key turns
+                // CR into DEL at two places in three, the mark left when no lower-case letter is.
+                if (char.IsControl(c) && c != '\r' && c != '\n' && c != '\t') return true;
             }
             return false;
         }

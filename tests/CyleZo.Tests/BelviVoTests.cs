@@ -41,6 +41,16 @@ namespace CyleZo.Tests
                 () => new ParametersFileReader().ReadAllParameters(TempFile("Kp=1\r\nKi\r\n")));
         }
 
+        // The key turns a CR into DEL at two of every three places, so a scrambled file of upper-case names
+        // (no lower-case letter to become a control character) is still told from plain text.
+        [Fact]
+        public void ScrambledUpperCaseRecordsLookEncrypted()
+        {
+            string plain = "GEARDEFORM=100\r\nDEFORMMOTOR=-20\r\n";
+            Assert.True(DlgTextCipher.LooksEncrypted(DlgTextCipher.Transform(plain)));
+            Assert.False(DlgTextCipher.LooksEncrypted(plain));
+        }
+
         [Fact]
         public void ParametersHandleSummaryDescribesCountsAndCancel()
         {
