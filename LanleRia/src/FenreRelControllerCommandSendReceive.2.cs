@@ -31,7 +31,6 @@ namespace LanleRia
             m_CommHandler.MessageReceivedEvent += new SimpleEvent(MsgReceivEventHandler);
            
 
-            m_CommHandler.SendString(command);
             m_WaitForReplayTimeout = waitForReplayTimeout;
 
             // System.Timers.Timer raises Elapsed on a thread-pool thread, so TimeoutOccuredEvent
@@ -41,6 +40,7 @@ namespace LanleRia
             m_WaitForReplayTimer.Interval = m_WaitForReplayTimeout;
             m_WaitForReplayTimer.Elapsed += new ElapsedEventHandler(TimeoutHandler);
             m_WaitForReplayTimer.Enabled = true;
+            m_CommHandler.SendString(command);
         }
 
         // deatach events handler from the comm handler

@@ -25,7 +25,6 @@ namespace LanleRia
 
             // Subscribes before sending, so a reply that arrives at once is not missed.
             m_CommHandler.MessageReceivedEvent+= MsgReceivEventHandler;
-            m_CommHandler.SendString(command);
 
             m_WaitForReplayTimeout = waitForReplayTimeout;
             m_WaitForReplayTimer = new System.Timers.Timer();
@@ -36,6 +35,7 @@ namespace LanleRia
             
             // Enable the timer.
             m_WaitForReplayTimer.Enabled = true;
+            m_CommHandler.SendString(command);
         }
 
         /// <summary>

@@ -304,4 +304,26 @@ namespace CyleZo.Tests
             }
         }
     }
+    public class CommandSendReceiveTests
+    {
+        /// <summary>A link whose drive answers before SendString returns.</summary>
+        private sealed class AnsweringHandler : FenreRelCommHandler
+        {
+            public AnsweringHandler() : base(new FenreRelConnectionData(1)) { }
+            public override void SendString(string message) { SocketCallbackHandler(this, new FenreRelReceiveEventArgs("OK>\r", 0)); }
+        }
+
+        [Fact]
+        public void ReplyDuringTheSendStopsTheWaitSoNoTimeoutFollows()
+        {
+            var exchange = new FenreRelControllerCommandSendReceive();
+            int replies = 0, timeouts = 0;
+            exchange.ReceivedMessageEvent += (s, e) => replies++;
+            exchange.TimeoutOccuredEvent += (s, e) => System.Threading.Interlocked.Increment(ref timeouts);
+            exchange.SendAndReceive(new AnsweringHandler(), "AMO\r", 20);
+            System.Threading.Thread.Sleep(300);
+            Assert.Equal(1, replies);
+            Assert.Equal(0, timeouts);
+        }
+    }
 }
