@@ -346,6 +346,7 @@ namespace LanleRia
                     }
                 }
             }
+            catch (CanMessageHandler_InvalidAssignmentValue_Exception) { throw; }
             catch (Exception) { }
         }
 
