@@ -507,14 +507,17 @@ namespace OscilloscopeLibrary
                 
                 TBOX_RecordingGap.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(delegate()
                 {
-                    timeGap = RecordingGap;
+                    // The ARecGap reply is the gap in ticks; the field shows it in milliseconds.
+                    timeGap = number / FenreRelControllerIdentityContainer.Instance.CurrentLoopSampleRate * 1000;
+                    RecordingGap = timeGap;
                 }));
                 TBOX_RecordingPeriod.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(delegate()
                 {
-                    // The ARecGap reply is multiplied by the gap shown in the text box at the time
-                    // the reply arrives, converted to ticks plus 0.5. The result replaces the
-                    // period that the ARecLength reply had already written.
-                    RecordingPriod = number * (timeGap / 1000 * FenreRelControllerIdentityContainer.Instance.CurrentLoopSampleRate + 0.5);
+                    // The period field still holds the length from the ARecLength reply. Length
+                    // times the gap gives the period in seconds; at a gap of 0 ticks the length is
+                    // the period, as StartSendingDataToController sends it.
+                    if (number != 0)
+                        RecordingPriod = RecordingPriod * timeGap / 1000;
                     Node_ElapsedTime_Value.Text = number.ToString();
                 }));
             }
