@@ -73,6 +73,15 @@ namespace OscilloscopeLibrary
             {
                 SetChartDataSources(isShowTemplateLine, recordedDataSourceList, chData);
             }
+            // In comparison mode every chart line is now a new line. They join the recorded
+            // sources, so the graph file written from this list holds the data of each line.
+            if (isShowTemplateLine)
+            {
+                foreach (ChartData chData in newChartDataList)
+                {
+                    recordedDataSourceList.AddRange(chData.ChartLines);
+                }
+            }
 
             // These run after binding because both read the bound X axis data.
             CheckIfZoomMatchDataSources(ref newChartDataList);
@@ -207,20 +216,17 @@ namespace OscilloscopeLibrary
                 }
             }
 
-            // In comparison mode the caller's data source list is replaced by this chart's X axis
-            // and new lines. Later charts in the same call therefore match against this output,
-            // not the recording.
+            // In comparison mode the chart's lines are replaced by the new lines. The data source
+            // list is left as recorded, so later charts match the recording too; the caller adds
+            // the new lines to it once every chart is bound.
             if (newChartLinesForShowingBothRecordingAndTemplate.Count > 0)
             {
                 chartData.ChartLines.Clear();
-                dataSourceList.Clear();
-                dataSourceList.Add(chartData.ChartXAxis);
 
                 foreach (ChartDataSource chartLine in newChartLinesForShowingBothRecordingAndTemplate)
                 {
                     ChartDataSource newChartLine = chartLine;
                     chartData.ChartLines.Add(newChartLine);
-                    dataSourceList.Add(newChartLine);
                 }
             }
 
