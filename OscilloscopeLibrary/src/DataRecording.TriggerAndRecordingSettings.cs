@@ -976,9 +976,11 @@ namespace OscilloscopeLibrary
                 number = number * gap;                
                 // Progress is the number of points saved times the gap in ticks, as a percentage
                 // of the period. For example, 250 points with a 2 ms gap at 4000 Hz gives 250*8 =
-                // 2000; with a period of 4000 that is 50%. A period of 0 makes this a division by
-                // zero in double arithmetic, which gives infinity rather than an exception.
-                progressBar.Value = number* 100/length;
+                // 2000; with a period of 4000 that is 50%. A period under 1 gives a length of 0,
+                // and the bar is then left as it is, since the infinity or NaN of a division by
+                // zero is rejected by the progress bar with an exception.
+                if (length != 0)
+                    progressBar.Value = number* 100/length;
             }));
         }
        
