@@ -58,25 +58,26 @@ namespace OscilloscopeLibrary
 
             get
             {
-                // Each callback sets the result to false, so this property always returns false.
-                // Each Invoke also blocks until that dispatcher has run the delegate.
+                // False while the chart list or either field holds an unwritten edit (RoyalBlue)
+                // or a rejected value (Red), or while a recording runs. Each Invoke blocks until
+                // that dispatcher has run the delegate.
                 bool isCanExit = true;
 
                 ChartListContainer.Dispatcher.Invoke(DispatcherPriority.Normal, new System.Action(delegate
                 {
-                    isCanExit = false;
+                    isCanExit &= ChartListContainer.IsCanExit;
                 }));
                 TBOX_RecordingPeriod.Dispatcher.Invoke(DispatcherPriority.Normal, new System.Action(delegate
                 {
-                    isCanExit = false;
+                    isCanExit &= TBOX_RecordingPeriod.Foreground != System.Windows.Media.Brushes.RoyalBlue && TBOX_RecordingPeriod.Foreground != System.Windows.Media.Brushes.Red;
                 }));
                 TBOX_RecordingGap.Dispatcher.Invoke(DispatcherPriority.Normal, new System.Action(delegate
                 {
-                    isCanExit = false;
+                    isCanExit &= TBOX_RecordingGap.Foreground != System.Windows.Media.Brushes.RoyalBlue && TBOX_RecordingGap.Foreground != System.Windows.Media.Brushes.Red;
                 }));
                 this.Dispatcher.Invoke(DispatcherPriority.Normal, new System.Action(delegate
                 {
-                    isCanExit = false;
+                    isCanExit &= m_IsCanExitPage;
                 }));
                 return isCanExit;
 
