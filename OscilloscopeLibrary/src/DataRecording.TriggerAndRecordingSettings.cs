@@ -507,14 +507,17 @@ namespace OscilloscopeLibrary
                 
                 TBOX_RecordingGap.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(delegate()
                 {
-                    timeGap = RecordingGap;
+                    // The ARecGap reply is the gap in ticks; the field shows it in milliseconds.
+                    timeGap = number / FenreRelControllerIdentityContainer.Instance.CurrentLoopSampleRate * 1000;
+                    RecordingGap = timeGap;
                 }));
                 TBOX_RecordingPeriod.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(delegate()
                 {
-                    // The ARecGap reply is multiplied by the gap shown in the text box at the time
-                    // the reply arrives, converted to ticks plus 0.5. The result replaces the
-                    // period that the ARecLength reply had already written.
-                    RecordingPriod = number * (timeGap / 1000 * FenreRelControllerIdentityContainer.Instance.CurrentLoopSampleRate + 0.5);
+                    // The period field still holds the length from the ARecLength reply. Length
+                    // times the gap gives the period in seconds; at a gap of 0 ticks the length is
+                    // the period, as StartSendingDataToController sends it.
+                    if (number != 0)
+                        RecordingPriod = RecordingPriod * timeGap / 1000;
                     Node_ElapsedTime_Value.Text = number.ToString();
                 }));
             }
@@ -973,9 +976,11 @@ namespace OscilloscopeLibrary
                 number = number * gap;                
                 // Progress is the number of points saved times the gap in ticks, as a percentage
                 // of the period. For example, 250 points with a 2 ms gap at 4000 Hz gives 250*8 =
-                // 2000; with a period of 4000 that is 50%. A period of 0 makes this a division by
-                // zero in double arithmetic, which gives infinity rather than an exception.
-                progressBar.Value = number* 100/length;
+                // 2000; with a period of 4000 that is 50%. A period under 1 gives a length of 0,
+                // and the bar is then left as it is, since the infinity or NaN of a division by
+                // zero is rejected by the progress bar with an exception.
+                if (length != 0)
+                    progressBar.Value = number* 100/length;
             }));
         }
        
