@@ -1999,9 +1999,13 @@ namespace CyleZo
             tipsShow("步骤" + (step - 2).ToString());
         }
 
+        /// <summary>
+        /// The node holds the operator's Com_VIP index, as autoChoice and the load and PlanA pages
+        /// read it; a typed name is stored as its index in s_Name, -1 when it is not listed.
+        /// </summary>
         private void txt_Operator_TextChanged(object sender, TextChangedEventArgs e)
         {
-            XmlWriter.writeNodeValue(xmlpath, "质检界面//操作员", txt_Operator.Text);
+            XmlWriter.writeNodeValue(xmlpath, "质检界面//操作员", s_Name.IndexOf(txt_Operator.Text).ToString());
 
         }
         /// <summary>
