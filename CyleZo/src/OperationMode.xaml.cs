@@ -409,9 +409,17 @@ namespace CyleZo
         private void btn_Apply_Click(object sender, RoutedEventArgs e)
         {
             // The conversions must run first. They fill the hidden raw boxes txt_AInFilt and
-            // txt_AInGain, which are the controls mapped to the drive commands.
-            AInFiltConversion();
-            AInGainConversion();
+            // txt_AInGain, which are the controls mapped to the drive commands. A box that does
+            // not parse has shown its message, and Apply stops here.
+            try
+            {
+                AInFiltConversion();
+                AInGainConversion();
+            }
+            catch (Exception)
+            {
+                return;
+            }
             // This only sends the MotorOn query. The parameters are written later, in
             // ServiceEndedEvent.
             StartDownloading();
@@ -476,13 +484,14 @@ namespace CyleZo
                 float s1 = txt_AInFilt_1.Text == "" ? 1 : float.Parse(txt_AInFilt_1.Text);
                 // Stores the filter as 16.16 fixed point, truncated toward zero: 0.5 becomes 32768
                 // and 1.25 becomes 81920. An empty box counts as 1 (65536). An exact 0 gives a raw
-                // value of 1, not 0. Parse errors are rethrown, so Apply stops before
+                // value of 1, not 0. Parse errors are shown and rethrown, so Apply stops before
                 // StartDownloading.
                 int result = s1 == 0 ? 1 : (int)(s1 * 65536);
                 txt_AInFilt.Text = result.ToString();
             }
             catch (Exception)
             {
+                MessageBox.Show("输入有误，请重新输入");
                 throw;
             }
         }
@@ -1258,8 +1267,10 @@ namespace CyleZo
             }
             try
             {
-                // 0x7FFF is 32767, the largest gain whose 16.16 value still fits in an int.
-                if (float.Parse(txt_AInGain_1.Text) > 0x7FFF)
+                // 0x7FFF is 32767, the largest gain whose 16.16 value still fits in an int. Text
+                // that does not parse is left for Apply to report.
+                float gain;
+                if (float.TryParse(txt_AInGain_1.Text, out gain) && gain > 0x7FFF)
                 {
                     System.Windows.MessageBox.Show("输入值超出范围！", "警告");
                     txt_AInGain_1.Text = "32767";
