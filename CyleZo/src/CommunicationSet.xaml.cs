@@ -1578,17 +1578,23 @@ namespace CyleZo
             {
                 if (LBOX_ConnectionsProcess.Items[LBOX_ConnectionsProcess.SelectedIndex].ToString().Length > 14)
                 {
-                    // Expects a two-digit ID at character 14 of the entry text. int.Parse throws
-                    // on anything else, and entries of 14 characters or fewer are ignored.
+                    // Expects a two-digit ID at character 14 of the entry text. Entries of 14
+                    // characters or fewer, or without a number there (the English reply-count
+                    // line), are ignored.
                     string id_str = LBOX_ConnectionsProcess.Items[LBOX_ConnectionsProcess.SelectedIndex].ToString().Substring(14, 2);      //改变id
+                    int id;
+                    if (!int.TryParse(id_str, out id))
+                    {
+                        return;
+                    }
                     if (!Parameter.sfMode)
                     {
-                        Parameter.Instance.m_DeviceID = 1600 + int.Parse(id_str);
+                        Parameter.Instance.m_DeviceID = 1600 + id;
                         Parameter.Instance.m_DeviceReceiveID = Parameter.Instance.m_DeviceID - 128;
                     }
                     else
                     {
-                        Parameter.Instance.m_DeviceID = 48 + int.Parse(id_str);
+                        Parameter.Instance.m_DeviceID = 48 + id;
                         Parameter.Instance.m_DeviceReceiveID = Parameter.Instance.m_DeviceID - 16;
                     }
                 }
@@ -1618,14 +1624,19 @@ namespace CyleZo
                 if (LBOX_ConnectionsProcess.Items[LBOX_ConnectionsProcess.SelectedIndex].ToString().Length > 14)
                 {
                     string id_str = LBOX_ConnectionsProcess.Items[LBOX_ConnectionsProcess.SelectedIndex].ToString().Substring(14, 2);      //改变id
+                    int id;
+                    if (!int.TryParse(id_str, out id))
+                    {
+                        return;
+                    }
                     if (!Parameter.sfMode)
                     {
-                        Parameter.Instance.m_DeviceID = 1600 + int.Parse(id_str);
+                        Parameter.Instance.m_DeviceID = 1600 + id;
                         Parameter.Instance.m_DeviceReceiveID = Parameter.Instance.m_DeviceID - 128;
                     }
                     else
                     {
-                        Parameter.Instance.m_DeviceID = 48 + int.Parse(id_str);
+                        Parameter.Instance.m_DeviceID = 48 + id;
                         Parameter.Instance.m_DeviceReceiveID = Parameter.Instance.m_DeviceID - 16;
                     }
                 }
