@@ -1130,6 +1130,11 @@ namespace CyleZo
             }
             else if (testitem.Contains("运行"))
             {
+                if (btnTag)
+                {
+                    MessageBox.Show("测试正在进行中，请勿重复点击");
+                    return;
+                }
                 MessageBox.Show("点击确认开始测试，测试过程将持续数秒，请勿进行其他操作");
                 Test_Run();
 
@@ -1165,6 +1170,11 @@ namespace CyleZo
             }
             else if (testitem.Contains("模拟量"))
             {
+                if (btnTag2)
+                {
+                    MessageBox.Show("测试正在进行中，请勿重复点击");
+                    return;
+                }
                 MessageBox.Show("点击确认开始测试，测试过程将持续数秒，请勿进行其他操作");
                 Test_analog();
             }

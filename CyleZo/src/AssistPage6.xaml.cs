@@ -50,7 +50,7 @@ namespace CyleZo
         /// Running flags for the worker threads. Index 0 is the speed run (fileThread), 1 no-load
         /// (fileThread2), 2 loaded (fileThread3), 3 horizontal check (fileThread4), 4 parameter
         /// reset (fileThread5). A flag is set before its thread starts and cleared when the thread
-        /// finishes or is aborted.
+        /// finishes or is aborted; while it is set, Comply_Test refuses to start that run again.
         /// </summary>
         private bool[] btnTag = new bool[5];
 
@@ -576,6 +576,11 @@ namespace CyleZo
             // first match wins. A label matching none does nothing.
             if (testitem.Contains("空载采集DoformMotor"))
             {
+                if (btnTag[1])
+                {
+                    MessageBox.Show("测试正在进行中，请勿重复点击");
+                    return;
+                }
                 PlanA.instance.CleanVList();
                 NoloadTest();
 
@@ -583,6 +588,11 @@ namespace CyleZo
             }
             else if (testitem.Contains("空载标定"))
             {
+                if (btnTag[0])
+                {
+                    MessageBox.Show("测试正在进行中，请勿重复点击");
+                    return;
+                }
                 PlanA.instance.CleanVList();
                 // Blocks the UI thread for 1 s before the speed run starts.
                 System.Threading.Thread.Sleep(1000);
@@ -590,6 +600,11 @@ namespace CyleZo
             }
             else if (testitem.Contains("负载采集DoformMotor"))
             {
+                if (btnTag[2])
+                {
+                    MessageBox.Show("测试正在进行中，请勿重复点击");
+                    return;
+                }
                 PlanA.instance.CleanVList();
                 this.LoadTest();
             }
@@ -607,6 +622,11 @@ namespace CyleZo
             }
             else if (testitem.Contains("水平检查"))
             {
+                if (btnTag[3])
+                {
+                    MessageBox.Show("测试正在进行中，请勿重复点击");
+                    return;
+                }
                 PlanA.instance.CleanVList();
                 MessageBox.Show("请检查模组是否已水平放置，确认后开始测试");
                 this.HorizontalTest();
