@@ -291,14 +291,19 @@ namespace CyleZo
                 OpenOsci();
             }));
         }
+        private static Oscilloscope m_Oscilloscope;
+
         public void OpenOsci()
         {
             this.Dispatcher.Invoke(new Action(delegate
             {
                 Parameter.LockOpenAgain = true;
-                Oscilloscope m_Oscilloscope = new Oscilloscope();
-                // "Close" and "first" both create and connect a new oscilloscope. Any other state
-                // re-shows the existing window.
+                if (m_Oscilloscope == null)
+                {
+                    m_Oscilloscope = new Oscilloscope();
+                }
+                // The window kept from the last test is reused: a closed one is replaced, and it
+                // is shown and connected like one not yet shown. An open one is re-shown.
                 if (m_Oscilloscope.m_ONOFF == "Close")
                 {
                     m_Oscilloscope = new Oscilloscope();
@@ -308,7 +313,6 @@ namespace CyleZo
                 }
                 else if (m_Oscilloscope.m_ONOFF == "first")
                 {
-                    m_Oscilloscope = new Oscilloscope();
                     m_Oscilloscope.m_startup = true;
                     m_Oscilloscope.Show();
                     m_Oscilloscope.Connect();
