@@ -244,6 +244,11 @@ namespace LanleRia
                     else if (textNodeData.m_NodeName == "Rs232_PortName")
                         connData.m_Rs232_PortName = textNodeData.m_NodeText;
 
+                    else if (textNodeData.m_NodeName == "CAN_Model")
+                        connData.m_CAN_CanMode =
+                            (Parameter.CommunicationMode)Enum.Parse(typeof(Parameter.CommunicationMode),
+                                                                    textNodeData.m_NodeText);
+
                     else if (textNodeData.m_NodeName == "CAN_BaudRate")
                         Int32.TryParse(textNodeData.m_NodeText, out connData.m_CAN_BaudRate);
 
@@ -345,8 +350,6 @@ namespace LanleRia
                 xmlListWriter.WriteEndElement();
 
                 xmlListWriter.WriteWhitespace("\r\n\t\t");
-                // ReadListFromFile does not read CAN_Model, so the CAN mode comes back as the
-                // constructor default.
                 xmlListWriter.WriteStartElement("CAN_Model");
                 xmlListWriter.WriteString(ced.m_CAN_CanMode.ToString());
                 xmlListWriter.WriteEndElement();
