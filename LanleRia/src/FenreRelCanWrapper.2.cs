@@ -91,8 +91,7 @@ namespace LanleRia
         int m_SendPortId = 0;
 
         /// <summary>
-        /// This counts empty frames since the last InitCanChannel, not in a row; it is never reset
-        /// by a non-empty frame.
+        /// This counts empty frames in a row; a non-empty frame, like InitCanChannel, resets it.
         /// </summary>
         int m_EmptyMessagesCounter = 0;
         #endregion
@@ -262,14 +261,16 @@ namespace LanleRia
                 if (dlc == 0)
                 {
                     m_EmptyMessagesCounter++;
-                    // The check is for exactly 10, so only the tenth empty frame triggers a
-                    // disconnect; because the outer catch turns that exception into -41, the
+                    // The check is for exactly 10, so only the tenth empty frame in a row triggers
+                    // a disconnect; because the outer catch turns that exception into -41, the
                     // caller sees a status, not a Disconnected exception.
                     if (m_EmptyMessagesCounter == 10)
                     {
                         HandleDisconnected();
                     }
                 }
+                else
+                    m_EmptyMessagesCounter = 0;
 
             }
             catch

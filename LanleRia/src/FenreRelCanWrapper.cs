@@ -25,8 +25,8 @@ namespace LanleRia
         private int m_SendPortId;
 
         /// <summary>
-        /// Counts zero-length reads; the 10th one is handled as a lost link. Only InitCanChannel
-        /// resets the counter.
+        /// Counts zero-length reads in a row; the 10th one is handled as a lost link. A non-empty
+        /// read and InitCanChannel reset the counter.
         /// </summary>
         private int m_EmptyMessagesCounter;
 
@@ -230,6 +230,8 @@ namespace LanleRia
                         HandleDisconnected();
                     }
                 }
+                else
+                    m_EmptyMessagesCounter = 0;
 
             }
             catch
