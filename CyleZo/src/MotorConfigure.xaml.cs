@@ -557,6 +557,21 @@ namespace CyleZo
             this.DragMove();
         }
 
+        /// <summary>
+        /// Tells the user that a box holds text that is not a number of the kind it needs.
+        /// </summary>
+        private void ShowInputError()
+        {
+            if (!Parameter.comboboxStyle)
+            {
+                MessageBox.Show("输入有误，请重新输入", "提示");
+            }
+            else
+            {
+                MessageBox.Show("Input error, please re-enter", "Tips");
+            }
+        }
+
         private void btn_Apply_Click(object sender, RoutedEventArgs e)
         {
             Double Htests = 0;
@@ -576,8 +591,15 @@ namespace CyleZo
 
             // The visible box shows ten times the drive value. Integer division drops the
             // remainder, so 125 is sent as 12. The TextChanged mirror then rewrites the visible
-            // box to 120. The visible box must hold an integer, or int.Parse throws.
-            txt_ForcetoZeroTime.Text = (int.Parse(txt_ForcetoZeroTimetentimes.Text) / 10).ToString();
+            // box to 120. A visible box that is empty or holds no integer (e.g. 12.5) stops Apply
+            // after the message, before anything is sent.
+            int forceToZeroTime;
+            if (!int.TryParse(txt_ForcetoZeroTimetentimes.Text, out forceToZeroTime))
+            {
+                ShowInputError();
+                return;
+            }
+            txt_ForcetoZeroTime.Text = (forceToZeroTime / 10).ToString();
             txt_ForcetoZeroTimetentimes.Foreground = Brushes.Black;
             // Apply does not download directly. It first asks the drive for MotorOn.
             // ServiceEndedEvent starts the download only when the reply arrives.
@@ -604,7 +626,15 @@ namespace CyleZo
 
         private void btn_ForceZero_Click(object sender, RoutedEventArgs e)
         {
-            txt_ForcetoZeroTime.Text = (int.Parse(txt_ForcetoZeroTimetentimes.Text) / 10).ToString();
+            // Time text that is not an integer stops here after the message, before anything is
+            // sent or a button is disabled.
+            int forceToZeroTime;
+            if (!int.TryParse(txt_ForcetoZeroTimetentimes.Text, out forceToZeroTime))
+            {
+                ShowInputError();
+                return;
+            }
+            txt_ForcetoZeroTime.Text = (forceToZeroTime / 10).ToString();
             txt_ForcetoZeroTimetentimes.Foreground = Brushes.Black;
             m_MotionGeneralServices = new MotionGeneralServices();
             m_MotionGeneralServices.ErrorEvent += new SimpleEvent(ErrorEventHandler);
@@ -921,7 +951,15 @@ namespace CyleZo
         #endregion
         private void ForceToZero()
         {
-            txt_ForcetoZeroTime.Text = (int.Parse(txt_ForcetoZeroTimetentimes.Text) / 10).ToString();
+            // Time text that is not an integer stops here after the message, before anything is
+            // sent or a button is disabled.
+            int forceToZeroTime;
+            if (!int.TryParse(txt_ForcetoZeroTimetentimes.Text, out forceToZeroTime))
+            {
+                ShowInputError();
+                return;
+            }
+            txt_ForcetoZeroTime.Text = (forceToZeroTime / 10).ToString();
             txt_ForcetoZeroTimetentimes.Foreground = Brushes.Black;
             m_MotionGeneralServices = new MotionGeneralServices();
             m_MotionGeneralServices.ErrorEvent += new SimpleEvent(ErrorEventHandler);
@@ -1097,7 +1135,15 @@ namespace CyleZo
         //强制零位连续测试
         private void zero()
         {
-            txt_ForcetoZeroTime.Text = (int.Parse(txt_ForcetoZeroTimetentimes.Text) / 10).ToString();
+            // Time text that is not an integer stops here after the message, before anything is
+            // sent or a button is disabled.
+            int forceToZeroTime;
+            if (!int.TryParse(txt_ForcetoZeroTimetentimes.Text, out forceToZeroTime))
+            {
+                ShowInputError();
+                return;
+            }
+            txt_ForcetoZeroTime.Text = (forceToZeroTime / 10).ToString();
             txt_ForcetoZeroTimetentimes.Foreground = Brushes.Black;
             m_MotionGeneralServices = new MotionGeneralServices();
             m_MotionGeneralServices.ErrorEvent += new SimpleEvent(ErrorEventHandler);
