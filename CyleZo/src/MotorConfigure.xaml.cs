@@ -575,7 +575,12 @@ namespace CyleZo
         private void btn_Apply_Click(object sender, RoutedEventArgs e)
         {
             Double Htests = 0;
-            Htests = Convert.ToDouble(textBoxPercentBreakVoltH.Text);
+            // A percent box that is empty or holds no number stops Apply after the message.
+            if (!Double.TryParse(textBoxPercentBreakVoltH.Text, out Htests))
+            {
+                ShowInputError();
+                return;
+            }
             Htests = Double.Parse(Htests.ToString("f2"));
             // This is the reverse of the upload conversion. The percentage is rounded to two
             // decimals and then scaled to 0..65535, so 50 becomes 32767.5 and is written to the
@@ -584,7 +589,11 @@ namespace CyleZo
             textBoxBreakVoltH.Text = Htests.ToString();
 
             Double HLtests = 0;
-            HLtests = Convert.ToDouble(textBoxPercentBreakVoltL.Text);
+            if (!Double.TryParse(textBoxPercentBreakVoltL.Text, out HLtests))
+            {
+                ShowInputError();
+                return;
+            }
             HLtests = Double.Parse(HLtests.ToString("f2"));
             HLtests = HLtests / 100 * 65535;
             textBoxBreakVoltL.Text = HLtests.ToString();
