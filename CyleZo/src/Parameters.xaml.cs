@@ -416,8 +416,8 @@ namespace CyleZo
 
         #region 恢复出厂参数
         /// <summary>
-        /// The sequence is: motor off, read six parameters into hidden boxes, check them 500 ms
-        /// later, then restore and save.
+        /// The sequence is: motor off, read six parameters into hidden boxes, check them once the
+        /// read has ended, then restore and save.
         /// </summary>
         private void Button_Click_1(object sender, RoutedEventArgs e)
         {
@@ -432,24 +432,25 @@ namespace CyleZo
             m_DataControlsUploader = new BelviVo.DataControlsUploader();
             m_DataControlsUploader.UploadingEndedEvent += UploadEndedEventHandler;
             m_DataControlsUploader.ErrorEvent += ErrorEventHandler;
+
+            // The check waits for the read: this uploader's end event, raised once the last of
+            // the six replies has filled its box, starts the timer, which runs the check 500 ms
+            // later off the reply thread. A read that fails or times out raises ErrorEvent
+            // instead, which re-enables the window, and nothing is checked or restored.
+            System.Timers.Timer timer = new System.Timers.Timer();
+            timer.Interval = 0.5 * 1000;
+            timer.Elapsed += new ElapsedEventHandler(WaitCommand_11122);
+            timer.AutoReset = false;
+            m_DataControlsUploader.UploadingEndedEvent += (o, a) => timer.Start();
             // An unset Axis falls back to axis "A".
             string s = Axis;
             if (s == null || s == "")
                 s = "A";
             m_DataControlsUploader.StartUploadingData(m_CommandsList, m_CommandStringToControl, s);
-
-            // The 500 ms delay gives the read time to fill the hidden boxes before they are
-            // checked.
-            System.Timers.Timer timer = new System.Timers.Timer();
-            timer.Interval = 0.5 * 1000;
-            timer.Elapsed += new ElapsedEventHandler(WaitCommand_11122);
-            timer.AutoReset = false;
-            timer.Enabled = true;
-            timer.Start();
         }
         /// <summary>
-        /// Runs on a timer thread 500 ms after the read starts, so it goes through the Dispatcher
-        /// to read the hidden boxes. It uses whatever text they hold at that moment.
+        /// Runs on a timer thread 500 ms after the read has ended, so it goes through the
+        /// Dispatcher to read the hidden boxes, which then hold the six values just read.
         /// </summary>
         private void WaitCommand_11122(object sender, System.Timers.ElapsedEventArgs e)
         {
