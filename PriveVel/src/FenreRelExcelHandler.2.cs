@@ -774,142 +774,143 @@ namespace PriveVel
             int countID3 = LanleRia.Parameter.m_yAxisDataList3.Count;
             int countID4 = LanleRia.Parameter.m_yAxisDataList4.Count;
 
-            // Rows 0-7 alternate x and y for curves 1-4. The x and y rows are written from their
-            // own counts, so their lengths may differ.
-            IRow rowxData1 = sheet.CreateRow(0);
-            for (int i = 0; i < countNum1; i++)
-            {
-                ICell cell3 = rowxData1.CreateCell(i);
-                SetCellValue(cell3, LanleRia.Parameter.m_xAxisDataList1[i]);
-            }
-            // The "#" goes at index count, right after the last value. With an empty list the row
-            // holds only "#", which the reader skips while still advancing to the next field, so
-            // the alignment of the later rows holds.
-            SetCellValue(rowxData1.CreateCell(countNum1), "#");
-
-            IRow rowyData1 = sheet.CreateRow(1);
-            for (int i = 0; i < countID1; i++)
-            {
-                ICell cell3 = rowyData1.CreateCell(i);
-                SetCellValue(cell3, LanleRia.Parameter.m_yAxisDataList1[i]);
-            }
-            SetCellValue(rowyData1.CreateCell(countID1), "#");
-
-
-            IRow rowxData2 = sheet.CreateRow(2);
-            for (int i = 0; i < countNum2; i++)
-            {
-                ICell cell3 = rowxData2.CreateCell(i);
-                SetCellValue(cell3, LanleRia.Parameter.m_xAxisDataList2[i]);
-            }
-            SetCellValue(rowxData2.CreateCell(countNum2), "#");
-
-            IRow rowyData2 = sheet.CreateRow(3);
-            for (int i = 0; i < countID2; i++)
-            {
-                ICell cell3 = rowyData2.CreateCell(i);
-                SetCellValue(cell3, LanleRia.Parameter.m_yAxisDataList2[i]);
-            }
-            SetCellValue(rowyData2.CreateCell(countID2), "#");
-
-
-
-            IRow rowxData3 = sheet.CreateRow(4);
-            for (int i = 0; i < countNum3; i++)
-            {
-                ICell cell3 = rowxData3.CreateCell(i);
-                SetCellValue(cell3, LanleRia.Parameter.m_xAxisDataList3[i]);
-            }
-            SetCellValue(rowxData3.CreateCell(countNum3), "#");
-
-            IRow rowyData3 = sheet.CreateRow(5);
-            for (int i = 0; i < countID3; i++)
-            {
-                ICell cell3 = rowyData3.CreateCell(i);
-                SetCellValue(cell3, LanleRia.Parameter.m_yAxisDataList3[i]);
-            }
-            SetCellValue(rowyData3.CreateCell(countID3), "#");
-
-
-            IRow rowxData4 = sheet.CreateRow(6);
-            for (int i = 0; i < countNum4; i++)
-            {
-                ICell cell3 = rowxData4.CreateCell(i);
-                SetCellValue(cell3, LanleRia.Parameter.m_xAxisDataList4[i]);
-            }
-            SetCellValue(rowxData4.CreateCell(countNum4), "#");
-
-            IRow rowyData4 = sheet.CreateRow(7);
-            for (int i = 0; i < countID4; i++)
-            {
-                ICell cell3 = rowyData4.CreateCell(i);
-                SetCellValue(cell3, LanleRia.Parameter.m_yAxisDataList4[i]);
-            }
-            SetCellValue(rowyData4.CreateCell(countID4), "#");
-
-
-            IRow rowosciStep = sheet.CreateRow(8);
-            ICell cell5 = rowosciStep.CreateCell(0);
-            SetCellValue(cell5, LanleRia.Parameter.choiceIndex[0]);
-            SetCellValue(rowosciStep.CreateCell(1), LanleRia.Parameter.osciTimes);
-            SetCellValue(rowosciStep.CreateCell(2), "#");
-
-            // Rows 9 to 18 each hold one value followed by "#". Their order is the field order the
-            // reader expects from icol 9 onward.
-            IRow rowosciMin = sheet.CreateRow(9);
-            ICell cell6 = rowosciMin.CreateCell(0);
-            SetCellValue(cell6, LanleRia.Parameter.choiceIndex[1]);
-            SetCellValue(rowosciMin.CreateCell(1), "#");
-
-            IRow rowosciMax = sheet.CreateRow(10);
-            ICell cell7 = rowosciMax.CreateCell(0);
-            SetCellValue(cell7, LanleRia.Parameter.choiceIndex[2]);
-            SetCellValue(rowosciMax.CreateCell(1), "#");
-
-            IRow rowosciRmin = sheet.CreateRow(11);
-            ICell cell8 = rowosciRmin.CreateCell(0);
-            SetCellValue(cell8, LanleRia.Parameter.choiceIndex[3]);
-            SetCellValue(rowosciRmin.CreateCell(1), "#");
-
-            IRow rowosciRmax = sheet.CreateRow(12);
-            ICell cell9 = rowosciRmax.CreateCell(0);
-            SetCellValue(cell9, LanleRia.Parameter.choiceIndex[4]);
-            SetCellValue(rowosciRmax.CreateCell(1), "#");
-
-            IRow rowosciTrigger = sheet.CreateRow(13);
-            ICell cell10 = rowosciTrigger.CreateCell(0);
-            SetCellValue(cell10, LanleRia.Parameter.choiceIndex[5]);
-            SetCellValue(rowosciTrigger.CreateCell(1), "#");
-
-            IRow rowosstriggerValue = sheet.CreateRow(14);
-            ICell cell11 = rowosstriggerValue.CreateCell(0);
-            // SetCellValue calls GetType on its argument, so a null trigger value or label throws
-            // here, before anything is written to disk.
-            SetCellValue(cell11, LanleRia.Parameter.triggerValue);
-            SetCellValue(rowosstriggerValue.CreateCell(1), "#");
-
-            IRow rowosciLabel1 = sheet.CreateRow(15);
-            ICell cell12 = rowosciLabel1.CreateCell(0);
-            SetCellValue(cell12, LanleRia.Parameter.pNameDes[0]);
-            SetCellValue(rowosciLabel1.CreateCell(1), "#");
-
-            IRow rowosciLabel2 = sheet.CreateRow(16);
-            ICell cell13 = rowosciLabel2.CreateCell(0);
-            SetCellValue(cell13, LanleRia.Parameter.pNameDes[1]);
-            SetCellValue(rowosciLabel2.CreateCell(1), "#");
-
-            IRow rowosciLabel3 = sheet.CreateRow(17);
-            ICell cell14 = rowosciLabel3.CreateCell(0);
-            SetCellValue(cell14, LanleRia.Parameter.pNameDes[2]);
-            SetCellValue(rowosciLabel3.CreateCell(1), "#");
-
-            IRow rowosciLabel4 = sheet.CreateRow(18);
-            ICell cell15 = rowosciLabel4.CreateCell(0);
-            SetCellValue(cell15, LanleRia.Parameter.pNameDes[3]);
-            SetCellValue(rowosciLabel4.CreateCell(1), "#");
-
             try
             {
+                // Rows 0-7 alternate x and y for curves 1-4. The x and y rows are written from their
+                // own counts, so their lengths may differ.
+                IRow rowxData1 = sheet.CreateRow(0);
+                for (int i = 0; i < countNum1; i++)
+                {
+                    ICell cell3 = rowxData1.CreateCell(i);
+                    SetCellValue(cell3, LanleRia.Parameter.m_xAxisDataList1[i]);
+                }
+                // The "#" goes at index count, right after the last value. With an empty list the row
+                // holds only "#", which the reader skips while still advancing to the next field, so
+                // the alignment of the later rows holds. An .xls row has 256 columns, so a series of
+                // 256 or more values makes CreateCell throw, reported as a failed write below.
+                SetCellValue(rowxData1.CreateCell(countNum1), "#");
+
+                IRow rowyData1 = sheet.CreateRow(1);
+                for (int i = 0; i < countID1; i++)
+                {
+                    ICell cell3 = rowyData1.CreateCell(i);
+                    SetCellValue(cell3, LanleRia.Parameter.m_yAxisDataList1[i]);
+                }
+                SetCellValue(rowyData1.CreateCell(countID1), "#");
+
+
+                IRow rowxData2 = sheet.CreateRow(2);
+                for (int i = 0; i < countNum2; i++)
+                {
+                    ICell cell3 = rowxData2.CreateCell(i);
+                    SetCellValue(cell3, LanleRia.Parameter.m_xAxisDataList2[i]);
+                }
+                SetCellValue(rowxData2.CreateCell(countNum2), "#");
+
+                IRow rowyData2 = sheet.CreateRow(3);
+                for (int i = 0; i < countID2; i++)
+                {
+                    ICell cell3 = rowyData2.CreateCell(i);
+                    SetCellValue(cell3, LanleRia.Parameter.m_yAxisDataList2[i]);
+                }
+                SetCellValue(rowyData2.CreateCell(countID2), "#");
+
+
+
+                IRow rowxData3 = sheet.CreateRow(4);
+                for (int i = 0; i < countNum3; i++)
+                {
+                    ICell cell3 = rowxData3.CreateCell(i);
+                    SetCellValue(cell3, LanleRia.Parameter.m_xAxisDataList3[i]);
+                }
+                SetCellValue(rowxData3.CreateCell(countNum3), "#");
+
+                IRow rowyData3 = sheet.CreateRow(5);
+                for (int i = 0; i < countID3; i++)
+                {
+                    ICell cell3 = rowyData3.CreateCell(i);
+                    SetCellValue(cell3, LanleRia.Parameter.m_yAxisDataList3[i]);
+                }
+                SetCellValue(rowyData3.CreateCell(countID3), "#");
+
+
+                IRow rowxData4 = sheet.CreateRow(6);
+                for (int i = 0; i < countNum4; i++)
+                {
+                    ICell cell3 = rowxData4.CreateCell(i);
+                    SetCellValue(cell3, LanleRia.Parameter.m_xAxisDataList4[i]);
+                }
+                SetCellValue(rowxData4.CreateCell(countNum4), "#");
+
+                IRow rowyData4 = sheet.CreateRow(7);
+                for (int i = 0; i < countID4; i++)
+                {
+                    ICell cell3 = rowyData4.CreateCell(i);
+                    SetCellValue(cell3, LanleRia.Parameter.m_yAxisDataList4[i]);
+                }
+                SetCellValue(rowyData4.CreateCell(countID4), "#");
+
+
+                IRow rowosciStep = sheet.CreateRow(8);
+                ICell cell5 = rowosciStep.CreateCell(0);
+                SetCellValue(cell5, LanleRia.Parameter.choiceIndex[0]);
+                SetCellValue(rowosciStep.CreateCell(1), LanleRia.Parameter.osciTimes);
+                SetCellValue(rowosciStep.CreateCell(2), "#");
+
+                // Rows 9 to 18 each hold one value followed by "#". Their order is the field order the
+                // reader expects from icol 9 onward.
+                IRow rowosciMin = sheet.CreateRow(9);
+                ICell cell6 = rowosciMin.CreateCell(0);
+                SetCellValue(cell6, LanleRia.Parameter.choiceIndex[1]);
+                SetCellValue(rowosciMin.CreateCell(1), "#");
+
+                IRow rowosciMax = sheet.CreateRow(10);
+                ICell cell7 = rowosciMax.CreateCell(0);
+                SetCellValue(cell7, LanleRia.Parameter.choiceIndex[2]);
+                SetCellValue(rowosciMax.CreateCell(1), "#");
+
+                IRow rowosciRmin = sheet.CreateRow(11);
+                ICell cell8 = rowosciRmin.CreateCell(0);
+                SetCellValue(cell8, LanleRia.Parameter.choiceIndex[3]);
+                SetCellValue(rowosciRmin.CreateCell(1), "#");
+
+                IRow rowosciRmax = sheet.CreateRow(12);
+                ICell cell9 = rowosciRmax.CreateCell(0);
+                SetCellValue(cell9, LanleRia.Parameter.choiceIndex[4]);
+                SetCellValue(rowosciRmax.CreateCell(1), "#");
+
+                IRow rowosciTrigger = sheet.CreateRow(13);
+                ICell cell10 = rowosciTrigger.CreateCell(0);
+                SetCellValue(cell10, LanleRia.Parameter.choiceIndex[5]);
+                SetCellValue(rowosciTrigger.CreateCell(1), "#");
+
+                IRow rowosstriggerValue = sheet.CreateRow(14);
+                ICell cell11 = rowosstriggerValue.CreateCell(0);
+                // SetCellValue calls GetType on its argument, so a null trigger value or label throws
+                // here, before anything is written to disk, and is reported as a failed write below.
+                SetCellValue(cell11, LanleRia.Parameter.triggerValue);
+                SetCellValue(rowosstriggerValue.CreateCell(1), "#");
+
+                IRow rowosciLabel1 = sheet.CreateRow(15);
+                ICell cell12 = rowosciLabel1.CreateCell(0);
+                SetCellValue(cell12, LanleRia.Parameter.pNameDes[0]);
+                SetCellValue(rowosciLabel1.CreateCell(1), "#");
+
+                IRow rowosciLabel2 = sheet.CreateRow(16);
+                ICell cell13 = rowosciLabel2.CreateCell(0);
+                SetCellValue(cell13, LanleRia.Parameter.pNameDes[1]);
+                SetCellValue(rowosciLabel2.CreateCell(1), "#");
+
+                IRow rowosciLabel3 = sheet.CreateRow(17);
+                ICell cell14 = rowosciLabel3.CreateCell(0);
+                SetCellValue(cell14, LanleRia.Parameter.pNameDes[2]);
+                SetCellValue(rowosciLabel3.CreateCell(1), "#");
+
+                IRow rowosciLabel4 = sheet.CreateRow(18);
+                ICell cell15 = rowosciLabel4.CreateCell(0);
+                SetCellValue(cell15, LanleRia.Parameter.pNameDes[3]);
+                SetCellValue(rowosciLabel4.CreateCell(1), "#");
+
                 FileStream fileStream1 = File.Create(filePath);
                 workbook.Write(fileStream1);
                 fileStream1.Close();

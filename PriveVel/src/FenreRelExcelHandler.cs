@@ -974,125 +974,126 @@ namespace PriveVel
             int yAxisCount3 = Parameter.m_yAxisDataList3.Count;
             int yAxisCount4 = Parameter.m_yAxisDataList4.Count;
 
-            //绘图训练数据
-            //第一行：x轴1
-            IRow row0 = sheet.CreateRow(0);
-            for (int colIndex = 0; colIndex < xAxisCount1; colIndex++)
-            {
-                SetCellValue(row0.CreateCell(colIndex), Parameter.m_xAxisDataList1[colIndex]);
-            }
-            // The trailing "#" is required, because the reader drops the last cell of every row
-            // and counts rows by it. An empty series still gets a row containing only "#". An .xls
-            // row has 256 columns, so a series there holds at most 255 values.
-            SetCellValue(row0.CreateCell(xAxisCount1), "#");
-
-            //第二行：y轴1
-            IRow row1 = sheet.CreateRow(1);
-            for (int colIndex = 0; colIndex < yAxisCount1; colIndex++)
-            {
-                SetCellValue(row1.CreateCell(colIndex), Parameter.m_yAxisDataList1[colIndex]);
-            }
-            SetCellValue(row1.CreateCell(yAxisCount1), "#");
-
-            //第三行：x轴2
-            IRow row2 = sheet.CreateRow(2);
-            for (int colIndex = 0; colIndex < xAxisCount2; colIndex++)
-            {
-                SetCellValue(row2.CreateCell(colIndex), Parameter.m_xAxisDataList2[colIndex]);
-            }
-            SetCellValue(row2.CreateCell(xAxisCount2), "#");
-
-            //第四行：y轴2
-            IRow row3 = sheet.CreateRow(3);
-            for (int colIndex = 0; colIndex < yAxisCount2; colIndex++)
-            {
-                SetCellValue(row3.CreateCell(colIndex), Parameter.m_yAxisDataList2[colIndex]);
-            }
-            SetCellValue(row3.CreateCell(yAxisCount2), "#");
-
-            //第五行：x轴3
-            IRow row4 = sheet.CreateRow(4);
-            for (int colIndex = 0; colIndex < xAxisCount3; colIndex++)
-            {
-                SetCellValue(row4.CreateCell(colIndex), Parameter.m_xAxisDataList3[colIndex]);
-            }
-            SetCellValue(row4.CreateCell(xAxisCount3), "#");
-
-            //第六行：y轴3
-            IRow row5 = sheet.CreateRow(5);
-            for (int colIndex = 0; colIndex < yAxisCount3; colIndex++)
-            {
-                SetCellValue(row5.CreateCell(colIndex), Parameter.m_yAxisDataList3[colIndex]);
-            }
-            SetCellValue(row5.CreateCell(yAxisCount3), "#");
-
-            //第七行：x轴4
-            IRow row6 = sheet.CreateRow(6);
-            for (int colIndex = 0; colIndex < xAxisCount4; colIndex++)
-            {
-                SetCellValue(row6.CreateCell(colIndex), Parameter.m_xAxisDataList4[colIndex]);
-            }
-            SetCellValue(row6.CreateCell(xAxisCount4), "#");
-
-            //第八行：y轴4
-            IRow row7 = sheet.CreateRow(7);
-            for (int colIndex = 0; colIndex < yAxisCount4; colIndex++)
-            {
-                SetCellValue(row7.CreateCell(colIndex), Parameter.m_yAxisDataList4[colIndex]);
-            }
-            SetCellValue(row7.CreateCell(yAxisCount4), "#");
-
-            //第九行：振荡次数
-            IRow row8 = sheet.CreateRow(8);
-            // choiceIndex[0] and osciTimes share this row, and ReadFromExcelFile appends both to
-            // osciList1.
-            SetCellValue(row8.CreateCell(0), Parameter.choiceIndex[0]);
-
-            SetCellValue(row8.CreateCell(1), Parameter.osciTimes);
-            SetCellValue(row8.CreateCell(2), "#");
-            //第十行：录制周期
-            IRow row9 = sheet.CreateRow(9);
-            SetCellValue(row9.CreateCell(0), Parameter.choiceIndex[1]);
-            SetCellValue(row9.CreateCell(1), "#");
-            //第十一行：两次记录的控制电流幅值的之差
-            IRow row10 = sheet.CreateRow(10);
-            SetCellValue(row10.CreateCell(0), Parameter.choiceIndex[2]);
-            SetCellValue(row10.CreateCell(1), "#");
-            //第十二行：获取顺序
-            IRow row11 = sheet.CreateRow(11);
-            SetCellValue(row11.CreateCell(0), Parameter.choiceIndex[3]);
-            SetCellValue(row11.CreateCell(1), "#");
-            //第十三行：录制单元
-            IRow row12 = sheet.CreateRow(12);
-            SetCellValue(row12.CreateCell(0), Parameter.choiceIndex[4]);
-            SetCellValue(row12.CreateCell(1), "#");
-            //第十四行：触发类型
-            IRow row13 = sheet.CreateRow(13);
-            SetCellValue(row13.CreateCell(0), Parameter.choiceIndex[5]);
-            SetCellValue(row13.CreateCell(1), "#");
-            //第十五行：触发阈值
-            IRow row14 = sheet.CreateRow(14);
-            SetCellValue(row14.CreateCell(0), Parameter.triggerValue);
-            SetCellValue(row14.CreateCell(1), "#");
-            //第十六行：曲线名称
-            IRow row15 = sheet.CreateRow(15);
-            SetCellValue(row15.CreateCell(0), Parameter.pNameDes[0]);
-            SetCellValue(row15.CreateCell(1), "#");
-            //第十七行：曲线名称
-            IRow row16 = sheet.CreateRow(16);
-            SetCellValue(row16.CreateCell(0), Parameter.pNameDes[1]);
-            SetCellValue(row16.CreateCell(1), "#");
-            //第十八行：曲线名称
-            IRow row17 = sheet.CreateRow(17);
-            SetCellValue(row17.CreateCell(0), Parameter.pNameDes[2]);
-            SetCellValue(row17.CreateCell(1), "#");
-            //第十九行：曲线名称
-            IRow row18 = sheet.CreateRow(18);
-            SetCellValue(row18.CreateCell(0), Parameter.pNameDes[3]);
-            SetCellValue(row18.CreateCell(1), "#");
-
             try
             {
+                //绘图训练数据
+                //第一行：x轴1
+                IRow row0 = sheet.CreateRow(0);
+                for (int colIndex = 0; colIndex < xAxisCount1; colIndex++)
+                {
+                    SetCellValue(row0.CreateCell(colIndex), Parameter.m_xAxisDataList1[colIndex]);
+                }
+                // The trailing "#" is required, because the reader drops the last cell of every row
+                // and counts rows by it. An empty series still gets a row containing only "#". An .xls
+                // row has 256 columns, so a series there holds at most 255 values; a longer one makes
+                // CreateCell throw, and the save is reported as failed below before any file is made.
+                SetCellValue(row0.CreateCell(xAxisCount1), "#");
+
+                //第二行：y轴1
+                IRow row1 = sheet.CreateRow(1);
+                for (int colIndex = 0; colIndex < yAxisCount1; colIndex++)
+                {
+                    SetCellValue(row1.CreateCell(colIndex), Parameter.m_yAxisDataList1[colIndex]);
+                }
+                SetCellValue(row1.CreateCell(yAxisCount1), "#");
+
+                //第三行：x轴2
+                IRow row2 = sheet.CreateRow(2);
+                for (int colIndex = 0; colIndex < xAxisCount2; colIndex++)
+                {
+                    SetCellValue(row2.CreateCell(colIndex), Parameter.m_xAxisDataList2[colIndex]);
+                }
+                SetCellValue(row2.CreateCell(xAxisCount2), "#");
+
+                //第四行：y轴2
+                IRow row3 = sheet.CreateRow(3);
+                for (int colIndex = 0; colIndex < yAxisCount2; colIndex++)
+                {
+                    SetCellValue(row3.CreateCell(colIndex), Parameter.m_yAxisDataList2[colIndex]);
+                }
+                SetCellValue(row3.CreateCell(yAxisCount2), "#");
+
+                //第五行：x轴3
+                IRow row4 = sheet.CreateRow(4);
+                for (int colIndex = 0; colIndex < xAxisCount3; colIndex++)
+                {
+                    SetCellValue(row4.CreateCell(colIndex), Parameter.m_xAxisDataList3[colIndex]);
+                }
+                SetCellValue(row4.CreateCell(xAxisCount3), "#");
+
+                //第六行：y轴3
+                IRow row5 = sheet.CreateRow(5);
+                for (int colIndex = 0; colIndex < yAxisCount3; colIndex++)
+                {
+                    SetCellValue(row5.CreateCell(colIndex), Parameter.m_yAxisDataList3[colIndex]);
+                }
+                SetCellValue(row5.CreateCell(yAxisCount3), "#");
+
+                //第七行：x轴4
+                IRow row6 = sheet.CreateRow(6);
+                for (int colIndex = 0; colIndex < xAxisCount4; colIndex++)
+                {
+                    SetCellValue(row6.CreateCell(colIndex), Parameter.m_xAxisDataList4[colIndex]);
+                }
+                SetCellValue(row6.CreateCell(xAxisCount4), "#");
+
+                //第八行：y轴4
+                IRow row7 = sheet.CreateRow(7);
+                for (int colIndex = 0; colIndex < yAxisCount4; colIndex++)
+                {
+                    SetCellValue(row7.CreateCell(colIndex), Parameter.m_yAxisDataList4[colIndex]);
+                }
+                SetCellValue(row7.CreateCell(yAxisCount4), "#");
+
+                //第九行：振荡次数
+                IRow row8 = sheet.CreateRow(8);
+                // choiceIndex[0] and osciTimes share this row, and ReadFromExcelFile appends both to
+                // osciList1.
+                SetCellValue(row8.CreateCell(0), Parameter.choiceIndex[0]);
+
+                SetCellValue(row8.CreateCell(1), Parameter.osciTimes);
+                SetCellValue(row8.CreateCell(2), "#");
+                //第十行：录制周期
+                IRow row9 = sheet.CreateRow(9);
+                SetCellValue(row9.CreateCell(0), Parameter.choiceIndex[1]);
+                SetCellValue(row9.CreateCell(1), "#");
+                //第十一行：两次记录的控制电流幅值的之差
+                IRow row10 = sheet.CreateRow(10);
+                SetCellValue(row10.CreateCell(0), Parameter.choiceIndex[2]);
+                SetCellValue(row10.CreateCell(1), "#");
+                //第十二行：获取顺序
+                IRow row11 = sheet.CreateRow(11);
+                SetCellValue(row11.CreateCell(0), Parameter.choiceIndex[3]);
+                SetCellValue(row11.CreateCell(1), "#");
+                //第十三行：录制单元
+                IRow row12 = sheet.CreateRow(12);
+                SetCellValue(row12.CreateCell(0), Parameter.choiceIndex[4]);
+                SetCellValue(row12.CreateCell(1), "#");
+                //第十四行：触发类型
+                IRow row13 = sheet.CreateRow(13);
+                SetCellValue(row13.CreateCell(0), Parameter.choiceIndex[5]);
+                SetCellValue(row13.CreateCell(1), "#");
+                //第十五行：触发阈值
+                IRow row14 = sheet.CreateRow(14);
+                SetCellValue(row14.CreateCell(0), Parameter.triggerValue);
+                SetCellValue(row14.CreateCell(1), "#");
+                //第十六行：曲线名称
+                IRow row15 = sheet.CreateRow(15);
+                SetCellValue(row15.CreateCell(0), Parameter.pNameDes[0]);
+                SetCellValue(row15.CreateCell(1), "#");
+                //第十七行：曲线名称
+                IRow row16 = sheet.CreateRow(16);
+                SetCellValue(row16.CreateCell(0), Parameter.pNameDes[1]);
+                SetCellValue(row16.CreateCell(1), "#");
+                //第十八行：曲线名称
+                IRow row17 = sheet.CreateRow(17);
+                SetCellValue(row17.CreateCell(0), Parameter.pNameDes[2]);
+                SetCellValue(row17.CreateCell(1), "#");
+                //第十九行：曲线名称
+                IRow row18 = sheet.CreateRow(18);
+                SetCellValue(row18.CreateCell(0), Parameter.pNameDes[3]);
+                SetCellValue(row18.CreateCell(1), "#");
+
                 FileStream file = System.IO.File.Create(filePath);
                 workbook.Write(file);
                 file.Close();
