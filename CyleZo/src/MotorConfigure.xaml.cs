@@ -572,6 +572,23 @@ namespace CyleZo
             }
         }
 
+        /// <summary>
+        /// Writes the drive value, a tenth of the visible box, to the hidden force-zero time box.
+        /// Text that is not an integer (empty, or e.g. 12.5) shows the input-error message and
+        /// gives false, so the caller stops before anything is sent.
+        /// </summary>
+        private bool SetForceToZeroTime()
+        {
+            int forceToZeroTime;
+            if (!int.TryParse(txt_ForcetoZeroTimetentimes.Text, out forceToZeroTime))
+            {
+                ShowInputError();
+                return false;
+            }
+            txt_ForcetoZeroTime.Text = (forceToZeroTime / 10).ToString();
+            return true;
+        }
+
         private void btn_Apply_Click(object sender, RoutedEventArgs e)
         {
             Double Htests = 0;
@@ -602,13 +619,8 @@ namespace CyleZo
             // remainder, so 125 is sent as 12. The TextChanged mirror then rewrites the visible
             // box to 120. A visible box that is empty or holds no integer (e.g. 12.5) stops Apply
             // after the message, before anything is sent.
-            int forceToZeroTime;
-            if (!int.TryParse(txt_ForcetoZeroTimetentimes.Text, out forceToZeroTime))
-            {
-                ShowInputError();
+            if (!SetForceToZeroTime())
                 return;
-            }
-            txt_ForcetoZeroTime.Text = (forceToZeroTime / 10).ToString();
             txt_ForcetoZeroTimetentimes.Foreground = Brushes.Black;
             // Apply does not download directly. It first asks the drive for MotorOn.
             // ServiceEndedEvent starts the download only when the reply arrives.
@@ -637,13 +649,8 @@ namespace CyleZo
         {
             // Time text that is not an integer stops here after the message, before anything is
             // sent or a button is disabled.
-            int forceToZeroTime;
-            if (!int.TryParse(txt_ForcetoZeroTimetentimes.Text, out forceToZeroTime))
-            {
-                ShowInputError();
+            if (!SetForceToZeroTime())
                 return;
-            }
-            txt_ForcetoZeroTime.Text = (forceToZeroTime / 10).ToString();
             txt_ForcetoZeroTimetentimes.Foreground = Brushes.Black;
             m_MotionGeneralServices = new MotionGeneralServices();
             m_MotionGeneralServices.ErrorEvent += new SimpleEvent(ErrorEventHandler);
@@ -962,13 +969,8 @@ namespace CyleZo
         {
             // Time text that is not an integer stops here after the message, before anything is
             // sent or a button is disabled.
-            int forceToZeroTime;
-            if (!int.TryParse(txt_ForcetoZeroTimetentimes.Text, out forceToZeroTime))
-            {
-                ShowInputError();
+            if (!SetForceToZeroTime())
                 return;
-            }
-            txt_ForcetoZeroTime.Text = (forceToZeroTime / 10).ToString();
             txt_ForcetoZeroTimetentimes.Foreground = Brushes.Black;
             m_MotionGeneralServices = new MotionGeneralServices();
             m_MotionGeneralServices.ErrorEvent += new SimpleEvent(ErrorEventHandler);
@@ -1146,13 +1148,8 @@ namespace CyleZo
         {
             // Time text that is not an integer stops here after the message, before anything is
             // sent or a button is disabled.
-            int forceToZeroTime;
-            if (!int.TryParse(txt_ForcetoZeroTimetentimes.Text, out forceToZeroTime))
-            {
-                ShowInputError();
+            if (!SetForceToZeroTime())
                 return;
-            }
-            txt_ForcetoZeroTime.Text = (forceToZeroTime / 10).ToString();
             txt_ForcetoZeroTimetentimes.Foreground = Brushes.Black;
             m_MotionGeneralServices = new MotionGeneralServices();
             m_MotionGeneralServices.ErrorEvent += new SimpleEvent(ErrorEventHandler);
