@@ -684,24 +684,8 @@ namespace CyleZo
                             txt_Guide.AppendText("Motor stopped\n");
                             txt_Guide.AppendText("End\n");
                         }
-                        // The run ends here without the offset: the lock is released and the
-                        // buttons come back as at the end of a saved run.
-                        Parameter.lockS[0] = false;
-                        if (!Parameter.Shield)
-                        {
-                            BTN_BrakeTest.IsEnabled = true;
-                        }
-                        if (Parameter.unfreeze)
-                        {
-                            this.btn_D.IsEnabled = true;
-                        }
-                        if (Parameter.Versions == "P")
-                        {
-                            this.btn_A.IsEnabled = true;
-                            this.btn_B.IsEnabled = true;
-                            this.btn_C.IsEnabled = true;
-                            this.btn_getinfo.IsEnabled = true;
-                        }
+                        // The run ends here without the offset.
+                        ReleaseCalibration();
                     }
                 }
                 else
@@ -715,25 +699,9 @@ namespace CyleZo
                     {
                         System.Windows.MessageBox.Show("Calibration result is out of range, please recalibrate！", "Tips");
                     }
-                    // The lock is released and the buttons come back as at the end of a passing
-                    // run, so the calibration can be run again. TestItem[0] stays set, so closing
-                    // the page still restores the parameter set and switches the motor off.
-                    Parameter.lockS[0] = false;
-                    if (!Parameter.Shield)
-                    {
-                        BTN_BrakeTest.IsEnabled = true;
-                    }
-                    if (Parameter.unfreeze)
-                    {
-                        this.btn_D.IsEnabled = true;
-                    }
-                    if (Parameter.Versions == "P")
-                    {
-                        this.btn_A.IsEnabled = true;
-                        this.btn_B.IsEnabled = true;
-                        this.btn_C.IsEnabled = true;
-                        this.btn_getinfo.IsEnabled = true;
-                    }
+                    // TestItem[0] stays set, so closing the page still restores the parameter set
+                    // and switches the motor off.
+                    ReleaseCalibration();
                     // An out-of-range result returns here, so nothing below runs for it.
                     return;
                 }
@@ -840,6 +808,27 @@ namespace CyleZo
                 // save, as the last step of the sequence.
                 Parameter.lockS[0] = false; //校准结束后解锁
             }));
+        }
+        // Ends a calibration that writes no offset: the lock is released and the buttons come
+        // back as at the end of a saved run, so the calibration can be run again.
+        private void ReleaseCalibration()
+        {
+            Parameter.lockS[0] = false;
+            if (!Parameter.Shield)
+            {
+                BTN_BrakeTest.IsEnabled = true;
+            }
+            if (Parameter.unfreeze)
+            {
+                this.btn_D.IsEnabled = true;
+            }
+            if (Parameter.Versions == "P")
+            {
+                this.btn_A.IsEnabled = true;
+                this.btn_B.IsEnabled = true;
+                this.btn_C.IsEnabled = true;
+                this.btn_getinfo.IsEnabled = true;
+            }
         }
         private static string ToHex5(string text)
         {
